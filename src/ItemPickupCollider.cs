@@ -1,0 +1,109 @@
+using PlayFab.Samples;
+using UnityEngine;
+using UnityEngine.Serialization;
+using Button = UnityEngine.UI.Button;
+using Opsive.Shared.StateSystem;
+using TMPro;
+using UnityEngine.SceneManagement;
+
+public class ItemPickupCollider : MonoBehaviour
+{
+    public QuestReward questReward;
+    public GameObject pickupText;
+    private GameObject pickupTextInstantiated;
+
+    public GameObject player;
+    public PlayerInventoryData playerInventory;
+    public InventoryItems inventoryItems;
+
+    public string Type;
+    public string Name;
+    public string Quantity;
+    
+    private bool pickedUp;
+    public string PickupText = "Press F to Pick Up";
+    
+    public bool MultiObject;
+    public GameObject[] ObjectsToDestroy;
+
+    void Start()
+    {
+        // Needs an object named "Quest Reward" in the scene.
+        questReward = GameObject.Find("Quest Reward").GetComponent<QuestReward>();
+        
+        if(MultiObject)
+        {
+            // In multi-object mode, the quantity is the number of objects to collect. For example,
+            // 3 objects gives "3".
+            Quantity = "" + ObjectsToDestroy.Length;
+        }
+
+        // The prompt spawns 4 units above the pickup and stays hidden until the player enters.
+        pickupTextInstantiated = Instantiate(pickupText, new Vector3(transform.position.x, transform.position.y + 4f, transform.position.z), Quaternion.identity);
+        pickupTextInstantiated.SetActive(false);
+    }
+
+    void Update()
+    {
+        
+    }
+
+    private void OnTriggerExit()
+    {
+        // Rolling is blocked while inside the trigger, so the pickup key press is not lost to a
+        // roll.
+        StateManager.SetState(player, "DisableRoll", false);
+        pickupTextInstantiated.SetActive(false);
+    }
+
+    private void OnTriggerEnter()
+    {
+        StateManager.SetState(player, "DisableRoll", true);
+
+        if (pickedUp != true)
+        {
+            pickupTextInstantiated.SetActive(true);
+        }
+    }
+
+    void OnTriggerStay()
+    {
+        // GetKeyUp is checked only while a trigger contact persists, so the release has to happen
+        // that frame.
+        if (Input.GetKeyUp(KeyCode.F))
+        {
+            pickupTextInstantiated.SetActive(false);
+
+            pickedUp = true;
+            if (MultiObject == true)
+            {
+                foreach (GameObject quests in ObjectsToDestroy)
+                {
+                    // Each object queues its own reward with the full quantity. For example, 3
+                    // objects queue three "_3" rewards.
+                    questReward.AddReward(Type + "_" + Name + "_" + Quantity);
+                    Destroy(quests);
+                }
+            }
+            else
+            {
+                // Destroying this object triggers OnDestroy, which grants the reward and the
+                // items.
+                Destroy(gameObject, 0f);
+            }
+        }
+    }
+
+    void OnDestroy()
+    {
+        // Runs on every destroy, including scene unload. Quantity must parse as an int, or
+        // int.Parse throws.
+        questReward.AddReward(Type + "_" + Name + "_" + Quantity);
+
+        PlayerItemSlotsData playerItemInventorySlot = new PlayerItemSlotsData();
+        playerItemInventorySlot.ItemName = Name;
+        playerItemInventorySlot.Quantity = int.Parse(Quantity);
+
+        playerInventory.AddItemIntoInventorySlot(playerItemInventorySlot, inventoryItems);
+    }
+}

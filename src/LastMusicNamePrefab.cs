@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LastMusicNamePrefab : MonoBehaviour
+{
+    public string LastMusicName;
+    public string CurrentMusicName;
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour.
+/// </summary>
+public class RealmNavigation : MonoBehaviour
+{
+    
+    void Start()
+    {
+        
+    }
+
+    
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Saves and loads the player's creature team under the key "teamList" in one Easy Save 3 file.
+/// </summary>
+public class SaveManager : MonoBehaviour
+{
+    public static SaveManager instances;
+    
+    public string fileName = "NBMonSave.es3";
+
+    private List<NBMonDataSave> teamDefaultValue;
+    
+    private void OnEnable()
+    {
+        instances = this;
+    }
+    
+    void Start()
+    {
+        // Sets the global default path, then saves right away, which overwrites any saved team
+        // with the current in-memory one at startup.
+        ES3Settings.defaultSettings.path = fileName;
+        
+        TriggerSaveTeam();
+    }
+
+    public bool CheckSafeFileExists()
+    {
+        return ES3.FileExists(fileName);
+    }
+
+    public void TriggerSaveTeam()
+    {
+        //Must always reference from the MockReferenceManager as it can sometimes be null
+        ES3.Save("teamList", MockReferenceManager.instances.thisPlayerTeam.teamList, fileName);
+    }
+
+    public void TriggerSaveTeamWithValue(List<NBMonDataSave> teamList)
+    {
+        ES3.Save("teamList", teamList, fileName);
+    }
+
+    public List<NBMonDataSave> TriggerLoadTeam()
+    {
+        // teamDefaultValue is never assigned, so a missing key returns null and the Count log
+        // throws.
+        var TestDebug = ES3.Load("teamList", fileName, teamDefaultValue);
+        Debug.Log(TestDebug.Count);
+        return TestDebug;
+    }
+}

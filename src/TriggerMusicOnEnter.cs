@@ -1,0 +1,32 @@
+using UnityEngine;
+using PixelCrushers.DialogueSystem;
+
+/// <summary>
+/// Area trigger that switches the music, stores the track name, updates the spawn point and saved
+/// location, and shows the location name.
+/// </summary>
+public class TriggerMusicOnEnter : MonoBehaviour
+{
+    public string musicName;
+    public string locationName;
+    public LastMusicNamePrefab MusicPrefabName;
+    public int SpawnerID = 1;
+    private void OnTriggerEnter(Collider collision)
+    {
+        if(collision.tag == "Player Collider")
+        {
+            GameObject.FindGameObjectWithTag("MusicManager").GetComponent<MusicManager>().PlayMusic(musicName);
+            // Both names are written even when the track is already playing.
+            MusicPrefabName.CurrentMusicName = musicName;
+            MusicPrefabName.LastMusicName = musicName;
+            if (PlayerSpawnerLocations.instance != null)
+            {
+                PlayerSpawnerLocations.instance.UpdateSpawner(SpawnerID);
+            }
+            PlayerManagerScene.instances.spawnDataRelated.CurrentRealmLastLocation = locationName;
+
+            // Trigger DisplayLocation UI
+            CanvasUtilityManager.instances.TriggerLocationCanvas(locationName);
+        }
+    }
+}
