@@ -1,0 +1,157 @@
+// The host's input: each command is what a player (or a Unity scene file's event wiring) would do
+// in the running game. See README.md for the list.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using TMPro;
+
+namespace Example
+{
+    public class Commands
+    {
+        public void Start(string scene)
+        {
+            EngineHost.LoadFirstScene(scene);
+            EngineHost.RunFrame();
+        }
+
+        public void Run(string line)
+        {
+            var parts = line.Trim().Split(' ', 2);
+            var rest = parts.Length > 1 ? parts[1].Trim() : "";
+            switch (parts[0])
+            {
+                case "frames": EngineHost.RunFrames(int.Parse(rest)); break;
+                case "seconds": EngineHost.RunFrames((int)Math.Ceiling(float.Parse(rest, CultureInfo.InvariantCulture) / EngineHost.FrameStep)); break;
+                case "key":
+                    Input.Press(Input.KeyFromName(rest));
+                    EngineHost.RunFrame();
+                    break;
+                case "hold":
+                {
+                    var args = rest.Split(' ');
+                    var key = Input.KeyFromName(args[0]);
+                    Input.Hold(key);
+                    EngineHost.RunFrames(int.Parse(args[1]));
+                    Input.Release(key);
+                    EngineHost.RunFrame();
+                    break;
+                }
+                case "type":
+                {
+                    var args = rest.Split(' ', 2);
+                    var field = Find(args[0]).GetComponent<TMP_InputField>();
+                    field.text = args.Length > 1 ? args[1] : "";
+                    break;
+                }
+                case "click": Click(Find(rest)); break;
+                case "hover": Pointer<IPointerEnterHandler>(Find(rest), (h, e) => h.OnPointerEnter(e)); break;
+                case "exit": Pointer<IPointerExitHandler>(Find(rest), (h, e) => h.OnPointerExit(e)); break;
+                case "enter":
+                {
+                    var args = rest.Split(' ');
+                    EngineHost.TriggerEnter(Collider(args[0]), Collider(args[1]));
+                    break;
+                }
+                case "call": Call(rest); break;
+                case "show": Show(Find(rest)); break;
+                case "scene":
+                    SceneManager.LoadScene(rest);
+                    EngineHost.RunFrame();
+                    break;
+                default: throw new ArgumentException("unknown command " + parts[0]);
+            }
+        }
+
+        public static GameObject Find(string path)
+            => EngineHost.FindAny(path) ?? throw new ArgumentException("no object at " + path);
+
+        static Collider Collider(string path)
+            => Find(path).GetComponent<Collider>() ?? throw new ArgumentException(path + " has no collider");
+
+        public static void Click(GameObject go)
+        {
+            if (!go.activeInHierarchy) throw new InvalidOperationException(go.name + " is not shown");
+            var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, pointerPress = go };
+            foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+            foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+            foreach (var h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+        }
+
+        static void Pointer<T>(GameObject go, Action<T, PointerEventData> send)
+        {
+            var data = new PointerEventData(EventSystem.current) { pointerEnter = go };
+            foreach (var h in go.GetComponents<T>()) send(h, data);
+        }
+
+        static void Call(string rest)
+        {
+            var args = rest.Split(' ');
+            var go = Find(args[0]);
+            var dot = args[1].LastIndexOf('.');
+            var typeName = args[1].Substring(0, dot);
+            var methodName = args[1].Substring(dot + 1);
+            var target = go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == typeName)
+                         ?? throw new ArgumentException(args[0] + " has no " + typeName);
+            var values = args.Skip(2).ToArray();
+            var method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == values.Length)
+                ?? throw new ArgumentException(typeName + " has no public " + methodName + " taking " + values.Length);
+            var parameters = method.GetParameters();
+            var converted = new object[values.Length];
+            for (int i = 0; i < values.Length; i++)
+            {
+                var type = parameters[i].ParameterType;
+                converted[i] = type.IsEnum ? Enum.Parse(type, values[i]) : Convert.ChangeType(values[i], type, CultureInfo.InvariantCulture);
+            }
+            try
+            {
+                method.Invoke(target, converted);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
+        }
+
+        /// <summary>Prints an object's state and the texts and values shown under it.</summary>
+        public static void Show(GameObject go)
+        {
+            Console.WriteLine($"[{Path(go)}] active={go.activeInHierarchy}");
+            foreach (var t in go.GetComponentsInChildren<Transform>(true))
+            {
+                var g = t.gameObject;
+                if (!g.activeInHierarchy) continue;
+                var state = new List<string>();
+                foreach (var c in g.GetComponents<Component>())
+                {
+                    switch (c)
+                    {
+                        case TMP_Text text when text.text.Length > 0: state.Add($"\"{text.text}\""); break;
+                        case Text text when text.text.Length > 0: state.Add($"\"{text.text}\""); break;
+                        case TMP_InputField field: state.Add($"input=\"{field.text}\""); break;
+                        case Slider slider: state.Add($"value={slider.value}"); break;
+                        case Toggle toggle: state.Add($"on={toggle.isOn}"); break;
+                        case CanvasGroup group: state.Add($"alpha={group.alpha}"); break;
+                        case Button button when !button.interactable: state.Add("disabled"); break;
+                        case Image image when image.sprite != null: state.Add($"sprite={image.sprite.name}"); break;
+                    }
+                }
+                if (state.Count > 0) Console.WriteLine($"  {Path(g)}: {string.Join(" ", state)}");
+            }
+        }
+
+        public static string Path(GameObject go)
+        {
+            var names = new List<string>();
+            for (var t = go.transform; t != null; t = t.parent) names.Insert(0, t.name);
+            return string.Join("/", names);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// The scene list, as the game's build settings would order it.
+using UnityEngine;
+
+namespace Example
+{
+    public static partial class Scenes
+    {
+        public static void RegisterAll()
+        {
+            EngineHost.RegisterScene("MiniIsland", MiniIsland);
+            EngineHost.RegisterScene("TurnBased", TurnBased);
+        }
+    }
+}
