@@ -56,7 +56,7 @@ namespace Example
                 case "enter":
                 {
                     var args = rest.Split(' ');
-                    EngineHost.TriggerEnter(Collider(args[0]), Collider(args[1]));
+                    EngineHost.Enter(Collider(args[0]), Collider(args[1]));
                     break;
                 }
                 case "call": Call(rest); break;

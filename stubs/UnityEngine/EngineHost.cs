@@ -103,8 +103,8 @@ namespace UnityEngine
             foreach (var pair in contacts.ToArray())
             {
                 if (!pair.a || !pair.b || !pair.a.gameObject.activeInHierarchy || !pair.b.gameObject.activeInHierarchy) { contacts.Remove(pair); continue; }
-                SendTrigger(pair.a.gameObject, "OnTriggerStay", pair.b);
-                SendTrigger(pair.b.gameObject, "OnTriggerStay", pair.a);
+                SendContact(pair.a.gameObject, "OnTriggerStay", pair.b);
+                SendContact(pair.b.gameObject, "OnTriggerStay", pair.a);
             }
             foreach (var mb in LiveBehaviours()) if (Runs(mb)) CallMessage(mb, "Update");
             foreach (var mb in LiveBehaviours()) RunInvokes(mb);
@@ -281,28 +281,36 @@ namespace UnityEngine
 
         // ---- triggers (the host reports contacts; physics does not run) ----
 
-        public static void TriggerEnter(Collider a, Collider b)
+        /// <summary>Two colliders touch: trigger messages when either is a trigger, else collision
+        /// messages, sent to both sides as in Unity.</summary>
+        public static void Enter(Collider a, Collider b)
         {
+            if (!a.isTrigger && !b.isTrigger)
+            {
+                SendContact(a.gameObject, "OnCollisionEnter", new Collision(b));
+                SendContact(b.gameObject, "OnCollisionEnter", new Collision(a));
+                return;
+            }
             if (!contacts.Contains((a, b))) contacts.Add((a, b));
-            SendTrigger(a.gameObject, "OnTriggerEnter", b);
-            SendTrigger(b.gameObject, "OnTriggerEnter", a);
+            SendContact(a.gameObject, "OnTriggerEnter", b);
+            SendContact(b.gameObject, "OnTriggerEnter", a);
         }
 
-        public static void TriggerExit(Collider a, Collider b)
+        public static void Exit(Collider a, Collider b)
         {
             contacts.Remove((a, b));
             contacts.Remove((b, a));
-            SendTrigger(a.gameObject, "OnTriggerExit", b);
-            SendTrigger(b.gameObject, "OnTriggerExit", a);
+            SendContact(a.gameObject, "OnTriggerExit", b);
+            SendContact(b.gameObject, "OnTriggerExit", a);
         }
 
-        static void SendTrigger(GameObject go, string message, Collider other)
+        static void SendContact(GameObject go, string message, object other)
         {
             var body = go.GetComponentInParent<Rigidbody>();
             var receivers = body != null && body.gameObject != go ? new[] { go, body.gameObject } : new[] { go };
             foreach (var receiver in receivers)
                 foreach (var mb in receiver.components.OfType<MonoBehaviour>().ToList())
-                    if (mb.isActiveAndEnabled && !mb.destroyed) CallMessage(mb, message, other);
+                    if (mb.gameObject.activeInHierarchy && !mb.destroyed) CallMessage(mb, message, other);
         }
 
         // ---- coroutines ----

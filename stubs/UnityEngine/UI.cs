@@ -11,6 +11,7 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
+        public Rect GetPixelAdjustedRect() => ((RectTransform)transform).rect;
     }
 
     public class MaskableGraphic : Graphic { }
