@@ -30,7 +30,11 @@ namespace UnityEngine
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var root = CopyHierarchy(sourceRoot, map);
             foreach (var pair in map.ToList())
-                if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
+                if (pair.Key is Component from && !(from is Transform))
+                {
+                    CopyFields(from, pair.Value, map);
+                    FillSerializedDefaults(pair.Value);
+                }
             root.name = sourceRoot.name + "(Clone)";
 
             var t = root.transform;
@@ -157,6 +161,29 @@ namespace UnityEngine
                 return copy;
             }
             return value;
+        }
+
+        /// <summary>What Unity's deserializer leaves in a scene or prefab object's serialized fields:
+        /// no null strings, lists, arrays or [Serializable] class instances.</summary>
+        internal static void FillSerializedDefaults(object target, int depth = 0)
+        {
+            if (depth > 7) return;
+            bool engine = target.GetType().Assembly == engineAssembly;
+            foreach (var f in Fields(target.GetType(), false))
+            {
+                if (engine || f.GetValue(target) != null) continue;
+                var type = f.FieldType;
+                if (type == typeof(string)) f.SetValue(target, "");
+                else if (type.IsArray) f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+                else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(type));
+                else if (type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
+                         && type.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    var value = Activator.CreateInstance(type);
+                    FillSerializedDefaults(value, depth + 1);
+                    f.SetValue(target, value);
+                }
+            }
         }
 
         static Delegate RebindDelegate(Delegate d, Dictionary<object, object> map)

@@ -422,6 +422,8 @@ namespace UnityEngine
             {
                 building--;
             }
+            foreach (var go in objects.Skip(before).ToList())
+                foreach (var c in go.components.OfType<MonoBehaviour>()) Cloner.FillSerializedDefaults(c);
             var built = objects.Skip(before).Where(o => o.transform.parentRef == null).ToList();
             foreach (var root in built) if (!root.destroyed) WakeHierarchy(root);
             SceneManager.RaiseLoaded(new Scene(name), mode);
