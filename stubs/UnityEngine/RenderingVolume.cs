@@ -70,5 +70,6 @@ namespace UnityEngine.Rendering.Universal
     public class Bloom : VolumeComponent
     {
         public ClampedFloatParameter intensity { get; } = new ClampedFloatParameter(0f);
+        public ClampedFloatParameter scatter { get; } = new ClampedFloatParameter(0.7f);
     }
 }
