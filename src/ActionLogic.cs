@@ -384,7 +384,7 @@ public class ActionLogic : MonoBehaviour
         castingGFX.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
         Destroy(castingGFX, SpecialAttackCastingTimer);
         //rotate the monster to where the target is
-        if (move.skillData.targetType == SkillsDataBase.SkillInfo.TargetType.Selective)
+        if (move.skillData.targetType == SkillsDataBase.TargetType.SelectedOne)
         {
             SpecialAttackRotate(currentMonster, move);
         }
@@ -448,7 +448,7 @@ public class ActionLogic : MonoBehaviour
     {
         BattleCameraLogic.BattleCameraLogicFunction(currentMonster, move);
 
-        if (move.skillData.targetType == SkillsDataBase.SkillInfo.TargetType.Selective)
+        if (move.skillData.targetType == SkillsDataBase.TargetType.SelectedOne)
         {
             if (move.skillData.actionType == SkillsDataBase.ActionType.Damage)  //damaging skill
             {
@@ -474,7 +474,7 @@ public class ActionLogic : MonoBehaviour
         }
 
         // Non-selective skills (area or self) always play animation 11 and do not move or turn.
-        if (move.skillData.targetType != SkillsDataBase.SkillInfo.TargetType.Selective)
+        if (move.skillData.targetType != SkillsDataBase.TargetType.SelectedOne)
         {
             //Animation Jump / Flip
             BattleAnimatorManager.instance.PlayNBMonAnimation(currentMonster.monsterBridge.monsterAnimator, 11);
@@ -499,7 +499,7 @@ public class ActionLogic : MonoBehaviour
 
         yield return new WaitForSeconds(time);
 
-        if (move.skillData.targetType == SkillsDataBase.SkillInfo.TargetType.Selective &&
+        if (move.skillData.targetType == SkillsDataBase.TargetType.SelectedOne &&
             move.skillData.techniqueType == SkillsDataBase.TechniqueType.NormalAttack &&
             move.skillData.actionType == SkillsDataBase.ActionType.Damage)  //if the skill is a normal damaging attack on a selected target
         {

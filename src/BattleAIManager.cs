@@ -84,7 +84,7 @@ public class BattleAIManager : MonoBehaviour
             return;
         }
 
-        if (skillChosen.targetType == SkillsDataBase.TargetType.One)
+        if (skillChosen.targetType == SkillsDataBase.TargetType.SelectedOne)
         {
             OneTargetLogic(monsterOnScreen, thisAITarget);
             Debug.Log("One Target Logic");

@@ -6,6 +6,14 @@ public class BattleAnimatorManager : MonoBehaviour
     //The instance of the BattleAnimatorManager class. This is used to access the BattleAnimatorManager from other scripts.
     public static BattleAnimatorManager instance;
 
+    // Values of the animator's Action parameter. The other calls pass raw numbers: 0 idle,
+    // 2 fast attack, 6 victory, 7 special-attack casting, 11 jump; hit and death take 3 and 4.
+    public enum AnimationType
+    {
+        Damaged = 3,
+        Death = 4
+    }
+
     void Awake()
     {
         instance = this; // Calling Self

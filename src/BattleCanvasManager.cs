@@ -89,7 +89,8 @@ public class BattleCanvasManager : MonoBehaviour
         None,
         BaseMenu,
         ChoosingSkill,
-        ChoosingMonster
+        ChoosingMonster,
+        WaitingForAnimation
     }
     public enum SelectorInputType
     {

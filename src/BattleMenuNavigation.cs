@@ -204,9 +204,9 @@ public class BattleMenuNavigation : MonoBehaviour
                     selectedNBMons.Clear();
                 }
             }
-            else if(currentChoosedSkill.targetType == SkillsDataBase.TargetType.AllTeam)
+            else if(currentChoosedSkill.targetType == SkillsDataBase.TargetType.AllEnemy)
             {
-                // AllTeam starts on the enemy team, meaning the Team 2 list, and any arrow key
+                // AllEnemy starts on the enemy team, meaning the Team 2 list, and any arrow key
                 // swaps the whole highlight to the other team.
                 if(selectedNBMons.Count == 0){
                     selectedNBMons.AddRange(gameManager.allMonsterTeam2);
@@ -259,9 +259,9 @@ public class BattleMenuNavigation : MonoBehaviour
                     selectedNBMons.Clear();
                 }
             }
-            else if(currentChoosedSkill.targetType == SkillsDataBase.TargetType.OneMonster)
+            else if(currentChoosedSkill.targetType == SkillsDataBase.TargetType.SelectedOne)
             {
-                // OneMonster starts on the first enemy. The first press only sets up the
+                // SelectedOne starts on the first enemy. The first press only sets up the
                 // highlight, so it can never confirm in the same frame.
                 if(selectedNBMons.Count == 0){
                     selectedNBMons.Add(gameManager.allMonsterTeam2[0]);

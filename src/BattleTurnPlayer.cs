@@ -1,4 +1,3 @@
-using BDEditor.Components;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

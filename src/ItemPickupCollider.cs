@@ -1,4 +1,3 @@
-using PlayFab.Samples;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Button = UnityEngine.UI.Button;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using BDEditor.Components;
 
 /// <summary>
 /// Shows stats of team monsters outside battle, with one button per team slot and the selected one

@@ -193,7 +193,7 @@ public class MusicManager : MonoBehaviour
     /// Plays the first sfxDatas entry whose name matches, at the given world position. An unknown
     /// name plays nothing.
     /// </summary>
-    public void PlaySFX(string sfxName, Vector3 location)
+    public void PlaySFX(string sfxName, Vector3 location = default)
     {
         foreach (MusicData SFX in sfxDatas)
         {

@@ -391,7 +391,7 @@ public class NBMonBridge : MonoBehaviour
                 criticalDisplayMultiplier = 1.5f;
             }
 
-            if (skill.techniqueType == TechniqueType.Attack)
+            if (skill.techniqueType == TechniqueType.NormalAttack)
             {
                 if (!damageImmune)
                 {
@@ -570,7 +570,7 @@ public class NBMonBridge : MonoBehaviour
             }
         }
 
-        if (skill.techniqueType == TechniqueType.Attack)
+        if (skill.techniqueType == TechniqueType.NormalAttack)
         {
             if(elementMultiplier != 0) 
             { 

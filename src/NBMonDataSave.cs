@@ -126,7 +126,7 @@ public class NBMonDataSave
     /// </summary>
     public void StatsPercentageChange(NBMonProperties.StatsType statsType, int percentageChange)
     {
-        if (statsType == NBMonProperties.StatsType.HP)
+        if (statsType == NBMonProperties.StatsType.Hp)
         {
             // With maxHp 200 and percentageChange -15, hp drops by 30; floor rounds negatives away
             // from zero, so 10% of 15 removes 2, not 1.
@@ -179,7 +179,7 @@ public class NBMonDataSave
     
     public void StatsValueChange(NBMonProperties.StatsType statsType, int value)
     {
-        if (statsType == NBMonProperties.StatsType.HP)
+        if (statsType == NBMonProperties.StatsType.Hp)
         {
             hp = hp + value;
             if (hp > maxHp)

@@ -503,7 +503,7 @@ public class NBMonUICanvas_Manager : MonoBehaviour
             Mutation_Content.text = "Yes";
         }
 
-        if (ThisPlayerTeamManager.teamList[SelectedNBMonIndex].gender == NBMonProperties.NBMonGender.Male)
+        if (ThisPlayerTeamManager.teamList[SelectedNBMonIndex].gender == NBMonProperties.Gender.Male)
         {
             GenderImage.sprite = MaleSprite;
             GenderImage.color = Color.blue;
@@ -825,9 +825,9 @@ public class NBMonUICanvas_Manager : MonoBehaviour
 
         // The tooltip takes its power from techniqueType, unlike the slots, which pick whichever
         // attack value is non-zero. Non-attack skills get no power and no effect row.
-        if (selectedData.actionType == SkillsDataBase.ActionType.Attack)
+        if (selectedData.actionType == SkillsDataBase.ActionType.Damage)
         {
-            if (selectedData.techniqueType == SkillsDataBase.TechniqueType.Physical)
+            if (selectedData.techniqueType == SkillsDataBase.TechniqueType.NormalAttack)
             {
                 SkillToolTipManager.Skill_PowHit.text = selectedData.attack.ToString();
             }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using OpsiveForkedClasses;
 using Opsive.UltimateCharacterController.Character;
 using Opsive.UltimateCharacterController.Character.Abilities.Items;
 using Opsive.UltimateCharacterController.Inventory;

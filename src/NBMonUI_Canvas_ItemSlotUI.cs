@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using MoreMountains.Feedbacks;
-using OpsiveForkedClasses;
 using Opsive.UltimateCharacterController.Character;
 using Opsive.UltimateCharacterController.Character.Abilities.Items;
 using Opsive.UltimateCharacterController.Inventory;
@@ -98,7 +97,7 @@ public class NBMonUI_Canvas_ItemSlotUI : MonoBehaviour, IPointerEnterHandler, IP
             return;
         }
 
-        if (ThisItemData.Type != ItemCategory.Consumables)
+        if (ThisItemData.Type != ItemCategory.Usable)
         {
             return;
         }

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PlayFab;
-using PlayFab.ClientModels;
 using UnityEngine;
 
 [System.Serializable]
@@ -18,20 +16,6 @@ public class PlayerNBMonData
     {
         return NBMonInSafeHouse.Count;
     }
-}
-
-[Serializable]
-public class PlayerInventoryData
-{
-    public List<PlayerItemSlotsData> CaptureItemSlots;
-}
-
-[Serializable]
-public class PlayerItemSlotsData
-{
-    public string ItemName;
-    public int Quantity;
-    public PlayFabItemInstance PlayFabInstance;
 }
 
 [System.Serializable]

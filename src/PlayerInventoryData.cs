@@ -25,7 +25,7 @@ public class PlayerInventoryData : MonoBehaviour
         Items ItemType = ItemDatabase.FindItemFromDataBase(ItemName);
         var ItemCategory = ItemType.Type;
 
-        if (ItemCategory == ItemCategory.Item)
+        if (ItemCategory == ItemCategory.Usable)
         {
             foreach (var item in ItemSlots)
             {
@@ -195,7 +195,7 @@ public class PlayerInventoryData : MonoBehaviour
             }
         }
 
-        if (ItemCategory == ItemCategory.Item && ItemSlot == null)
+        if (ItemCategory == ItemCategory.Usable && ItemSlot == null)
         {
             ItemSlots.Add(ItemData);
             return;
@@ -260,7 +260,7 @@ public class PlayerInventoryData : MonoBehaviour
             }
         }
         
-        if (ItemCategory == ItemCategory.Item && ItemSlot == null)
+        if (ItemCategory == ItemCategory.Usable && ItemSlot == null)
         {
             ItemSlots.Remove(ItemData);
             return;
@@ -290,7 +290,7 @@ public class PlayerInventoryData : MonoBehaviour
     /// </summary>
     public PlayerItemSlotsData FindThisItemSlot(string ItemName, NBMonUICanvas_Manager.CurrentShownItemType ShownItemType)
     {
-        if (ShownItemType == NBMonUICanvas_Manager.CurrentShownItemType.Item)
+        if (ShownItemType == NBMonUICanvas_Manager.CurrentShownItemType.Consumable)
         {
             foreach (var item in ItemSlots)
             {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using NBMonUIManagement;
 using Opsive.UltimateCharacterController.Traits;
 
 /// <summary>

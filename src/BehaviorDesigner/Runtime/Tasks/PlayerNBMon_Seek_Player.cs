@@ -12,7 +12,6 @@ using Pathfinding;
 using Pathfinding.ExampleScripts;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using CustomCorgiEngineTags;
 
 namespace BehaviorDesigner.Runtime.Tasks
 {
