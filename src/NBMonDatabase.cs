@@ -1,109 +1,120 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PlayFab.ClientModels;
-using PlayFab;
-using System;
 
 /// <summary>
-/// Singleton holding the item and artifact catalogues. Lookups go by exact item name. The PlayFab
-/// copies are rebuilt from the catalogues on every Awake.
+/// The monster catalogue: each species' base stats, elements, looks, skills and battle rewards,
+/// and the multipliers NBMonStatsCalculation grows stats with. The PlayFab list is the copy
+/// PlayFabDatabaseSender exports.
 /// </summary>
-public class InventoryItems : MonoBehaviour
+public class NBMonDatabase : MonoBehaviour
 {
-    public List<Items> ItemDataBase;
-    public List<ItemsPlayFab> ItemDataBasePlayFab;
-    public static InventoryItems instance;
-    public List<Items> ArtifactDatabase;
-    public List<ItemsPlayFab> ArtifactDataBasePlayFab;
-    public InventoryItemsPlayFabLists inventoryItemsPlayFabLists;
-
-    void Awake()
+    public enum NBMonTierType
     {
-        // The last instance to wake wins the static reference.
-        instance = this;
-        // The lists are cleared first so that waking again does not append duplicates.
-        ArtifactDataBasePlayFab.Clear();
-        ItemDataBasePlayFab.Clear();
-        InventoryItemsPlayFabLists playFabLists = new InventoryItemsPlayFabLists();
+        Wild,
+        Hybrid,
+        // The tier whose potential NBMonStatsCalculation does not cap at 50.
+        Origin
+    }
 
-        foreach (var item in ArtifactDatabase)
-        {
-            ArtifactDataBasePlayFab.Add(item);
-        }
+    [System.Serializable]
+    public class MonsterBaseStat
+    {
+        public int maxHpBase;
+        public int maxEnergyBase;
+        public int speedBase;
+        public int attackBase;
+        public int specialAttackBase;
+        public int defenseBase;
+        public int specialDefenseBase;
+    }
 
-        foreach (var item in ItemDataBase)
-        {
-            ItemDataBasePlayFab.Add(item);
-        }
-        // Both lists are wrapped in one object because JsonUtility serializes only a class or
-        // struct, not a bare list.
-        playFabLists.ArtifactDataBasePlayFab = ArtifactDataBasePlayFab;
-        playFabLists.ItemDataBasePlayFab = ItemDataBasePlayFab;
-        // The sender is optional. Without it the catalogue is simply not handed to the backend.
-        if (GameObject.Find("PlayFabDatabaseSender"))
-        {
-            GameObject.Find("PlayFabDatabaseSender").GetComponent<PlayFabDatabaseSender>().itemDatabase = JsonUtility.ToJson(playFabLists);
-        }
+    [System.Serializable]
+    public class BaseSkillAndPassive
+    {
+        public List<string> allBaseSkill;
+    }
+
+    [System.Serializable]
+    public class LootItem
+    {
+        public string ItemName;
+        public int Quantity;
     }
 
     /// <summary>
-    /// Returns the first entry with a matching name, or null if none matches. Only ItemDataBase is
-    /// searched, not artifacts.
+    /// An item a fainted monster drops with RNGChance percent.
     /// </summary>
-    public Items FindItemFromDataBase(string ItemName)
+    [System.Serializable]
+    public class LootList
     {
-        foreach (var Item in ItemDataBase)
+        public int RNGChance;
+        public LootItem ItemDrop;
+    }
+
+    [System.Serializable]
+    public class MonsterInfo
+    {
+        public string monsterName;
+        public string monsterDescription;
+        public Sprite monsterSprite;
+        public GameObject monsterMesh;
+        public GameObject monsterMeshForJasonUI;
+        public List<ElementDatabase.Elements> elements;
+        public NBMonTierType Tier;
+        public int baseEXP;
+        public MonsterBaseStat monsterBaseStat;
+        public List<BaseSkillAndPassive> baseSkillAndPassive;
+        public int RealmShardsMinimumm;
+        public int RealmShardsMaximum;
+        public int RealmCoinMinimum;
+        public int RealmCoinMaximum;
+        public List<LootList> LootLists;
+    }
+
+    [System.Serializable]
+    public class MonstersPlayFabList
+    {
+        public List<MonsterInfo> monstersPlayFab;
+    }
+
+    public List<MonsterInfo> monsters;
+    public List<MonsterInfo> monstersPlayFab;
+    public ElementDatabase elementDatabase;
+    public StatusEffectIconDatabase statusEffectIconDatabase;
+
+    [Header("Stats Multipliers")]
+    public int MaxHP;
+    public int MaxEnergy;
+    public int Speed;
+    public int Attack;
+    public int SPAttack;
+    public int Defense;
+    public int SPDefense;
+
+    [Header("Level Multipliers")]
+    public float Norm_MaxHP;
+    public float Norm_MaxEnergy;
+    public float Norm_Speed;
+    public float Norm_Attack;
+    public float Norm_SPAttack;
+    public float Norm_Defense;
+    public float Norm_SPDefense;
+
+    public float Potentialmodifier;
+    public float EffortModifier;
+
+    /// <summary>
+    /// A save's monsterId is the species' monsterName; an unknown id gives null.
+    /// </summary>
+    public MonsterInfo FindMonster(string monsterId)
+    {
+        foreach (var monster in monsters)
         {
-            if (Item.Name == ItemName)
+            if (monster.monsterName == monsterId)
             {
-                return Item;
+                return monster;
             }
         }
         return null;
     }
-
-    /// <summary>
-    /// Returns the position in ItemDataBase, or -1 when the name is absent. An index stays valid
-    /// only while the list order is unchanged.
-    /// </summary>
-    public int FindItemIDFromDataBase(string ItemName)
-    {
-        for(int i = 0; i < ItemDataBase.Count; i++)
-        {
-            if (ItemDataBase[i].Name == ItemName)
-            {
-                return i;
-            }
-        }
-        return -1;
-    }
-
-    public Items FindArtifactFromDataBase(string ItemName)
-    {
-        foreach (var Item in ArtifactDatabase)
-        {
-            if (Item.Name == ItemName)
-            {
-                return Item;
-            }
-        }
-        return null;
-    }
-
-    /// <summary>
-    /// Serialization wrapper for the two PlayFab lists.
-    /// </summary>
-    public class InventoryItemsPlayFabLists
-    {
-        public List<ItemsPlayFab> ItemDataBasePlayFab;
-        public List<ItemsPlayFab> ArtifactDataBasePlayFab;
-    }
-}
-
-[Serializable]
-public class PlayerItemSlotsData
-{
-    public string ItemName;
-    public int Quantity;
-    public ItemInstance PlayFabInstance;
 }
