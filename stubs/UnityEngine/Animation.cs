@@ -7,6 +7,10 @@ namespace UnityEngine
 {
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
     public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
+
+    public class RuntimeAnimatorController : Object { }
+    public class Avatar : Object { }
 
     public class AnimatorControllerParameter
     {
@@ -20,6 +24,9 @@ namespace UnityEngine
         Dictionary<string, object> values = new Dictionary<string, object>();
 
         public AnimatorUpdateMode updateMode { get; set; }
+        public AnimatorCullingMode cullingMode { get; set; }
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public Avatar avatar { get; set; }
         public AnimatorControllerParameter[] parameters => declared.ToArray();
 
         /// <summary>The host declares a parameter of the animator's controller.</summary>

@@ -149,7 +149,7 @@ namespace UnityEngine
                 foreach (DictionaryEntry e in dict) copy[e.Key] = CloneValue(e.Value, map, all);
                 return copy;
             }
-            if (type.IsSerializable || value is Events.UnityEventBase || all && type.Assembly == engineAssembly)
+            if (type.IsSerializable || value is Events.UnityEventBase || all && FromEngine(type))
             {
                 var copy = RuntimeHelpers.GetUninitializedObject(type);
                 map[value] = copy;
@@ -157,6 +157,14 @@ namespace UnityEngine
                 return copy;
             }
             return value;
+        }
+
+        // A plain object held by an asset component is copied when its class, or a class it derives
+        // from, belongs to the stand-ins (the game's behaviour-tree tasks and character abilities).
+        static bool FromEngine(Type type)
+        {
+            for (var t = type; t != null; t = t.BaseType) if (t.Assembly == engineAssembly) return true;
+            return false;
         }
 
         static Delegate RebindDelegate(Delegate d, Dictionary<object, object> map)

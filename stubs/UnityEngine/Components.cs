@@ -19,7 +19,10 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public Vector3 velocity { get; set; }
+        public RigidbodyConstraints constraints { get; set; }
     }
+
+    public enum RigidbodyConstraints { None = 0 }
 
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
