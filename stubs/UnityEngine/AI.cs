@@ -2,12 +2,32 @@
 // destination at its speed each frame.
 namespace UnityEngine.AI
 {
+    public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
+
     public class NavMeshPath
     {
         public Vector3 destination;
+        public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
     }
 
-    public class NavMeshAgent : Behaviour
+    public struct NavMeshHit
+    {
+        public Vector3 position { get; set; }
+    }
+
+    /// <summary>With no baked mesh, every point counts as walkable.</summary>
+    public static class NavMesh
+    {
+        public const int AllAreas = -1;
+
+        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+        {
+            hit = new NavMeshHit { position = sourcePosition };
+            return true;
+        }
+    }
+
+    public class NavMeshAgent : MonoBehaviour
     {
         Vector3? destination;
         public float speed { get; set; } = 3.5f;
@@ -27,6 +47,7 @@ namespace UnityEngine.AI
         public bool CalculatePath(Vector3 target, NavMeshPath path)
         {
             path.destination = target;
+            path.status = NavMeshPathStatus.PathComplete;
             return true;
         }
 

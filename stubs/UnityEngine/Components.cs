@@ -19,6 +19,20 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public Vector3 velocity { get; set; }
+        public RigidbodyConstraints constraints { get; set; }
+        public CollisionDetectionMode collisionDetectionMode { get; set; }
+        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+        public void MoveRotation(Quaternion rot) => rotation = rot;
+    }
+
+    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
+
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
     }
 
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }

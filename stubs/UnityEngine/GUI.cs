@@ -4,6 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    /// <summary>The GUI event of the frame: the key pressed this frame, if any.</summary>
+    public class Event
+    {
+        public static Event current => new Event { keyCode = Input.FirstKeyDown() };
+        public KeyCode keyCode { get; private set; }
+    }
+
     public class GUIStyle
     {
         public int fontSize { get; set; }

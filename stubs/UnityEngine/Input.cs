@@ -87,6 +87,8 @@ namespace UnityEngine
             return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
         }
 
+        internal static KeyCode FirstKeyDown() => down.Count > 0 ? down.First() : KeyCode.None;
+
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);

@@ -2,7 +2,7 @@
 // one-shot effect is alive for its duration after Play.
 namespace UnityEngine
 {
-    public class ParticleSystem : Component
+    public class ParticleSystem : MonoBehaviour
     {
         float playedAt = float.NegativeInfinity;
         public bool loop { get; set; }

@@ -52,6 +52,18 @@ namespace UnityEngine
         public static Camera main => GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
         public float orthographicSize { get; set; } = 5f;
         public bool orthographic { get; set; }
+        public float fieldOfView { get; set; } = 60f;
+
+        /// <summary>A perspective projection through the camera's transform onto the Screen.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            var local = transform.InverseTransformPoint(position);
+            float tan = Mathf.Sin(fieldOfView * Mathf.Deg2Rad / 2) / Mathf.Cos(fieldOfView * Mathf.Deg2Rad / 2);
+            float depth = Mathf.Abs(local.z) < 1e-5f ? 1e-5f : local.z;
+            float aspect = (float)Screen.width / Screen.height;
+            return new Vector3((local.x / (depth * tan * aspect) + 1f) / 2f * Screen.width,
+                (local.y / (depth * tan) + 1f) / 2f * Screen.height, local.z);
+        }
     }
 }
 
