@@ -12,7 +12,13 @@ namespace Example
             var devCube = Obj("DevCube");
             Add<DisableDevelopingObject>("DevTools", d => d.DevObjectWantsToBeRemoved = new System.Collections.Generic.List<GameObject> { devCube });
             Add<LoadScene>("Portal", l => l.sceneId = LoadScene.SceneId.TurnBased);
+            WildArea();
+            ItemsAndQuests();
         }
+
+        // Parts of the world scene built in their own files.
+        static partial void WildArea();
+        static partial void ItemsAndQuests();
 
         static void TurnBased()
         {
