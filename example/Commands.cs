@@ -60,6 +60,7 @@ namespace Example
                     break;
                 }
                 case "call": Call(rest); break;
+                case "lua": PixelCrushers.DialogueSystem.Lua.Run(rest); break;
                 case "show": Show(Find(rest)); break;
                 case "scene":
                     SceneManager.LoadScene(rest);
