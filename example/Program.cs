@@ -1,5 +1,6 @@
 // The engine's part: registers each scene's builder, loads the first scene (the login screen
-// unless a scene is named), then runs the commands read from standard input, one a line.
+// unless a scene is named), then runs the commands read from standard input, one a line. The
+// PlayFab stand-in starts with the demo accounts (Accounts.cs).
 using System;
 using UnityEngine;
 
@@ -10,6 +11,7 @@ namespace Example
         public static int Main(string[] args)
         {
             Scenes.RegisterAll();
+            Accounts.Seed();
             var host = new Commands();
             host.Start(args.Length > 0 ? args[0] : "Login");
             string line;

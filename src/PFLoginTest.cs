@@ -22,7 +22,7 @@ public class PFLoginTest : MonoBehaviour
     /// <summary>
     /// The Initial Server URL of the Moralis Application's Server
     /// </summary>
-    private string MoralisServerURI = "https://moralis-server.example:2053/server";
+    public string MoralisServerURI = "https://moralis-server.example:2053/server";
 
     private void CloudGetNBMons()
     {

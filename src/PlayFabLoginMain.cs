@@ -37,7 +37,7 @@ public class PlayFabLoginMain : MonoBehaviour
     public TeamManager StellaPC;
     public TeamManager StellaBlockChainPC;
     public PlayerInventoryData PlayerInventoryData;
-
+    public string LoginServerURL = "https://api.game-login.example/account/login/";
 
     /// <summary>
     /// Only one instance is kept, and a second copy destroys itself. The static callbacks below
@@ -73,7 +73,7 @@ public class PlayFabLoginMain : MonoBehaviour
         var json = new LoginForm { login = login, password = password };
         var jsonString = JsonUtility.ToJson(json);
 
-        var url = "https://api.game-login.example/account/login/";
+        var url = LoginServerURL;
         Debug.Log(url);
         // The request runs as a coroutine, and LoginAfterHeroku is called from it when the reply
         // arrives.
@@ -274,6 +274,7 @@ public class PlayFabLoginMain : MonoBehaviour
             
             Debug.Log("Getting Player Team and Stella PC done!");
             LogMessage.text = "Getting Player Monsters Done!";
+            LoadPlayerInventoryData();
         }, error => {
             Debug.LogError(error.GenerateErrorReport());
         }, null, null);
@@ -286,6 +287,7 @@ public class PlayFabLoginMain : MonoBehaviour
             AssignIntoInventory(result);
             Debug.Log("Successfully obtaining or refresh Player's Inventory.");
             LogMessage.text = "Successfully obtaining or refresh Player's Inventory.";
+            SceneManager.LoadScene("EarthPortal");
         }, error =>
         {
             Debug.LogError(error.GenerateErrorReport());
@@ -388,10 +390,7 @@ public class PlayFabLoginMain : MonoBehaviour
     {
         Debug.Log($"{result.FunctionResult}, Time Taken: {result.ExecutionTimeMilliseconds} ms");
         PlayFabLoginMain.instance.LogMessage.text = result.FunctionName + " function is done!";
-        // Both loads are asynchronous and LoadScene runs straight after them, so EarthPortal can
-        // open before the teams and inventory are assigned.
+        // The team load goes on to the inventory load, and that one opens EarthPortal.
         PlayFabLoginMain.instance.LoadPlayerMonsterData();
-        PlayFabLoginMain.instance.LoadPlayerInventoryData();
-        SceneManager.LoadScene("EarthPortal");
     }
 }

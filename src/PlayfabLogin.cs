@@ -51,7 +51,7 @@ public class PlayFabLogin : MonoBehaviour
     public string password;
 
     string MoralisApplicationId = "YOUR_MORALIS_APPLICATION_ID";
-    string MoralisServerURI = "https://game-server.example:2053/server";
+    public string MoralisServerURI = "https://game-server.example:2053/server";
 
     private void CloudGetNBMons()
     {

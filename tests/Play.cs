@@ -17,6 +17,7 @@ namespace Tests
         {
             EngineHost.Reset();
             Example.Scenes.RegisterAll();
+            Example.Accounts.Seed();
             Console.SetOut(log);
             commands.Start(scene);
         }

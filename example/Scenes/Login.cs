@@ -14,6 +14,7 @@ namespace Example
             login.StellaPC = Add<TeamManager>("PlayFabLogin/StellaPC");
             login.StellaBlockChainPC = Add<TeamManager>("PlayFabLogin/StellaBlockChainPC");
             login.PlayerInventoryData = Add<PlayerInventoryData>("PlayFabLogin/PlayerInventory");
+            login.LoginServerURL = Accounts.WebLoginUrl;
             login.LoginCanvasGroup = Add<CanvasGroup>("Canvas/LoginPanel");
             login.loginInput = Input("Canvas/LoginPanel/Email");
             login.passwordInput = Input("Canvas/LoginPanel/Password");

@@ -8,6 +8,10 @@ namespace Example
         public static void RegisterAll()
         {
             EngineHost.RegisterScene("Login", Login);
+            EngineHost.RegisterScene("HomeScreen", HomeScreen);
+            EngineHost.RegisterScene("LoginTest", LoginTest);
+            EngineHost.RegisterScene("DevLogin", DevLogin);
+            EngineHost.RegisterScene("EarthPortal", EarthPortal);
             EngineHost.RegisterScene("MiniIsland", MiniIsland);
             EngineHost.RegisterScene("TurnBased", TurnBased);
         }
