@@ -76,8 +76,8 @@ public class LoginPlayFabForTesting : MonoBehaviour
 
     void Update()
     {
-        // All key handlers below are ignored until CanDoStuffs is true, which CheckAccount only
-        // sets in its error callback.
+        // All key handlers below are ignored until CanDoStuffs is true, which CheckAccount sets
+        // when its answer comes.
         if(CanDoStuffs)
         {
             if (Input.GetKeyDown(KeyCode.Space))
@@ -151,6 +151,7 @@ public class LoginPlayFabForTesting : MonoBehaviour
         };
         PlayFabCloudScriptAPI.ExecuteFunction(request, result => {
             Debug.Log(string.Format("{0}, Time Taken: {1} ms", result.FunctionResult, result.ExecutionTimeMilliseconds));
+            CanDoStuffs = true;
         }, error => {
             Debug.Log("Opps Something went wrong: " + error.GenerateErrorReport());
             CanDoStuffs = true;

@@ -112,6 +112,8 @@ public class PlayFabLogin : MonoBehaviour
                     NBMon.types = strTypes.Split(char.Parse(","));
 
                     myNBMons.result.Add(NBMon);
+                    // Start Button Active once every NBMon is read
+                    if (myNBMons.result.Count == listOfCharacters.Characters.Count) HomeScreenLoginUIScript.MakeStartButtonObjectActive();
 
                 }, error => {
                     Debug.Log(error.GenerateErrorReport());
@@ -151,9 +153,6 @@ public class PlayFabLogin : MonoBehaviour
 
 
             CloudGetNBMons();
-
-            // Start Button Active
-            HomeScreenLoginUIScript.MakeStartButtonObjectActive();
         }, error =>
         {
             Debug.Log("Opps Something went wrong: " + error.GenerateErrorReport());

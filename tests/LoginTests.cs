@@ -11,6 +11,8 @@ namespace Tests
     {
         public void Dispose() => Example.Accounts.StopServers();
 
+        static string Line(Play play, string start) => play.Log.Split('\n').Single(l => l.Contains(start));
+
         [Fact]
         public void MainLoginLoadsTheAccountBeforeEarthPortalOpens()
         {
@@ -49,6 +51,56 @@ namespace Tests
             Assert.True(form.interactable && form.blocksRaycasts && form.alpha == 1f);
             Assert.Equal("Login", SceneManager.GetActiveScene().name);
             Assert.DoesNotContain("ExecuteFunction", play.Log);
+        }
+    
+        [Fact]
+        public void HomeScreenLoginRefusesBlankFieldsAndShowsStartOnceTheNBMonsAreRead()
+        {
+            var play = new Play("HomeScreen").Run("click Canvas/LoginUI/LoginButton");
+            Assert.Contains("can't be blank", play.Log);
+            var login = Play.Find("PlayFabLogin").GetComponent<PlayFabLogin>();
+            int readWhenShown = -1;
+            play.Run("type Canvas/LoginUI/EmailOrUsername " + Example.Accounts.Email, "type Canvas/LoginUI/Password wrong", "click Canvas/LoginUI/LoginButton");
+            Assert.Contains("The username or password is incorrect", play.Log);
+            play.Run("type Canvas/LoginUI/Password " + Example.Accounts.Password, "click Canvas/LoginUI/LoginButton");
+            for (int i = 0; i < 8; i++)
+            {
+                play.Run("frames 1");
+                if (readWhenShown < 0 && Play.Find("Canvas/StartButton").activeSelf) readWhenShown = login.myNBMons.result.Count;
+            }
+            Assert.Equal(2, readWhenShown);
+            Assert.False(Play.Find("Canvas/LoginUI").activeSelf);
+            Assert.Equal(new[] { "101", "102" }, login.myNBMons.result.Select(n => n.nbmonId));
+            Assert.Equal("Fire", login.myNBMons.result[0].types.Single());
+        }
+
+        [Fact]
+        public void HomeScreenTwinSignsInWithItsOwnAccount()
+        {
+            var play = new Play("LoginTest").Run("frames 3");
+            Assert.Contains("sampleemail@example.com", Line(play, "ExecuteFunction UserSetNBMons"));
+        }
+
+        [Fact]
+        public void DeveloperLoginsActOnTheInventoryAndSendTheCatalogue()
+        {
+            var play = new Play("DevLogin").Run("frames 3");
+            Assert.Contains("Realm Key", Line(play, "ExecuteFunction SetItemDatabase"));
+            var tester = Play.Find("LoginPlayFabForTesting").GetComponent<LoginPlayFabForTesting>();
+            string Items() => string.Join(",", tester.PlayFabItemData.Select(i => i.ItemName + ":" + i.Quantity));
+
+            play.Run("key D", "frames 3");
+            Assert.Equal("Basic Ball:10,Potion:5,Realm Key:1,Super Potion:2", Items());
+            play.Run("key Space", "frames 3");
+            Assert.Equal("Basic Ball:9,Potion:5,Realm Key:1,Super Potion:2", Items());
+            play.Run("key G", "frames 3", "key A", "frames 2", "hold S 1");
+            Assert.Contains("ExecuteFunction GrandItem {\"Data\":\"BasicBall\"}", play.Log);
+            Assert.Contains("Basic Ball has been added!", play.Log);
+            Assert.Contains("ExecuteFunction AddItemToItemDrops null", play.Log);
+            Assert.Contains("ExecuteFunction AddItemToItemDrops_MK2", play.Log);
+
+            play.Run("call AzureCloudConnection AzureCloudConnection.CallCSharpExecuteFunction", "frames 2");
+            Assert.Contains("Potion", Line(play, "ExecuteFunction HelloWorld"));
         }
     }
 }

@@ -16,6 +16,7 @@ namespace Example
             ui.EmailOrUsername = Input("Canvas/LoginUI/EmailOrUsername");
             ui.Password = Input("Canvas/LoginUI/Password");
             ui.LoginButton = Button("Canvas/LoginUI/LoginButton", login.LoginFunction);
+            Label("Canvas/StartButton/Text", "Start");
             ui.StartButtonObject = Inactive(Button("Canvas/StartButton").gameObject);
         }
 

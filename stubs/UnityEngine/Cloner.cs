@@ -171,13 +171,22 @@ namespace UnityEngine
             bool engine = target.GetType().Assembly == engineAssembly;
             foreach (var f in Fields(target.GetType(), false))
             {
-                if (engine || f.GetValue(target) != null) continue;
+                if (engine) continue;
                 var type = f.FieldType;
+                var current = f.GetValue(target);
+                if (current != null)
+                {
+                    // A [Serializable] object a field initializer or the builder made (alone or in a
+                    // list) is deserialized into as well.
+                    if (PlainSerializable(type)) FillSerializedDefaults(current, depth + 1);
+                    else if (current is System.Collections.IList list)
+                        foreach (var item in list) if (item != null && PlainSerializable(item.GetType())) FillSerializedDefaults(item, depth + 1);
+                    continue;
+                }
                 if (type == typeof(string)) f.SetValue(target, "");
                 else if (type.IsArray) f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
                 else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(type));
-                else if (type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
-                         && type.GetConstructor(Type.EmptyTypes) != null)
+                else if (PlainSerializable(type) && type.GetConstructor(Type.EmptyTypes) != null)
                 {
                     var value = Activator.CreateInstance(type);
                     FillSerializedDefaults(value, depth + 1);
@@ -185,6 +194,10 @@ namespace UnityEngine
                 }
             }
         }
+
+        static bool PlainSerializable(Type type)
+            => type.IsClass && type.IsSerializable && type != typeof(string) && !type.IsArray && !(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+               && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type);
 
         // A plain object held by an asset component is copied when its class, or a class it derives
         // from, belongs to the stand-ins (the game's behaviour-tree tasks and character abilities).
