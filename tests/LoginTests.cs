@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using PlayFab;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -52,7 +51,7 @@ namespace Tests
             Assert.Equal("Login", SceneManager.GetActiveScene().name);
             Assert.DoesNotContain("ExecuteFunction", play.Log);
         }
-    
+
         [Fact]
         public void HomeScreenLoginRefusesBlankFieldsAndShowsStartOnceTheNBMonsAreRead()
         {
