@@ -123,10 +123,6 @@ public class BreedingFunction : MonoBehaviour
         NBMonDataSave NBMonMaleData = PlayerData.instance.PlayerNBMonData[Male];
         NBMonDataSave NBMonFemaleData = PlayerData.instance.PlayerNBMonData[Female];
 
-        //Deduct Fertility Points
-        NBMonMaleData.fertility--;
-        NBMonFemaleData.fertility--;
-
         for (int i = 0; i < BreedingRecipe.instance.recipes.Length; i++)
         {
             string NBMonMaleID = BreedingRecipe.instance.recipes[i].NBMon_Male;
@@ -137,6 +133,10 @@ public class BreedingFunction : MonoBehaviour
 
             if (NBMonMaleData.monsterId == NBMonMaleID && NBMonFemaleData.monsterId == NBMonFemaleID)
             {
+                //Deduct Fertility Points
+                NBMonMaleData.fertility--;
+                NBMonFemaleData.fertility--;
+
                 NBMon_Offspring = NBMonDataOffSpring;
 
                 GenerateOffSpringNBMonIntoPlayerSlot();
@@ -369,8 +369,8 @@ public class BreedingFunction : MonoBehaviour
 
     
     /// <summary>
-    /// Adds baseValue plus floor(useValue / 50) once per level on top of baseValue. Example: base
-    /// 10, useValue 120, level 1 gives 10 + (10 + 2) = 22. The potential argument is not used.
+    /// Adds baseValue plus floor(potential / 50) once per level on top of baseValue. Example: base
+    /// 10, potential 120, level 1 gives 10 + (10 + 2) = 22. The useValue argument is not used.
     /// </summary>
     private int CalculateStats(int useValue, int baseValue, int potential, int x)
     {
@@ -379,9 +379,7 @@ public class BreedingFunction : MonoBehaviour
         //Add the growth once per level
         for (int i = 0; i < PlayerData.instance.PlayerNBMonData[x].level; i++)
         {
-            // useValue is the slot's previous stat, so the result depends on what the slot held
-            // before.
-            int newValue = baseValue + (int)System.Math.Floor(useValue / 50f);
+            int newValue = baseValue + (int)System.Math.Floor(potential / 50f);
 
             currentValue += newValue;
         }

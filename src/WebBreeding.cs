@@ -71,9 +71,7 @@ public class WebBreeding : MonoBehaviour
 
         allSkillPool.AddRange(FournBMon1SkillListTemp);
         allSkillPool.AddRange(FournBMon2SkillListTemp);
-        // Distinct returns a new sequence that is thrown away here, so the pool itself is
-        // unchanged.
-        allSkillPool.Distinct<string>();
+        allSkillPool = allSkillPool.Distinct<string>().ToList();
 
         useSkillPool.Clear();
 
@@ -91,7 +89,7 @@ public class WebBreeding : MonoBehaviour
                 {
                     dice = Random.Range(0, allSkillPoolFull.Count);
                     useSkillPool.Add(allSkillPoolFull[dice]);
-                    useSkillPool.Distinct<string>();
+                    useSkillPool = useSkillPool.Distinct<string>().ToList();
                 }
             }
             else
@@ -100,7 +98,7 @@ public class WebBreeding : MonoBehaviour
                 {
                     dice = Random.Range(0, allSkillPool.Count);
                     useSkillPool.Add(allSkillPool[dice]);
-                    useSkillPool.Distinct<string>();
+                    useSkillPool = useSkillPool.Distinct<string>().ToList();
                 }
             }
         }
@@ -129,7 +127,7 @@ public class WebBreeding : MonoBehaviour
 
         allPassivePoolFull.AddRange(nBMon1PassiveListTemp);
         allPassivePoolFull.AddRange(nBMon2PassiveListTemp);
-        allPassivePool.Distinct<string>();
+        allPassivePool = allPassivePool.Distinct<string>().ToList();
 
         usePassive.Clear();
 
@@ -144,7 +142,7 @@ public class WebBreeding : MonoBehaviour
                 {
                     dice = Random.Range(0, allPassivePoolFull.Count);
                     usePassive.Add(allPassivePoolFull[dice]);
-                    usePassive.Distinct<string>();
+                    usePassive = usePassive.Distinct<string>().ToList();
                 }
             }
             else
@@ -153,7 +151,7 @@ public class WebBreeding : MonoBehaviour
                 {
                     dice = Random.Range(0, allPassivePool.Count);
                     usePassive.Add(allPassivePool[dice]);
-                    usePassive.Distinct<string>();
+                    usePassive = usePassive.Distinct<string>().ToList();
                 }
             }
         }
