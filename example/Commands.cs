@@ -60,7 +60,15 @@ namespace Example
                     break;
                 }
                 case "call": Call(rest); break;
-                case "show": Show(Find(rest)); break;
+                case "show":
+                {
+                    // "show PATH Type.member" prints one value a component holds.
+                    int space = rest.LastIndexOf(' ');
+                    if (space > 0 && rest.Substring(space + 1).Contains('.') && EngineHost.FindAny(rest.Substring(0, space)) != null)
+                        ShowMember(Find(rest.Substring(0, space)), rest.Substring(space + 1));
+                    else Show(Find(rest));
+                    break;
+                }
                 case "scene":
                     SceneManager.LoadScene(rest);
                     EngineHost.RunFrame();
@@ -145,6 +153,40 @@ namespace Example
                 }
                 if (state.Count > 0) Console.WriteLine($"  {Path(g)}: {string.Join(" ", state)}");
             }
+        }
+
+        /// <summary>Prints a component's field or property: a string as it is, anything else as JSON.</summary>
+        public static void ShowMember(GameObject go, string typeAndMember)
+        {
+            var dot = typeAndMember.LastIndexOf('.');
+            var typeName = typeAndMember.Substring(0, dot);
+            var name = typeAndMember.Substring(dot + 1);
+            var target = go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == typeName)
+                         ?? throw new ArgumentException(Path(go) + " has no " + typeName);
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            var value = target.GetType().GetField(name, flags)?.GetValue(target)
+                        ?? target.GetType().GetProperty(name, flags)?.GetValue(target);
+            if (value is System.Collections.IList list && !(value is Array array && array.Rank != 1))
+            {
+                Console.WriteLine($"[{Path(go)}] {typeAndMember}: {list.Count}");
+                for (int i = 0; i < list.Count; i++) Console.WriteLine($"  [{i}] {Brief(list[i])}");
+            }
+            else Console.WriteLine($"[{Path(go)}] {typeAndMember} = {Brief(value)}");
+        }
+
+        /// <summary>A value as JSON, leaving out the fields that still hold their class's initial value.</summary>
+        static string Brief(object value)
+        {
+            if (value == null || value is string) return value as string ?? "null";
+            var json = Newtonsoft.Json.Linq.JToken.Parse(JsonUtility.ToJson(value));
+            var type = value.GetType();
+            if (json is Newtonsoft.Json.Linq.JObject obj && type.IsClass && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                var initial = Newtonsoft.Json.Linq.JObject.Parse(JsonUtility.ToJson(Activator.CreateInstance(type)));
+                foreach (var p in obj.Properties().ToList())
+                    if (Newtonsoft.Json.Linq.JToken.DeepEquals(p.Value, initial[p.Name]) || p.Value is Newtonsoft.Json.Linq.JArray { Count: 0 } || p.Value.ToString() == "") p.Remove();
+            }
+            return json.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         public static string Path(GameObject go)

@@ -18,7 +18,7 @@ public class NBMonTransferFromMoralisToGame : MonoBehaviour
         {
             if (index > Team.teamList.Count - 1) // Fix Player NBMon Syncing Error
             {
-                return;
+                break;
             }
 
             if (file.isEgg == false)

@@ -112,6 +112,7 @@ public class PlayFabLogin : MonoBehaviour
                     NBMon.types = strTypes.Split(char.Parse(","));
 
                     myNBMons.result.Add(NBMon);
+                    if (myNBMons.result.Count == listOfCharacters.Characters.Count) NBMonTransferFromMoralisToGame.TransferNBMonToTheGame();
 
                 }, error => {
                     Debug.Log(error.GenerateErrorReport());

@@ -12,6 +12,7 @@ namespace Example
             EngineHost.RegisterScene("TurnBased", TurnBased);
             EngineHost.RegisterScene("NBMonBreedingScene", NBMonBreedingScene);
             EngineHost.RegisterScene("WebBreeding", WebBreeding);
+            EngineHost.RegisterScene("Web3Transfer", Web3Transfer);
         }
     }
 }
