@@ -19,11 +19,8 @@ public class SaveManager : MonoBehaviour
     
     void Start()
     {
-        // Sets the global default path, then saves right away, which overwrites any saved team
-        // with the current in-memory one at startup.
+        // Sets the global default path.
         ES3Settings.defaultSettings.path = fileName;
-        
-        TriggerSaveTeam();
     }
 
     public bool CheckSafeFileExists()

@@ -13,6 +13,7 @@ namespace Example
             EngineHost.RegisterScene("NBMonBreedingScene", NBMonBreedingScene);
             EngineHost.RegisterScene("WebBreeding", WebBreeding);
             EngineHost.RegisterScene("Web3Transfer", Web3Transfer);
+            EngineHost.RegisterScene("LocalSave", LocalSave);
         }
     }
 }
