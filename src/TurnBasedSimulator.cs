@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Test setup that empties both teams, then rolls random monster save records.
+/// Test setup that empties both teams, then rolls one random monster save record into each.
 /// </summary>
 public class TurnBasedSimulator : MonoBehaviour
 {
@@ -31,6 +31,7 @@ public class TurnBasedSimulator : MonoBehaviour
             NBSaveData.gender = NBMonProperties.Gender.Male;
             // Gives a level from 1 to 99, because the max is exclusive.
             NBSaveData.level = UnityEngine.Random.Range(1,100);
+            (i == 0 ? thisPlayerInformation : enemyInformation).teamList.Add(NBSaveData);
         }
 
         

@@ -14,6 +14,7 @@ namespace Example
             EngineHost.RegisterScene("WebBreeding", WebBreeding);
             EngineHost.RegisterScene("Web3Transfer", Web3Transfer);
             EngineHost.RegisterScene("LocalSave", LocalSave);
+            EngineHost.RegisterScene("DevTools", DevTools);
         }
     }
 }
