@@ -178,6 +178,8 @@ namespace Example
         static string Brief(object value)
         {
             if (value == null || value is string) return value as string ?? "null";
+            if (value is UnityEngine.Object o)
+                return !o ? "null" : o is Component c ? Path(c.gameObject) + " (" + c.GetType().Name + ")" : o is GameObject g ? Path(g) : o.name;
             var json = Newtonsoft.Json.Linq.JToken.Parse(JsonUtility.ToJson(value));
             var type = value.GetType();
             if (json is Newtonsoft.Json.Linq.JObject obj && type.IsClass && type.GetConstructor(Type.EmptyTypes) != null)

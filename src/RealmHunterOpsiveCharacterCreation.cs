@@ -295,6 +295,8 @@ public class RealmHunterOpsiveCharacterCreation : MonoBehaviour
     {
         var referenceComponent = ReferencePlayerObject.GetComponent<AnimatorMonitor>();
         var convertedComponent = ConvertedCharacter.GetComponent<AnimatorMonitor>();
+
+        JsonUtility.FromJsonOverwrite(JsonUtility.ToJson(referenceComponent), convertedComponent);
     }
 
     private void SettingUnityInput()
@@ -438,9 +440,9 @@ public class RealmHunterOpsiveCharacterCreation : MonoBehaviour
             SpawnedColliderManager.abilityBridgeSneaking = Sneaking;
         }
 
-        if (GetComponent<CapsuleColliderPositioner>() != null)
+        if (ReferencePlayerObject.GetComponentInChildren<CapsuleColliderPositioner>() != null)
         {
-            JsonUtility.FromJsonOverwrite(JsonUtility.ToJson(GetComponent<CapsuleColliderPositioner>()), SpawnedCapsuleColliderPositioner);
+            JsonUtility.FromJsonOverwrite(JsonUtility.ToJson(ReferencePlayerObject.GetComponentInChildren<CapsuleColliderPositioner>()), SpawnedCapsuleColliderPositioner);
             SpawnedCapsuleColliderPositioner.States = ReferenceColliders.transform.GetChild(0).GetComponent<CapsuleColliderPositioner>().States;
         }
     }

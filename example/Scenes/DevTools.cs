@@ -2,7 +2,8 @@
 // teams TurnBasedSimulator fills, and the exporters that turn them into JSON: PlayFabDatabaseSender
 // (sent after PlayFabLoginDemo's login), SetupItemForNewPlayer, ItemDatabaseConverter (the catalog
 // upload), ElementDatabaseJsonString, FixedBattleDatabase, RandomBattleDatabase and PlayFabTeamManager
-// (filled by LoginPlayFabForTesting). The host's part: the PlayFab test account of that login.
+// (filled by LoginPlayFabForTesting); and the character-creation tool (CharacterCreation.cs). The
+// host's part: the PlayFab test account of that login.
 using System.Collections.Generic;
 using PlayFab;
 using UnityEngine;
@@ -106,6 +107,7 @@ namespace Example
                 l.EnemyTeam = enemyTeam;
                 typeof(LoginPlayFabForTesting).GetField("PlayFabTeamManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(l, teamJson);
             });
+            CharacterCreationTool();
         }
 
         static SkillsDataBase.SkillInfo Skill(string name, Elements element, int energy, int attack, int spAttack) => new SkillsDataBase.SkillInfo

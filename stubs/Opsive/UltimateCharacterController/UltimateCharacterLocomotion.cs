@@ -110,9 +110,15 @@ namespace Opsive.UltimateCharacterController.Character
         public LayerMask SolidObjectLayers;
     }
 
-    public class CapsuleColliderPositioner : StateBehavior { }
+    public class CapsuleColliderPositioner : StateBehavior
+    {
+        [SerializeField] Vector3 m_FirstEndCapOffset;
+    }
 
-    public class AnimatorMonitor : MonoBehaviour { }
+    public class AnimatorMonitor : MonoBehaviour
+    {
+        [SerializeField] float m_HorizontalMovementDampingTime = 0.1f;
+    }
 
     public class CharacterFootEffects : MonoBehaviour { }
 
