@@ -69,6 +69,10 @@ namespace Example
             PlayFabServerState.GrantItem(id, Catalog, "RealmKey");
             PlayFabServerState.AddCharacter(id, "Pyrolynx", "NBMon", Nbmon("101", "1,1,0,0,1,3", "30,25,40,35,20,15,10", "Fire"));
             PlayFabServerState.AddCharacter(id, "Aquaphin", "NBMon", Nbmon("102", "2,1,0,0,2,2", "12,44,18,27,33,21,40", "Water"));
+            var egg = Nbmon("103", "1,1,0,0,3,5", "0,0,0,0,0,0,0", "Fire");
+            egg["isEgg"] = "true";
+            PlayFabServerState.AddCharacter(id, "Egg", "NBMon", egg);
+            PlayFabServerState.AddCharacter(id, "Steamlet", "NBMon", Nbmon("104", "1,1,0,0,3,4", "10,10,10,10,10,10,10", "Fire"));
         }
 
         static CatalogItem Item(string id, string name, string itemClass, bool stackable) => new CatalogItem

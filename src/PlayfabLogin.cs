@@ -112,8 +112,12 @@ public class PlayFabLogin : MonoBehaviour
                     NBMon.types = strTypes.Split(char.Parse(","));
 
                     myNBMons.result.Add(NBMon);
-                    // Start Button Active once every NBMon is read
-                    if (myNBMons.result.Count == listOfCharacters.Characters.Count) HomeScreenLoginUIScript.MakeStartButtonObjectActive();
+                    // Once every NBMon is read they are copied into the team and the Start button shows
+                    if (myNBMons.result.Count == listOfCharacters.Characters.Count)
+                    {
+                        NBMonTransferFromMoralisToGame.TransferNBMonToTheGame();
+                        HomeScreenLoginUIScript.MakeStartButtonObjectActive();
+                    }
 
                 }, error => {
                     Debug.Log(error.GenerateErrorReport());

@@ -67,9 +67,9 @@ namespace Tests
                 play.Run("frames 1");
                 if (readWhenShown < 0 && Play.Find("Canvas/StartButton").activeSelf) readWhenShown = login.myNBMons.result.Count;
             }
-            Assert.Equal(2, readWhenShown);
+            Assert.Equal(4, readWhenShown);
             Assert.False(Play.Find("Canvas/LoginUI").activeSelf);
-            Assert.Equal(new[] { "101", "102" }, login.myNBMons.result.Select(n => n.nbmonId));
+            Assert.Equal(new[] { "101", "102", "103", "104" }, login.myNBMons.result.Select(n => n.nbmonId));
             Assert.Equal("Fire", login.myNBMons.result[0].types.Single());
         }
 

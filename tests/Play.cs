@@ -16,6 +16,7 @@ namespace Tests
         public Play(string scene)
         {
             EngineHost.Reset();
+            PlayFab.PlayFabServerState.Reset();
             Example.Scenes.RegisterAll();
             Example.Accounts.Seed();
             Console.SetOut(log);

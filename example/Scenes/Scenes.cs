@@ -14,6 +14,10 @@ namespace Example
             EngineHost.RegisterScene("EarthPortal", EarthPortal);
             EngineHost.RegisterScene("MiniIsland", MiniIsland);
             EngineHost.RegisterScene("TurnBased", TurnBased);
+            EngineHost.RegisterScene("NBMonBreedingScene", NBMonBreedingScene);
+            EngineHost.RegisterScene("WebBreeding", WebBreeding);
+            EngineHost.RegisterScene("LocalSave", LocalSave);
+            EngineHost.RegisterScene("DevTools", DevTools);
         }
     }
 }
