@@ -7,6 +7,7 @@ namespace Example
     {
         public static void RegisterAll()
         {
+            SceneKit.ClearAssets();
             EngineHost.RegisterScene("Login", Login);
             EngineHost.RegisterScene("MiniIsland", MiniIsland);
             EngineHost.RegisterScene("TurnBased", TurnBased);

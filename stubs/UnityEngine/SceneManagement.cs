@@ -27,7 +27,9 @@ namespace UnityEngine.SceneManagement
         internal static void RaiseLoaded(Scene scene, LoadSceneMode mode)
         {
             if (mode == LoadSceneMode.Single) activeOverride = null;
-            sceneLoaded?.Invoke(scene, mode);
+            // As in Unity, an exception in a handler is logged and the frame goes on.
+            try { sceneLoaded?.Invoke(scene, mode); }
+            catch (System.Exception e) { Debug.LogException(e); }
         }
 
         public static Scene GetActiveScene() => new Scene(activeOverride ?? EngineHost.ActiveScene);
