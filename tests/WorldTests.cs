@@ -1,4 +1,6 @@
 using System.Linq;
+using Opsive.UltimateCharacterController.Camera;
+using SickscoreGames.HUDNavigationSystem;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -20,6 +22,22 @@ namespace Tests
             play.Run("call ReturnPortal LoadScene.TriggerLoadSceen", "frames 2");
             Assert.Equal("MiniIsland", SceneManager.GetActiveScene().name);
             Assert.Single(GameObject.FindGameObjectsWithTag("GameManager"));
+        }
+
+        [Fact]
+        public void PlayerSpawnsHookedAndIsBackWhereTheBattleStarted()
+        {
+            var play = new Play("MiniIsland").Run("frames 2");
+            var player = GameObject.FindGameObjectWithTag("Player");
+            Assert.Equal(new Vector3(10, 0, 5), player.transform.position);
+            Assert.Same(player, Camera.main.GetComponent<CameraController>().Character);
+            Assert.Same(player.transform, Object.FindObjectOfType<HUDNavigationSystem>().PlayerController);
+
+            play.Run("hold W 10", "call BattleTrigger BattleTrigger.StartGame Wild", "seconds 13");
+            Assert.NotEqual("MiniIsland", SceneManager.GetActiveScene().name);
+            play.Run("call GameManager/BattleTransitionManager BattleTransitionManager.EndBattleLogic", "frames 3");
+            var back = GameObject.FindGameObjectsWithTag("Player").Single();
+            Assert.Equal(new Vector3(10, 0, 5.8f).ToString(), back.transform.position.ToString());
         }
     }
 }
