@@ -123,7 +123,8 @@ namespace Example
         /// <summary>Prints an object's state and the texts and values shown under it.</summary>
         public static void Show(GameObject go)
         {
-            Console.WriteLine($"[{Path(go)}] active={go.activeInHierarchy} position={go.transform.position}");
+            Console.WriteLine($"[{Path(go)}] active={go.activeInHierarchy} position={go.transform.position}"
+                + (go.transform.rotation != Quaternion.identity ? $" rotation={go.transform.eulerAngles}" : ""));
             foreach (var t in go.GetComponentsInChildren<Transform>(true))
             {
                 var g = t.gameObject;

@@ -41,6 +41,7 @@ public class GeneralTransitionAPI : MonoBehaviour
 		// The text is appended rather than replaced, so it assumes a prefix already set in the
 		// inspector.
 		LoadingText.text += RealmManager.realmDatas[RealmManager.currentRealmIndex].title;
+		RealmManager.CalculateRealmCost();
 
 		UCanvasBattleStart.BattleStartFeel();
 		StartCoroutine(SceneTransitioningTimer(realmSceneName));

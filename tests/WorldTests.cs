@@ -39,5 +39,23 @@ namespace Tests
             var back = GameObject.FindGameObjectsWithTag("Player").Single();
             Assert.Equal(new Vector3(10, 0, 5.8f).ToString(), back.transform.position.ToString());
         }
+
+        [Fact]
+        public void RealmArrowsStepThroughRealmsAndEnterChargesAndLoadsTheRealm()
+        {
+            var play = new Play("EarthPortal").Run("frames 2", "click Canvas/Navigator/Right", "seconds 1.2");
+            Assert.Equal("Ember Peak 2/3", Text("Canvas/Realm Panel/Title") + " " + Text("Canvas/Realm Panel/Position"));
+            Assert.False(Play.Find("Canvas/Realm Panel/Open Box/Enter").activeInHierarchy);
+            Assert.Equal("(20.00, 150.00, 0.00)", Play.Find("Globe/Earth").transform.eulerAngles.ToString());
+            Assert.Equal(1f, Play.Find("Canvas/Navigator/Left").GetComponent<CanvasGroup>().alpha);
+
+            play.Run("click Canvas/Navigator/Left", "click Canvas/Realm Panel/Open Box/Enter", "seconds 1");
+            Assert.Equal("90/100", Text("Canvas/Currency/Energy"));
+            Assert.Equal("Entering Pondry Hills", Text("Canvas/Transition/Loading Text/Text"));
+            play.Run("seconds 6.5");
+            Assert.Equal("MiniIsland", SceneManager.GetActiveScene().name);
+        }
+
+        static string Text(string path) => Play.Find(path).GetComponent<TMPro.TMP_Text>().text;
     }
 }

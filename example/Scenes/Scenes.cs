@@ -9,6 +9,7 @@ namespace Example
         {
             SceneKit.ClearAssets();
             EngineHost.RegisterScene("Login", Login);
+            EngineHost.RegisterScene("EarthPortal", EarthPortal);
             EngineHost.RegisterScene("MiniIsland", MiniIsland);
             EngineHost.RegisterScene("TurnBased", TurnBased);
         }
