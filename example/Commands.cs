@@ -43,6 +43,24 @@ namespace Example
                     EngineHost.RunFrame();
                     break;
                 }
+                case "down": Input.Hold(Input.KeyFromName(rest)); break;
+                case "up": Input.Release(Input.KeyFromName(rest)); break;
+                case "drag":
+                {
+                    var v = rest.Split(' ').Select(a => float.Parse(a, CultureInfo.InvariantCulture)).ToArray();
+                    Input.mousePosition = new Vector3(v[0], v[1], 0);
+                    Input.Hold(KeyCode.Mouse0);
+                    EngineHost.RunFrame();
+                    Input.mousePosition = new Vector3(v[2], v[3], 0);
+                    EngineHost.RunFrame();
+                    Input.Release(KeyCode.Mouse0);
+                    EngineHost.RunFrame();
+                    break;
+                }
+                case "wheel":
+                    Input.SetAxis("Mouse ScrollWheel", float.Parse(rest, CultureInfo.InvariantCulture));
+                    EngineHost.RunFrame();
+                    break;
                 case "type":
                 {
                     var args = rest.Split(' ', 2);

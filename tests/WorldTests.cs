@@ -56,6 +56,22 @@ namespace Tests
             Assert.Equal("MiniIsland", SceneManager.GetActiveScene().name);
         }
 
+        [Fact]
+        public void PauseMenuStopsTimeOpensTheHighlightedEntryAndIsRefusedWhileWalking()
+        {
+            var play = new Play("MiniIsland").Run("frames 2", "key Tab", "frames 1");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(Play.Find("Canvas/Main Menu BG").activeSelf);
+
+            play.Run("key S", "key S", "key Space", "frames 1");
+            Assert.True(Play.Find("Quest Canvas").activeSelf);
+            Assert.False(PlayerMainMenuButton.MainMenuIsOpen);
+
+            play.Run("key Escape", "frames 1", "down W", "frames 3", "key Tab", "up W", "frames 1");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(PlayerMainMenuButton.MainMenuIsOpen);
+        }
+
         static string Text(string path) => Play.Find(path).GetComponent<TMPro.TMP_Text>().text;
     }
 }

@@ -60,6 +60,7 @@ namespace Example
             PostProcessing("Post Processing");
             BattleCanvas();
             NBMonInventory(keys, game);
+            WorldMenus(keys, quests);
 
             WildArea();
             ItemsAndQuests();

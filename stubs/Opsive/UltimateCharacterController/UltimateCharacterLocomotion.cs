@@ -63,7 +63,7 @@ namespace Opsive.UltimateCharacterController.Character
             BindAbilities(false);
             var input = inputEnabled ? new Vector3(Input.GetAxis("Horizontal"), 0, Input.GetAxis("Vertical")) : Vector3.zero;
             if (input.magnitude > 1) input = input.normalized;
-            Moving = input != Vector3.zero && Speed > 0;
+            Moving = input != Vector3.zero && Speed > 0 && Time.deltaTime > 0;
             if (Moving)
             {
                 transform.position += input * Speed * Time.deltaTime;
