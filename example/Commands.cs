@@ -111,6 +111,9 @@ namespace Example
         static void Call(string rest)
         {
             var args = rest.Split(' ');
+            // The path may hold spaces: it ends before the first "Type.Method" word after an object's path.
+            int at = Enumerable.Range(1, args.Length - 1).FirstOrDefault(i => args[i].Contains('.') && EngineHost.FindAny(string.Join(" ", args.Take(i))) != null);
+            if (at > 1) args = new[] { string.Join(" ", args.Take(at)) }.Concat(args.Skip(at)).ToArray();
             var go = Find(args[0]);
             var dot = args[1].LastIndexOf('.');
             var typeName = args[1].Substring(0, dot);

@@ -64,16 +64,16 @@ public class OptionSettingIcon : MonoBehaviour
             return;
         }
 
-        if(PlayerMainMenuButton.instance != null)
-        {
-            PlayerMainMenuButton.instance.RealmInformation.alpha = 0;
-		    }
-
         if (!OpsivePlayerConditionReader.instance.ThisPlayerController.GetAbility<Opsive.UltimateCharacterController.Character.Abilities.CheckNotMoving>().IsActive)
         {
             return;    //This Will Prevent Cursor To Be Weirdly Move When Ability Get Use.
         }
         
+        if(PlayerMainMenuButton.instance != null)
+        {
+            PlayerMainMenuButton.instance.RealmInformation.alpha = 0;
+		    }
+
 		PlayerMainMenuButton.instance.ForceCloseThisMenu();
         
         //Blur

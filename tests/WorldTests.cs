@@ -72,6 +72,33 @@ namespace Tests
             Assert.False(PlayerMainMenuButton.MainMenuIsOpen);
         }
 
+        [Fact]
+        public void OptionsChangeVolumesBySliderAndKeysFlipWildMusicAndSetTheScreen()
+        {
+            var play = new Play("MiniIsland").Run("frames 2", "key O", "frames 1");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal("80% 70%", Text(Option + "BGM/Value") + " " + Text(Option + "SFX/Value"));
+
+            play.Run("call " + Option + "BGM/Slider Slider.set_value 0.5", "key W", "key D", "key S", "key A", "key S", "key Space");
+            Assert.Equal("60% 60%", Text(Option + "BGM/Value") + " " + Text(Option + "SFX/Value"));
+            Assert.False(Play.Find(Option + "Wild Music/Button/Check").activeSelf);
+
+            play.Run("call " + Option + "Resolution Dropdown.set_value 0", "click " + Option + "Fullscreen");
+            Assert.Equal("1280 False", Screen.width + " " + Screen.fullScreen);
+            play.Run("call " + Option + "Resolution Dropdown.set_value 2", "click " + Option + "Fullscreen", "key Escape", "frames 1");
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void OptionsRefusedWhileWalkingLeaveTheRealmInformationShown()
+        {
+            new Play("MiniIsland").Run("frames 2", "down W", "frames 3", "key O", "up W", "frames 1");
+            Assert.False(Play.Find("Canvas/Option Panel").activeSelf);
+            Assert.Equal(1f, Play.Find("Canvas/Realm Information").GetComponent<CanvasGroup>().alpha);
+        }
+
+        const string Option = "Canvas/Option Panel/";
+
         static string Text(string path) => Play.Find(path).GetComponent<TMPro.TMP_Text>().text;
     }
 }

@@ -60,6 +60,8 @@ namespace Example
             });
         }
 
+        static GameObject Selected(string path) => Inactive(Add<Image>(path, i => i.sprite = Sprite("Selected")).gameObject);
+
         static void OptionPanel(PublicKeyboardBinding keys, OptionSettingIcon option, MainMenuNavigationKeyboard navigation)
         {
             const string panel = "Canvas/Option Panel";
@@ -73,13 +75,13 @@ namespace Example
             sound.ThisVolumeData = VolumeData();
             sound.BGMVolumeText = Label(panel + "/BGM/Value");
             sound.BGMSlider = Add<Slider>(panel + "/BGM/Slider");
-            sound.BGMSelected = Inactive(Obj(panel + "/BGM/Selected"));
+            sound.BGMSelected = Selected(panel + "/BGM/Selected");
             sound.SFXVolumeText = Label(panel + "/SFX/Value");
             sound.SFXSlider = Add<Slider>(panel + "/SFX/Slider");
-            sound.SFXSelected = Inactive(Obj(panel + "/SFX/Selected"));
+            sound.SFXSelected = Selected(panel + "/SFX/Selected");
             sound.WildNBMonMusicButton = Button(panel + "/Wild Music/Button", sound.EnableDisableWildNBMonMusic);
-            sound.CheckImage = Add<Image>(panel + "/Wild Music/Button/Check");
-            sound.WildMonsterSelected = Inactive(Obj(panel + "/Wild Music/Selected"));
+            sound.CheckImage = Add<Image>(panel + "/Wild Music/Button/Check", i => i.sprite = Sprite("Check"));
+            sound.WildMonsterSelected = Selected(panel + "/Wild Music/Selected");
             sound.CloseButton = Button(panel + "/Close Button", option.CloseCanvas);
             sound.BGMSlider.onValueChanged.AddListener(_ => sound.SliderChange());
             sound.SFXSlider.onValueChanged.AddListener(_ => sound.SliderChange());
