@@ -98,7 +98,7 @@ public class WorldMapCamera : MonoBehaviour
     float clampZ = 200;
     void ScaleClamping()
     {
-        if (CameraObject.orthographicSize > 200 || CameraObject.orthographicSize < 400)
+        if (CameraObject.orthographicSize > 200 && CameraObject.orthographicSize < 400)
         {
             float currentMaxSlider = worldMapSlider.maxValue - CameraObject.orthographicSize;
             clampX = 200 + (currentMaxSlider / 2);

@@ -97,6 +97,34 @@ namespace Tests
             Assert.Equal(1f, Play.Find("Canvas/Realm Information").GetComponent<CanvasGroup>().alpha);
         }
 
+        [Fact]
+        public void MinimapFollowsAndClampsIconsAndTheWorldMapPansZoomsAndResets()
+        {
+            var play = new Play("MiniIsland").Run("frames 2", "hold W 25");
+            var minimap = Play.Find("Minimap Camera").transform.position;
+            Assert.Equal("(10.00, 100.00, 7.00)", minimap.ToString());
+            var icon = Play.Find("Elder/Map Icons/Minimap Icon");
+            Assert.Equal(40f, Vector3.Distance(icon.transform.position, minimap - new Vector3(0, 0.5f, 0)), 2);
+            Assert.Equal("Icon_Question", icon.GetComponent<SpriteRenderer>().sprite.name);
+
+            play.Run("key M", "frames 1", "drag 400 300 300 200", "call Canvas/World Map/Zoom Slider Slider.set_value 250", "frames 1");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.False(Play.Find("Player Character/Canvas & System/Minimap (HNS)").activeSelf);
+            var map = Play.Find("Worldmap Camera");
+            Assert.Equal("(100.00, 500.00, 100.00) 250", map.transform.position + " " + map.GetComponent<Camera>().orthographicSize);
+
+            play.Run("key Mouse1", "frames 1", "key M", "frames 1");
+            Assert.Equal("(0.00, 500.00, 0.00) 500", map.transform.position + " " + map.GetComponent<Camera>().orthographicSize);
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void WorldMapZoomedInByTheWheelKeepsThePanInsideTheGuardedClamp()
+        {
+            new Play("MiniIsland").Run("frames 2", "key M", "wheel 1", "wheel 1", "wheel 1", "wheel 1", "drag 600 500 0 0");
+            Assert.Equal("(300.00, 500.00, 300.00)", Play.Find("Worldmap Camera").transform.position.ToString());
+        }
+
         const string Option = "Canvas/Option Panel/";
 
         static string Text(string path) => Play.Find(path).GetComponent<TMPro.TMP_Text>().text;

@@ -46,6 +46,7 @@ namespace Example
             inventory.RealmInformation = realmInfo.gameObject;
 
             OptionPanel(keys, option, navigation);
+            WorldMap(keys, quests, realmInfo);
         }
 
         static void SubButton(string path, MainMenuNavigationKeyboard navigation, string description, UnityEngine.Events.UnityAction onClick)
@@ -92,6 +93,51 @@ namespace Example
             resolution.resDropdown.onValueChanged.AddListener(resolution.SetResolution);
             resolution.toggleFullscreen = Add<Toggle>(panel + "/Fullscreen");
             resolution.toggleFullscreen.onValueChanged.AddListener(resolution.ToggleFullscreen);
+        }
+
+        /// <summary>The world map (its camera, canvas and zoom slider), the minimap camera that follows
+        /// the player, and an NPC whose map icons the minimap clamps to its edge.</summary>
+        static void WorldMap(PublicKeyboardBinding keys, QuestManager quests, CanvasGroup realmInfo)
+        {
+            var slider = Add<Slider>("Canvas/World Map/Zoom Slider", z => { z.minValue = 100; z.maxValue = 500; z.value = 500; });
+            Add<WorldMapSlider>("Canvas/World Map/Zoom Slider");
+            var mapCamera = Inactive(Obj("Worldmap Camera"));
+            mapCamera.transform.position = new Vector3(0, 500, 0);
+            mapCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
+            Add<WorldMapCamera>("Worldmap Camera", w =>
+            {
+                w.CameraObject = Add<Camera>("Worldmap Camera", c => { c.orthographic = true; c.orthographicSize = 500; });
+                w.worldMapSlider = slider;
+                w.dragSpeed = 1;
+                w.zoomSpeed = 100;
+            });
+            var minimapCamera = Add<Camera>("Minimap Camera", c => { c.orthographic = true; c.orthographicSize = 40; });
+            minimapCamera.gameObject.tag = "Minimap Camera";
+            minimapCamera.transform.position = new Vector3(0, 100, 0);
+            minimapCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
+            minimapCamera.gameObject.AddComponent<MinimapScript>();
+
+            Add<WorldmapManager>("WorldmapManager", m =>
+            {
+                m.KeyBind = keys;
+                m.WorldmapCam = mapCamera;
+                m.MinimapCam = minimapCamera.gameObject;
+                m.WorldMapCanvas = Inactive(Obj("Canvas/World Map"));
+                m.QuestObject = quests.QuestCanvas;
+                m.DialogueObject = Obj("Dialogue Panel/Panel");
+                m.BattleTransitionBG = Obj("[UCanvas]/Battle Transition");
+                m.OptionPanel = Obj("Canvas/Option Panel");
+                m.NBMonUICanvasPanel = Obj("NBMonInventory/Dummy UI Canvas");
+                m.RealmInformation = realmInfo;
+            });
+
+            Obj("Elder").transform.position = new Vector3(300, 0, 200);
+            var indicator = Add<SpriteRenderer>("Elder/Quest Indicator", r => { r.sprite = Sprite("Icon_Question"); r.color = Color.yellow; });
+            var icon = Add<SpriteRenderer>("Elder/Map Icons/Minimap Icon");
+            icon.transform.localPosition = new Vector3(0, 99.5f, 0);
+            icon.gameObject.AddComponent<MinimapIconClamping>().MinimapRadius = 40;
+            Add<SpriteRenderer>("Elder/Map Icons/Worldmap Icon");
+            Add<MinimapIndicator>("Elder", i => { i.QuestIndicator = indicator; i.Child = Obj("Elder/Map Icons"); });
         }
     }
 }
