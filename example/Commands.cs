@@ -43,6 +43,24 @@ namespace Example
                     EngineHost.RunFrame();
                     break;
                 }
+                case "down": Input.Hold(Input.KeyFromName(rest)); break;
+                case "up": Input.Release(Input.KeyFromName(rest)); break;
+                case "drag":
+                {
+                    var v = rest.Split(' ').Select(a => float.Parse(a, CultureInfo.InvariantCulture)).ToArray();
+                    Input.mousePosition = new Vector3(v[0], v[1], 0);
+                    Input.Hold(KeyCode.Mouse0);
+                    EngineHost.RunFrame();
+                    Input.mousePosition = new Vector3(v[2], v[3], 0);
+                    EngineHost.RunFrame();
+                    Input.Release(KeyCode.Mouse0);
+                    EngineHost.RunFrame();
+                    break;
+                }
+                case "wheel":
+                    Input.SetAxis("Mouse ScrollWheel", float.Parse(rest, CultureInfo.InvariantCulture));
+                    EngineHost.RunFrame();
+                    break;
                 case "type":
                 {
                     var args = rest.Split(' ', 2);
@@ -102,6 +120,9 @@ namespace Example
         static void Call(string rest)
         {
             var args = rest.Split(' ');
+            // The path may hold spaces: it ends before the first "Type.Method" word after an object's path.
+            int at = Enumerable.Range(1, args.Length - 1).FirstOrDefault(i => args[i].Contains('.') && EngineHost.FindAny(string.Join(" ", args.Take(i))) != null);
+            if (at > 1) args = new[] { string.Join(" ", args.Take(at)) }.Concat(args.Skip(at)).ToArray();
             var go = Find(args[0]);
             var dot = args[1].LastIndexOf('.');
             var typeName = args[1].Substring(0, dot);
@@ -132,7 +153,8 @@ namespace Example
         /// <summary>Prints an object's state and the texts and values shown under it.</summary>
         public static void Show(GameObject go)
         {
-            Console.WriteLine($"[{Path(go)}] active={go.activeInHierarchy}");
+            Console.WriteLine($"[{Path(go)}] active={go.activeInHierarchy} position={go.transform.position}"
+                + (go.transform.rotation != Quaternion.identity ? $" rotation={go.transform.eulerAngles}" : ""));
             foreach (var t in go.GetComponentsInChildren<Transform>(true))
             {
                 var g = t.gameObject;

@@ -1,4 +1,6 @@
 using System.Linq;
+using Opsive.UltimateCharacterController.Camera;
+using SickscoreGames.HUDNavigationSystem;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -21,5 +23,110 @@ namespace Tests
             Assert.Equal("MiniIsland", SceneManager.GetActiveScene().name);
             Assert.Single(GameObject.FindGameObjectsWithTag("GameManager"));
         }
+
+        [Fact]
+        public void PlayerSpawnsHookedAndIsBackWhereTheBattleStarted()
+        {
+            var play = new Play("MiniIsland").Run("frames 2");
+            var player = GameObject.FindGameObjectWithTag("Player");
+            Assert.Equal(new Vector3(10, 0, 5), player.transform.position);
+            Assert.Same(player, Camera.main.GetComponent<CameraController>().Character);
+            Assert.Same(player.transform, Object.FindObjectOfType<HUDNavigationSystem>().PlayerController);
+
+            play.Run("hold W 10", "call BattleTrigger BattleTrigger.StartGame Wild", "seconds 13");
+            Assert.NotEqual("MiniIsland", SceneManager.GetActiveScene().name);
+            play.Run("call GameManager/BattleTransitionManager BattleTransitionManager.EndBattleLogic", "frames 3");
+            var back = GameObject.FindGameObjectsWithTag("Player").Single();
+            Assert.Equal(new Vector3(10, 0, 5.8f).ToString(), back.transform.position.ToString());
+        }
+
+        [Fact]
+        public void RealmArrowsStepThroughRealmsAndEnterChargesAndLoadsTheRealm()
+        {
+            var play = new Play("EarthPortal").Run("frames 2", "click Canvas/Navigator/Right", "seconds 1.2");
+            Assert.Equal("Ember Peak 2/3", Text("Canvas/Realm Panel/Title") + " " + Text("Canvas/Realm Panel/Position"));
+            Assert.False(Play.Find("Canvas/Realm Panel/Open Box/Enter").activeInHierarchy);
+            Assert.Equal("(20.00, 150.00, 0.00)", Play.Find("Globe/Earth").transform.eulerAngles.ToString());
+            Assert.Equal(1f, Play.Find("Canvas/Navigator/Left").GetComponent<CanvasGroup>().alpha);
+
+            play.Run("click Canvas/Navigator/Left", "click Canvas/Realm Panel/Open Box/Enter", "seconds 1");
+            Assert.Equal("90/100", Text("Canvas/Currency/Energy"));
+            Assert.Equal("Entering Pondry Hills", Text("Canvas/Transition/Loading Text/Text"));
+            play.Run("seconds 6.5");
+            Assert.Equal("MiniIsland", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void PauseMenuStopsTimeOpensTheHighlightedEntryAndIsRefusedWhileWalking()
+        {
+            var play = new Play("MiniIsland").Run("frames 2", "key Tab", "frames 1");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(Play.Find("Canvas/Main Menu BG").activeSelf);
+
+            play.Run("key S", "key S", "key Space", "frames 1");
+            Assert.True(Play.Find("Quest Canvas").activeSelf);
+            Assert.False(PlayerMainMenuButton.MainMenuIsOpen);
+
+            play.Run("key Escape", "frames 1", "down W", "frames 3", "key Tab", "up W", "frames 1");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(PlayerMainMenuButton.MainMenuIsOpen);
+        }
+
+        [Fact]
+        public void OptionsChangeVolumesBySliderAndKeysFlipWildMusicAndSetTheScreen()
+        {
+            var play = new Play("MiniIsland").Run("frames 2", "key O", "frames 1");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal("80% 70%", Text(Option + "BGM/Value") + " " + Text(Option + "SFX/Value"));
+
+            play.Run("call " + Option + "BGM/Slider Slider.set_value 0.5", "key W", "key D", "key S", "key A", "key S", "key Space");
+            Assert.Equal("60% 60%", Text(Option + "BGM/Value") + " " + Text(Option + "SFX/Value"));
+            Assert.False(Play.Find(Option + "Wild Music/Button/Check").activeSelf);
+
+            play.Run("call " + Option + "Resolution Dropdown.set_value 0", "click " + Option + "Fullscreen");
+            Assert.Equal("1280 False", Screen.width + " " + Screen.fullScreen);
+            play.Run("call " + Option + "Resolution Dropdown.set_value 2", "click " + Option + "Fullscreen", "key Escape", "frames 1");
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void OptionsRefusedWhileWalkingLeaveTheRealmInformationShown()
+        {
+            new Play("MiniIsland").Run("frames 2", "down W", "frames 3", "key O", "up W", "frames 1");
+            Assert.False(Play.Find("Canvas/Option Panel").activeSelf);
+            Assert.Equal(1f, Play.Find("Canvas/Realm Information").GetComponent<CanvasGroup>().alpha);
+        }
+
+        [Fact]
+        public void MinimapFollowsAndClampsIconsAndTheWorldMapPansZoomsAndResets()
+        {
+            var play = new Play("MiniIsland").Run("frames 2", "hold W 25");
+            var minimap = Play.Find("Minimap Camera").transform.position;
+            Assert.Equal("(10.00, 100.00, 7.00)", minimap.ToString());
+            var icon = Play.Find("Elder/Map Icons/Minimap Icon");
+            Assert.Equal(40f, Vector3.Distance(icon.transform.position, minimap - new Vector3(0, 0.5f, 0)), 2);
+            Assert.Equal("Icon_Question", icon.GetComponent<SpriteRenderer>().sprite.name);
+
+            play.Run("key M", "frames 1", "drag 400 300 300 200", "call Canvas/World Map/Zoom Slider Slider.set_value 250", "frames 1");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.False(Play.Find("Player Character/Canvas & System/Minimap (HNS)").activeSelf);
+            var map = Play.Find("Worldmap Camera");
+            Assert.Equal("(100.00, 500.00, 100.00) 250", map.transform.position + " " + map.GetComponent<Camera>().orthographicSize);
+
+            play.Run("key Mouse1", "frames 1", "key M", "frames 1");
+            Assert.Equal("(0.00, 500.00, 0.00) 500", map.transform.position + " " + map.GetComponent<Camera>().orthographicSize);
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void WorldMapZoomedInByTheWheelKeepsThePanInsideTheGuardedClamp()
+        {
+            new Play("MiniIsland").Run("frames 2", "key M", "wheel 1", "wheel 1", "wheel 1", "wheel 1", "drag 600 500 0 0");
+            Assert.Equal("(300.00, 500.00, 300.00)", Play.Find("Worldmap Camera").transform.position.ToString());
+        }
+
+        const string Option = "Canvas/Option Panel/";
+
+        static string Text(string path) => Play.Find(path).GetComponent<TMPro.TMP_Text>().text;
     }
 }
