@@ -51,6 +51,7 @@ namespace Example
                     break;
                 }
                 case "click": Click(Find(rest)); break;
+                case "rclick": Click(Find(rest), PointerEventData.InputButton.Right); break;
                 case "hover": Pointer<IPointerEnterHandler>(Find(rest), (h, e) => h.OnPointerEnter(e)); break;
                 case "exit": Pointer<IPointerExitHandler>(Find(rest), (h, e) => h.OnPointerExit(e)); break;
                 case "enter":
@@ -70,15 +71,29 @@ namespace Example
         }
 
         public static GameObject Find(string path)
-            => EngineHost.FindAny(path) ?? throw new ArgumentException("no object at " + path);
+            => (path.Contains('#') ? FindNth(path) : EngineHost.FindAny(path)) ?? throw new ArgumentException("no object at " + path);
+
+        /// <summary>A path whose parts may end in #N: the N-th child of that name (Slots/ItemSlot(Clone)#2).</summary>
+        static GameObject FindNth(string path)
+        {
+            var parts = path.Trim('/').Split('/');
+            var t = EngineHost.FindAny(parts[0])?.transform;
+            for (int i = 1; t != null && i < parts.Length; i++)
+            {
+                var name = parts[i].Split('#');
+                int n = name.Length > 1 ? int.Parse(name[1]) : 1;
+                t = t.Cast<Transform>().Where(c => c.name == name[0]).Skip(n - 1).FirstOrDefault();
+            }
+            return t?.gameObject;
+        }
 
         static Collider Collider(string path)
             => Find(path).GetComponent<Collider>() ?? throw new ArgumentException(path + " has no collider");
 
-        public static void Click(GameObject go)
+        public static void Click(GameObject go, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
         {
             if (!go.activeInHierarchy) throw new InvalidOperationException(go.name + " is not shown");
-            var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, pointerPress = go };
+            var data = new PointerEventData(EventSystem.current) { button = button, pointerPress = go };
             foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
             foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
             foreach (var h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
@@ -123,7 +138,8 @@ namespace Example
         /// <summary>Prints an object's state and the texts and values shown under it.</summary>
         public static void Show(GameObject go)
         {
-            Console.WriteLine($"[{Path(go)}] active={go.activeInHierarchy}");
+            var position = go.transform.position == Vector3.zero ? "" : $" position={go.transform.position}";
+            Console.WriteLine($"[{Path(go)}] active={go.activeInHierarchy}{position}");
             foreach (var t in go.GetComponentsInChildren<Transform>(true))
             {
                 var g = t.gameObject;
@@ -141,6 +157,7 @@ namespace Example
                         case CanvasGroup group: state.Add($"alpha={group.alpha}"); break;
                         case Button button when !button.interactable: state.Add("disabled"); break;
                         case Image image when image.sprite != null: state.Add($"sprite={image.sprite.name}"); break;
+                        case AudioSource audio when audio.isPlaying && audio.clip != null: state.Add($"playing={audio.clip.name}"); break;
                     }
                 }
                 if (state.Count > 0) Console.WriteLine($"  {Path(g)}: {string.Join(" ", state)}");

@@ -321,6 +321,7 @@ public class NBMonUICanvas_Manager : MonoBehaviour
             else
             {
                 SwitchingMode = false;
+                ReadyToSwitch = false;
                 NBMonSwitchingButton.GetComponent<Image>().sprite = WantToSwitchSprite;
                 SwitchingLog.SetActive(false);
                 SwitchtingLogText.text = string.Empty;
@@ -496,11 +497,13 @@ public class NBMonUICanvas_Manager : MonoBehaviour
             SpeciesText.text = MonsterInfo.monsterName;
         }
 
-        // Mutation_Content is set only when the monster has a mutation and is never cleared, so a
-        // non-mutated monster keeps the text from the last monster shown.
         if (ThisPlayerTeamManager.teamList[SelectedNBMonIndex].MutationAcquired == true)
         {
             Mutation_Content.text = "Yes";
+        }
+        else
+        {
+            Mutation_Content.text = "No";
         }
 
         if (ThisPlayerTeamManager.teamList[SelectedNBMonIndex].gender == NBMonProperties.Gender.Male)
@@ -1662,10 +1665,8 @@ public class NBMonUICanvas_Manager : MonoBehaviour
 
                 if (newButton_NOTHARDCODED < 2)
                 {
-                    // From the top row, wraps to the bottom row: with 6 visible labels, index 0
-                    // maps to 5 and index 1 maps to 6, which the modulo below folds back to 0. The
-                    // result depends on how many labels are visible, not only on the column.
-                    newButton_NOTHARDCODED = buttonscount_NOTHARDCODED - 1 + newButton_NOTHARDCODED;
+                    // From the top row, wraps to the lowest visible label in the same column.
+                    newButton_NOTHARDCODED += (buttonscount_NOTHARDCODED - 1 - newButton_NOTHARDCODED) / 2 * 2;
                     if (newButton_NOTHARDCODED >= buttonscount_NOTHARDCODED)
                     {
                         newButton_NOTHARDCODED = newButton_NOTHARDCODED % 2;
@@ -1770,6 +1771,8 @@ public class NBMonUICanvas_Manager : MonoBehaviour
             {
                 //in the freely learnable skill list
                 //hidden skills must be taken out of the list
+                allAvailableSkills = new List<GameObject>(AvailableSkills);
+                allAvailableSkills.AddRange(AvailableSkills_InheritedOne);
                 for (int i = allAvailableSkills.Count, j = 0; j < i; j++)
                 {
                     if (allAvailableSkills[j].activeSelf == false)

@@ -10,6 +10,8 @@ namespace Example
             EngineHost.RegisterScene("Login", Login);
             EngineHost.RegisterScene("MiniIsland", MiniIsland);
             EngineHost.RegisterScene("TurnBased", TurnBased);
+            EngineHost.RegisterScene("NBMonUICanvas", NBMonUICanvas);
+            EngineHost.RegisterScene("MenuWorldTest", MenuWorldTest);
         }
     }
 }

@@ -27,7 +27,12 @@ namespace UnityEngine.SceneManagement
         internal static void RaiseLoaded(Scene scene, LoadSceneMode mode)
         {
             if (mode == LoadSceneMode.Single) activeOverride = null;
-            sceneLoaded?.Invoke(scene, mode);
+            // As in Unity, a handler that throws is logged and the others still run.
+            foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded?.GetInvocationList() ?? new System.Delegate[0])
+            {
+                try { handler(scene, mode); }
+                catch (System.Exception e) { Debug.LogException(e); }
+            }
         }
 
         public static Scene GetActiveScene() => new Scene(activeOverride ?? EngineHost.ActiveScene);

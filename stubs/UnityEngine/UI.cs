@@ -49,7 +49,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (isActiveAndEnabled && interactable) onClick.Invoke();
+            if (isActiveAndEnabled && interactable && eventData.button == PointerEventData.InputButton.Left) onClick.Invoke();
         }
     }
 
