@@ -33,10 +33,13 @@ namespace Tests
 
             Assert.Equal("MenuWorldTest", SceneManager.GetActiveScene().name);
             Assert.Equal(30.8f, Example.Commands.Find("Player Character").transform.position.z, 3);
-            string saved = null;
-            PlayFabClientAPI.GetUserData(new GetUserDataRequest(), r => saved = r.Data["CurrentPlayerTeam"].Value, null);
-            play.Run("frames 1");
-            Assert.Equal(new[] { "Sprout", "Blaze", "Bubbles", "Zap" }, JsonConvert.DeserializeObject<NBMonDataSave[]>(saved).Select(m => m.nickName));
+            GetUserDataResult saved = null;
+            PlayFabClientAPI.GetUserData(new GetUserDataRequest(), r => saved = r, null);
+            play.Run("frames 1", "click Canvas & System/TeamButton", "frames 1");
+            Assert.Equal(new[] { "Sprout", "Blaze", "Bubbles", "Zap" }, JsonConvert.DeserializeObject<NBMonDataSave[]>(saved.Data["CurrentPlayerTeam"].Value).Select(m => m.nickName));
+            Assert.Equal("Fern", JsonConvert.DeserializeObject<NBMonDataSave[]>(saved.Data["StellaPC"].Value)[0].nickName);
+            Assert.Equal("Scales", JsonConvert.DeserializeObject<NBMonDataSave[]>(saved.Data["StellaBlockChainPC"].Value)[0].nickName);
+            Assert.Equal("Sprout", Text("Canvas & System/PlayerCanvas/Team/Label/Name"));
         }
 
         [Fact]
@@ -105,8 +108,12 @@ namespace Tests
             const string slots = P + "Pages/Items/Slots/ItemSlot(Clone)";
             play.Run($"click {slots}#1", $"click {P}Labels/Label1");
             Assert.Contains("it has no effect", Text(P + "Pages/Items/Tooltip/Description"));
+            // Escape cancels the use and leaves the menu open.
+            play.Run("key Escape", $"click {P}Labels/Label0", "frames 1");
+            Assert.False(Data.SharedFlags.NBMonUISceneBlackScreen);
+            Assert.Equal(70, Data.PlayerTeam.teamList[0].hp);
 
-            play.Run($"click {P}Labels/Label0", "frames 1");
+            play.Run($"click {slots}#1", $"click {P}Labels/Label0", "frames 1");
             var bubbles = Data.PlayerTeam.teamList[0];
             Assert.Equal(100, bubbles.hp);
             Assert.Empty(bubbles.statusEffectList);
