@@ -17,6 +17,7 @@ namespace Tests
         {
             EngineHost.Reset();
             PlayFab.PlayFabServerState.Reset();
+            Example.MenuData.Reset();
             Example.Scenes.RegisterAll();
             Example.Accounts.Seed();
             Console.SetOut(log);

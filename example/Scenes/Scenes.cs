@@ -19,6 +19,8 @@ namespace Example
             EngineHost.RegisterScene("WebBreeding", WebBreeding);
             EngineHost.RegisterScene("LocalSave", LocalSave);
             EngineHost.RegisterScene("DevTools", DevTools);
+            EngineHost.RegisterScene("NBMonUICanvas", NBMonUICanvas);
+            EngineHost.RegisterScene("MenuWorldTest", MenuWorldTest);
         }
     }
 }

@@ -27,9 +27,12 @@ namespace UnityEngine.SceneManagement
         internal static void RaiseLoaded(Scene scene, LoadSceneMode mode)
         {
             if (mode == LoadSceneMode.Single) activeOverride = null;
-            // As in Unity, an exception in a handler is logged and the frame goes on.
-            try { sceneLoaded?.Invoke(scene, mode); }
-            catch (System.Exception e) { Debug.LogException(e); }
+            // As in Unity, a handler that throws is logged and the others still run.
+            foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded?.GetInvocationList() ?? new System.Delegate[0])
+            {
+                try { handler(scene, mode); }
+                catch (System.Exception e) { Debug.LogException(e); }
+            }
         }
 
         public static Scene GetActiveScene() => new Scene(activeOverride ?? EngineHost.ActiveScene);
