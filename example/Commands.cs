@@ -55,10 +55,17 @@ namespace Example
                 case "exit": Pointer<IPointerExitHandler>(Find(rest), (h, e) => h.OnPointerExit(e)); break;
                 case "enter":
                 {
-                    var args = rest.Split(' ');
-                    EngineHost.Enter(Collider(args[0]), Collider(args[1]));
+                    var (a, b) = TwoPaths(rest);
+                    EngineHost.Enter(Collider(a), Collider(b));
                     break;
                 }
+                case "leave":
+                {
+                    var (a, b) = TwoPaths(rest);
+                    EngineHost.Exit(Collider(a), Collider(b));
+                    break;
+                }
+                case "lua": PixelCrushers.DialogueSystem.Lua.Run(rest); break;
                 case "call": Call(rest); break;
                 case "show": Show(Find(rest)); break;
                 case "scene":
@@ -71,6 +78,18 @@ namespace Example
 
         public static GameObject Find(string path)
             => EngineHost.FindAny(path) ?? throw new ArgumentException("no object at " + path);
+
+        /// <summary>Two paths a space apart; a path may hold spaces ("Player Character/Colliders/Capsule").</summary>
+        static (string, string) TwoPaths(string rest)
+        {
+            var words = rest.Split(' ');
+            for (int i = 1; i < words.Length; i++)
+            {
+                string a = string.Join(" ", words.Take(i)), b = string.Join(" ", words.Skip(i));
+                if (EngineHost.FindAny(a) != null && EngineHost.FindAny(b) != null) return (a, b);
+            }
+            return (words[0], string.Join(" ", words.Skip(1)));
+        }
 
         static Collider Collider(string path)
             => Find(path).GetComponent<Collider>() ?? throw new ArgumentException(path + " has no collider");
@@ -93,6 +112,9 @@ namespace Example
         static void Call(string rest)
         {
             var args = rest.Split(' ');
+            // A path may hold spaces ("Battle Manager"): it runs up to the Type.Method word.
+            int at = System.Array.FindIndex(args, 1, a => a.Contains('.') && EngineHost.FindAny(string.Join(" ", args.Take(System.Array.IndexOf(args, a)))) != null);
+            if (at > 1) args = new[] { string.Join(" ", args.Take(at)) }.Concat(args.Skip(at)).ToArray();
             var go = Find(args[0]);
             var dot = args[1].LastIndexOf('.');
             var typeName = args[1].Substring(0, dot);
@@ -123,7 +145,8 @@ namespace Example
         /// <summary>Prints an object's state and the texts and values shown under it.</summary>
         public static void Show(GameObject go)
         {
-            Console.WriteLine($"[{Path(go)}] active={go.activeInHierarchy} position={go.transform.position}");
+            Console.WriteLine($"[{Path(go)}] active={go.activeInHierarchy} position={go.transform.position}"
+                + (go.transform.rotation != Quaternion.identity ? $" rotation={go.transform.eulerAngles}" : ""));
             foreach (var t in go.GetComponentsInChildren<Transform>(true))
             {
                 var g = t.gameObject;
@@ -133,19 +156,31 @@ namespace Example
                 {
                     switch (c)
                     {
-                        case TMP_Text text when text.text.Length > 0: state.Add($"\"{text.text}\""); break;
+                        case TMP_Text text when text.text.Length > 0: state.Add($"\"{text.text}\"" + (text.fontSize == 0 ? " size=0" : "")); break;
+                        case TextMesh text when text.text.Length > 0: state.Add($"\"{text.text}\""); break;
                         case Text text when text.text.Length > 0: state.Add($"\"{text.text}\""); break;
                         case TMP_InputField field: state.Add($"input=\"{field.text}\""); break;
                         case Slider slider: state.Add($"value={slider.value}"); break;
                         case Toggle toggle: state.Add($"on={toggle.isOn}"); break;
                         case CanvasGroup group: state.Add($"alpha={group.alpha}"); break;
                         case Button button when !button.interactable: state.Add("disabled"); break;
+                        case Image image when image.fillAmount < 1: state.Add($"fill={image.fillAmount:0.##}"); break;
+                        case AudioSource audio when audio.clip != null: state.Add($"clip={audio.clip.name} volume={audio.volume:0.##}" + (audio.isPlaying ? " playing" : "")); break;
+                        case UnityEngine.Rendering.Volume volume when volume.profile != null: state.Add(string.Join(" ", volume.profile.components.Select(Effect))); break;
+                        case ParticleSystem particles: state.Add(particles.isPlaying ? "particles playing" : "particles stopped"); break;
+                        case UtilityCursor _: state.Add($"cursor visible={Cursor.visible} lock={Cursor.lockState}"); break;
                         case Image image when image.sprite != null: state.Add($"sprite={image.sprite.name}"); break;
                     }
                 }
                 if (state.Count > 0) Console.WriteLine($"  {Path(g)}: {string.Join(" ", state)}");
             }
         }
+
+        /// <summary>A post-processing effect and the values of its parameters.</summary>
+        static string Effect(UnityEngine.Rendering.VolumeComponent effect)
+            => effect.name + "(" + string.Join(" ", effect.GetType().GetProperties().Select(p => (p.Name, parameter: p.GetValue(effect)))
+                .Where(p => p.parameter?.GetType().GetProperty("value") != null)
+                .Select(p => p.Name + "=" + string.Format(CultureInfo.InvariantCulture, "{0:0.##}", p.parameter.GetType().GetProperty("value").GetValue(p.parameter)))) + ")";
 
         public static string Path(GameObject go)
         {

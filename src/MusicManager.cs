@@ -153,7 +153,7 @@ public class MusicManager : MonoBehaviour
     
     /// <summary>
     /// Fades the Music track out over FadeoutTimer real seconds, swaps in the named clip, and fades
-    /// back in over half a second to the saved music volume.
+    /// back in over half a second to the working volume (lowered while sneaking or in a menu).
     /// </summary>
     public IEnumerator FadeInMusic(string musicName)
     {
@@ -181,7 +181,7 @@ public class MusicManager : MonoBehaviour
                 MMSoundManagerSoundPlayEvent.Trigger(currentMusic.MusicClip, defaultMusicOption);
                 if (OldCurrentMusic != null)
                 {
-                    MMSoundManagerTrackFadeEvent.Trigger(MMSoundManager.MMSoundManagerTracks.Music, 0.5f, BGMSFXVolumeData.BGMVolumeData, new MMTweenType(MMTween.MMTweenCurve.EaseInCubic));
+                    MMSoundManagerTrackFadeEvent.Trigger(MMSoundManager.MMSoundManagerTracks.Music, 0.5f, Volume, new MMTweenType(MMTween.MMTweenCurve.EaseInCubic));
                 }
                 ThisMMSoundChildHandler.FindChild();
                 break;
@@ -210,6 +210,8 @@ public class MusicManager : MonoBehaviour
             }
         }
     }
+
+    public void PlaySFX(string sfxName) => PlaySFX(sfxName, Vector3.zero);
 
     public void PlayNPCVoice(string voiceName)
     {
@@ -246,6 +248,7 @@ public class MusicManager : MonoBehaviour
     public void StopCurrentMusic()
     {
         MMSoundManagerAllSoundsControlEvent.Trigger(MMSoundManagerAllSoundsControlEventTypes.Stop);
+        currentMusic = new MusicData();
     }
     #endregion
     
@@ -264,7 +267,7 @@ public class MusicManager : MonoBehaviour
         // Register the PlayMusic function so it can be used in Lua code:
         Lua.RegisterFunction("PlayMusic", this, SymbolExtensions.GetMethodInfo(() => PlayMusic(string.Empty)));
         // Register the PlaySFX function so it can be used in Lua code:
-        Lua.RegisterFunction("PlaySFX", this, SymbolExtensions.GetMethodInfo(() => PlaySFX(string.Empty, new Vector3(0,0,0))));
+        Lua.RegisterFunction("PlaySFX", this, SymbolExtensions.GetMethodInfo(() => PlaySFX(string.Empty)));
         Lua.RegisterFunction("PlayNPCVoice", this, SymbolExtensions.GetMethodInfo(() => PlayNPCVoice(string.Empty)));
         Lua.RegisterFunction("PlayNBMonVoice", this, SymbolExtensions.GetMethodInfo(() => PlayNBMonVoice(string.Empty)));
     }

@@ -49,7 +49,8 @@ namespace PixelCrushers.DialogueSystem
         internal static Table Table(string name) => Environment.Globals.Get(name).Table;
 
         /// <summary>Makes method on target callable from Lua as functionName; Lua's arguments are
-        /// converted to the method's parameter types.</summary>
+        /// converted to the method's parameter types. Lua carries only strings, numbers and
+        /// booleans, so a call to a method with a parameter of another type (a Vector3) fails.</summary>
         public static void RegisterFunction(string functionName, object target, MethodInfo method)
         {
             var parameters = method.GetParameters();
@@ -57,7 +58,12 @@ namespace PixelCrushers.DialogueSystem
             {
                 var values = new object[parameters.Length];
                 for (int i = 0; i < parameters.Length; i++)
+                {
+                    var type = parameters[i].ParameterType;
+                    if (type != typeof(string) && type != typeof(object) && !type.IsPrimitive)
+                        throw new ScriptRuntimeException(functionName + ": a Lua value cannot be passed as " + type.Name);
                     values[i] = i < args.Count && !args[i].IsNil() ? args[i].ToObject(parameters[i].ParameterType) : null;
+                }
                 return DynValue.FromObject(environment, method.Invoke(target, values));
             });
         }

@@ -66,7 +66,14 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
             => EngineHost.FindObjects(typeof(T), includeInactive).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) => EngineHost.FindObjects(type, false).ToArray();
+        /// <summary>As in Unity, the array is made of the type asked for, so it casts to that array type.</summary>
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var found = EngineHost.FindObjects(type, false).ToArray();
+            var array = (Object[])Array.CreateInstance(type, found.Length);
+            found.CopyTo(array, 0);
+            return array;
+        }
     }
 
     public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
