@@ -146,7 +146,8 @@ namespace Example
         public static void Show(GameObject go)
         {
             Console.WriteLine($"[{Path(go)}] active={go.activeInHierarchy} position={go.transform.position}"
-                + (go.transform.rotation != Quaternion.identity ? $" rotation={go.transform.eulerAngles}" : ""));
+                + (go.transform.rotation != Quaternion.identity ? $" rotation={go.transform.eulerAngles}" : "")
+                + (go.transform.localScale != Vector3.one ? $" scale={go.transform.localScale}" : ""));
             foreach (var t in go.GetComponentsInChildren<Transform>(true))
             {
                 var g = t.gameObject;

@@ -78,8 +78,7 @@ public class AbilityEnergyBridge : MonoBehaviour
                 energyConsumptionAbility = PlayerManagerPrefab.instances.characterController.GetComponent<UltimateCharacterLocomotion>().GetAbility<EnergyConsumption>();
             }
         }
-        // The hide coroutine object is created once and reused. StopCoroutine works only on this
-        // same object, and a finished enumerator does not run again when restarted.
+        // StopCoroutine works only on the started object, so each hide keeps its own in UnshowUICourotine.
         ShowUICourotine = ShowUI(firstTimeDelayTime);
         UnshowUICourotine = UnshowUI(unshowDelayTime);
     }
@@ -175,8 +174,7 @@ public class AbilityEnergyBridge : MonoBehaviour
             if (memoryVariable == false)
             {
                 memoryVariable = true;
-                firstDelayShowDone = false;
-                StartCoroutine(UnshowUICourotine);
+                StartCoroutine(UnshowUICourotine = UnshowUI(unshowDelayTime));
             }
         }
         else

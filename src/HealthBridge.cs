@@ -49,7 +49,7 @@ public class HealthBridge : MonoBehaviour
     {
         subCanvasGroup = subBar.GetComponent<CanvasGroup>();
 
-        // These stored instances are never started; the calls below create fresh coroutines.
+        // ShowUICourotine is never started; UnshowUICourotine is replaced by each hide that starts.
         ShowUICourotine = ShowUI(firstTimeDelayTime);
         UnshowUICourotine = UnshowUI(unshowDelayTime);
     }
@@ -113,16 +113,13 @@ public class HealthBridge : MonoBehaviour
             if (memoryVariable != true)
             {
                 memoryVariable = true;
-                firstDelayShowDone = false;
-                StartCoroutine(UnshowUI(unshowDelayTime));
+                StartCoroutine(UnshowUICourotine = UnshowUI(unshowDelayTime));
             }
         }
         else
         {
             memoryVariable = false;
-            // This stops a newly created enumerator, not the one that was started, so a pending
-            // UnshowUI still runs.
-            StopCoroutine(UnshowUI(unshowDelayTime));
+            StopCoroutine(UnshowUICourotine);
         }
     }
 

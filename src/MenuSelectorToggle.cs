@@ -12,12 +12,10 @@ public class MenuSelectorToggle : MonoBehaviour
 
     }
 
-    /// <summary>
-    /// Only reads the selector's state into the field and never changes the object's active state.
-    /// </summary>
     public void toggleSelector()
     {
         toggler = !Selector.activeSelf;
+        Selector.SetActive(toggler);
 
     }
 

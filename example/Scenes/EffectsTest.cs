@@ -38,9 +38,9 @@ namespace Example
                 g.ThisButtonDescription = "Use one of this NBMon's skills.";
             });
 
-            var toggle = Add<MenuSelectorToggle>("Menu/Team", t => t.Selector = Inactive(Obj("Menu/Team/Selector")));
+            var toggle = Add<MenuSelectorToggle>("Menu/Team", t => t.Selector = Selector("Menu/Team/Selector"));
             Button("Menu/Team", toggle.toggleSelector);
-            var simple = Add<MenuSelectorToggleSimple>("Menu/Items", t => t.Selector = Inactive(Obj("Menu/Items/Selector")));
+            var simple = Add<MenuSelectorToggleSimple>("Menu/Items", t => t.Selector = Selector("Menu/Items/Selector"));
             Button("Menu/Items", simple.toggleSelector);
 
             Add<CFX_InspectorHelp>("Effects", h => { h.Title = "Effects"; h.HelpText = "Looped fire stops, bursts clean up."; });
@@ -58,5 +58,7 @@ namespace Example
             Set(cursor, "cursorUnlocked", true);
             Set(cursor, "triggerOnStart", true);
         }
+
+        static GameObject Selector(string path) => Inactive(Add<UnityEngine.UI.Image>(path, i => i.sprite = Sprite("Selector")).gameObject);
     }
 }

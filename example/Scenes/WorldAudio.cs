@@ -17,6 +17,7 @@ namespace Example
         {
             var music = Obj("GameManager/Music Manager").GetComponent<MusicManager>();
             // Every track plays under the music option's ID, and a track is stopped by its entry's id.
+            music.musicDatas.AddRange(Sounds(("Festival", 60f)));
             foreach (var track in music.musicDatas) track.id = 1;
             music.sfxDatas.AddRange(Sounds(("Waterfall", 3f), ("Throw", 0.5f), ("Ball Impact", 0.5f), ("Roll Voice", 0.5f), ("Roll", 0.5f), ("Player Death", 1f)));
             music.npcVoiceDatas = Sounds(("Elder Greeting", 1f));
