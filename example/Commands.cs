@@ -169,6 +169,8 @@ namespace Example
                         case AudioSource audio when audio.clip != null: state.Add($"clip={audio.clip.name} volume={audio.volume:0.##}" + (audio.isPlaying ? " playing" : "")); break;
                         case UnityEngine.Rendering.Volume volume when volume.profile != null: state.Add(string.Join(" ", volume.profile.components.Select(Effect))); break;
                         case ParticleSystem particles: state.Add(particles.isPlaying ? "particles playing" : "particles stopped"); break;
+                        case GrassInteractorFind _ when Shader.GetGlobalVectorArray("_PositionMoving2") is Vector4[] moving:
+                            state.Add($"grass interactors={Shader.GetGlobalFloat("_InteractorsLength")} first at ({moving[0].x:0.##}, {moving[0].y:0.##}, {moving[0].z:0.##})"); break;
                         case UtilityCursor _: state.Add($"cursor visible={Cursor.visible} lock={Cursor.lockState}"); break;
                         case Image image when image.sprite != null: state.Add($"sprite={image.sprite.name}"); break;
                     }

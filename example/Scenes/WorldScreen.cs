@@ -39,7 +39,7 @@ namespace Example
             Add<NPC3DText>("NPCs/Elder", n =>
             {
                 n.NPCName = "Elder Rowan";
-                n.DistanceToDisappear = 6;
+                n.DistanceToDisappear = 4.5f;
                 n.NPC3DTextObject = Obj("NPCs/Elder/Name 3D");
                 n.ThisNPC3DText = Add<TextMesh>("NPCs/Elder/Name 3D");
                 n.NPC3DDescriptionTextObject = Inactive(Obj("NPCs/Elder/Name 3D/Title"));

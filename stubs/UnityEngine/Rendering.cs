@@ -15,6 +15,7 @@ namespace UnityEngine
         public static void SetGlobalVectorArray(string name, List<Vector4> values) => globals[name] = values.ToArray();
         public static void SetGlobalVectorArray(string name, Vector4[] values) => globals[name] = values;
         public static float GetGlobalFloat(string name) => globals.TryGetValue(name, out var v) && v is float f ? f : 0f;
+        public static Vector4[] GetGlobalVectorArray(string name) => globals.TryGetValue(name, out var v) && v is Vector4[] a ? a : null;
     }
 
     public class Renderer : Component
