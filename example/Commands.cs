@@ -74,8 +74,14 @@ namespace Example
                 case "exit": Pointer<IPointerExitHandler>(Find(rest), (h, e) => h.OnPointerExit(e)); break;
                 case "enter":
                 {
-                    var args = rest.Split(' ');
-                    EngineHost.Enter(Collider(args[0]), Collider(args[1]));
+                    var (a, b) = TwoPaths(rest);
+                    EngineHost.Enter(Collider(a), Collider(b));
+                    break;
+                }
+                case "leave":
+                {
+                    var (a, b) = TwoPaths(rest);
+                    EngineHost.Exit(Collider(a), Collider(b));
                     break;
                 }
                 case "call": Call(rest); break;
@@ -112,6 +118,18 @@ namespace Example
                 t = t.Cast<Transform>().Where(c => c.name == name[0]).Skip(n - 1).FirstOrDefault();
             }
             return t?.gameObject;
+        }
+
+        /// <summary>Two paths a space apart; a path may hold spaces ("Player Character/Colliders/Capsule").</summary>
+        static (string, string) TwoPaths(string rest)
+        {
+            var words = rest.Split(' ');
+            for (int i = 1; i < words.Length; i++)
+            {
+                string a = string.Join(" ", words.Take(i)), b = string.Join(" ", words.Skip(i));
+                if (EngineHost.FindAny(a) != null && EngineHost.FindAny(b) != null) return (a, b);
+            }
+            return (words[0], string.Join(" ", words.Skip(1)));
         }
 
         static Collider Collider(string path)
@@ -169,7 +187,8 @@ namespace Example
         public static void Show(GameObject go)
         {
             Console.WriteLine($"[{Path(go)}] active={go.activeInHierarchy} position={go.transform.position}"
-                + (go.transform.rotation != Quaternion.identity ? $" rotation={go.transform.eulerAngles}" : ""));
+                + (go.transform.rotation != Quaternion.identity ? $" rotation={go.transform.eulerAngles}" : "")
+                + (go.transform.localScale != Vector3.one ? $" scale={go.transform.localScale}" : ""));
             foreach (var t in go.GetComponentsInChildren<Transform>(true))
             {
                 var g = t.gameObject;
@@ -179,15 +198,22 @@ namespace Example
                 {
                     switch (c)
                     {
-                        case TMP_Text text when text.text.Length > 0: state.Add($"\"{text.text}\""); break;
+                        case TMP_Text text when text.text.Length > 0: state.Add($"\"{text.text}\"" + (text.fontSize == 0 ? " size=0" : "")); break;
+                        case TextMesh text when text.text.Length > 0: state.Add($"\"{text.text}\""); break;
                         case Text text when text.text.Length > 0: state.Add($"\"{text.text}\""); break;
                         case TMP_InputField field: state.Add($"input=\"{field.text}\""); break;
                         case Slider slider: state.Add($"value={slider.value}"); break;
                         case Toggle toggle: state.Add($"on={toggle.isOn}"); break;
                         case CanvasGroup group: state.Add($"alpha={group.alpha}"); break;
                         case Button button when !button.interactable: state.Add("disabled"); break;
+                        case Image image when image.fillAmount < 1: state.Add($"fill={image.fillAmount:0.##}"); break;
+                        case AudioSource audio when audio.clip != null: state.Add($"clip={audio.clip.name} volume={audio.volume:0.##}" + (audio.isPlaying ? " playing" : "")); break;
+                        case UnityEngine.Rendering.Volume volume when volume.profile != null: state.Add(string.Join(" ", volume.profile.components.Select(Effect))); break;
+                        case ParticleSystem particles: state.Add(particles.isPlaying ? "particles playing" : "particles stopped"); break;
+                        case GrassInteractorFind _ when Shader.GetGlobalVectorArray("_PositionMoving2") is Vector4[] moving:
+                            state.Add($"grass interactors={Shader.GetGlobalFloat("_InteractorsLength")} first at ({moving[0].x:0.##}, {moving[0].y:0.##}, {moving[0].z:0.##})"); break;
+                        case UtilityCursor _: state.Add($"cursor visible={Cursor.visible} lock={Cursor.lockState}"); break;
                         case Image image when image.sprite != null: state.Add($"sprite={image.sprite.name}"); break;
-                        case AudioSource audio when audio.isPlaying && audio.clip != null: state.Add($"playing={audio.clip.name}"); break;
                     }
                 }
                 if (state.Count > 0) Console.WriteLine($"  {Path(g)}: {string.Join(" ", state)}");
@@ -229,6 +255,12 @@ namespace Example
             }
             return json.ToString(Newtonsoft.Json.Formatting.None);
         }
+
+        /// <summary>A post-processing effect and the values of its parameters.</summary>
+        static string Effect(UnityEngine.Rendering.VolumeComponent effect)
+            => effect.name + "(" + string.Join(" ", effect.GetType().GetProperties().Select(p => (p.Name, parameter: p.GetValue(effect)))
+                .Where(p => p.parameter?.GetType().GetProperty("value") != null)
+                .Select(p => p.Name + "=" + string.Format(CultureInfo.InvariantCulture, "{0:0.##}", p.parameter.GetType().GetProperty("value").GetValue(p.parameter)))) + ")";
 
         public static string Path(GameObject go)
         {

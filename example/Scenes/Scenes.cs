@@ -21,6 +21,7 @@ namespace Example
             EngineHost.RegisterScene("DevTools", DevTools);
             EngineHost.RegisterScene("NBMonUICanvas", NBMonUICanvas);
             EngineHost.RegisterScene("MenuWorldTest", MenuWorldTest);
+            EngineHost.RegisterScene("EffectsTest", EffectsTest);
         }
     }
 }
