@@ -146,7 +146,9 @@ public class BattleManager : MonoBehaviour
         }
 
 
-        PlayFabAccountManager.SetupTeamAzure();
+        // Without a PlayFab login the battle is set up on the client (the offline branches below).
+        if (string.IsNullOrEmpty(PlayFabSettings.staticPlayer.EntityId)) SetupBattleInClient();
+        else PlayFabAccountManager.SetupTeamAzure();
     }
     
     /// <summary>

@@ -34,8 +34,13 @@ public class PlayFabAccountManager : MonoBehaviour
 
     void Start()
     {        
-        // An existing entity id means a session is already active, so login is skipped.
-        if(string.IsNullOrEmpty(PlayFabSettings.staticPlayer.EntityId))
+        // An existing entity id means a session is already active, so login is skipped; with no
+        // session and no account to sign in with, the battle starts offline with the carried teams.
+        if(string.IsNullOrEmpty(PlayFabSettings.staticPlayer.EntityId) && string.IsNullOrEmpty(Email))
+        {
+            BattleManager.InitializeTheTurnBasedGame();
+        }
+        else if(string.IsNullOrEmpty(PlayFabSettings.staticPlayer.EntityId))
         {
             Login();
         }

@@ -19,10 +19,5 @@ namespace Example
         // Parts of the world scene built in their own files.
         static partial void WildArea();
         static partial void ItemsAndQuests();
-
-        static void TurnBased()
-        {
-            Add<LoadScene>("ReturnPortal", l => { l.useManualSceneName = true; l.sceneName = "MiniIsland"; l.async = true; });
-        }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for UnityEngine.Events: UnityEvent and UnityAction invoke their listeners for real.
+// Listeners set in the inspector (persistent ones, added by the host through UnityEventTools) run
+// first and stay when a script removes its listeners, as in Unity.
 using System;
 using System.Collections.Generic;
 
@@ -19,12 +21,14 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         List<UnityAction> listeners = new List<UnityAction>();
+        internal List<UnityAction> persistent = new List<UnityAction>();
         internal override int Count => listeners.Count;
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
         public void Invoke()
         {
+            foreach (var l in persistent.ToArray()) l();
             foreach (var l in listeners.ToArray()) l();
         }
     }
@@ -41,5 +45,16 @@ namespace UnityEngine.Events
         {
             foreach (var l in listeners.ToArray()) l(arg0);
         }
+    }
+}
+
+namespace UnityEditor.Events
+{
+    /// <summary>The editor's way to add an inspector (persistent) listener; the host's scene
+    /// builders use it where a scene file holds one.</summary>
+    public static class UnityEventTools
+    {
+        public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call)
+            => unityEvent.persistent.Add(call);
     }
 }

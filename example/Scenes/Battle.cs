@@ -1,0 +1,256 @@
+// The battle scene (TurnBased): the battle managers, the two spawn sides, the canvases and menus,
+// the cutscene and camera objects and the databases. Entered from an encounter, it takes the teams
+// the world's MockReferenceManager carries; loaded directly, it holds a debug start of its own
+// (MockReferenceManager with both teams, the player's inventory and the music manager).
+using System.Collections.Generic;
+using System.Reflection;
+using MoreMountains.Feedbacks;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Rendering;
+using UnityEngine.Rendering.Universal;
+using UnityEngine.UI;
+using static Example.SceneKit;
+
+namespace Example
+{
+    public static partial class Scenes
+    {
+        /// <summary>A private [SerializeField] as the inspector sets it.</summary>
+        static void Set(object target, string field, object value)
+            => target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+
+        static MMFeedbacks Feedback(string path) => Add<MMFeedbacks>(path);
+
+        static void TurnBased()
+        {
+            Add<LoadScene>("ReturnPortal", l => { l.useManualSceneName = true; l.sceneName = "MiniIsland"; l.async = true; });
+            var db = BattleDatabases();
+            var mock = MockReferenceManager.instances != null ? MockReferenceManager.instances : BattleDebugStart(db);
+
+            // Managers
+            var manager = Add<BattleManager>("BattleManager");
+            var go = manager.gameObject;
+            manager.skillDatabase = db.GetComponent<SkillsDataBase>();
+            manager.elementDatabase = db.GetComponent<ElementDatabase>();
+            manager.ItemDatabase = db.GetComponent<InventoryItems>();
+            manager.PlayerTeam = mock.thisPlayerGameObject;
+            manager.EnemyTeam = mock.enemyPlayerGameobject;
+            manager.battleAI = true;
+            manager.loadFromSaveData = false;
+            manager.timeToWaitForCanvas = 3f;
+            Set(manager, "NPCIncrement", Add<PixelCrushers.DialogueSystem.IncrementOnDestroy>("BattleManager/NPCIncrement"));
+            var quests = Add<BattleQuestManager>("BattleManager/Quests");
+            Set(manager, "BattleQuestManager", quests);
+            go.AddComponent<BattleStateManager>();
+            var turns = go.AddComponent<BattleTurnManager>();
+            turns.TurnPlayer1 = Add<BattleTurnPlayer>("BattleManager/TurnPlayer1", p => p.teamId = "Team 1");
+            turns.TurnPlayer2 = Add<BattleTurnPlayer>("BattleManager/TurnPlayer2", p => p.teamId = "Team 2");
+            go.AddComponent<BattleTurnChoose>();
+            var ai = go.AddComponent<BattleAIManager>();
+            ai.skillsDatabase = manager.skillDatabase;
+            var action = go.AddComponent<ActionLogic>();
+            action.BattleCameraLogic = go.AddComponent<BattleCameraLogic>();
+            action.CameraShakerFeedbacks = Feedback("BattleManager/CameraShake");
+            action.SpecialAttackCastingGFX = Prefab("CastingGFX", typeof(ParticleSystem));
+            go.AddComponent<OrderLogic>();
+            go.AddComponent<PassiveLogic>().passiveDatabase = db.GetComponent<PassiveDatabase>();
+            Set(go.AddComponent<StatusEffectLogic>(), "StatusEffectDatabase", db.GetComponent<StatusEffectIconDatabase>());
+            go.AddComponent<BattleAnimatorManager>();
+            go.AddComponent<BattleEXPManager>();
+            go.AddComponent<BattleVictoryChecker>();
+            go.AddComponent<BattleMenuButton>();
+            go.AddComponent<BattleMenuInputSwitchCanvas>();
+            go.AddComponent<UtilityCanvas>();
+            go.AddComponent<SlowMotionDebugging>();
+            Set(manager, "timer", go.AddComponent<TimerBattling>());
+            manager.ThisMusic = go.AddComponent<PlayThisMusic>();
+            manager.ThisMusic.BattleOnly = true;
+            manager.ThisMusic.BattleCameraPosition = Obj("Main Camera").transform;
+            manager.MainCamera = Obj("Main Camera");
+            manager.DirectorCameraObject = Obj("DirectorCamera");
+            manager.TerrainSpawner = Add<SpawnEnvironment>("Terrain", t =>
+            {
+                t.DebugFloor = Obj("Terrain/DebugFloor");
+                t.EnvironmentDatabases = new List<EnvironmentDatabase> { new EnvironmentDatabase { Environment = "Forest", EnvironmentPrefab = Inactive(Obj("Terrain/Forest")) } };
+            });
+            manager.AzureVolume = manager.BeautifyVolume = Add<BeautifyShaderManager>("PostProcess", b =>
+            {
+                b.Volume = b.gameObject.AddComponent<Volume>();
+                b.Volume.profile = ScriptableObject.CreateInstance<VolumeProfile>();
+                b.Volume.profile.Add<Vignette>();
+                b.Volume.profile.Add<WhiteBalance>();
+                b.DefaultIntensityValue = 0.2f;
+            });
+            var account = go.AddComponent<PlayFabAccountManager>();
+            account.BattleManager = manager;
+            account.ThisPlayerInventory = mock.thisPlayer.playerInventoryData.GetComponent<PlayerInventoryData>();
+            manager.PlayFabAccountManager = account;
+
+            var teams = Add<BattleTeamManager>("BattleTeamManager");
+            Set(teams, "NBMonOnScreenPrefab", Prefab("NBMonOnScreen", typeof(NBMonOnScreen)));
+            var canvas = BattleCanvas(manager, db, mock);
+            teams.SpawnLocation1 = BattleSide("Team 1", canvas, db);
+            teams.SpawnLocation2 = BattleSide("Team 2", canvas, db);
+            manager.TeamPositionLogics = new List<NBMonSpawnLocationPositionLogic>
+            {
+                PositionLogic("Team 1", teams.SpawnLocation1), PositionLogic("Team 2", teams.SpawnLocation2)
+            };
+            BattleCutscenes();
+        }
+
+        static NBMonSpawnLocationPositionLogic PositionLogic(string team, NBMonSpawnLocation side) => side.gameObject.AddComponent<NBMonSpawnLocationPositionLogic>().With(p =>
+        {
+            p.Team = team;
+            p.ThisSpawnLocation = side;
+            p.ThisTeamFirstNBMonLocation = side.SpawnLocation[0].transform.parent;
+            p.ThisTeamSecondNBMonLocation = side.SpawnLocation[1].transform.parent.gameObject;
+        });
+
+        /// <summary>The debug start's carried objects: the MockReferenceManager with both teams, the
+        /// stats calculation, the player's inventory and the music manager.</summary>
+        static MockReferenceManager BattleDebugStart(GameObject db)
+        {
+            var template = Prefab("NBMonTemplate");
+            var bridge = template.AddComponent<NBMonBridge>();
+            Set(bridge, "monsterDatabase", db.GetComponent<NBMonDatabase>());
+            bridge.spawnMonsterTransform = new GameObject("Model");
+            bridge.spawnMonsterTransform.transform.SetParent(template.transform, false);
+            EngineHost.Prefab(bridge.spawnMonsterTransform);
+            bridge.ThisMOnsterIncrementOnDestroy = template.AddComponent<PixelCrushers.DialogueSystem.IncrementOnDestroy>();
+            bridge.ThisMOnsterIncrementOnDestroy.incrementOn = PixelCrushers.DialogueSystem.IncrementOnDestroy.IncrementOn.Disable;
+
+            var root = Obj("MockDatabase Manager");
+            root.tag = "MockDatabase Manager";
+            var mock = root.AddComponent<MockReferenceManager>();
+            mock.monsterDatabase = db.GetComponent<NBMonDatabase>();
+            mock.NoOneHasAdvantage = true;
+            mock.Environment = "Forest";
+            mock.thisPlayerGameObject = Obj("MockDatabase Manager/Player");
+            mock.enemyPlayerGameobject = Obj("MockDatabase Manager/Enemy");
+            mock.thisPlayerTeam = mock.thisPlayerGameObject.AddComponent<TeamManager>();
+            mock.enemyPlayerTeam = mock.enemyPlayerGameobject.AddComponent<TeamManager>();
+            BattleTeams(mock.thisPlayerTeam, mock.enemyPlayerTeam);
+            mock.thisPlayerTeam.isHuman = true;
+            mock.thisPlayerTeam.monsterTemplate = mock.enemyPlayerTeam.monsterTemplate = template;
+            mock.enemyPlayerTeam.MusicName = "Battle";
+            var inventory = Add<PlayerInventoryData>("MockDatabase Manager/PlayerInventory").L();
+            inventory.REC = 100;
+            inventory.RES = 50;
+            inventory.ItemSlots.Add(new PlayerItemSlotsData { ItemName = "Potion", Quantity = 3 });
+            inventory.ItemSlots.Add(new PlayerItemSlotsData { ItemName = "Ether", Quantity = 0 });
+            inventory.ItemSlots.Add(new PlayerItemSlotsData { ItemName = "Antidote", Quantity = 2 });
+            mock.thisPlayer = mock.thisPlayerGameObject.AddComponent<PlayerManagerPrefab>();
+            mock.thisPlayer.playerId = "Player";
+            mock.thisPlayer.teamManager = mock.thisPlayerTeam;
+            mock.thisPlayer.playerInventoryData = inventory.gameObject;
+            mock.enemyPlayer = mock.enemyPlayerGameobject.AddComponent<PlayerManagerPrefab>();
+            mock.enemyPlayer.playerId = "Wild";
+            mock.enemyPlayer.teamManager = mock.enemyPlayerTeam;
+            var expTable = Add<EXPTableGenerator>("MockDatabase Manager/EXPTable");
+            foreach (var team in new[] { mock.thisPlayerGameObject, mock.enemyPlayerGameobject })
+                root.AddComponent<NBMonStatsCalculation>().With(s => { s.TargetNBMonInformation = team; s.MonsterDataBase = mock.monsterDatabase; s.EXPTableGeneratorPrefab = expTable; });
+
+            var music = Obj("MusicManager");
+            music.tag = "MusicManager";
+            var sound = music.AddComponent<MoreMountains.Tools.MMSoundManager>();
+            var musicManager = music.AddComponent<MusicManager>().L();
+            musicManager.ThisMMSoundChildHandler = music.AddComponent<MMSoundManagerChildHandler>();
+            musicManager.MMSoundManager = sound;
+            musicManager.BGMSFXVolumeData = music.AddComponent<BGMSFXVolumeData>().With(v => { v.BGMVolumeData = 1; v.SFXVolumeData = 1; });
+            foreach (var name in new[] { "World", "Battle", "Win" })
+                musicManager.musicDatas.Add(new MusicManager.MusicData { audioName = name, MusicClip = AudioClip.Create(name, 60f), id = musicManager.musicDatas.Count });
+            foreach (var name in new[] { "Button 1", "Button 2", "Button 3" })
+                musicManager.sfxDatas.Add(new MusicManager.MusicData { audioName = name, MusicClip = AudioClip.Create(name, 0.1f) });
+            musicManager.currentMusic = musicManager.musicDatas[0];
+            return mock;
+        }
+
+        static T With<T>(this T c, System.Action<T> setup) { setup(c); return c; }
+
+        /// <summary>Empty lists in a component's serialized list fields, as the inspector shows them,
+        /// so the builder can fill them.</summary>
+        static T L<T>(this T c) where T : Component
+        {
+            foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && f.GetValue(c) == null
+                    && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+                    f.SetValue(c, System.Activator.CreateInstance(f.FieldType));
+            return c;
+        }
+
+        /// <summary>One side of the field: two slots, each with its spawn point, highlights, attack
+        /// position, floating texts and on-screen label.</summary>
+        static NBMonSpawnLocation BattleSide(string team, GameObject canvas, GameObject db)
+        {
+            string name = team == "Team 1" ? "SpawnLocation1" : "SpawnLocation2";
+            var side = Add<NBMonSpawnLocation>(name).L();
+            side.transform.position = new Vector3(0, 0, team == "Team 1" ? -5 : 5);
+            var labels = canvas.GetComponent<BattleCanvasManager>();
+            for (int i = 0; i < 2; i++)
+            {
+                string slot = name + "/Slot" + i;
+                Obj(slot).transform.localPosition = new Vector3(i == 0 ? -2 : 2, 0, 0);
+                side.SpawnLocation.Add(Inactive(Obj(slot + "/Spawn")));
+                side.CurrentTurnHighlighObject.Add(Inactive(Obj(slot + "/CurrentTurn")));
+                var highlight = Add<HighlightDetect>(slot + "/Highlight");
+                highlight.gameObject.AddComponent<BoxCollider>();
+                highlight.graphic = Obj(slot + "/Highlight/Graphic");
+                side.SelectHighlight.Add(highlight.gameObject);
+                side.AttackPosition.Add(Obj(slot + "/AttackPosition"));
+                side.AttackPosition[i].transform.localPosition = new Vector3(0, 0, team == "Team 1" ? 1.5f : -1.5f);
+                side.NormalDamageFeedback.Add(Feedback(slot + "/Feedback/Normal"));
+                side.EffectiveDamageFeedback.Add(Feedback(slot + "/Feedback/Effective"));
+                side.IneffectiveDamageFeedback.Add(Feedback(slot + "/Feedback/Ineffective"));
+                side.HPDrainOrRecoveryFeedback.Add(Feedback(slot + "/Feedback/HPDrain"));
+                side.ENDrainOrRecoveryFeedback.Add(Feedback(slot + "/Feedback/ENDrain"));
+                side.EnergyDamageFeedback.Add(Feedback(slot + "/Feedback/EnergyDamage"));
+                var label = MonsterLabel("Canvas/Labels/" + (team == "Team 1" ? "Player" : "Enemy") + i, db);
+                side.CanvasLabelLocation.Add(label);
+                (team == "Team 1" ? labels.Team1Label : labels.Team2Label).Add(label);
+            }
+            return side;
+        }
+
+        /// <summary>A monster's HP/energy/level label with its status-effect icons.</summary>
+        static GameObject MonsterLabel(string path, GameObject db)
+        {
+            var statuses = db.GetComponent<StatusEffectIconDatabase>();
+            var cp = Add<CPMonsterLabel>(path);
+            cp.statusEffectIconDatabase = statuses;
+            var label = cp.onScreenMonsterLabel = cp.gameObject.AddComponent<OnScreenMonsterLabel>();
+            label.LabelParent = Obj(path + "/Label");
+            label.FaintedText = Inactive(Label(path + "/Fainted", "Fainted").gameObject);
+            label.monsterName = Label(path + "/Label/Name");
+            label.hpText = Label(path + "/Label/HP");
+            label.energyText = Label(path + "/Label/Energy");
+            label.levelText = Label(path + "/Label/Level");
+            label.hpSlider = Add<Slider>(path + "/Label/HPBar");
+            label.epSlider = Add<Slider>(path + "/Label/EnergyBar");
+            label.MonsterInUICanvas = Add<Image>(path + "/Label/Portrait");
+            var icons = cp.onScreenStatusEffect = cp.gameObject.AddComponent<OnScreenStatusEffect>();
+            icons.statusEffectIconDatabase = statuses;
+            icons.statusEffectContainer = Obj(path + "/Label/Statuses");
+            icons.monsterFaintContainer = label.FaintedText;
+            icons.statusEffectPrefab = StatusIconPrefab();
+            return cp.gameObject;
+        }
+
+        static GameObject StatusIconPrefab()
+        {
+            var icon = Prefab("StatusIcon");
+            var box = icon.AddComponent<CCBoxStatusEffect>();
+            box.icon = icon.AddComponent<Image>();
+            foreach (var part in new[] { "Cancel", "Count", "Stack" })
+            {
+                var child = new GameObject(part);
+                child.transform.SetParent(icon.transform, false);
+                EngineHost.Prefab(child);
+                if (part == "Cancel") box.cancelLayer = child;
+                else if (part == "Count") box.count = child.AddComponent<TextMeshProUGUI>();
+                else box.stack = child.AddComponent<TextMeshProUGUI>();
+            }
+            return icon;
+        }
+    }
+}
