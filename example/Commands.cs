@@ -51,8 +51,8 @@ namespace Example
                     break;
                 }
                 case "click": Click(Find(rest)); break;
-                case "hover": Pointer<IPointerEnterHandler>(Find(rest), (h, e) => h.OnPointerEnter(e)); break;
-                case "exit": Pointer<IPointerExitHandler>(Find(rest), (h, e) => h.OnPointerExit(e)); break;
+                case "hover": Pointer<IPointerEnterHandler>(Find(rest), (h, e) => h.OnPointerEnter(e)); Mouse(Find(rest), "OnMouseEnter", "OnMouseOver"); break;
+                case "exit": Pointer<IPointerExitHandler>(Find(rest), (h, e) => h.OnPointerExit(e)); Mouse(Find(rest), "OnMouseExit"); break;
                 case "enter":
                 {
                     var args = rest.Split(' ');
@@ -82,6 +82,14 @@ namespace Example
             foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
             foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
             foreach (var h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+            Mouse(go, "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton");
+        }
+
+        /// <summary>The mouse messages Unity sends to an object's scripts when the pointer is on its collider.</summary>
+        static void Mouse(GameObject go, params string[] messages)
+        {
+            if (go.GetComponent<Collider>() == null) return;
+            foreach (var m in messages) go.SendMessage(m, null, SendMessageOptions.DontRequireReceiver);
         }
 
         static void Pointer<T>(GameObject go, Action<T, PointerEventData> send)

@@ -37,6 +37,7 @@ public class BattleAIManager : MonoBehaviour
     /// <param name="monsterOnScreen">The NBMon On Screen that will Summon the skill</param>
     public void AISkillChoose(NBMonOnScreen monsterOnScreen)
     {
+        nBMonOnScreen = monsterOnScreen;
         // Stays true unless an HP range below picks a skill, in which case the random pick is
         // skipped.
         bool IsHpBarCheckNotRunning = true; //Check if HP BAR is not running

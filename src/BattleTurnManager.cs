@@ -75,9 +75,8 @@ public class BattleTurnManager : MonoBehaviour
         Debug.Log(SelectedMonster + " / " + team);
         if (team == "Team 2")
         {
-            // The AI skill always goes to the head of the turn order, whichever monster
-            // SelectedMonster is.
-            BattleManager.instances.allMonsterOrder[0].AddSkillInput(BattleAIManager.instances.skillChosen, monsterList);            
+            // The AI skill goes to the monster the AI is choosing for.
+            BattleAIManager.instances.nBMonOnScreen.AddSkillInput(BattleAIManager.instances.skillChosen, monsterList);            
             
             //Loop the skill input for Team 2
             TurnPlayer2.GoNextMonster();
