@@ -101,6 +101,9 @@ namespace Example
         static void Call(string rest)
         {
             var args = rest.Split(' ');
+            // A path may hold spaces ("Battle Manager"): it runs up to the Type.Method word.
+            int at = System.Array.FindIndex(args, 1, a => a.Contains('.') && EngineHost.FindAny(string.Join(" ", args.Take(System.Array.IndexOf(args, a)))) != null);
+            if (at > 1) args = new[] { string.Join(" ", args.Take(at)) }.Concat(args.Skip(at)).ToArray();
             var go = Find(args[0]);
             var dot = args[1].LastIndexOf('.');
             var typeName = args[1].Substring(0, dot);

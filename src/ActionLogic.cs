@@ -622,9 +622,7 @@ public class ActionLogic : MonoBehaviour
         // Cleared first so the next action begins with no death recorded.
         MonsterDied = false;
 
-        // Always waits CheckNextSkillTimer; the waitTime and waitTimeNecessary parameters are not
-        // used.
-        yield return new WaitForSeconds(CheckNextSkillTimer);
+        yield return new WaitForSeconds(waitTime);
 
         // After a death or item use currentMonster may be null, so the head of the turn order is
         // used instead.

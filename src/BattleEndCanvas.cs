@@ -134,7 +134,7 @@ public class BattleEndCanvas : MonoBehaviour
         if (BattleManager.instances.realmCoinsGained != 0)
         {
             REC_Text.text = "+" + BattleManager.instances.realmCoinsGained.ToString();
-            PlayerInventory.ChangeRES(BattleManager.instances.realmCoinsGained);
+            PlayerInventory.ChangeREC(BattleManager.instances.realmCoinsGained);
         }
         else
         {
@@ -144,7 +144,7 @@ public class BattleEndCanvas : MonoBehaviour
         if (BattleManager.instances.EnemyTeam.GetComponent<TeamManager>().isNPC)
         {
             REC_Text.text = "+" + BattleManager.instances.EnemyTeam.GetComponent<TeamManager>().RECGained;
-            PlayerInventory.ChangeRES(BattleManager.instances.EnemyTeam.GetComponent<TeamManager>().RECGained);
+            PlayerInventory.ChangeREC(BattleManager.instances.EnemyTeam.GetComponent<TeamManager>().RECGained);
         }
 
         if (BattleManager.instances.realmShardsGained != 0)

@@ -274,6 +274,8 @@ public class BattleManager : MonoBehaviour
     public void CheatEnd()
     {
         allMonsterTeam2.Clear();
+        // The end logic reads the win from the enemy team's fainted flags.
+        foreach (NBMonDataSave monster in EnemyTeam.GetComponent<TeamManager>().teamList) monster.fainted = true;
         gameIsFinished = true;
         canStartBattle = false;
         canContinue = false;
@@ -289,6 +291,7 @@ public class BattleManager : MonoBehaviour
     private IEnumerator OpenBattleEndCanvasLogic(float time)
     {
         onBattleFinished = true;
+        CheckBattleFinished();
         int playerWin = 0;
 
         FastFowardLogic.OnNormalSpeedButton();

@@ -226,8 +226,7 @@ public class NBMonOnScreen : MonoBehaviour
 
     public IEnumerator CallMonsterViaTeamManagerCanvas(float time)
     {
-        // The wait uses CheckNextSkillTimer; the time argument is not used.
-        yield return new WaitForSeconds(ActionLogic.instances.CheckNextSkillTimer);
+        yield return new WaitForSeconds(time);
         BattleMenuInputSwitchCanvas.instances.PreparehMonsterViaTeamManager();
 
     }
@@ -235,7 +234,7 @@ public class NBMonOnScreen : MonoBehaviour
     public IEnumerator DestroyThisNBMon(float time)
     {
         // The wait lets the current skill finish before the monster leaves the battle lists.
-        yield return new WaitForSeconds(ActionLogic.instances.CheckNextSkillTimer);
+        yield return new WaitForSeconds(time);
         if (team == "Team 1")
         {
             BattleManager.instances.allMonsterTeam1.Remove(this.gameObject.GetComponent<NBMonOnScreen>());
@@ -259,7 +258,7 @@ public class NBMonOnScreen : MonoBehaviour
             ActionLogic.instances.PlayerTwoMonsterDiedCount = 0;
         }
 
-        yield return new WaitForSeconds(ActionLogic.instances.CheckNextSkillTimer);
+        yield return new WaitForSeconds(time);
         if (team == "Team 1")
         {
             BattleManager.instances.allMonsterTeam1.Remove(this.gameObject.GetComponent<NBMonOnScreen>());

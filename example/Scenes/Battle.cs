@@ -29,7 +29,7 @@ namespace Example
             var mock = MockReferenceManager.instances != null ? MockReferenceManager.instances : BattleDebugStart(db);
 
             // Managers
-            var manager = Add<BattleManager>("BattleManager");
+            var manager = Add<BattleManager>("Battle Manager");
             var go = manager.gameObject;
             manager.skillDatabase = db.GetComponent<SkillsDataBase>();
             manager.elementDatabase = db.GetComponent<ElementDatabase>();
@@ -39,19 +39,19 @@ namespace Example
             manager.battleAI = true;
             manager.loadFromSaveData = false;
             manager.timeToWaitForCanvas = 3f;
-            Set(manager, "NPCIncrement", Add<PixelCrushers.DialogueSystem.IncrementOnDestroy>("BattleManager/NPCIncrement"));
-            var quests = Add<BattleQuestManager>("BattleManager/Quests");
+            Set(manager, "NPCIncrement", Add<PixelCrushers.DialogueSystem.IncrementOnDestroy>("Battle Manager/NPCIncrement"));
+            var quests = Add<BattleQuestManager>("Battle Manager/Quests");
             Set(manager, "BattleQuestManager", quests);
             go.AddComponent<BattleStateManager>();
             var turns = go.AddComponent<BattleTurnManager>();
-            turns.TurnPlayer1 = Add<BattleTurnPlayer>("BattleManager/TurnPlayer1", p => p.teamId = "Team 1");
-            turns.TurnPlayer2 = Add<BattleTurnPlayer>("BattleManager/TurnPlayer2", p => p.teamId = "Team 2");
+            turns.TurnPlayer1 = Add<BattleTurnPlayer>("Battle Manager/TurnPlayer1", p => p.teamId = "Team 1");
+            turns.TurnPlayer2 = Add<BattleTurnPlayer>("Battle Manager/TurnPlayer2", p => p.teamId = "Team 2");
             go.AddComponent<BattleTurnChoose>();
             var ai = go.AddComponent<BattleAIManager>();
             ai.skillsDatabase = manager.skillDatabase;
             var action = go.AddComponent<ActionLogic>();
             action.BattleCameraLogic = go.AddComponent<BattleCameraLogic>();
-            action.CameraShakerFeedbacks = Feedback("BattleManager/CameraShake");
+            action.CameraShakerFeedbacks = Feedback("Battle Manager/CameraShake");
             action.SpecialAttackCastingGFX = Prefab("CastingGFX", typeof(ParticleSystem));
             go.AddComponent<OrderLogic>();
             go.AddComponent<PassiveLogic>().passiveDatabase = db.GetComponent<PassiveDatabase>();
@@ -147,6 +147,9 @@ namespace Example
             mock.enemyPlayer = mock.enemyPlayerGameobject.AddComponent<PlayerManagerPrefab>();
             mock.enemyPlayer.playerId = "Wild";
             mock.enemyPlayer.teamManager = mock.enemyPlayerTeam;
+            // The world the player came from, to return to after the battle.
+            root.AddComponent<BattleTransitionManager>().currentSceneName = "MiniIsland";
+            root.AddComponent<PlayerManagerScene>().existingPlayer = true;
             var expTable = Add<EXPTableGenerator>("MockDatabase Manager/EXPTable");
             foreach (var team in new[] { mock.thisPlayerGameObject, mock.enemyPlayerGameobject })
                 root.AddComponent<NBMonStatsCalculation>().With(s => { s.TargetNBMonInformation = team; s.MonsterDataBase = mock.monsterDatabase; s.EXPTableGeneratorPrefab = expTable; });

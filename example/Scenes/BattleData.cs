@@ -79,7 +79,7 @@ namespace Example
             {
                 Monster("Firelion", Elem.Fire, Elem.Normal, 50, 50, 15, 30, 25, 15, 10),
                 Monster("Leafox", Elem.Nature, Elem.Normal, 45, 50, 10, 20, 20, 15, 15),
-                Monster("Aquaturtle", Elem.Water, Elem.Normal, 60, 40, 5, 15, 15, 20, 20),
+                Monster("Aquaturtle", Elem.Water, Elem.Normal, 60, 40, 5, 15, 15, 15, 20),
                 Monster("Rockbat", Elem.Earth, Elem.Wind, 40, 40, 12, 20, 15, 10, 10),
             };
             return root;
@@ -148,8 +148,8 @@ namespace Example
             };
             enemy.teamList = new List<NBMonDataSave>
             {
-                Member("", "Rocky", "Rockbat", "W-1", 80, 55, "Tackle"),
-                Member("", "Wavy", "Aquaturtle", "W-2", 120, 55, "Tackle"),
+                Member("", "Rocky", "Rockbat", "W-1", 40, 55, "Tackle"),
+                Member("", "Wavy", "Aquaturtle", "W-2", 20, 55, "Tackle"),
             };
         }
     }
