@@ -21,6 +21,7 @@ public class ItemButtonScript : MonoBehaviour
 
     public void UseItemThisTurn()
     {
+        AlreadyUsedItemThisTurn = true;
     }
 
     public void EnableUseItemInThisTurn()

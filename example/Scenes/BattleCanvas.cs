@@ -57,7 +57,8 @@ namespace Example
             Set(buttons, "TeamButton", menu[BattleCanvasManager.SelectorInputType.Team]);
             Set(buttons, "EscapeButton", menu[BattleCanvasManager.SelectorInputType.Escape]);
             buttons.DescriptionObject = Obj("Canvas/BattleMenu/Description");
-            canvasGo.AddComponent<ItemButtonScript>().ItemButton = menu[BattleCanvasManager.SelectorInputType.Inventory];
+            var itemButton = canvasGo.AddComponent<ItemButtonScript>();
+            itemButton.ItemButton = menu[BattleCanvasManager.SelectorInputType.Inventory];
             canvasGo.AddComponent<TeamButtonScript>().TeamButton = menu[BattleCanvasManager.SelectorInputType.Team];
 
             // The message box
@@ -95,6 +96,7 @@ namespace Example
                 string path = "Canvas/Items/Item" + i;
                 var card = ItemCard(path);
                 Persistent(card.pressButton.onClick, card.UseItem);
+                Persistent(card.pressButton.onClick, itemButton.UseItemThisTurn);
                 items.ItemCards.Add(card.gameObject);
             }
             Button("Canvas/Items/Left", items.LeftButton);

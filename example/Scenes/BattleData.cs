@@ -142,7 +142,7 @@ namespace Example
         {
             player.teamList = new List<NBMonDataSave>
             {
-                Member("Player", "Blaze", "Firelion", "P-1", 100, 75, "Tackle", "Flame Wave", "Quake", "Inferno"),
+                Member("Player", "Blaze", "Firelion", "P-1", 70, 75, "Tackle", "Flame Wave", "Quake", "Inferno"),
                 Member("Player", "Fern", "Leafox", "P-2", 90, 75, "Leech Bite", "Venom Sting", "Mend", "Gale"),
                 Member("Player", "Shelly", "Aquaturtle", "P-3", 120, 55, "Tackle"),
             };
