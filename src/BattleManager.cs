@@ -504,7 +504,7 @@ public class BattleManager : MonoBehaviour
             {
                 monsters.monsterBridge.ThisMonsterData().ResetsTemporaryPassives();
 
-                if (turn == 0)
+                if (turn == 1)
                 {
                     PassiveLogic.instances.ApplyPassive(PassiveDatabase.ExecutionPosition.WhenEnterBattleField, PassiveDatabase.TargetType.originalMonster, monsters, null, null);
                     PassiveLogic.instances.ApplyArtifactPassive(PassiveDatabase.ExecutionPosition.WhenEnterBattleField, PassiveDatabase.TargetType.originalMonster, monsters, null, null);

@@ -471,9 +471,7 @@ public class BattleMenuNavigation : MonoBehaviour
             }
             else if(Input.GetKey(inputChoose) || (Input.GetKey(inputRight) && keycodeEnabled) || Input.GetKey(inputChoose2))
             {
-                // Confirm reuses the down-key bound, so choosing only fires when currentIndex is
-                // below the highest ordinal.
-                bool shouldChange = currentIndex < indexLength;
+                bool shouldChange = currentIndex <= indexLength;
 
                 NavigateBaseMenuSetup(shouldChange);
 

@@ -459,10 +459,9 @@ public class NBMonBridge : MonoBehaviour
         int givenCrit = originalMonster.monsterBridge.ThisMonsterData().mustCritical;
         int receivedCrit = ThisMonsterData().immuneCritical;
 
-        // A forced critical (mustCritical >= 1) wins over immuneCritical, because the else-if is
-        // only reached when no critical was rolled or forced. Roll range is 1 to 99, so a total
-        // critical of 99 or more always crits.
-        if (randomNumbCritical <= criticalRoll || givenCrit >= 1)
+        // A forced critical (mustCritical >= 1) wins over immuneCritical; immuneCritical stops a
+        // rolled one. Roll range is 1 to 99, so a total critical of 99 or more always crits.
+        if ((randomNumbCritical <= criticalRoll && receivedCrit < 1) || givenCrit >= 1)
         {
 
             // Critical multiplier is a random float from 1.5 to 3, rolled per hit; online play

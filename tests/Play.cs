@@ -13,12 +13,23 @@ namespace Tests
         readonly Example.Commands commands = new Example.Commands();
         readonly StringWriter log = new StringWriter();
 
-        public Play(string scene)
+        public Play(string scene) : this(scene, null) { }
+
+        /// <summary>setup runs once the scene is loaded and awake, before its first frame (as a
+        /// test's input data).</summary>
+        public Play(string scene, Action setup)
         {
             EngineHost.Reset();
             Example.Scenes.RegisterAll();
             Console.SetOut(log);
-            commands.Start(scene);
+            if (setup == null)
+            {
+                commands.Start(scene);
+                return;
+            }
+            EngineHost.LoadFirstScene(scene);
+            setup();
+            EngineHost.RunFrame();
         }
 
         public Play Run(params string[] lines)

@@ -1,0 +1,246 @@
+using System;
+using System.Linq;
+using PlayFab;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The battle scene (TurnBased) as the debug start enters it: Blaze (Firelion, speed 30,
+    /// atk 60, 70/100 HP) and Fern (Leafox, speed 20, atk 40) against Rocky (Rockbat, speed 24,
+    /// atk 40, def 20, 40/80 HP) and Wavy (Aquaturtle, speed 10, def 30, 20/120 HP).</summary>
+    public class BattleTests
+    {
+        static Play Battle(Action<MockReferenceManager> setup = null, int seed = 1)
+        {
+            PlayFabServerState.Reset();
+            UnityEngine.Random.InitState(seed);
+            return new Play("TurnBased", () => setup?.Invoke(MockReferenceManager.instances));
+        }
+
+        static NBMonDataSave Mon(MockReferenceManager m, string nick)
+            => m.thisPlayerTeam.teamList.Concat(m.enemyPlayerTeam.teamList).First(x => x.nickName == nick);
+
+        /// <summary>Runs until the command menu asks for the next Team 1 monster's input.</summary>
+        static Play Input(Play play)
+        {
+            for (int i = 0; i < 2000 && !BattleCanvasManager.instances.BattleMenuObject.activeInHierarchy; i++) play.Run("frames 1");
+            return play.Run("seconds 0.6");
+        }
+
+        static string Message => Play.Find("Canvas/Message/Text").GetComponent<Text>().text;
+
+        // Abilities, then the n-th skill card, then the target's highlight, by mouse.
+        static void UseSkill(Play play, int card, string target)
+            => play.Run("click Canvas/BattleMenu/Abilities", "seconds 0.3",
+                "click " + Commands(card), "seconds 0.3", "click " + target);
+
+        static string Commands(int card) => Example.Commands.Path(BattleMenuInputSkillCanvas.instances.screenSkillList[card]);
+
+        [Fact]
+        public void BattleStartsWithTwoMonstersASideTheOpeningTextAndTheEnemyMusic()
+        {
+            var play = Battle().Run("seconds 1.5");
+            Assert.Equal(new[] { "Blaze", "Fern" }, BattleManager.instances.allMonsterTeam1.Select(x => x.name));
+            Assert.Equal(new[] { "Rocky", "Wavy" }, BattleManager.instances.allMonsterTeam2.Select(x => x.name));
+            Assert.Equal("Wild Rocky and Wild Wavy has appeared!", Message);
+            Assert.Equal("Battle", MusicManager.instances.currentMusic.audioName);
+            // Fastest first; every monster's entry passive fires on the first turn.
+            play.Run("seconds 2");
+            Assert.Equal(new[] { "Blaze", "Rocky", "Fern", "Wavy" }, BattleManager.instances.allMonsterOrder.Select(x => x.name));
+            Assert.Contains("Wavy's passive Grand Entrance takes effect", play.Log);
+            Assert.Contains("Blaze's passive Warm Up takes effect", play.Log);
+        }
+
+        [Theory]
+        [InlineData("advantage", "Preemtive Strike! Wild Rocky and Wild Wavy has appeared!")]
+        [InlineData("ambush", "Ambushed! Wild Rocky and Wild Wavy has appeared!")]
+        [InlineData("npc", "Hunter Tom wants to battle! Hunter Tom sents Rocky and Wavy into battle!")]
+        [InlineData("boss", "Boss Battle! The Rocky has appeared!")]
+        public void OpeningTextFollowsTheEncounter(string kind, string text)
+        {
+            Battle(m =>
+            {
+                m.NoOneHasAdvantage = false;
+                m.IsPlayerBattleAdvantage = kind == "advantage";
+                m.IsEnemyBattleAdvantage = kind == "ambush";
+                m.enemyPlayerTeam.isNPC = kind == "npc";
+                m.enemyPlayerTeam.isBoss = kind == "boss";
+                foreach (var x in m.enemyPlayerTeam.teamList) x.owner = "Tom";
+            }).Run("frames 5");
+            Assert.Equal(text, Message);
+        }
+
+        [Fact]
+        public void KeysChooseAbilitiesASkillAndItsTargetsAndUnaffordableSkillsAreDisabled()
+        {
+            var play = Battle().Run("seconds 4", "key Space", "seconds 0.5");
+            var cards = BattleMenuInputSkillCanvas.instances.screenSkillList.Select(c => c.GetComponent<OnScreenSkill>()).ToList();
+            Assert.Equal("Inferno", cards[3].skillInfo.skillName);
+            Assert.False(cards[3].pressButton.interactable);
+            Assert.True(cards[1].pressButton.interactable);
+            play.Run("key S", "seconds 0.5", "key Space", "seconds 0.6");
+            Assert.Equal("Blaze uses Flame Wave against Rocky and Wavy.", Message);
+        }
+
+        [Fact]
+        public void AiPicksItsSkillByHpBandAndATargetOfTheSkillsSide()
+        {
+            Battle(m =>
+            {
+                var rocky = Mon(m, "Rocky");
+                rocky.skillList.Add("Mend");
+                rocky.selectSkillsByHP = true;
+                rocky.setSkillByHPBoundaries.Add(new NBMonDataSave.SkillByHP { HPHasToBeLowerThan = 50, HPHasToBeBiggerThan = 0, SkillName = "Mend" });
+            }).Run("seconds 3.5");
+            var rocky = BattleManager.instances.allMonsterTeam2.Single(x => x.name == "Rocky").skillThisTurns.Single();
+            var wavy = BattleManager.instances.allMonsterTeam2.Single(x => x.name == "Wavy").skillThisTurns.Single();
+            Assert.Equal("Mend", rocky.skillData.skillName);
+            Assert.Equal("Team 2", rocky.targetMonster.Single().team);
+            Assert.Equal("Tackle", wavy.skillData.skillName);
+            Assert.Equal("Team 1", wavy.targetMonster.Single().team);
+        }
+
+        [Fact]
+        public void DamageIsAttackMinusDefenseTimesElementAndDrainHealsTheAttacker()
+        {
+            MockReferenceManager m = null;
+            var play = Input(Battle(x => { m = x; Mon(x, "Fern").hp = 50; Mon(x, "Wavy").hp = 120; Mon(x, "Rocky").hp = 80; }));
+            // Blaze's Tackle: floor((30 + 60) / 1.5) = 60 minus Rocky's defense 20 = 40, Normal on Earth/Wind x1.
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            play.Run("seconds 3");
+            Assert.Equal(40, Mon(m, "Rocky").hp);
+            Input(play);
+            // Fern's Leech Bite on Wavy: floor((20 + 40) / 1.5) - 30 = 10, Nature on Water x2 = 20; half drained.
+            int fern = Mon(m, "Fern").hp;
+            UseSkill(play, 0, "SpawnLocation2/Slot1/Highlight");
+            play.Run("seconds 3");
+            Assert.Equal(100, Mon(m, "Wavy").hp);
+            Assert.Equal(fern + 10, Mon(m, "Fern").hp);
+            Assert.Contains("Wavy took 20 damage! And it's a Super Effective Attack! HP Drained! Fern's HP recovered by 10 points!", Message);
+        }
+
+        [Fact]
+        public void ImmuneToCriticalStopsARolledCritical()
+        {
+            MockReferenceManager m = null;
+            var play = Battle(x => { m = x; Mon(x, "Blaze").criticalHit = 100; Mon(x, "Rocky").hp = 80; Mon(x, "Rocky").immuneCritical = 1; });
+            play.Run("seconds 4");
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            play.Run("seconds 3");
+            Assert.Equal(40, Mon(m, "Rocky").hp);
+            Assert.DoesNotContain("Critical", Message);
+        }
+
+        [Fact]
+        public void PoisonIsAppliedTicksEachTurnStacksAndExpires()
+        {
+            MockReferenceManager m = null;
+            var play = Battle(x => { m = x; Mon(x, "Rocky").hp = 80; Mon(x, "Blaze").skillList[0] = "Venom Sting"; });
+            play.Run("seconds 4");
+            // Venom Sting: floor((10 + 60) / 1.5) - 20 = 26, and 3 turns of poison.
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            play.Run("seconds 3");
+            var rocky = Mon(m, "Rocky");
+            Assert.Equal(54, rocky.hp);
+            var poison = rocky.statusEffectList.Single();
+            Assert.Equal((3, 1), (poison.counter, poison.stacks));
+            Assert.NotNull(Play.Find("Canvas/Labels/Enemy0/Label/Statuses/StatusIcon(Clone)"));
+            // Fern waits, the turn ends: the counter drops and the poison takes 5 HP.
+            Input(play).Run("click Canvas/BattleMenu/Wait");
+            Input(play);
+            Assert.Equal((2, 1), (poison.counter, poison.stacks));
+            Assert.Equal(49, rocky.hp);
+            // A second sting adds a stack and takes the counter back up.
+            int hp = rocky.hp;
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            play.Run("seconds 3");
+            Assert.Equal((3, 2), (poison.counter, poison.stacks));
+            Assert.Equal(hp - 26, rocky.hp);
+        }
+
+        [Fact]
+        public void SpeedToggleCameraToggleAndSlowMotionKey()
+        {
+            var play = Battle().Run("seconds 4", "click Canvas/FastForward");
+            Assert.Equal(2f, Time.timeScale);
+            play.Run("click Canvas/FastForward");
+            Assert.Equal(1f, Time.timeScale);
+            play.Run("click Canvas/DynamicCamera");
+            Assert.False(BattleCutsceneManager.instances.canRunCutsceneManager);
+            Assert.True(Play.Find("Canvas/DynamicCamera/Off").activeSelf);
+            play.Run("key Z");
+            Assert.Equal(0.3f, Time.timeScale);
+            play.Run("key Z");
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void TeamSummonsTheChosenMonster()
+        {
+            var play = Battle().Run("seconds 4", "click Canvas/BattleMenu/Team", "frames 2");
+            Assert.False(Play.Find("TeamCanvas/Team/Member0/SwitchIn").activeSelf);
+            play.Run("click TeamCanvas/Team/Member2/SwitchIn", "seconds 0.6");
+            Assert.Equal("Shelly has been summoned!", Message);
+            Assert.Equal("Shelly", Play.Find("Canvas/Labels/Player0/Label/Name").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.True(TeamButtonScript.instance.SwitchedThisTurn);
+        }
+
+        [Fact]
+        public void APotionHealsLowersTheStackAndEndsTheTurnOneItemPerTurn()
+        {
+            MockReferenceManager m = null;
+            var play = Battle(x => m = x).Run("seconds 4", "click Canvas/BattleMenu/Inventory", "frames 1");
+            Assert.False(Play.Find("Canvas/Items/Item1").GetComponent<Button>().interactable);
+            play.Run("click Canvas/Items/Item0", "seconds 0.5");
+            Assert.Equal("Blaze used Potion. Blaze's HP recovered by 30.", Message);
+            Assert.Equal(100, Mon(m, "Blaze").hp);
+            Assert.Equal(2, m.thisPlayer.playerInventoryData.GetComponent<PlayerInventoryData>().ItemSlots[0].Quantity);
+            Input(play);
+            Assert.False(ItemButtonScript.instance.ItemButton.interactable);
+        }
+
+        [Fact]
+        public void WaitRecoversEnergyAndEscapeByKeysReturnsToTheWorld()
+        {
+            MockReferenceManager m = null;
+            var play = Battle(x => { m = x; Mon(x, "Blaze").energy = 10; }).Run("seconds 4", "click Canvas/BattleMenu/Wait", "frames 1");
+            Assert.Equal("Blaze stays intact! Blaze's Energy recovered by 50 points", Message);
+            Assert.Equal(85, Mon(m, "Blaze").energy);
+            Input(play).Run("key S", "seconds 0.3", "key S", "seconds 0.3", "key S", "seconds 0.3", "key S", "seconds 0.3", "key Space", "frames 1");
+            Assert.Equal("Successfully Escaped the Battle!", Message);
+            play.Run("seconds 2.5");
+            Assert.Equal("MiniIsland", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void WinningCreditsExpLevelsLootAndCoinsThenReturns()
+        {
+            MockReferenceManager m = null;
+            var play = Battle(x => m = x).Run("seconds 4");
+            var inventory = m.thisPlayer.playerInventoryData.GetComponent<PlayerInventoryData>();
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            UseSkill(Input(play), 0, "SpawnLocation2/Slot1/Highlight");
+            play.Run("seconds 10");
+            Assert.Equal("Victory!", Play.Find("Canvas/BattleEnd/Title").GetComponent<TMPro.TextMeshProUGUI>().text);
+            // Two kills of 272 EXP each for both: 544 - 250 levels up to 6, stats recalculated.
+            var blaze = Mon(m, "Blaze");
+            Assert.Equal((6, 294, 432), (blaze.level, blaze.currentExp, blaze.nextLevelExpRequired));
+            Assert.Equal(112, blaze.maxHp);
+            Assert.Equal("Level UP!", Play.Find("Canvas/BattleEnd/EXP0/Gained").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal((120, 60), (inventory.REC, inventory.RES));
+            Assert.Equal(5, inventory.ItemSlots.Single(s => s.ItemName == "Potion").Quantity);
+            play.Run("click Canvas/BattleEnd/Return", "seconds 2.5");
+            Assert.Equal("MiniIsland", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void CheatEndEndsTheBattleAsAWin()
+        {
+            Battle().Run("seconds 4", "call Battle Manager BattleManager.CheatEnd", "seconds 4.5");
+            Assert.Equal("Victory!", Play.Find("Canvas/BattleEnd/Title").GetComponent<TMPro.TextMeshProUGUI>().text);
+        }
+    }
+}
