@@ -192,11 +192,11 @@ public class BattleAIManager : MonoBehaviour
                             enterMonsterData = newMonsterToSwitchIn
                         };
 
-                        BattleManager.instances.allMonsterTeam2[moveThisIntTeamSwitch].AddSwitchMonsterInput(AIComputer.selectedMonsterToSwitch);
+                        thisFaintedNBMon.AddSwitchMonsterInput(AIComputer.selectedMonsterToSwitch);
                         // Stores the team list index i, not the field slot, so this reserve entry
                         // can be excluded later.
                         AIComputer.disableSwitchIndexList.Add(i);
-                        CheckServerMode(moveThisIntTeamSwitch);
+                        CheckServerMode(BattleManager.instances.allMonsterTeam2.IndexOf(thisFaintedNBMon));
                         if (newMonsterToSwitchIn != null)
                         {
                             // The first valid reserve ends the search, so only one switch is

@@ -201,9 +201,7 @@ public class BattleTeamManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Team 2 switch. Unlike the team 1 switch, the old monster is looked up by its slot index in
-    /// allMonsterTeam2, which assumes list order matches slot order. The old entry is also not
-    /// removed from the lists here.
+    /// Team 2 switch. The old entry is not removed from the lists here.
     /// </summary>
     public void ReplaceNBMonPlayer2(NBMonOnScreen inputMonsterOnScreen, NBMonDataSave newMonsterData)
     {
@@ -216,7 +214,7 @@ public class BattleTeamManager : MonoBehaviour
         oldNBMonOnScreen.nBMonSpawnLocation = inputMonsterOnScreen.nBMonSpawnLocation;
         oldNBMonOnScreen.team = inputMonsterOnScreen.team;
 
-        var ReplacedMonsterInAllMonsterList = oldNBMonOnScreen.indexLocation;
+        var ReplacedMonsterInAllMonsterList = BattleManager.instances.allMonsterTeam2.IndexOf(inputMonsterOnScreen);
 
         Debug.Log("MBMon's Location replaced! " + indexLocation);
 

@@ -189,6 +189,38 @@ namespace Tests
         }
 
         [Fact]
+        public void AfterAFaintThePlayerMustChooseWhoComesIn()
+        {
+            MockReferenceManager m = null;
+            var play = Input(Battle(x => { m = x; Mon(x, "Blaze").hp = 1; Mon(x, "Fern").hp = 1; }));
+            play.Run("click Canvas/BattleMenu/Wait");
+            for (int i = 0; i < 1000 && !Play.Find("TeamCanvas/Team").activeInHierarchy; i++) play.Run("frames 1");
+            Assert.False(Play.Find("TeamCanvas/Close").activeSelf);
+            Assert.True(Play.Find("TeamCanvas/Team/Member2/SwitchIn").activeSelf);
+            play.Run("click TeamCanvas/Team/Member2/SwitchIn", "seconds 0.6");
+            Assert.Equal("Shelly has been summoned!", Message);
+            Assert.Contains(BattleManager.instances.allMonsterTeam1, x => x.name == "Shelly");
+        }
+
+        [Fact]
+        public void TheAiSwitchesInItsNextMonsterForTheOneThatFainted()
+        {
+            var play = Input(Battle(x =>
+            {
+                x.enemyPlayerTeam.isNPC = true;
+                x.enemyPlayerTeam.teamList.Reverse();
+                x.enemyPlayerTeam.teamList.Add(new NBMonDataSave { owner = "Tom", nickName = "Pebble", monsterId = "Rockbat", uniqueId = "W-3", level = 5, hp = 80, maxHp = 80, energy = 50, maxEnergy = 80,
+                    skillList = new() { "Tackle" }, statusEffectList = new(), passiveList = new(), temporaryPassives = new(), setSkillByHPBoundaries = new(), uniqueSkillList = new() });
+                foreach (var e in x.enemyPlayerTeam.teamList) e.owner = "Tom";
+            }));
+            UseSkill(play, 0, "SpawnLocation2/Slot1/Highlight");
+            for (int i = 0; i < 1000 && !Message.Contains("summoned"); i++) play.Run("frames 1");
+            Assert.Equal("Tom's Pebble has been summoned!", Message);
+            play.Run("frames 1");
+            Assert.Equal(new[] { "Pebble", "Wavy" }, BattleManager.instances.allMonsterTeam2.Where(x => x != null).Select(x => x.name).OrderBy(n => n));
+        }
+
+        [Fact]
         public void APotionHealsLowersTheStackAndEndsTheTurnOneItemPerTurn()
         {
             MockReferenceManager m = null;
