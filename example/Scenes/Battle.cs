@@ -3,6 +3,7 @@
 // the world's MockReferenceManager carries; loaded directly, it holds a debug start of its own
 // (MockReferenceManager with both teams, the player's inventory and the music manager).
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using MoreMountains.Feedbacks;
 using TMPro;
@@ -97,6 +98,44 @@ namespace Example
                 PositionLogic("Team 1", teams.SpawnLocation1), PositionLogic("Team 2", teams.SpawnLocation2)
             };
             BattleCutscenes();
+        }
+
+        /// <summary>The battle scene as the editor runs it online: the developer's PlayFab account
+        /// (teams in its user data, items in its inventory) is set on PlayFabAccountManager, and the
+        /// PlayFab stand-in is seeded with that account.</summary>
+        static void TurnBasedOnline()
+        {
+            var player = new GameObject("seed").AddComponent<TeamManager>();
+            var enemy = player.gameObject.AddComponent<TeamManager>();
+            BattleTeams(player, enemy);
+            Object.DestroyImmediate(player.gameObject);
+            // The server keeps each monster's stats with it.
+            foreach (var m in player.teamList.Concat(enemy.teamList)) { m.maxHp = 120; m.maxEnergy = 100; }
+            var id = PlayFab.PlayFabServerState.AddAccount("dev", "dev@nbmon.test", "devpass", "Dev");
+            PlayFab.PlayFabServerState.SetUserData(id, "CurrentPlayerTeam", Newtonsoft.Json.JsonConvert.SerializeObject(player.teamList.GetRange(0, 2)));
+            PlayFab.PlayFabServerState.SetUserData(id, "EnemyTeam", Newtonsoft.Json.JsonConvert.SerializeObject(enemy.teamList));
+            PlayFab.PlayFabServerState.SetCatalog("Items",
+                new PlayFab.AdminModels.CatalogItem { ItemId = "1", DisplayName = "Potion", ItemClass = "Usable", IsStackable = true, Consumable = new PlayFab.AdminModels.CatalogItemConsumableInfo { UsageCount = 1 } },
+                new PlayFab.AdminModels.CatalogItem { ItemId = "2", DisplayName = "Antidote", ItemClass = "Usable", IsStackable = true, Consumable = new PlayFab.AdminModels.CatalogItemConsumableInfo { UsageCount = 1 } },
+                new PlayFab.AdminModels.CatalogItem { ItemId = "3", DisplayName = "Ball", ItemClass = "Capture", IsStackable = true, Consumable = new PlayFab.AdminModels.CatalogItemConsumableInfo { UsageCount = 1 } },
+                new PlayFab.AdminModels.CatalogItem { ItemId = "4", DisplayName = "Realm Key", ItemClass = "Key", IsStackable = true, Consumable = new PlayFab.AdminModels.CatalogItemConsumableInfo { UsageCount = 1 } });
+            PlayFab.PlayFabServerState.GrantItem(id, "Items", "1", 4);
+            PlayFab.PlayFabServerState.GrantItem(id, "Items", "2", 1);
+            PlayFab.PlayFabServerState.GrantItem(id, "Items", "3", 2);
+            PlayFab.PlayFabServerState.GrantItem(id, "Items", "4", 1);
+            // What the battle's cloud functions answer: the turn order, and Blaze's Tackle on Rocky.
+            PlayFab.PlayFabServerState.SetFunctionResult("EvaluateOrder", "[\"P-1\",\"W-1\",\"P-2\",\"W-2\"]");
+            PlayFab.PlayFabServerState.SetFunctionResult("AttackLogic", "{\"DamageDatas\":[" + string.Join(",", new[] { "P-1", "P-2", "W-1", "W-2" }
+                .Select(u => "{\"DefenderMonsterUniqueID\":\"" + u + "\",\"Damage\":12,\"ElementalVariable\":1}")) + "]}");
+            PlayFab.PlayFabServerState.SetFunctionResult("InsertPlayerData", "{\"dataSendToClient\":{\"damage\":12,\"currentMonster\":\"Blaze\",\"skillName\":\"Tackle\",\"targetMonsterNickname\":\"Rocky\"}}");
+            TurnBased();
+            var account = Obj("Battle Manager").GetComponent<PlayFabAccountManager>();
+            account.Email = "dev@nbmon.test";
+            account.Password = "devpass";
+            // The developer's button that sends a move choice to the cloud.
+            var insert = Add<PlayerInsertTargetToAzure>("Canvas/InsertTarget");
+            insert.ThisButton = Button("Canvas/InsertTarget", insert.SendSelectionDataToAzure);
+            insert.Data = new PlayerSelectionData { CurrentMonster = "P-1", SkillSlotUsed = 0, TargetMonsterIndexLocation = "0", TargetMonsterTeam = "Team 2" };
         }
 
         static NBMonSpawnLocationPositionLogic PositionLogic(string team, NBMonSpawnLocation side) => side.gameObject.AddComponent<NBMonSpawnLocationPositionLogic>().With(p =>

@@ -10,6 +10,7 @@ namespace Example
             EngineHost.RegisterScene("Login", Login);
             EngineHost.RegisterScene("MiniIsland", MiniIsland);
             EngineHost.RegisterScene("TurnBased", TurnBased);
+            EngineHost.RegisterScene("TurnBasedOnline", TurnBasedOnline);
         }
     }
 }
