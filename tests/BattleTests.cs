@@ -26,7 +26,9 @@ namespace Tests
         /// <summary>Runs until the command menu asks for the next Team 1 monster's input.</summary>
         static Play Input(Play play)
         {
-            for (int i = 0; i < 2000 && !BattleCanvasManager.instances.BattleMenuObject.activeInHierarchy; i++) play.Run("frames 1");
+            var menu = BattleCanvasManager.instances.BattleMenuObject;
+            for (int i = 0; i < 2000 && menu.activeInHierarchy; i++) play.Run("frames 1");
+            for (int i = 0; i < 2000 && !menu.activeInHierarchy; i++) play.Run("frames 1");
             return play.Run("seconds 0.6");
         }
 
@@ -266,6 +268,50 @@ namespace Tests
             Assert.Equal(5, inventory.ItemSlots.Single(s => s.ItemName == "Potion").Quantity);
             play.Run("click Canvas/BattleEnd/Return", "seconds 2.5");
             Assert.Equal("MiniIsland", SceneManager.GetActiveScene().name);
+        }
+
+        static Play Online()
+        {
+            PlayFabServerState.Reset();
+            return new Play("TurnBasedOnline");
+        }
+
+        [Fact]
+        public void TheCloudAccountFillsTheTeamsAndItemsAndStartsTheBattleOnline()
+        {
+            var play = Online().Run("seconds 1");
+            var inventory = MockReferenceManager.instances.thisPlayer.playerInventoryData.GetComponent<PlayerInventoryData>();
+            Assert.Equal(new[] { "Potion x4", "Antidote x1" }, inventory.ItemSlots.Select(x => x.ItemName + " x" + x.Quantity));
+            Assert.Equal("Ball", inventory.CaptureItemSlots.Single().ItemName);
+            Assert.Equal("Realm Key", inventory.KeyItemSlots.Single().ItemName);
+            Assert.Equal(new[] { "Blaze", "Fern", "Shelly" }, MockReferenceManager.instances.thisPlayerTeam.teamList.Select(x => x.nickName));
+            Assert.True(ActionLogic.instances.IsOnlineMode);
+            Assert.Contains("PlayFab ExecuteFunction InitialTeamSetupAzure", play.Log);
+            play.Run("seconds 3", "click Canvas/InsertTarget", "frames 2");
+            Assert.Equal(12, Play.Find("Canvas/InsertTarget").GetComponent<PlayerInsertTargetToAzure>().DataFromAzure.damage);
+        }
+
+        [Fact]
+        public void OnlineTurnsGoThroughTheCloudFunctions()
+        {
+            var play = Input(Online());
+            Assert.Equal(new[] { "Blaze", "Rocky", "Fern", "Wavy" }, BattleManager.instances.allMonsterOrder.Select(x => x.name));
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            play.Run("seconds 3.5");
+            Assert.Equal(" Rocky took 12 damage!", Message);
+            Input(play).Run("click Canvas/BattleMenu/Inventory", "click Canvas/Items/Item0", "frames 3");
+            Assert.Contains("PlayFab ExecuteFunction UseItem", play.Log);
+            Assert.Equal("Fern used Potion. Fern's HP recovered by 30.", Message);
+            Input(play).Run("click Canvas/BattleMenu/Team", "click TeamCanvas/Team/Member2/SwitchIn", "frames 3");
+            Assert.Contains("PlayFab ExecuteFunction NBMonSwitching", play.Log);
+            Assert.Contains("PlayFab ExecuteFunction EvaluateOrder {\"BattleAdvantage\":0,\"Turn\":2}", play.Log);
+            Input(play).Run("click Canvas/BattleMenu/Wait", "frames 3");
+            Assert.Contains("PlayFab ExecuteFunction WaitTurnAndRecoverEnergy", play.Log);
+            Input(play).Run("call Battle Manager BattleManager.CheatEnd", "seconds 6");
+            Assert.Equal("Victory!", Play.Find("Canvas/BattleEnd/Title").GetComponent<TMPro.TextMeshProUGUI>().text);
+            play.Run("click Canvas/BattleEnd/Return", "seconds 0.1");
+            Assert.Contains("PlayFab ExecuteFunction BattleFinished {\"BattleResult\":1", play.Log);
+            Assert.Contains("PlayFab ExecuteFunction SavePlayerRealmData", play.Log);
         }
 
         [Fact]

@@ -112,7 +112,7 @@ namespace Example
             // The server keeps each monster's stats with it.
             foreach (var m in player.teamList.Concat(enemy.teamList)) { m.maxHp = 120; m.maxEnergy = 100; }
             var id = PlayFab.PlayFabServerState.AddAccount("dev", "dev@nbmon.test", "devpass", "Dev");
-            PlayFab.PlayFabServerState.SetUserData(id, "CurrentPlayerTeam", Newtonsoft.Json.JsonConvert.SerializeObject(player.teamList.GetRange(0, 2)));
+            PlayFab.PlayFabServerState.SetUserData(id, "CurrentPlayerTeam", Newtonsoft.Json.JsonConvert.SerializeObject(player.teamList));
             PlayFab.PlayFabServerState.SetUserData(id, "EnemyTeam", Newtonsoft.Json.JsonConvert.SerializeObject(enemy.teamList));
             PlayFab.PlayFabServerState.SetCatalog("Items",
                 new PlayFab.AdminModels.CatalogItem { ItemId = "1", DisplayName = "Potion", ItemClass = "Usable", IsStackable = true, Consumable = new PlayFab.AdminModels.CatalogItemConsumableInfo { UsageCount = 1 } },
@@ -127,6 +127,7 @@ namespace Example
             PlayFab.PlayFabServerState.SetFunctionResult("EvaluateOrder", "[\"P-1\",\"W-1\",\"P-2\",\"W-2\"]");
             PlayFab.PlayFabServerState.SetFunctionResult("AttackLogic", "{\"DamageDatas\":[" + string.Join(",", new[] { "P-1", "P-2", "W-1", "W-2" }
                 .Select(u => "{\"DefenderMonsterUniqueID\":\"" + u + "\",\"Damage\":12,\"ElementalVariable\":1}")) + "]}");
+            PlayFab.PlayFabServerState.SetFunctionResult("BattleFinished", "{\"EXPDatas\":[0,0,0],\"ItemPlayFabCredentialDatas\":[\"0\"]}");
             PlayFab.PlayFabServerState.SetFunctionResult("InsertPlayerData", "{\"dataSendToClient\":{\"damage\":12,\"currentMonster\":\"Blaze\",\"skillName\":\"Tackle\",\"targetMonsterNickname\":\"Rocky\"}}");
             TurnBased();
             var account = Obj("Battle Manager").GetComponent<PlayFabAccountManager>();
