@@ -315,6 +315,32 @@ namespace Tests
         }
 
         [Fact]
+        public void LosingBlacksOutAndFaintedMonstersComeBackWithOneHp()
+        {
+            MockReferenceManager m = null;
+            var play = Input(Battle(x => { m = x; x.thisPlayerTeam.teamList.RemoveRange(1, 2); Mon(x, "Blaze").hp = 1; }));
+            play.Run("click Canvas/BattleMenu/Wait");
+            for (int i = 0; i < 1000 && !Message.Contains("blacked out"); i++) play.Run("frames 1");
+            Assert.Equal("You runs out of NBMons. You blacked out!", Message);
+            play.Run("seconds 4.5");
+            Assert.Equal((1, false), (Mon(m, "Blaze").hp, Mon(m, "Blaze").fainted));
+        }
+
+        [Fact]
+        public void AnEncounterCarriesTheTeamsAndTheAdvantageIntoTheBattle()
+        {
+            var play = Battle().Run("frames 1");
+            var m = MockReferenceManager.instances;
+            UnityEngine.Object.DontDestroyOnLoad(m.gameObject);
+            UnityEngine.Object.DontDestroyOnLoad(Play.Find("MusicManager"));
+            (m.NoOneHasAdvantage, m.IsEnemyBattleAdvantage) = (false, true);
+            Mon(m, "Rocky").nickName = "Boulder";
+            play.Run("scene TurnBased", "frames 3");
+            Assert.Same(m, MockReferenceManager.instances);
+            Assert.Equal("Ambushed! Wild Boulder and Wild Wavy has appeared!", Message);
+        }
+
+        [Fact]
         public void CheatEndEndsTheBattleAsAWin()
         {
             Battle().Run("seconds 4", "call Battle Manager BattleManager.CheatEnd", "seconds 4.5");
