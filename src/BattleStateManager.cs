@@ -225,9 +225,8 @@ public class BattleStateManager : MonoBehaviour
                 // Random.Range with int bounds excludes the maximum, so the roll is 0 to 999.
                 int RandomAdvantage = Random.Range(0, 1000);
 
-                // 668–999 is 332 values for the player, 334–666 is 333 for neutral and 0–333 is
-                // 334 for the enemy. A roll of exactly 667 matches no branch, so no order is
-                // evaluated, no text is shown and FirstEncounterText never starts.
+                // 668–999 is 332 values for the player, 334–667 is 334 for neutral and 0–333 is
+                // 334 for the enemy.
                 if (RandomAdvantage > 667)
                 {
                     OrderLogic.instances.PlayerAdvantageEvaluateOrder(1, ServerBattle);
@@ -264,7 +263,7 @@ public class BattleStateManager : MonoBehaviour
                     StartCoroutine(FirstEncounterText());
                 }
 
-                else if (RandomAdvantage >= 334 && RandomAdvantage < 667)
+                else if (RandomAdvantage >= 334 && RandomAdvantage <= 667)
                 {
                     OrderLogic.instances.EvaluateOrder(0, ServerBattle);
 

@@ -76,6 +76,14 @@ namespace Tests
         }
 
         [Fact]
+        public void WithNoAdvantageSetTheRolledEncounterStillOpens()
+        {
+            // Seed 421 rolls 667 for the advantage, the edge between neutral and player advantage.
+            Battle(m => m.NoOneHasAdvantage = false, seed: 421).Run("frames 5");
+            Assert.EndsWith("Wild Rocky and Wild Wavy has appeared!", Message);
+        }
+
+        [Fact]
         public void KeysChooseAbilitiesASkillAndItsTargetsAndUnaffordableSkillsAreDisabled()
         {
             var play = Battle().Run("seconds 4", "key Space", "seconds 0.5");
