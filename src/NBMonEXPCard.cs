@@ -58,14 +58,12 @@ public class NBMonEXPCard : MonoBehaviour
         }
         else
         {
-            // The gain text is written only when positive, so with no gain the text left over from
-            // before stays in place.
             if (ThisMonster.currentExp - CurEXP > 0)
             {
                 NBMonEXPGained.text = "+" + (ThisMonster.currentExp - CurEXP).ToString() + "XP";
             }
 
-            if (NBMonEXPGained.text == "+0XP")
+            if (ThisMonster.currentExp - CurEXP == 0)
             {
                 NBMonEXPGained.text = "Does not get XP!";
             }

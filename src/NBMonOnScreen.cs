@@ -71,7 +71,7 @@ public class NBMonOnScreen : MonoBehaviour
 
         if (team == "Team 2")
         {
-            if (!BattleManager.instances.isNPCBattle || !BattleManager.instances.isPVPBattle)
+            if (!BattleManager.instances.isNPCBattle && !BattleManager.instances.isPVPBattle)
             { 
                 // Loot and currency are added only when dataFromAzure is null.
                 if (dataFromAzure == null)

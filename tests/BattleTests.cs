@@ -226,6 +226,7 @@ namespace Tests
             UseSkill(play, 0, "SpawnLocation2/Slot1/Highlight");
             for (int i = 0; i < 1000 && !Message.Contains("summoned"); i++) play.Run("frames 1");
             Assert.Equal("Tom's Pebble has been summoned!", Message);
+            Assert.Empty(BattleManager.instances.ItemDrops);
             play.Run("frames 1");
             Assert.Equal(new[] { "Pebble", "Wavy" }, BattleManager.instances.allMonsterTeam2.Where(x => x != null).Select(x => x.name).OrderBy(n => n));
         }
@@ -272,6 +273,7 @@ namespace Tests
             Assert.Equal((6, 294, 432), (blaze.level, blaze.currentExp, blaze.nextLevelExpRequired));
             Assert.Equal(112, blaze.maxHp);
             Assert.Equal("Level UP!", Play.Find("Canvas/BattleEnd/EXP0/Gained").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("Does not get XP!", Play.Find("Canvas/BattleEnd/EXP2/Gained").GetComponent<TMPro.TextMeshProUGUI>().text);
             Assert.Equal((120, 60), (inventory.REC, inventory.RES));
             Assert.Equal(5, inventory.ItemSlots.Single(s => s.ItemName == "Potion").Quantity);
             play.Run("click Canvas/BattleEnd/Return", "seconds 2.5");
