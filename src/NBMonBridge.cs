@@ -200,9 +200,7 @@ public class NBMonBridge : MonoBehaviour
                                 StatusEffectStackModifier(statusEffectInfo.statusEffect, statusEffectCounterMemory, statusEffectInfo.stackAmount, statusEffectInfo);
                             }
 
-                            // Duration-stacking effects add the new count to the timer and add
-                            // stacks again, so a stackable effect that also stacks duration gains
-                            // stacks twice.
+                            // Duration-stacking effects add the new count to the timer.
                             if (statusEffectIconDatabase.FindStatusEffectIcon(statusEffectInfo.statusEffect).durationStack)
                             {
                                 ModifyStatusCounter(statusEffectInfo.statusEffect, statusEffectCounterMemory, statusEffectInfo.stackAmount, statusEffectInfo);
@@ -264,7 +262,6 @@ public class NBMonBridge : MonoBehaviour
         StatusEffectIconDatabase statusEffectIconDatabase = GameObject.FindGameObjectWithTag("MockDatabase Manager").GetComponent<MockReferenceManager>().monsterDatabase.statusEffectIconDatabase;
 
         ThisMonsterData().returnStatusCountGroup(statusEffect).counter += (count);
-        StatusEffectStackModifier(statusEffect, count, stacks, statusEffectInfo);
     }
 
     private void ModifyStatusCounterNonDurationStack(StatusEffect statusEffect, int count)

@@ -36,10 +36,11 @@ namespace Tests
 
         // Abilities, then the n-th skill card, then the target's highlight, by mouse.
         static void UseSkill(Play play, int card, string target)
-            => play.Run("click Canvas/BattleMenu/Abilities", "seconds 0.3",
-                "click " + Commands(card), "seconds 0.3", "click " + target);
-
-        static string Commands(int card) => Example.Commands.Path(BattleMenuInputSkillCanvas.instances.screenSkillList[card]);
+        {
+            play.Run("click Canvas/BattleMenu/Abilities", "seconds 0.3");
+            Example.Commands.Click(BattleMenuInputSkillCanvas.instances.screenSkillList[card]);
+            play.Run("seconds 0.3", "click " + target);
+        }
 
         [Fact]
         public void BattleStartsWithTwoMonstersASideTheOpeningTextAndTheEnemyMusic()
@@ -169,6 +170,22 @@ namespace Tests
             play.Run("seconds 3");
             Assert.Equal((3, 2), (poison.counter, poison.stacks));
             Assert.Equal(hp - 26, rocky.hp);
+        }
+
+        [Fact]
+        public void FrozenStopsTheMonsterAndRefreezingAddsItsCountAndOneStack()
+        {
+            MockReferenceManager m = null;
+            var play = Input(Battle(x => { m = x; Mon(x, "Rocky").hp = 80; }));
+            UseSkill(play, 2, "SpawnLocation2/Slot0/Highlight");
+            for (int i = 0; i < 1000 && !Message.Contains("frozen"); i++) play.Run("frames 1");
+            Assert.Equal("Rocky is frozen solid!", Message);
+            var frozen = Mon(m, "Rocky").statusEffectList.Single();
+            Assert.Equal((2, 1), (frozen.counter, frozen.stacks));
+            Input(Input(play).Run("click Canvas/BattleMenu/Wait"));
+            UseSkill(play, 2, "SpawnLocation2/Slot0/Highlight");
+            play.Run("seconds 5");
+            Assert.Equal((3, 2), (frozen.counter, frozen.stacks));
         }
 
         [Fact]

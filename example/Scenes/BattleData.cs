@@ -58,6 +58,8 @@ namespace Example
                 Skill("Venom Sting", Elem.Toxic, 10, SkillsDataBase.TechniqueType.NormalAttack, SkillsDataBase.TargetType.SelectedOne, attack: 10,
                     status: new StatusEffectInfo { statusEffect = StatusEffect.Poisoned, countAmmount = 3, triggerChance = 100, stackAmount = 1 }),
                 Skill("Mend", Elem.Nature, 15, SkillsDataBase.TechniqueType.SpecialAttack, SkillsDataBase.TargetType.SelectedOne, heal: true, ai: SkillsDataBase.AITargetType.ToTeamMate),
+                Skill("Ice Shard", Elem.Water, 10, SkillsDataBase.TechniqueType.SpecialAttack, SkillsDataBase.TargetType.SelectedOne, spAttack: 10,
+                    status: new StatusEffectInfo { statusEffect = StatusEffect.Frozen, countAmmount = 2, triggerChance = 100, stackAmount = 1 }),
                 Skill("Inferno", Elem.Fire, 500, SkillsDataBase.TechniqueType.SpecialAttack, SkillsDataBase.TargetType.SelectedOne, spAttack: 90),
             };
 
@@ -142,9 +144,9 @@ namespace Example
         {
             player.teamList = new List<NBMonDataSave>
             {
-                Member("Player", "Blaze", "Firelion", "P-1", 70, 75, "Tackle", "Flame Wave", "Quake", "Inferno"),
+                Member("Player", "Blaze", "Firelion", "P-1", 70, 75, "Tackle", "Flame Wave", "Ice Shard", "Inferno"),
                 Member("Player", "Fern", "Leafox", "P-2", 90, 75, "Leech Bite", "Venom Sting", "Mend", "Gale"),
-                Member("Player", "Shelly", "Aquaturtle", "P-3", 120, 55, "Tackle"),
+                Member("Player", "Shelly", "Aquaturtle", "P-3", 120, 55, "Tackle", "Quake"),
             };
             enemy.teamList = new List<NBMonDataSave>
             {
