@@ -146,7 +146,9 @@ public class BattleManager : MonoBehaviour
         }
 
 
-        PlayFabAccountManager.SetupTeamAzure();
+        // Without a PlayFab login the battle is set up on the client (the offline branches below).
+        if (string.IsNullOrEmpty(PlayFabSettings.staticPlayer.EntityId)) SetupBattleInClient();
+        else PlayFabAccountManager.SetupTeamAzure();
     }
     
     /// <summary>
@@ -272,6 +274,8 @@ public class BattleManager : MonoBehaviour
     public void CheatEnd()
     {
         allMonsterTeam2.Clear();
+        // The end logic reads the win from the enemy team's fainted flags.
+        foreach (NBMonDataSave monster in EnemyTeam.GetComponent<TeamManager>().teamList) monster.fainted = true;
         gameIsFinished = true;
         canStartBattle = false;
         canContinue = false;
@@ -287,6 +291,7 @@ public class BattleManager : MonoBehaviour
     private IEnumerator OpenBattleEndCanvasLogic(float time)
     {
         onBattleFinished = true;
+        CheckBattleFinished();
         int playerWin = 0;
 
         FastFowardLogic.OnNormalSpeedButton();
@@ -499,7 +504,7 @@ public class BattleManager : MonoBehaviour
             {
                 monsters.monsterBridge.ThisMonsterData().ResetsTemporaryPassives();
 
-                if (turn == 0)
+                if (turn == 1)
                 {
                     PassiveLogic.instances.ApplyPassive(PassiveDatabase.ExecutionPosition.WhenEnterBattleField, PassiveDatabase.TargetType.originalMonster, monsters, null, null);
                     PassiveLogic.instances.ApplyArtifactPassive(PassiveDatabase.ExecutionPosition.WhenEnterBattleField, PassiveDatabase.TargetType.originalMonster, monsters, null, null);

@@ -200,9 +200,7 @@ public class NBMonBridge : MonoBehaviour
                                 StatusEffectStackModifier(statusEffectInfo.statusEffect, statusEffectCounterMemory, statusEffectInfo.stackAmount, statusEffectInfo);
                             }
 
-                            // Duration-stacking effects add the new count to the timer and add
-                            // stacks again, so a stackable effect that also stacks duration gains
-                            // stacks twice.
+                            // Duration-stacking effects add the new count to the timer.
                             if (statusEffectIconDatabase.FindStatusEffectIcon(statusEffectInfo.statusEffect).durationStack)
                             {
                                 ModifyStatusCounter(statusEffectInfo.statusEffect, statusEffectCounterMemory, statusEffectInfo.stackAmount, statusEffectInfo);
@@ -264,7 +262,6 @@ public class NBMonBridge : MonoBehaviour
         StatusEffectIconDatabase statusEffectIconDatabase = GameObject.FindGameObjectWithTag("MockDatabase Manager").GetComponent<MockReferenceManager>().monsterDatabase.statusEffectIconDatabase;
 
         ThisMonsterData().returnStatusCountGroup(statusEffect).counter += (count);
-        StatusEffectStackModifier(statusEffect, count, stacks, statusEffectInfo);
     }
 
     private void ModifyStatusCounterNonDurationStack(StatusEffect statusEffect, int count)
@@ -459,10 +456,9 @@ public class NBMonBridge : MonoBehaviour
         int givenCrit = originalMonster.monsterBridge.ThisMonsterData().mustCritical;
         int receivedCrit = ThisMonsterData().immuneCritical;
 
-        // A forced critical (mustCritical >= 1) wins over immuneCritical, because the else-if is
-        // only reached when no critical was rolled or forced. Roll range is 1 to 99, so a total
-        // critical of 99 or more always crits.
-        if (randomNumbCritical <= criticalRoll || givenCrit >= 1)
+        // A forced critical (mustCritical >= 1) wins over immuneCritical; immuneCritical stops a
+        // rolled one. Roll range is 1 to 99, so a total critical of 99 or more always crits.
+        if ((randomNumbCritical <= criticalRoll && receivedCrit < 1) || givenCrit >= 1)
         {
 
             // Critical multiplier is a random float from 1.5 to 3, rolled per hit; online play

@@ -22,6 +22,7 @@ namespace Example
             EngineHost.RegisterScene("NBMonUICanvas", NBMonUICanvas);
             EngineHost.RegisterScene("MenuWorldTest", MenuWorldTest);
             EngineHost.RegisterScene("EffectsTest", EffectsTest);
+            EngineHost.RegisterScene("TurnBasedOnline", TurnBasedOnline);
         }
     }
 }

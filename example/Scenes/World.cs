@@ -76,11 +76,6 @@ namespace Example
         static partial void ScreenFeedback();
         static partial void TeamPanel();
 
-        static void TurnBased()
-        {
-            Add<LoadScene>("ReturnPortal", l => { l.useManualSceneName = true; l.sceneName = "MiniIsland"; l.async = true; });
-        }
-
         /// <summary>The managers kept across loads; a later load's copy destroys itself.</summary>
         static GameObject GameManager()
         {
