@@ -46,21 +46,37 @@ namespace Example
                 case "type":
                 {
                     var args = rest.Split(' ', 2);
+                    // "type GUI TEXT" types into the immediate-mode GUI's text field.
+                    if (args[0] == "GUI") { GUI.TypedText = args.Length > 1 ? args[1] : ""; break; }
                     var field = Find(args[0]).GetComponent<TMP_InputField>();
                     field.text = args.Length > 1 ? args[1] : "";
                     break;
                 }
                 case "click": Click(Find(rest)); break;
                 case "hover": Pointer<IPointerEnterHandler>(Find(rest), (h, e) => h.OnPointerEnter(e)); break;
-                case "exit": Pointer<IPointerExitHandler>(Find(rest), (h, e) => h.OnPointerExit(e)); break;
+                case "exit":
+                    // "exit PATH OTHER" ends a trigger contact; "exit PATH" is the pointer leaving.
+                    if (TwoPaths(rest, out var left, out var right)) EngineHost.Exit(Collider(left), Collider(right));
+                    else Pointer<IPointerExitHandler>(Find(rest), (h, e) => h.OnPointerExit(e));
+                    break;
                 case "enter":
                 {
-                    var args = rest.Split(' ');
-                    EngineHost.Enter(Collider(args[0]), Collider(args[1]));
+                    if (!TwoPaths(rest, out var a, out var b)) throw new ArgumentException("enter needs two paths");
+                    EngineHost.Enter(Collider(a), Collider(b));
                     break;
                 }
                 case "call": Call(rest); break;
-                case "show": Show(Find(rest)); break;
+                case "lua": PixelCrushers.DialogueSystem.Lua.Run(rest); break;
+                case "show":
+                {
+                    // "show PATH Type.member" prints one value a component holds.
+                    int space = rest.LastIndexOf(' ');
+                    if (space > 0 && rest.Substring(space + 1).Contains('.') && EngineHost.FindAny(rest.Substring(0, space)) != null)
+                        ShowMember(Find(rest.Substring(0, space)), rest.Substring(space + 1));
+                    else if (rest == "GUI") Console.WriteLine("[GUI] " + string.Join(" | ", GUI.Drawn));
+                    else Show(Find(rest));
+                    break;
+                }
                 case "scene":
                     SceneManager.LoadScene(rest);
                     EngineHost.RunFrame();
@@ -71,6 +87,18 @@ namespace Example
 
         public static GameObject Find(string path)
             => EngineHost.FindAny(path) ?? throw new ArgumentException("no object at " + path);
+
+        /// <summary>Splits "PATH OTHER" where both sides name objects (paths may hold spaces, as
+        /// "Player Character/Colliders/Capsule").</summary>
+        static bool TwoPaths(string rest, out string a, out string b)
+        {
+            var args = rest.Split(' ');
+            int at = Enumerable.Range(1, Math.Max(0, args.Length - 1)).FirstOrDefault(i =>
+                EngineHost.FindAny(string.Join(" ", args.Take(i))) != null && EngineHost.FindAny(string.Join(" ", args.Skip(i))) != null);
+            a = string.Join(" ", args.Take(at));
+            b = string.Join(" ", args.Skip(at));
+            return at > 0;
+        }
 
         static Collider Collider(string path)
             => Find(path).GetComponent<Collider>() ?? throw new ArgumentException(path + " has no collider");
@@ -93,6 +121,9 @@ namespace Example
         static void Call(string rest)
         {
             var args = rest.Split(' ');
+            // A path may hold spaces ("Battle Manager"): it runs up to the Type.Method word.
+            int at = System.Array.FindIndex(args, 1, a => a.Contains('.') && EngineHost.FindAny(string.Join(" ", args.Take(System.Array.IndexOf(args, a)))) != null);
+            if (at > 1) args = new[] { string.Join(" ", args.Take(at)) }.Concat(args.Skip(at)).ToArray();
             var go = Find(args[0]);
             var dot = args[1].LastIndexOf('.');
             var typeName = args[1].Substring(0, dot);
@@ -123,7 +154,7 @@ namespace Example
         /// <summary>Prints an object's state and the texts and values shown under it.</summary>
         public static void Show(GameObject go)
         {
-            Console.WriteLine($"[{Path(go)}] active={go.activeInHierarchy} position={go.transform.position}");
+            Console.WriteLine($"[{Path(go)}] active={go.activeInHierarchy}");
             foreach (var t in go.GetComponentsInChildren<Transform>(true))
             {
                 var g = t.gameObject;
@@ -142,9 +173,46 @@ namespace Example
                         case Button button when !button.interactable: state.Add("disabled"); break;
                         case Image image when image.sprite != null: state.Add($"sprite={image.sprite.name}"); break;
                     }
+                    if (c is Graphic graphic && graphic.color != Color.white) state.Add($"color={graphic.color}");
                 }
                 if (state.Count > 0) Console.WriteLine($"  {Path(g)}: {string.Join(" ", state)}");
             }
+        }
+
+        /// <summary>Prints a component's field or property: a string as it is, anything else as JSON.</summary>
+        public static void ShowMember(GameObject go, string typeAndMember)
+        {
+            var dot = typeAndMember.LastIndexOf('.');
+            var typeName = typeAndMember.Substring(0, dot);
+            var name = typeAndMember.Substring(dot + 1);
+            var target = go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == typeName)
+                         ?? throw new ArgumentException(Path(go) + " has no " + typeName);
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            var value = target.GetType().GetField(name, flags)?.GetValue(target)
+                        ?? target.GetType().GetProperty(name, flags)?.GetValue(target);
+            if (value is System.Collections.IList list && !(value is Array array && array.Rank != 1))
+            {
+                Console.WriteLine($"[{Path(go)}] {typeAndMember}: {list.Count}");
+                for (int i = 0; i < list.Count; i++) Console.WriteLine($"  [{i}] {Brief(list[i])}");
+            }
+            else Console.WriteLine($"[{Path(go)}] {typeAndMember} = {Brief(value)}");
+        }
+
+        /// <summary>A value as JSON, leaving out the fields that still hold their class's initial value.</summary>
+        static string Brief(object value)
+        {
+            if (value == null || value is string) return value as string ?? "null";
+            if (value is UnityEngine.Object o)
+                return !o ? "null" : o is Component c ? Path(c.gameObject) + " (" + c.GetType().Name + ")" : o is GameObject g ? Path(g) : o.name;
+            var json = Newtonsoft.Json.Linq.JToken.Parse(JsonUtility.ToJson(value));
+            var type = value.GetType();
+            if (json is Newtonsoft.Json.Linq.JObject obj && type.IsClass && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                var initial = Newtonsoft.Json.Linq.JObject.Parse(JsonUtility.ToJson(Activator.CreateInstance(type)));
+                foreach (var p in obj.Properties().ToList())
+                    if (Newtonsoft.Json.Linq.JToken.DeepEquals(p.Value, initial[p.Name]) || p.Value is Newtonsoft.Json.Linq.JArray { Count: 0 } || p.Value.ToString() == "") p.Remove();
+            }
+            return json.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         public static string Path(GameObject go)

@@ -11,7 +11,7 @@ public class BreakObject : MonoBehaviour {
 		// nothing.
 		if (health > 0)
 		{	
-			transform.SendMessageUpwards ("GetBulletDamage", 40, SendMessageOptions.DontRequireReceiver);
+			transform.SendMessageUpwards ("GetBulletDamage", 40f, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

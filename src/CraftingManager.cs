@@ -160,7 +160,7 @@ public class CraftingManager : MonoBehaviour
 
                 foreach (var item in PlayerInventoryData.ItemSlots)
                 {
-                    if (item.ItemName == listOfMaterials[i].ItemNeededToCraft)
+                    if (item.ItemName == listOfMaterials[i].ItemNeededToCraft && item.Quantity >= listOfMaterials[i].TheQuantityOfItemNeededToCraft)
                     {
                         youCraft = true;
                     }
@@ -168,7 +168,7 @@ public class CraftingManager : MonoBehaviour
 
                 foreach (var item in PlayerInventoryData.CaptureItemSlots)
                 {
-                    if (item.ItemName == listOfMaterials[i].ItemNeededToCraft)
+                    if (item.ItemName == listOfMaterials[i].ItemNeededToCraft && item.Quantity >= listOfMaterials[i].TheQuantityOfItemNeededToCraft)
                     {
                         youCraft = true;
                     }

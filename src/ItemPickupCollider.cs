@@ -95,8 +95,9 @@ public class ItemPickupCollider : MonoBehaviour
 
     void OnDestroy()
     {
-        // Runs on every destroy, including scene unload. Quantity must parse as an int, or
-        // int.Parse throws.
+        // Grants only a picked-up pickup, not one destroyed by a scene unload. Quantity must parse
+        // as an int, or int.Parse throws.
+        if (!pickedUp) return;
         questReward.AddReward(Type + "_" + Name + "_" + Quantity);
 
         PlayerItemSlotsData playerItemInventorySlot = new PlayerItemSlotsData();

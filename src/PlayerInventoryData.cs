@@ -73,8 +73,8 @@ public class PlayerInventoryData : MonoBehaviour
     }
 
     /// <summary>
-    /// A positive value always adds. A negative value is applied only if REC stays above zero. For
-    /// example, with REC 2000, -1999 succeeds but -2000 does nothing. Zero does nothing.
+    /// A positive value always adds. A negative value is applied only if REC stays at or above zero.
+    /// For example, with REC 2000, -2000 succeeds but -2001 does nothing. Zero does nothing.
     /// </summary>
     public void ChangeREC(int value)
     {
@@ -86,7 +86,7 @@ public class PlayerInventoryData : MonoBehaviour
         }
         if (value < 0)
         {
-            if (REC > (value * -1))
+            if (REC >= (value * -1))
             {
                 REC += value;
                 CoinShardEnergyUpdateUI("REC");
@@ -96,7 +96,7 @@ public class PlayerInventoryData : MonoBehaviour
     }
 
     /// <summary>
-    /// Same rule as ChangeREC. A spend that would leave RES at zero or below is ignored whole, not
+    /// Same rule as ChangeREC. A spend that would leave RES below zero is ignored whole, not
     /// clamped.
     /// </summary>
     public void ChangeRES(int value)
@@ -109,7 +109,7 @@ public class PlayerInventoryData : MonoBehaviour
         }
         if (value < 0)
         {
-            if (RES > (value * -1))
+            if (RES >= (value * -1))
             {
                 RES += value;
                 CoinShardEnergyUpdateUI("RES");
@@ -120,7 +120,7 @@ public class PlayerInventoryData : MonoBehaviour
 
     /// <summary>
     /// A gain is applied only if the total stays at or under maxEnergy. At 95 of 100, +5 works but
-    /// +6 does nothing at all. A loss must leave energy above zero.
+    /// +6 does nothing at all. A loss must leave energy at or above zero.
     /// </summary>
     public void ChangeEnergy(int value)
     {
@@ -135,7 +135,7 @@ public class PlayerInventoryData : MonoBehaviour
         }
         if (value < 0)
         {
-            if (energy > (value * -1))
+            if (energy >= (value * -1))
             {
                 energy += value;
                 CoinShardEnergyUpdateUI("Energy");
@@ -243,8 +243,8 @@ public class PlayerInventoryData : MonoBehaviour
 
 
     /// <summary>
-    /// An existing slot is decremented and floored at 0: 3 - 5 gives 0. The slot stays in its list
-    /// at zero quantity.
+    /// An existing slot is decremented and floored at 0: 3 - 5 gives 0. A slot at zero quantity is
+    /// removed from its list.
     /// </summary>
     public void RemoveItemFromInventorySlot(PlayerItemSlotsData ItemData, InventoryItems ItemDatabase)
     {
@@ -260,26 +260,26 @@ public class PlayerInventoryData : MonoBehaviour
             }
         }
         
-        if (ItemCategory == ItemCategory.Usable && ItemSlot == null)
+        if (ItemCategory == ItemCategory.Usable && ItemSlot != null && ItemSlot.Quantity == 0)
         {
-            ItemSlots.Remove(ItemData);
+            ItemSlots.Remove(ItemSlot);
             return;
         }
 
-        if (ItemCategory == ItemCategory.Capture && ItemSlot == null)
+        if (ItemCategory == ItemCategory.Capture && ItemSlot != null && ItemSlot.Quantity == 0)
         {
-            CaptureItemSlots.Remove(ItemData);
+            CaptureItemSlots.Remove(ItemSlot);
             return;
         }
 
-        if (ItemCategory == ItemCategory.Artifacts && ItemSlot == null)
+        if (ItemCategory == ItemCategory.Artifacts && ItemSlot != null && ItemSlot.Quantity == 0)
         {
-            ArtifactSlots.Remove(ItemData);
+            ArtifactSlots.Remove(ItemSlot);
             return;
         }
-        if (ItemCategory == ItemCategory.Key && ItemSlot == null)
+        if (ItemCategory == ItemCategory.Key && ItemSlot != null && ItemSlot.Quantity == 0)
         {
-            KeyItemSlots.Remove(ItemData);
+            KeyItemSlots.Remove(ItemSlot);
             return;
         }
     }

@@ -3,7 +3,8 @@
 // endReachedDistance. Its target is the end of the path given to SetPath when it does not search
 // (canSearch false), else its destination; an infinite destination means none. A FleePath ends
 // about searchLength/1000 units (plus up to spread/1000) from its start, away from the point to
-// avoid, blended with a random direction as aimStrength goes below 1. AstarPath.Scan does nothing.
+// avoid, blended with a random direction as aimStrength goes below 1. AstarPath.Scan has no graph to
+// build; it logs that it ran.
 using UnityEngine;
 
 namespace Pathfinding
@@ -79,5 +80,5 @@ public class AstarPath : MonoBehaviour
 
     void Awake() => active = this;
 
-    public void Scan() { }
+    public void Scan() => Debug.Log("AstarPath: graphs scanned");
 }

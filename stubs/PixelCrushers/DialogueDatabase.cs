@@ -1,16 +1,20 @@
 // Stand-in for the Dialogue System for Unity's database asset (PixelCrushers.DialogueSystem): the
-// quests (items) and variables with their ids and fields, as the scene builder fills them.
+// quests (items) and variables with their ids and fields (a variable's type is its "Initial Value"
+// field's type), as the scene builder fills them.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace PixelCrushers.DialogueSystem
 {
+    public enum FieldType { Text, Number, Boolean }
+
     [Serializable]
     public class Field
     {
         public string title;
         public string value;
+        public FieldType type;
     }
 
     [Serializable]
@@ -27,7 +31,10 @@ namespace PixelCrushers.DialogueSystem
     public class Item : Asset { }
 
     [Serializable]
-    public class Variable : Asset { }
+    public class Variable : Asset
+    {
+        public FieldType Type => fields.Find(f => f.title == "Initial Value")?.type ?? FieldType.Text;
+    }
 
     public class DialogueDatabase : ScriptableObject
     {

@@ -48,6 +48,9 @@ namespace PixelCrushers.DialogueSystem
 
         internal static Table Table(string name) => Environment.Globals.Get(name).Table;
 
+        /// <summary>Host surface: forgets every variable, quest state and registered function.</summary>
+        public static void Reset() => environment = null;
+
         /// <summary>Makes method on target callable from Lua as functionName; Lua's arguments are
         /// converted to the method's parameter types.</summary>
         public static void RegisterFunction(string functionName, object target, MethodInfo method)

@@ -111,6 +111,7 @@ namespace UnityEngine
             StepCoroutines(false);
             Ticked?.Invoke();
             foreach (var mb in LiveBehaviours()) if (Runs(mb)) CallMessage(mb, "LateUpdate");
+            GUI.Drawn.Clear();
             foreach (var mb in LiveBehaviours()) if (Runs(mb)) CallMessage(mb, "OnGUI");
             StepCoroutines(true);
             FlushDestroyed();
@@ -310,7 +311,8 @@ namespace UnityEngine
             var receivers = body != null && body.gameObject != go ? new[] { go, body.gameObject } : new[] { go };
             foreach (var receiver in receivers)
                 foreach (var mb in receiver.components.OfType<MonoBehaviour>().ToList())
-                    if (mb.gameObject.activeInHierarchy && !mb.destroyed) CallMessage(mb, message, other);
+                    // As in Unity, a contact message may be written without its parameter.
+                    if (mb.gameObject.activeInHierarchy && !mb.destroyed && !CallMessage(mb, message, other)) CallMessage(mb, message);
         }
 
         // ---- coroutines ----

@@ -18,7 +18,7 @@ namespace UnityEngine
 
     public static class GUI
     {
-        /// <summary>The labels and boxes drawn by the last OnGUI calls.</summary>
+        /// <summary>The labels and boxes drawn by this frame's OnGUI calls.</summary>
         public static readonly List<string> Drawn = new List<string>();
         /// <summary>What the host typed into the GUI's text field, handed back by TextField.</summary>
         public static string TypedText { get; set; }

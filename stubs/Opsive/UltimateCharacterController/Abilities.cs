@@ -1,7 +1,8 @@
 // Stand-in for Opsive Ultimate Character Controller's abilities: an Ability is plain data run by
 // its UltimateCharacterLocomotion (see there for the frame order). A game ability derives from
 // Ability and may override Awake() (once bound, m_CharacterLocomotion set), CanStartAbility(),
-// Update() (each frame while active; call StopAbility() to end itself) and OnDestroy().
+// Update() (each frame while active; call StopAbility() to end itself), OnTriggerEnter/Exit (the
+// character's trigger contacts) and OnDestroy().
 // Die starts on the character's "OnDeath" event and stops on "OnRespawn"; the other abilities the
 // scripts name (HeightChange, Roll, Swim, Drown, item abilities) are started and stopped by
 // TryStartAbility/TryStopAbility, their InputKey or an Automatic start.
@@ -46,6 +47,8 @@ namespace Opsive.UltimateCharacterController.Character.Abilities
         protected virtual void AbilityStopped(bool force) { }
         public virtual bool CanStartAbility() => true;
         public virtual void Update() { }
+        public virtual void OnTriggerEnter(Collider other) { }
+        public virtual void OnTriggerExit(Collider other) { }
         public virtual void OnDestroy() { }
 
         public void StopAbility() => m_CharacterLocomotion.TryStopAbility(this);

@@ -4,7 +4,8 @@
 // Host surface: Abilities and ItemAbilities are set by the scene builder (or replaced later); an
 // ability is bound to this character on Awake, or on the next frame when it is added afterwards.
 // Each frame, after moving: an ability's InputKey toggles it; an active ability gets Update(); an
-// inactive Automatic one is started when CanStartAbility() allows. ExecuteEvent<bool>(character,
+// inactive Automatic one is started when CanStartAbility() allows. The character's trigger contacts
+// go to every ability. ExecuteEvent<bool>(character,
 // "OnEnableGameplayInput", false) stops the character from reading input until it is sent true.
 // The other character components here are plain data the character-creation tool copies.
 using System.Collections.Generic;
@@ -80,6 +81,16 @@ namespace Opsive.UltimateCharacterController.Character
                 if (ability.IsActive) ability.Update();
                 else if (ability.StartType == AbilityStartType.Automatic) TryStartAbility(ability);
             }
+        }
+
+        void OnTriggerEnter(Collider other)
+        {
+            foreach (var ability in AllAbilities()) ability.OnTriggerEnter(other);
+        }
+
+        void OnTriggerExit(Collider other)
+        {
+            foreach (var ability in AllAbilities()) ability.OnTriggerExit(other);
         }
 
         public T GetAbility<T>() where T : Ability => (Abilities ?? new Ability[0]).OfType<T>().FirstOrDefault();
