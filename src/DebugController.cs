@@ -54,14 +54,13 @@ public class DebugController : MonoBehaviour
     
     private void Update()
     {
-      
+        if (Input.GetKeyDown(KeyCode.BackQuote)) showConsole = !showConsole;
     }
 
     //Debug User Interface
     private void OnGUI()
     {
-        // Nothing in the shown code sets showConsole, so the console draws only if it is set
-        // elsewhere.
+        // The back-quote key (Update) opens and closes the console.
         if(!showConsole){ return;}
 
         // The input is cleared after it is handled, so each Return runs the typed line only once.

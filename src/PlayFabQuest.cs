@@ -132,7 +132,7 @@ public class PlayFabQuest : MonoBehaviour
             PlayFabVariableData CreateVariableData = new PlayFabVariableData();
             CreateVariableData.VariableID = Variable.id;
             CreateVariableData.VariableName = Variable.Name;
-            // Values are stored as strings whatever their Lua type, and restored as strings later.
+            // Values are stored as strings whatever their Lua type; the restore converts them back.
             CreateVariableData.VariableValue = DialogueLua.GetVariable(Variable.Name).AsString;
             ListVariableDatas.Add(CreateVariableData);
         }
@@ -169,8 +169,9 @@ public class PlayFabQuest : MonoBehaviour
             if (FindVariable != null)
             {
                 // Matched by ID but written under the current database name, so renames still
-                // restore.
-                DialogueLua.SetVariable(Variable.Name, FindVariable.VariableValue);
+                // restore. The saved text is read back as the variable's type.
+                string Value = FindVariable.VariableValue;
+                DialogueLua.SetVariable(Variable.Name, Variable.Type == FieldType.Boolean ? bool.Parse(Value) : Variable.Type == FieldType.Number ? float.Parse(Value) : (object)Value);
             }
         }
         Debug.Log("Update Variable Success from PlayFab to Client");

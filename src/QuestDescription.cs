@@ -57,9 +57,8 @@ public class QuestDescription : MonoBehaviour, IPointerEnterHandler
         {
             if (!MultipleLocation)
             {
-                // The world distance is divided by 3 to give meters. Example: 30 units apart shows
-                // "10 M".
-                string NewDistance = ((Vector3.Distance(QuestLocationObject.transform.position, QuestManager.PlayerObject.transform.position)) / 3.0f).ToString("F0") + " M";
+                // World units shown as meters, as elsewhere. Example: 30 units apart shows "30 M".
+                string NewDistance = (Vector3.Distance(QuestLocationObject.transform.position, QuestManager.PlayerObject.transform.position)).ToString("F0") + " M";
                 QuestTitle.text = QuestTitleText + "\n" + "(" + NewDistance + ")";
             }
         }

@@ -491,16 +491,12 @@ public class QuestManager : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Clears the waypoint target as well as playing the voice.
-    /// </summary>
     public void PlayNPCVoice(string VoiceName)
     {
         GameObject QuestManagerObject = GameObject.Find("QuestManager");
 
         if (QuestManagerObject != null)
         {
-            QuestManagerObject.GetComponent<QuestManager>().QuestWayPoint.target = null;
             QuestManagerObject.GetComponent<QuestManager>().MusicManager.PlayNPCVoice(VoiceName);
         }
     }
@@ -630,13 +626,14 @@ public class QuestManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets every quest in the database to Success, including ones never started.
+    /// Sets every quest in progress (Active or ReturnToNPC) to Success.
     /// </summary>
     public void CompleteAllCurrentQuests()
     {
         foreach (Item Quests in DialogueDatabase.items)
         {
-            QuestLog.SetQuestState(Quests.Name, QuestState.Success);
+            if (QuestLog.GetQuestState(Quests.Name) == QuestState.Active || QuestLog.GetQuestState(Quests.Name) == QuestState.ReturnToNPC)
+                QuestLog.SetQuestState(Quests.Name, QuestState.Success);
         }
     }
     

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using PixelCrushers.DialogueSystem;
 using TMPro;
 using UnityEngine;
 using Image = UnityEngine.UI.Image;
@@ -6,7 +7,8 @@ using Image = UnityEngine.UI.Image;
 public class TutorialManager : MonoBehaviour
 {
     /// <summary>
-    /// Set on enable, so the last enabled manager is the one that is referenced.
+    /// Set on enable, so the last enabled manager is the one that is referenced; dialogue Lua calls
+    /// DisplayATutorial on it.
     /// </summary>
     public static TutorialManager instances;
 
@@ -18,6 +20,7 @@ public class TutorialManager : MonoBehaviour
     void OnEnable()
     {
         instances = this;
+        Lua.RegisterFunction("DisplayATutorial", this, SymbolExtensions.GetMethodInfo(() => DisplayATutorial(string.Empty)));
     }
     
     //Call different tutorial function
@@ -30,8 +33,8 @@ public class TutorialManager : MonoBehaviour
             if(tutorialName == el.name)
             {
                 currentTutorialObject = el;
-                // spawnLocation is replaced with the tutorial's prefab.
-                spawnLocation = currentTutorialObject.prefab;
+                // The tutorial's prefab is shown under spawnLocation.
+                Instantiate(currentTutorialObject.prefab, spawnLocation.transform);
             }
         }
     }

@@ -16,6 +16,8 @@ namespace Tests
         public Play(string scene)
         {
             EngineHost.Reset();
+            PlayFab.PlayFabServerState.Reset();
+            PixelCrushers.DialogueSystem.Lua.Reset();
             Example.Scenes.RegisterAll();
             Console.SetOut(log);
             commands.Start(scene);

@@ -42,6 +42,7 @@ namespace Example
                 p.spawnData = SpawnData();
                 p.OpsivePlayerSpawner = new List<GameObject> { Obj("Opsive Spawners/Start"), Obj("Opsive Spawners/Dock") };
             });
+            Obj("Spawn Init"); // before the quest manager: its Start finds the player this one spawns
             var keys = KeyBinding();
             var quests = QuestManager(keys, camera.transform);
             Add<CheckCanSpawn>("Spawn Init", c => c.canSpawn = true);

@@ -1,0 +1,187 @@
+using System.Linq;
+using PlayFab;
+using PlayFab.AdminModels;
+using PlayFab.ClientModels;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class ItemsTests
+    {
+        const string Capsule = "Player Character/Colliders/Capsule";
+
+        static PlayerInventoryData Bag => Play.Find("GameManager/Player Data/PlayerInventory").GetComponent<PlayerInventoryData>();
+
+        static string Text(string path) => Play.Find(path).GetComponent<TMP_Text>().text;
+
+        static int Quantity(string name) => Bag.ItemSlots.Concat(Bag.CaptureItemSlots).FirstOrDefault(s => s.ItemName == name)?.Quantity ?? -1;
+
+        /// <summary>A player account holding capture balls, logged in as the login scenes leave it.</summary>
+        internal static Play LoggedIn(Play play)
+        {
+            PlayFabServerState.SetCatalog("Items", new CatalogItem
+            {
+                ItemId = "CaptureBall", DisplayName = "Capture Ball", ItemClass = "Capture", IsStackable = true,
+                Consumable = new CatalogItemConsumableInfo { UsageCount = 1 },
+            });
+            PlayFabServerState.GrantItem(PlayFabServerState.AddAccount("hunter"), "Items", "CaptureBall", 4);
+            PlayFabClientAPI.LoginWithCustomID(new LoginWithCustomIDRequest { CustomId = "hunter" }, null, null);
+            return play.Run("frames 2");
+        }
+
+        [Fact]
+        public void PickupWithFCallsPickItemShowsThePopupAndAFixedOneStaysGone()
+        {
+            var play = LoggedIn(new Play("MiniIsland"));
+            play.Run("enter Pickups/Potion Pickup/Potion " + Capsule, "frames 30");
+            Assert.Equal(1f, Play.Find("Canvas/Item Pickup/Press F").GetComponent<CanvasGroup>().alpha);
+            Assert.Equal("Press F to Pickup", Play.Find("Canvas/Item Pickup/Press F").GetComponent<Text>().text);
+
+            play.Run("key F", "frames 3");
+            Assert.Contains("PlayFab ExecuteFunction PickItem {\"itemID\":\"000000\",\"itemQuantity\":1}", play.Log);
+            Assert.Contains("Successfully obtaining or refresh Player's Inventory.", play.Log);
+            Assert.Contains("Updating PondryHillsPickedItems Database done inside PlayFab!", play.Log);
+            Assert.Equal(4, Quantity("Capture Ball"));
+            const string popup = "Canvas/Item Pickup/Picked Items/Picked Item(Clone)/Container/";
+            Assert.Equal("Icon_Potion", Play.Find(popup + "Icon").GetComponent<Image>().sprite.name);
+            Assert.Equal("Potion", Text(popup + "Name"));
+            Assert.Equal("1", Text(popup + "Quantity"));
+
+            play.Run("scene MiniIsland", "frames 2");
+            Assert.False(Play.Find("Pickups/Potion Pickup").activeSelf);
+        }
+
+        [Fact]
+        public void ChestOpensWithFItsLootPopsOutAndIsGrantedAndItsIdIsSaved()
+        {
+            var play = LoggedIn(new Play("MiniIsland"));
+            play.Run("enter Chests/Chest " + Capsule, "frames 1");
+            Assert.Equal("Press F to Open Chest", Play.Find("Canvas/Item Pickup/Press F").GetComponent<Text>().text);
+
+            Random.InitState(7);
+            play.Run("key F", "frames 2");
+            Assert.Contains("Updating PondryHillsPickedItems Database done inside PlayFab!", play.Log);
+            Assert.Equal(new[] { 7 }, Object.FindObjectOfType<ItemPickupManager>().ThisRealmChestDatabase.PickedItemObjectIDs);
+            play.Run("seconds 0.5");
+            Assert.True(Play.Find("Loot Super Potion(Clone)").transform.position.y > 1);
+            play.Run("seconds 0.7");
+            Assert.False(Play.Find("Chests/Chest").activeSelf);
+
+            play.Run("enter Loot Super Potion(Clone)/Super Potion " + Capsule, "key F", "frames 2");
+            Assert.Contains("PickItem {\"itemID\":\"000001\",\"itemQuantity\":1}", play.Log);
+            play.Run("seconds 1.1");
+            Assert.Null(Play.Find("Loot Super Potion(Clone)"));
+        }
+
+        [Fact]
+        public void QuestRewardPickupQueuesItsBannerAndAddsItsItemsOnce()
+        {
+            var play = new Play("MiniIsland").Run("frames 2", "enter Quest Items/Herb Bundle " + Capsule, "frames 1");
+            Assert.True(Play.Find("Pickup Text(Clone)").activeSelf);
+            play.Run("key F", "frames 2", "enter Quest Items/Ball Crate " + Capsule, "key F", "frames 2");
+            Assert.Equal(1, Quantity("Herb"));
+            Assert.Equal(99, Quantity("Capture Ball"));
+            Assert.Equal("Herb", Text("Canvas/Quest Reward/Banner/Name"));
+            play.Run("seconds 2.1");
+            Assert.Equal("Capture Ball", Text("Canvas/Quest Reward/Banner/Name"));
+            Assert.Equal("99", Text("Canvas/Quest Reward/Banner/Quantity"));
+
+            // The sprig was never picked up: unloading the scene grants nothing.
+            var bag = Bag;
+            play.Run("scene MiniIsland");
+            Assert.Equal(1, bag.ItemSlots.Single(s => s.ItemName == "Herb").Quantity);
+        }
+
+        [Fact]
+        public void CraftingMenuShowsRecipesGrantsTheProductAndRefusesTooFewMaterials()
+        {
+            const string menu = "Canvas/Crafting System/";
+            var play = new Play("MiniIsland").Run("frames 2", "enter Crafting Station " + Capsule, "key F",
+                "click " + menu + "Crafting List Panel/Recipe(Clone)", "frames 1");
+            Assert.Equal(0, Time.timeScale);
+            Assert.Equal("Super Potion", Text(menu + "Current Item Panel/Current Item Main Text"));
+            var required = Play.Find(menu + "Required Items").transform;
+            Assert.Equal(new[] { "Potion", "Herb" }, required.Cast<Transform>().Select(t => t.Find("Required Item Name").GetComponent<TMP_Text>().text));
+            Assert.Equal(Color.red, required.GetChild(1).GetComponent<Image>().color);
+            Assert.False(Play.Find(menu + "Craft Button").GetComponent<Button>().interactable);
+
+            play.Run("key F", "exit Crafting Station " + Capsule, "enter Quest Items/Herb Bundle " + Capsule, "key F", "frames 2",
+                "enter Crafting Station " + Capsule, "key F", "click " + menu + "Crafting List Panel/Recipe(Clone)", "click " + menu + "Craft Button");
+            Assert.Equal((1, 1, -1), (Quantity("Super Potion"), Quantity("Potion"), Quantity("Herb")));
+
+            // One potion left of the two needed: shown red, and the button stays off.
+            play.Run("key Escape", "exit Crafting Station " + Capsule, "enter Quest Items/Herb Sprig " + Capsule, "key F", "frames 2",
+                "enter Crafting Station " + Capsule, "key F", "click " + menu + "Crafting List Panel/Recipe(Clone)", "frames 1");
+            Assert.Equal(Color.red, Play.Find(menu + "Required Items").transform.GetChild(0).GetComponent<Image>().color);
+            Assert.False(Play.Find(menu + "Craft Button").GetComponent<Button>().interactable);
+            play.Run("click " + menu + "Craft Button");
+            Assert.Equal((1, 1, 1), (Quantity("Super Potion"), Quantity("Potion"), Quantity("Herb")));
+        }
+
+        [Fact]
+        public void CurrenciesChangeOnTheHudAndTheWholeBalanceCanBeSpentButNotMore()
+        {
+            const string bag = "call GameManager/Player Data/PlayerInventory PlayerInventoryData.";
+            var play = new Play("MiniIsland").Run("frames 2", bag + "ChangeREC -2001", bag + "ChangeRES 600", bag + "ChangeEnergy -101");
+            Assert.Equal(("2000", "11000", "100/100"), (Text("Canvas/HUD/Coin Shard Energy/REC"), Text("Canvas/HUD/Coin Shard Energy/RES"), Text("Canvas/HUD/Coin Shard Energy/Energy")));
+            play.Run(bag + "ChangeREC -2000", bag + "ChangeRES -11000", bag + "ChangeEnergy -100", bag + "ChangeEnergy 101");
+            Assert.Equal(("0", "0", "0/100"), (Text("Canvas/HUD/Coin Shard Energy/REC"), Text("Canvas/HUD/Coin Shard Energy/RES"), Text("Canvas/HUD/Coin Shard Energy/Energy")));
+        }
+
+        [Fact]
+        public void ItemsStackUpTo99AndAnEmptiedSlotIsRemoved()
+        {
+            new Play("MiniIsland").Run("frames 1");
+            var items = Object.FindObjectOfType<InventoryItems>();
+            Bag.AddItemIntoInventorySlot(new PlayerItemSlotsData { ItemName = "Potion", Quantity = 98 }, items);
+            Bag.AddItemIntoInventorySlot(new PlayerItemSlotsData { ItemName = "Realm Key", Quantity = 1 }, items);
+            Assert.Equal(99, Quantity("Potion"));
+            Bag.RemoveItemFromInventorySlot(new PlayerItemSlotsData { ItemName = "Great Ball", Quantity = 5 }, items);
+            Bag.RemoveItemFromInventorySlot(new PlayerItemSlotsData { ItemName = "Realm Key", Quantity = 1 }, items);
+            Assert.Equal(-1, Quantity("Great Ball"));
+            Assert.Empty(Bag.KeyItemSlots);
+        }
+
+        [Fact]
+        public void QAndECycleTheThrowablesAndAThrowTakesOne()
+        {
+            const string ui = "Player Character/Canvas & System/Normal UI Canvas/Realm Inventory/";
+            var play = new Play("MiniIsland").Run("frames 2", "key E", "frames 1");
+            Assert.Equal(("Great Ball", "1"), (Text(ui + "Name"), Text(ui + "Quantity")));
+            Assert.Equal(new[] { "Icon_CaptureBall", "Icon_GreatBall", "Icon_CaptureBall" },
+                new[] { "Previous", "Current", "Next" }.Select(i => Play.Find(ui + i).GetComponent<Image>().sprite.name));
+            play.Run("key Q", "frames 1", "call Player Character/Items/Capture Ball GrenadeItem.ThrowItem", "frames 2");
+            Assert.Equal(("Capture Ball", "1"), (Text(ui + "Name"), Text(ui + "Quantity")));
+            Assert.NotNull(Play.Find("Thrown Capture Ball(Clone)"));
+            play.Run("key E", "frames 1", "call Player Character/Items/Capture Ball GrenadeItem.ThrowItem", "frames 2");
+            Assert.Equal(new[] { "Capture Ball" }, Bag.CaptureItemSlots.Select(s => s.ItemName));
+        }
+
+        [Fact]
+        public void PropsBreakCollectSnapBackSpawnAndRescan()
+        {
+            var play = new Play("MiniIsland").Run("frames 1");
+            Assert.Contains("AstarPath: graphs scanned", play.Log);
+            Assert.Equal(2, Play.Find("Environment/Island Ruins(Clone)").transform.childCount);
+            Assert.Equal(3, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Firefly(Clone)"));
+
+            play.Run("call Player Character/Items/Capture Ball GrenadeItem.ThrowItem", "enter Props/Crate Thrown Capture Ball(Clone)", "frames 1");
+            Assert.NotNull(Play.Find("Props/Crate"));
+            play.Run("enter Props/Crate " + Capsule, "frames 1");
+            Assert.Null(Play.Find("Props/Crate"));
+            Assert.Equal(new Vector3(18, 0, 14), Play.Find("Crate Debris(Clone)").transform.position);
+
+            play.Run("enter Props/Gem " + Capsule, "frames 1");
+            Assert.Null(Play.Find("Props/Gem"));
+            Assert.True(Play.Find("Gem Sparkle(Clone)").GetComponent<ParticleSystem>().isPlaying);
+
+            play.Run("call Props/Boulder Transform.Translate 0 0 4", "frames 1");
+            Assert.Equal(20, Play.Find("Props/Boulder").transform.position.z);
+            play.Run("call Props/Boulder Transform.Translate 0 0 2", "frames 1");
+            Assert.Equal(16, Play.Find("Props/Boulder").transform.position.z);
+        }
+    }
+}
