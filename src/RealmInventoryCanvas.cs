@@ -167,7 +167,7 @@ public class RealmInventoryCanvas : MonoBehaviour
             throwDummy.thisGameCount = 0;
 
             // Offline the quantity drops at once; online it changes only when ConsumeItem answers,
-            // so this check can see the old value.
+            // so this check sees the old value and the answer removes an emptied slot.
             if (playerInventory.CaptureItemSlots[rollID(currentIndex)].Quantity == 0)
             {
                 RemoveItemAt(rollID(currentIndex));
@@ -206,6 +206,7 @@ public class RealmInventoryCanvas : MonoBehaviour
                 // The index is re-read when the reply arrives, so it applies to whatever slot is
                 // selected then.
                 playerInventory.CaptureItemSlots[rollID(currentIndex)].Quantity = (int)result.RemainingUses;
+                if (result.RemainingUses == 0) RemoveItemAt(rollID(currentIndex));
             }, (error) =>
             {
                 Debug.LogError(error.GenerateErrorReport());

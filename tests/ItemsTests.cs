@@ -22,12 +22,15 @@ namespace Tests
         /// <summary>A player account holding capture balls, logged in as the login scenes leave it.</summary>
         internal static Play LoggedIn(Play play)
         {
-            PlayFabServerState.SetCatalog("Items", new CatalogItem
+            CatalogItem Ball(string name) => new CatalogItem
             {
-                ItemId = "CaptureBall", DisplayName = "Capture Ball", ItemClass = "Capture", IsStackable = true,
+                ItemId = name.Replace(" ", ""), DisplayName = name, ItemClass = "Capture", IsStackable = true,
                 Consumable = new CatalogItemConsumableInfo { UsageCount = 1 },
-            });
-            PlayFabServerState.GrantItem(PlayFabServerState.AddAccount("hunter"), "Items", "CaptureBall", 4);
+            };
+            PlayFabServerState.SetCatalog("Items", Ball("Capture Ball"), Ball("Great Ball"));
+            var id = PlayFabServerState.AddAccount("hunter");
+            PlayFabServerState.GrantItem(id, "Items", "CaptureBall", 4);
+            PlayFabServerState.GrantItem(id, "Items", "GreatBall", 1);
             PlayFabClientAPI.LoginWithCustomID(new LoginWithCustomIDRequest { CustomId = "hunter" }, null, null);
             return play.Run("frames 2");
         }
@@ -158,6 +161,18 @@ namespace Tests
             Assert.NotNull(Play.Find("Thrown Capture Ball(Clone)"));
             play.Run("key E", "frames 1", "call Player Character/Items/Capture Ball GrenadeItem.ThrowItem", "frames 2");
             Assert.Equal(new[] { "Capture Ball" }, Bag.CaptureItemSlots.Select(s => s.ItemName));
+        }
+
+        [Fact]
+        public void OnlineAThrowIsConsumedOnTheServerAndItsSlotGoesAtZero()
+        {
+            const string throwBall = "call Player Character/Items/Capture Ball GrenadeItem.ThrowItem";
+            var play = LoggedIn(new Play("MiniIsland"));
+            LoadNewScene_NBMonUICanvas.instance.LoadPlayerItemData();
+            play.Run("frames 2", throwBall, "frames 1", "key E", "frames 2");
+            Assert.Equal(new[] { ("Capture Ball", 3), ("Great Ball", 1) }, Bag.CaptureItemSlots.Select(s => (s.ItemName, s.Quantity)));
+            play.Run(throwBall, "frames 3");
+            Assert.Equal(new[] { ("Capture Ball", 3) }, Bag.CaptureItemSlots.Select(s => (s.ItemName, s.Quantity)));
         }
 
         [Fact]
