@@ -54,15 +54,17 @@ namespace Example
                 }
                 case "click": Click(Find(rest)); break;
                 case "hover": Pointer<IPointerEnterHandler>(Find(rest), (h, e) => h.OnPointerEnter(e)); break;
-                case "exit":
-                    // "exit PATH OTHER" ends a trigger contact; "exit PATH" is the pointer leaving.
-                    if (TwoPaths(rest, out var left, out var right)) EngineHost.Exit(Collider(left), Collider(right));
-                    else Pointer<IPointerExitHandler>(Find(rest), (h, e) => h.OnPointerExit(e));
-                    break;
+                case "exit": Pointer<IPointerExitHandler>(Find(rest), (h, e) => h.OnPointerExit(e)); break;
                 case "enter":
                 {
-                    if (!TwoPaths(rest, out var a, out var b)) throw new ArgumentException("enter needs two paths");
+                    var (a, b) = TwoPaths(rest);
                     EngineHost.Enter(Collider(a), Collider(b));
+                    break;
+                }
+                case "leave":
+                {
+                    var (a, b) = TwoPaths(rest);
+                    EngineHost.Exit(Collider(a), Collider(b));
                     break;
                 }
                 case "call": Call(rest); break;
@@ -88,16 +90,16 @@ namespace Example
         public static GameObject Find(string path)
             => EngineHost.FindAny(path) ?? throw new ArgumentException("no object at " + path);
 
-        /// <summary>Splits "PATH OTHER" where both sides name objects (paths may hold spaces, as
-        /// "Player Character/Colliders/Capsule").</summary>
-        static bool TwoPaths(string rest, out string a, out string b)
+        /// <summary>Two paths a space apart; a path may hold spaces ("Player Character/Colliders/Capsule").</summary>
+        static (string, string) TwoPaths(string rest)
         {
-            var args = rest.Split(' ');
-            int at = Enumerable.Range(1, Math.Max(0, args.Length - 1)).FirstOrDefault(i =>
-                EngineHost.FindAny(string.Join(" ", args.Take(i))) != null && EngineHost.FindAny(string.Join(" ", args.Skip(i))) != null);
-            a = string.Join(" ", args.Take(at));
-            b = string.Join(" ", args.Skip(at));
-            return at > 0;
+            var words = rest.Split(' ');
+            for (int i = 1; i < words.Length; i++)
+            {
+                string a = string.Join(" ", words.Take(i)), b = string.Join(" ", words.Skip(i));
+                if (EngineHost.FindAny(a) != null && EngineHost.FindAny(b) != null) return (a, b);
+            }
+            return (words[0], string.Join(" ", words.Skip(1)));
         }
 
         static Collider Collider(string path)
@@ -121,8 +123,8 @@ namespace Example
         static void Call(string rest)
         {
             var args = rest.Split(' ');
-            // A path may hold spaces ("Battle Manager"): it runs up to the Type.Method word.
-            int at = System.Array.FindIndex(args, 1, a => a.Contains('.') && EngineHost.FindAny(string.Join(" ", args.Take(System.Array.IndexOf(args, a)))) != null);
+            // The path may hold spaces: it ends before the first "Type.Method" word after an object's path.
+            int at = Enumerable.Range(1, args.Length - 1).FirstOrDefault(i => args[i].Contains('.') && EngineHost.FindAny(string.Join(" ", args.Take(i))) != null);
             if (at > 1) args = new[] { string.Join(" ", args.Take(at)) }.Concat(args.Skip(at)).ToArray();
             var go = Find(args[0]);
             var dot = args[1].LastIndexOf('.');
@@ -154,7 +156,7 @@ namespace Example
         /// <summary>Prints an object's state and the texts and values shown under it.</summary>
         public static void Show(GameObject go)
         {
-            Console.WriteLine($"[{Path(go)}] active={go.activeInHierarchy}");
+            Console.WriteLine($"[{Path(go)}] active={go.activeInHierarchy} position={go.transform.position}");
             foreach (var t in go.GetComponentsInChildren<Transform>(true))
             {
                 var g = t.gameObject;

@@ -27,9 +27,9 @@ namespace Tests
                 ItemId = name.Replace(" ", ""), DisplayName = name, ItemClass = "Capture", IsStackable = true,
                 Consumable = new CatalogItemConsumableInfo { UsageCount = 1 },
             };
-            PlayFabServerState.SetCatalog("Items", Ball("Capture Ball"), Ball("Great Ball"));
+            PlayFabServerState.SetCatalog("Items", Ball("Basic Ball"), Ball("Great Ball"));
             var id = PlayFabServerState.AddAccount("hunter");
-            PlayFabServerState.GrantItem(id, "Items", "CaptureBall", 4);
+            PlayFabServerState.GrantItem(id, "Items", "BasicBall", 4);
             PlayFabServerState.GrantItem(id, "Items", "GreatBall", 1);
             PlayFabClientAPI.LoginWithCustomID(new LoginWithCustomIDRequest { CustomId = "hunter" }, null, null);
             return play.Run("frames 2");
@@ -47,7 +47,7 @@ namespace Tests
             Assert.Contains("PlayFab ExecuteFunction PickItem {\"itemID\":\"000000\",\"itemQuantity\":1}", play.Log);
             Assert.Contains("Successfully obtaining or refresh Player's Inventory.", play.Log);
             Assert.Contains("Updating PondryHillsPickedItems Database done inside PlayFab!", play.Log);
-            Assert.Equal(4, Quantity("Capture Ball"));
+            Assert.Equal(4, Quantity("Basic Ball"));
             const string popup = "Canvas/Item Pickup/Picked Items/Picked Item(Clone)/Container/";
             Assert.Equal("Icon_Potion", Play.Find(popup + "Icon").GetComponent<Image>().sprite.name);
             Assert.Equal("Potion", Text(popup + "Name"));
@@ -86,10 +86,10 @@ namespace Tests
             Assert.True(Play.Find("Pickup Text(Clone)").activeSelf);
             play.Run("key F", "frames 2", "enter Quest Items/Ball Crate " + Capsule, "key F", "frames 2");
             Assert.Equal(1, Quantity("Herb"));
-            Assert.Equal(99, Quantity("Capture Ball"));
+            Assert.Equal(99, Quantity("Basic Ball"));
             Assert.Equal("Herb", Text("Canvas/Quest Reward/Banner/Name"));
             play.Run("seconds 2.1");
-            Assert.Equal("Capture Ball", Text("Canvas/Quest Reward/Banner/Name"));
+            Assert.Equal("Basic Ball", Text("Canvas/Quest Reward/Banner/Name"));
             Assert.Equal("99", Text("Canvas/Quest Reward/Banner/Quantity"));
 
             // The sprig was never picked up: unloading the scene grants nothing.
@@ -111,12 +111,12 @@ namespace Tests
             Assert.Equal(Color.red, required.GetChild(1).GetComponent<Image>().color);
             Assert.False(Play.Find(menu + "Craft Button").GetComponent<Button>().interactable);
 
-            play.Run("key F", "exit Crafting Station " + Capsule, "enter Quest Items/Herb Bundle " + Capsule, "key F", "frames 2",
+            play.Run("key F", "leave Crafting Station " + Capsule, "enter Quest Items/Herb Bundle " + Capsule, "key F", "frames 2",
                 "enter Crafting Station " + Capsule, "key F", "click " + menu + "Crafting List Panel/Recipe(Clone)", "click " + menu + "Craft Button");
             Assert.Equal((1, 1, -1), (Quantity("Super Potion"), Quantity("Potion"), Quantity("Herb")));
 
             // One potion left of the two needed: shown red, and the button stays off.
-            play.Run("key Escape", "exit Crafting Station " + Capsule, "enter Quest Items/Herb Sprig " + Capsule, "key F", "frames 2",
+            play.Run("key Escape", "leave Crafting Station " + Capsule, "enter Quest Items/Herb Sprig " + Capsule, "key F", "frames 2",
                 "enter Crafting Station " + Capsule, "key F", "click " + menu + "Crafting List Panel/Recipe(Clone)", "frames 1");
             Assert.Equal(Color.red, Play.Find(menu + "Required Items").transform.GetChild(0).GetComponent<Image>().color);
             Assert.False(Play.Find(menu + "Craft Button").GetComponent<Button>().interactable);
@@ -154,25 +154,25 @@ namespace Tests
             const string ui = "Player Character/Canvas & System/Normal UI Canvas/Realm Inventory/";
             var play = new Play("MiniIsland").Run("frames 2", "key E", "frames 1");
             Assert.Equal(("Great Ball", "1"), (Text(ui + "Name"), Text(ui + "Quantity")));
-            Assert.Equal(new[] { "Icon_CaptureBall", "Icon_GreatBall", "Icon_CaptureBall" },
+            Assert.Equal(new[] { "Icon_BasicBall", "Icon_GreatBall", "Icon_BasicBall" },
                 new[] { "Previous", "Current", "Next" }.Select(i => Play.Find(ui + i).GetComponent<Image>().sprite.name));
-            play.Run("key Q", "frames 1", "call Player Character/Items/Capture Ball GrenadeItem.ThrowItem", "frames 2");
-            Assert.Equal(("Capture Ball", "1"), (Text(ui + "Name"), Text(ui + "Quantity")));
-            Assert.NotNull(Play.Find("Thrown Capture Ball(Clone)"));
-            play.Run("key E", "frames 1", "call Player Character/Items/Capture Ball GrenadeItem.ThrowItem", "frames 2");
-            Assert.Equal(new[] { "Capture Ball" }, Bag.CaptureItemSlots.Select(s => s.ItemName));
+            play.Run("key Q", "frames 1", "call Player Character/Items/Throwable GrenadeItem.ThrowItem", "frames 2");
+            Assert.Equal(("Basic Ball", "1"), (Text(ui + "Name"), Text(ui + "Quantity")));
+            Assert.NotNull(Play.Find("Thrown Ball(Clone)"));
+            play.Run("key E", "frames 1", "call Player Character/Items/Throwable GrenadeItem.ThrowItem", "frames 2");
+            Assert.Equal(new[] { "Basic Ball" }, Bag.CaptureItemSlots.Select(s => s.ItemName));
         }
 
         [Fact]
         public void OnlineAThrowIsConsumedOnTheServerAndItsSlotGoesAtZero()
         {
-            const string throwBall = "call Player Character/Items/Capture Ball GrenadeItem.ThrowItem";
+            const string throwBall = "call Player Character/Items/Throwable GrenadeItem.ThrowItem";
             var play = LoggedIn(new Play("MiniIsland"));
             LoadNewScene_NBMonUICanvas.instance.LoadPlayerItemData();
             play.Run("frames 2", throwBall, "frames 1", "key E", "frames 2");
-            Assert.Equal(new[] { ("Capture Ball", 3), ("Great Ball", 1) }, Bag.CaptureItemSlots.Select(s => (s.ItemName, s.Quantity)));
+            Assert.Equal(new[] { ("Basic Ball", 3), ("Great Ball", 1) }, Bag.CaptureItemSlots.Select(s => (s.ItemName, s.Quantity)));
             play.Run(throwBall, "frames 3");
-            Assert.Equal(new[] { ("Capture Ball", 3) }, Bag.CaptureItemSlots.Select(s => (s.ItemName, s.Quantity)));
+            Assert.Equal(new[] { ("Basic Ball", 3) }, Bag.CaptureItemSlots.Select(s => (s.ItemName, s.Quantity)));
         }
 
         [Fact]
@@ -183,7 +183,7 @@ namespace Tests
             Assert.Equal(2, Play.Find("Environment/Island Ruins(Clone)").transform.childCount);
             Assert.Equal(3, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Firefly(Clone)"));
 
-            play.Run("call Player Character/Items/Capture Ball GrenadeItem.ThrowItem", "enter Props/Crate Thrown Capture Ball(Clone)", "frames 1");
+            play.Run("call Player Character/Items/Throwable GrenadeItem.ThrowItem", "enter Props/Crate Thrown Ball(Clone)", "frames 1");
             Assert.NotNull(Play.Find("Props/Crate"));
             play.Run("enter Props/Crate " + Capsule, "frames 1");
             Assert.Null(Play.Find("Props/Crate"));

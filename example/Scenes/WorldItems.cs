@@ -24,13 +24,13 @@ namespace Example
         {
             var inventory = Obj("GameManager/Player Data/PlayerInventory").GetComponent<PlayerInventoryData>();
             inventory.ItemSlots = new List<PlayerItemSlotsData> { Slot("Potion", 3) };
-            inventory.CaptureItemSlots = new List<PlayerItemSlotsData> { Slot("Capture Ball", 2), Slot("Great Ball", 1) };
+            inventory.CaptureItemSlots = new List<PlayerItemSlotsData> { Slot("Basic Ball", 2), Slot("Great Ball", 1) };
             var items = Add<InventoryItems>("Item Database", d =>
             {
                 d.ItemDataBase = new List<Items>
                 {
                     Item("Potion", ItemCategory.Usable), Item("Super Potion", ItemCategory.Usable), Item("Herb", ItemCategory.Usable),
-                    Item("Capture Ball", ItemCategory.Capture), Item("Great Ball", ItemCategory.Capture), Item("Realm Key", ItemCategory.Key),
+                    Item("Basic Ball", ItemCategory.Capture), Item("Great Ball", ItemCategory.Capture), Item("Realm Key", ItemCategory.Key),
                 };
             });
             // The prefab's selector shows the bag kept in GameManager (the one of the first load).
@@ -143,7 +143,7 @@ namespace Example
             prompt.AddComponent<TextMeshPro>().text = "Press F to Pick Up";
             QuestPickup("Quest Items/Herb Bundle", "Herb", "1", new Vector3(20, 0, 12));
             QuestPickup("Quest Items/Herb Sprig", "Herb", "1", new Vector3(21, 0, 14));
-            QuestPickup("Quest Items/Ball Crate", "Capture Ball", "99", new Vector3(22, 0, 12));
+            QuestPickup("Quest Items/Ball Crate", "Basic Ball", "99", new Vector3(22, 0, 12));
 
             void QuestPickup(string path, string name, string quantity, Vector3 position)
             {
@@ -264,9 +264,9 @@ namespace Example
             locomotion.Abilities = locomotion.Abilities.Append(new Interact { InputKey = KeyCode.F }).ToArray();
             var animator = player.GetComponent<Animator>() ?? player.AddComponent<Animator>();
 
-            var thrown = Prefab("Thrown Capture Ball", typeof(SphereCollider), typeof(Rigidbody));
+            var thrown = Prefab("Thrown Ball", typeof(SphereCollider), typeof(Rigidbody));
             var items = player.transform.Find("Items")?.gameObject ?? Child(player, "Items");
-            var throwable = items.GetComponentInChildren<GrenadeItem>(true) ?? Child(items, "Capture Ball").AddComponent<GrenadeItem>();
+            var throwable = items.GetComponentInChildren<GrenadeItem>(true) ?? Child(items, "Throwable").AddComponent<GrenadeItem>();
             if (throwable.ThrownObject == null) throwable.ThrownObject = thrown;
 
             var ui = Child(player.transform.Find("Canvas & System/Normal UI Canvas").gameObject, "Realm Inventory");
