@@ -75,7 +75,6 @@ namespace Example
                     int space = rest.LastIndexOf(' ');
                     if (space > 0 && rest.Substring(space + 1).Contains('.') && EngineHost.FindAny(rest.Substring(0, space)) != null)
                         ShowMember(Find(rest.Substring(0, space)), rest.Substring(space + 1));
-                    else if (rest == "GUI") Console.WriteLine("[GUI] " + string.Join(" | ", GUI.Drawn));
                     else Show(Find(rest));
                     break;
                 }
@@ -88,7 +87,21 @@ namespace Example
         }
 
         public static GameObject Find(string path)
-            => EngineHost.FindAny(path) ?? throw new ArgumentException("no object at " + path);
+            => (path.Contains('#') ? FindNth(path) : EngineHost.FindAny(path)) ?? throw new ArgumentException("no object at " + path);
+
+        /// <summary>A path whose parts may end in #N: the N-th child of that name (Slots/ItemSlot(Clone)#2).</summary>
+        static GameObject FindNth(string path)
+        {
+            var parts = path.Trim('/').Split('/');
+            var t = EngineHost.FindAny(parts[0])?.transform;
+            for (int i = 1; t != null && i < parts.Length; i++)
+            {
+                var name = parts[i].Split('#');
+                int n = name.Length > 1 ? int.Parse(name[1]) : 1;
+                t = t.Cast<Transform>().Where(c => c.name == name[0]).Skip(n - 1).FirstOrDefault();
+            }
+            return t?.gameObject;
+        }
 
         /// <summary>Two paths a space apart; a path may hold spaces ("Player Character/Colliders/Capsule").</summary>
         static (string, string) TwoPaths(string rest)
@@ -176,6 +189,9 @@ namespace Example
                         case Image image when image.sprite != null: state.Add($"sprite={image.sprite.name}"); break;
                     }
                     if (c is Graphic graphic && graphic.color != Color.white) state.Add($"color={graphic.color}");
+                    // A script drawing immediate-mode GUI shows what it drew this frame.
+                    if (c is MonoBehaviour mb && GUI.Drawn.Count > 0 && mb.GetType().GetMethod("OnGUI", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)
+                        state.Add("GUI: " + string.Join(" | ", GUI.Drawn));
                 }
                 if (state.Count > 0) Console.WriteLine($"  {Path(g)}: {string.Join(" ", state)}");
             }
