@@ -62,7 +62,7 @@ namespace Tests
             battle.CheckQuest();
             play.Run("key J", "frames 1");
             Assert.Equal("Return to Mira.", Text(Panel + "Objective"));
-            Assert.Equal(("Icon_QuestReturn", Color.yellow), (marker.sprite.name, marker.color));
+            Assert.Equal(("Icon_QuestSuccess", Color.yellow), (marker.sprite.name, marker.color));
 
             play.Run("key J", "lua SetQuestState(\"Meadow Trouble\", \"success\")", "lua FinishedQuest_InDialogue()", "lua CheckQuestObject_InDialogue()", "frames 1");
             Assert.False(marker.gameObject.activeSelf);

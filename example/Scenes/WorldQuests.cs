@@ -53,7 +53,7 @@ namespace Example
             {
                 var h = go.AddComponent<NPCQuestHighlight>();
                 h.QuestAvailableSprite = Sprite("Icon_QuestAvailable");
-                h.QuestSuccessSprite = Sprite("Icon_QuestReturn");
+                h.QuestSuccessSprite = Sprite("Icon_QuestSuccess");
             }).GetComponent<NPCQuestHighlight>();
             PauseMenuUntilWorldMenus(quests);
 
