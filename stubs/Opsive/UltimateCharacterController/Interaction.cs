@@ -1,9 +1,9 @@
 // Stand-in for Opsive Ultimate Character Controller's interaction: the Interact ability (started by
 // its InputKey, the "Action" button) interacts with the Interactable whose trigger the character
 // is inside; an Interactable hands the interaction to its targets. The targets here are
-// AnimatedInteractable (sets a bool parameter of an animator, as a chest lid's controller reads it)
-// and ObjectPickup (the picked-up object is turned off, as Opsive does for a respawnable pickup).
-// No animation runs: the interaction happens when the ability starts, and the ability then stops.
+// AnimatedInteractable (sets a bool parameter of an animator to true, as a chest lid's controller
+// reads it) and ObjectPickup (the picked-up object is turned off, as Opsive does for a respawnable
+// pickup). No animation runs: the interaction happens when the ability starts, which then stops.
 using System.Linq;
 using Opsive.UltimateCharacterController.Traits;
 using UnityEngine;
@@ -37,11 +37,10 @@ namespace Opsive.UltimateCharacterController.Objects.CharacterAssist
     {
         public Animator Animator;
         public string BoolParameter = string.Empty;
-        public bool BoolValue = true;
 
         public bool CanInteract(GameObject character) => isActiveAndEnabled;
 
-        public void Interact(GameObject character) => Animator.SetBool(BoolParameter, BoolValue);
+        public void Interact(GameObject character) => Animator.SetBool(BoolParameter, true);
     }
 
     public class ObjectPickup : MonoBehaviour, IInteractableTarget
