@@ -64,6 +64,8 @@ namespace Example
                 case "type":
                 {
                     var args = rest.Split(' ', 2);
+                    // "type GUI TEXT" types into the immediate-mode GUI's text field.
+                    if (args[0] == "GUI") { GUI.TypedText = args.Length > 1 ? args[1] : ""; break; }
                     var field = Find(args[0]).GetComponent<TMP_InputField>();
                     field.text = args.Length > 1 ? args[1] : "";
                     break;
@@ -223,6 +225,10 @@ namespace Example
                         case UtilityCursor _: state.Add($"cursor visible={Cursor.visible} lock={Cursor.lockState}"); break;
                         case Image image when image.sprite != null: state.Add($"sprite={image.sprite.name}"); break;
                     }
+                    if (c is Graphic graphic && graphic.color != Color.white) state.Add($"color={graphic.color}");
+                    // A script drawing immediate-mode GUI shows what it drew this frame.
+                    if (c is MonoBehaviour mb && GUI.Drawn.Count > 0 && mb.GetType().GetMethod("OnGUI", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)
+                        state.Add("GUI: " + string.Join(" | ", GUI.Drawn));
                 }
                 if (state.Count > 0) Console.WriteLine($"  {Path(g)}: {string.Join(" ", state)}");
             }

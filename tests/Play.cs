@@ -22,6 +22,7 @@ namespace Tests
             EngineHost.Reset();
             PlayFab.PlayFabServerState.Reset();
             Example.MenuData.Reset();
+            PixelCrushers.DialogueSystem.Lua.Reset();
             Example.Scenes.RegisterAll();
             Example.Accounts.Seed();
             Console.SetOut(log);
