@@ -297,11 +297,8 @@ namespace Tests
             Assert.Equal("MiniIsland", SceneManager.GetActiveScene().name);
         }
 
-        static Play Online()
-        {
-            PlayFabServerState.Reset();
-            return new Play("TurnBasedOnline");
-        }
+        // The developer's PlayFab account; its cloud functions (not in this project) answer {}.
+        static Play Online() => new Play("TurnBasedOnline");
 
         [Fact]
         public void TheCloudAccountFillsTheTeamsAndItemsAndStartsTheBattleOnline()
@@ -312,33 +309,43 @@ namespace Tests
             Assert.Equal("Ball", inventory.CaptureItemSlots.Single().ItemName);
             Assert.Equal("Realm Key", inventory.KeyItemSlots.Single().ItemName);
             Assert.Equal(new[] { "Blaze", "Fern", "Shelly" }, MockReferenceManager.instances.thisPlayerTeam.teamList.Select(x => x.nickName));
+            Assert.Contains("PlayFab ExecuteFunction InitialTeamSetupAzure null", play.Log);
             Assert.True(ActionLogic.instances.IsOnlineMode);
-            Assert.Contains("PlayFab ExecuteFunction InitialTeamSetupAzure", play.Log);
-            play.Run("seconds 3", "click Canvas/InsertTarget", "frames 2");
-            Assert.Equal(12, Play.Find("Canvas/InsertTarget").GetComponent<PlayerInsertTargetToAzure>().DataFromAzure.damage);
+            // The move choice goes to InsertPlayerData; {} holds no dataSendToClient, so the button stays off.
+            play.Run("click Canvas/InsertTarget", "frames 2");
+            Assert.Contains("InsertPlayerData {\"selectionData\":\"{\\\"CurrentMonster\\\":\\\"P-1\\\",\\\"SkillSlotUsed\\\":0,", play.Log);
+            Assert.False(Play.Find("Canvas/InsertTarget").GetComponent<Button>().interactable);
         }
 
         [Fact]
         public void OnlineTurnsGoThroughTheCloudFunctions()
         {
-            var play = Input(Online());
-            Assert.Equal(new[] { "Blaze", "Rocky", "Fern", "Wavy" }, BattleManager.instances.allMonsterOrder.Select(x => x.name));
-            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
-            play.Run("seconds 3.5");
-            Assert.Equal(" Rocky took 12 damage!", Message);
-            Input(play).Run("click Canvas/BattleMenu/Inventory", "click Canvas/Items/Item0", "frames 3");
-            Assert.Contains("PlayFab ExecuteFunction UseItem", play.Log);
-            Assert.Equal("Fern used Potion. Fern's HP recovered by 30.", Message);
-            Input(play).Run("click Canvas/BattleMenu/Team", "click TeamCanvas/Team/Member2/SwitchIn", "frames 3");
-            Assert.Contains("PlayFab ExecuteFunction NBMonSwitching", play.Log);
-            Assert.Contains("PlayFab ExecuteFunction EvaluateOrder {\"BattleAdvantage\":0,\"Turn\":2}", play.Log);
-            Input(play).Run("click Canvas/BattleMenu/Wait", "frames 3");
-            Assert.Contains("PlayFab ExecuteFunction WaitTurnAndRecoverEnergy", play.Log);
-            Input(play).Run("call Battle Manager BattleManager.CheatEnd", "seconds 6");
-            Assert.Equal("Victory!", Play.Find("Canvas/BattleEnd/Title").GetComponent<TMPro.TextMeshProUGUI>().text);
-            play.Run("click Canvas/BattleEnd/Return", "seconds 0.1");
-            Assert.Contains("PlayFab ExecuteFunction BattleFinished {\"BattleResult\":1", play.Log);
-            Assert.Contains("PlayFab ExecuteFunction SavePlayerRealmData", play.Log);
+            // The first turn's order comes from EvaluateOrder; {} is no list of ids, so no monster
+            // gets a turn and the command menu never opens.
+            var play = Online().Run("seconds 8");
+            Assert.Contains("PlayFab ExecuteFunction EvaluateOrder {\"BattleAdvantage\":0,\"Turn\":1}", play.Log);
+            Assert.Contains("JsonSerializationException", play.Log);
+            Assert.Empty(BattleManager.instances.allMonsterOrder);
+            Assert.False(BattleCanvasManager.instances.BattleMenuObject.activeInHierarchy);
+            // The debug console's -WinBattle: the win goes to BattleFinished; {} has no item drops,
+            // so the end canvas does not open and the realm data is not saved.
+            play.Run("call Battle Manager BattleManager.CheatEnd", "seconds 8");
+            Assert.Contains("PlayFab ExecuteFunction BattleFinished {\"BattleResult\":1,\"IsNPCBattle\":false,\"IsBossBattle\":false}", play.Log);
+            Assert.False(Play.Find("Canvas/BattleEnd").activeSelf);
+            Assert.DoesNotContain("SavePlayerRealmData", play.Log);
+        }
+
+        [Fact]
+        public void ASignedInPlayersEncounterStoresTheBattleEnvironment()
+        {
+            var play = new Play("Login").Run("type Canvas/LoginPanel/Email " + Example.Accounts.Email,
+                "type Canvas/LoginPanel/Password " + Example.Accounts.Password, "click Canvas/LoginPanel/LoginButton", "frames 12",
+                "click Canvas/Realm Panel/Open Box/Enter", "seconds 8", "call BattleTrigger BattleTrigger.StartGame Wild", "frames 3");
+            PlayFab.ClientModels.GetUserDataResult data = null;
+            PlayFabClientAPI.GetUserData(new PlayFab.ClientModels.GetUserDataRequest(), r => data = r, null);
+            play.Run("frames 2");
+            Assert.Equal("Forest", data.Data["BattleEnvironment"].Value);
+            Assert.Contains("Updating BattleEnvironment done!", play.Log);
         }
 
         [Fact]

@@ -123,12 +123,6 @@ namespace Example
             PlayFab.PlayFabServerState.GrantItem(id, "Items", "2", 1);
             PlayFab.PlayFabServerState.GrantItem(id, "Items", "3", 2);
             PlayFab.PlayFabServerState.GrantItem(id, "Items", "4", 1);
-            // What the battle's cloud functions answer: the turn order, and Blaze's Tackle on Rocky.
-            PlayFab.PlayFabServerState.SetFunctionResult("EvaluateOrder", "[\"P-1\",\"W-1\",\"P-2\",\"W-2\"]");
-            PlayFab.PlayFabServerState.SetFunctionResult("AttackLogic", "{\"DamageDatas\":[" + string.Join(",", new[] { "P-1", "P-2", "W-1", "W-2" }
-                .Select(u => "{\"DefenderMonsterUniqueID\":\"" + u + "\",\"Damage\":12,\"ElementalVariable\":1}")) + "]}");
-            PlayFab.PlayFabServerState.SetFunctionResult("BattleFinished", "{\"EXPDatas\":[0,0,0],\"ItemPlayFabCredentialDatas\":[\"0\"]}");
-            PlayFab.PlayFabServerState.SetFunctionResult("InsertPlayerData", "{\"dataSendToClient\":{\"damage\":12,\"currentMonster\":\"Blaze\",\"skillName\":\"Tackle\",\"targetMonsterNickname\":\"Rocky\"}}");
             TurnBased();
             var account = Obj("Battle Manager").GetComponent<PlayFabAccountManager>();
             account.Email = "dev@nbmon.test";

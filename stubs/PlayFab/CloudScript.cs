@@ -1,7 +1,6 @@
 // Stand-in for PlayFab.PlayFabCloudScriptAPI and PlayFab.CloudScriptModels. The game's cloud
 // functions are server code that is not in this project: every function answers success with an
-// empty JSON object after a frame (or with the answer the host seeded for that function through
-// PlayFabServerState.SetFunctionResult), and the call is logged with its name and parameters.
+// empty JSON object after a frame, and the call is logged with its name and parameters.
 using System;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -17,7 +16,7 @@ namespace PlayFab
             PlayFabServerState.Call("/CloudScript/ExecuteFunction", true, _ =>
             {
                 Debug.Log("PlayFab ExecuteFunction " + request.FunctionName + " " + JsonConvert.SerializeObject(request.FunctionParameter));
-                return new ExecuteFunctionResult { FunctionName = request.FunctionName, FunctionResult = PlayFabServerState.FunctionResult(request.FunctionName) };
+                return new ExecuteFunctionResult { FunctionName = request.FunctionName, FunctionResult = new JObject() };
             }, resultCallback, errorCallback);
         }
     }

@@ -41,7 +41,6 @@ namespace PlayFab
         static readonly Dictionary<string, Account> sessions = new Dictionary<string, Account>();
         static readonly Dictionary<string, List<CatalogItem>> catalogs = new Dictionary<string, List<CatalogItem>>();
         static readonly List<(int due, Action answer)> answers = new List<(int, Action)>();
-        static readonly Dictionary<string, string> functionResults = new Dictionary<string, string>();
         static ulong lastId;
 
         /// <summary>Forgets every account, catalog, session and unanswered call, and the client's login.</summary>
@@ -51,7 +50,6 @@ namespace PlayFab
             sessions.Clear();
             catalogs.Clear();
             answers.Clear();
-            functionResults.Clear();
             PlayFabSettings.staticPlayer.Set(null, null, null, null);
         }
 
@@ -96,13 +94,6 @@ namespace PlayFab
             }
             return instance?.ItemInstanceId;
         }
-
-        /// <summary>What a cloud function (server code not in this project) answers from now on, as
-        /// JSON; a function with no seeded answer answers an empty object.</summary>
-        public static void SetFunctionResult(string functionName, string json) => functionResults[functionName] = json;
-
-        internal static Newtonsoft.Json.Linq.JToken FunctionResult(string functionName)
-            => functionResults.TryGetValue(functionName, out var json) ? Newtonsoft.Json.Linq.JToken.Parse(json) : new Newtonsoft.Json.Linq.JObject();
 
         /// <summary>Gives the player a character with read-only data; returns its CharacterId.</summary>
         public static string AddCharacter(string playFabId, string characterName, string characterType, Dictionary<string, string> readOnlyData)
