@@ -55,12 +55,27 @@ namespace Example
                 case "exit": Pointer<IPointerExitHandler>(Find(rest), (h, e) => h.OnPointerExit(e)); break;
                 case "enter":
                 {
-                    var args = rest.Split(' ');
-                    EngineHost.Enter(Collider(args[0]), Collider(args[1]));
+                    var (a, b) = Pair(rest);
+                    EngineHost.Enter(Collider(a), Collider(b));
+                    break;
+                }
+                case "leave":
+                {
+                    var (a, b) = Pair(rest);
+                    EngineHost.Exit(Collider(a), Collider(b));
                     break;
                 }
                 case "call": Call(rest); break;
-                case "show": Show(Find(rest)); break;
+                case "lua": PixelCrushers.DialogueSystem.Lua.Run(rest); break;
+                case "show":
+                {
+                    // "show PATH Type.member" prints one value a component holds.
+                    int space = rest.LastIndexOf(' ');
+                    if (space > 0 && rest.Substring(space + 1).Contains('.') && EngineHost.FindAny(rest.Substring(0, space)) != null)
+                        ShowMember(Find(rest.Substring(0, space)), rest.Substring(space + 1));
+                    else Show(Find(rest));
+                    break;
+                }
                 case "scene":
                     SceneManager.LoadScene(rest);
                     EngineHost.RunFrame();
@@ -71,6 +86,19 @@ namespace Example
 
         public static GameObject Find(string path)
             => EngineHost.FindAny(path) ?? throw new ArgumentException("no object at " + path);
+
+        /// <summary>Two object paths given one after the other; a path may hold spaces.</summary>
+        static (string, string) Pair(string rest)
+        {
+            var words = rest.Split(' ');
+            for (int i = 1; i < words.Length; i++)
+            {
+                var a = string.Join(" ", words.Take(i));
+                var b = string.Join(" ", words.Skip(i));
+                if (EngineHost.FindAny(a) != null && EngineHost.FindAny(b) != null) return (a, b);
+            }
+            return (words[0], string.Join(" ", words.Skip(1)));
+        }
 
         static Collider Collider(string path)
             => Find(path).GetComponent<Collider>() ?? throw new ArgumentException(path + " has no collider");
@@ -93,6 +121,9 @@ namespace Example
         static void Call(string rest)
         {
             var args = rest.Split(' ');
+            // The path may hold spaces: it ends before the first "Type.Method" word after an object's path.
+            int at = Enumerable.Range(1, args.Length - 1).FirstOrDefault(i => args[i].Contains('.') && EngineHost.FindAny(string.Join(" ", args.Take(i))) != null);
+            if (at > 1) args = new[] { string.Join(" ", args.Take(at)) }.Concat(args.Skip(at)).ToArray();
             var go = Find(args[0]);
             var dot = args[1].LastIndexOf('.');
             var typeName = args[1].Substring(0, dot);
@@ -141,10 +172,48 @@ namespace Example
                         case CanvasGroup group: state.Add($"alpha={group.alpha}"); break;
                         case Button button when !button.interactable: state.Add("disabled"); break;
                         case Image image when image.sprite != null: state.Add($"sprite={image.sprite.name}"); break;
+                        case ParticleSystem particles when particles.isPlaying: state.Add("particles playing"); break;
+                        case Animator animator when animator.Values.Count > 0: state.Add(string.Join(" ", animator.Values.Select(v => v.Key + "=" + v.Value))); break;
                     }
                 }
                 if (state.Count > 0) Console.WriteLine($"  {Path(g)}: {string.Join(" ", state)}");
             }
+        }
+
+        /// <summary>Prints a component's field or property: a string as it is, anything else as JSON.</summary>
+        public static void ShowMember(GameObject go, string typeAndMember)
+        {
+            var dot = typeAndMember.LastIndexOf('.');
+            var typeName = typeAndMember.Substring(0, dot);
+            var name = typeAndMember.Substring(dot + 1);
+            var target = go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == typeName)
+                         ?? throw new ArgumentException(Path(go) + " has no " + typeName);
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            var value = target.GetType().GetField(name, flags)?.GetValue(target)
+                        ?? target.GetType().GetProperty(name, flags)?.GetValue(target);
+            if (value is System.Collections.IList list && !(value is Array array && array.Rank != 1))
+            {
+                Console.WriteLine($"[{Path(go)}] {typeAndMember}: {list.Count}");
+                for (int i = 0; i < list.Count; i++) Console.WriteLine($"  [{i}] {Brief(list[i])}");
+            }
+            else Console.WriteLine($"[{Path(go)}] {typeAndMember} = {Brief(value)}");
+        }
+
+        /// <summary>A value as JSON, leaving out the fields that still hold their class's initial value.</summary>
+        static string Brief(object value)
+        {
+            if (value == null || value is string) return value as string ?? "null";
+            if (value is UnityEngine.Object o)
+                return !o ? "null" : o is Component c ? Path(c.gameObject) + " (" + c.GetType().Name + ")" : o is GameObject g ? Path(g) : o.name;
+            var json = Newtonsoft.Json.Linq.JToken.Parse(JsonUtility.ToJson(value));
+            var type = value.GetType();
+            if (json is Newtonsoft.Json.Linq.JObject obj && type.IsClass && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                var initial = Newtonsoft.Json.Linq.JObject.Parse(JsonUtility.ToJson(Activator.CreateInstance(type)));
+                foreach (var p in obj.Properties().ToList())
+                    if (Newtonsoft.Json.Linq.JToken.DeepEquals(p.Value, initial[p.Name]) || p.Value is Newtonsoft.Json.Linq.JArray { Count: 0 } || p.Value.ToString() == "") p.Remove();
+            }
+            return json.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         public static string Path(GameObject go)

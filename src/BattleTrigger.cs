@@ -42,9 +42,7 @@ public class BattleTrigger : MonoBehaviour
 
     void Update()
     {
-        // Requires a positive horizontal axis, so CheckInputPressed's vertical check never widens
-        // this condition on its own.
-        if (onHitArea == true && Time.time > nextActionTime && Input.GetAxis("Horizontal") > 0 && CheckInputPressed() == true)
+        if (onHitArea == true && Time.time > nextActionTime && CheckInputPressed() == true)
         {
             // nextActionTime goes up by period from its old value, not from Time.time, so after a
             // long pause several steps can be counted on consecutive frames until it catches up.
@@ -61,7 +59,7 @@ public class BattleTrigger : MonoBehaviour
 
     bool CheckInputPressed()
     {
-        if (Input.GetAxis("Horizontal") > 0 || Input.GetAxis("Vertical") > 0)
+        if (Input.GetAxis("Horizontal") != 0 || Input.GetAxis("Vertical") != 0)
         {
             return true;
         }
@@ -73,15 +71,11 @@ public class BattleTrigger : MonoBehaviour
         if(gameStarted == false)
         {
             steps++;
-            // With a threshold of 10 to 19 the battle starts on that step; StartGame already picks
-            // a fresh threshold, which the 50 set here then overwrites.
+            // With a threshold of 10 to 19 the battle starts on that step; StartGame picks a fresh
+            // threshold.
             if(randomizer <= steps)
             {
                 StartGame("Wild");
-                // StartGame set gameStarted to true; clearing it here lets steps be counted again
-                // during the transition.
-                gameStarted = false;
-                randomizer = 50f;
             }
         }
     }

@@ -12,9 +12,6 @@ public class PlayerCapturePickup : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // The team starts empty every time this component starts, so earlier entries do not carry
-        // over.
-        thisPlayerInformation.teamList.Clear();
     }
 
     // Update is called once per frame

@@ -22,7 +22,9 @@ public class PlayerTriggerManager : MonoBehaviour
 
     private void OnTriggerExit(Collider collision)
     {
-        // Any collider leaving calls OutsideSneakingArea, not only wild areas.
-        abilityBridgeSneaking.OutsideSneakingArea();
+        if (collision.gameObject.tag == "WildArea")
+        {
+            abilityBridgeSneaking.OutsideSneakingArea();
+        }
     }
 }

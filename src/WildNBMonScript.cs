@@ -98,8 +98,8 @@ public class WildNBMonScript : MonoBehaviour
 
     public void OnTriggerEnter(Collider other)
     {
-        // No new battle starts while one is already running.
-        if (BattleTrigger.instances.gameStarted == true)
+        // No new battle starts while one is already running, nor during the grace period.
+        if (BattleTrigger.instances.gameStarted == true || Timer > PreventBattleTime)
         {
             return;
         }

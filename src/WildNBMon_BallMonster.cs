@@ -148,9 +148,8 @@ public class WildNBMon_BallMonster : MonoBehaviour
     void AddNBMonIntoPlayer(NBMonDataSave ThisMonsterInformation)
     {
         ThisMonsterInformation.owner = thisPlayerInformation.Owner;
-        // The float range is far wider than float precision, so the id is an approximate random
-        // number in string form, not a guaranteed unique value.
-        ThisMonsterInformation.uniqueId = Random.Range(000000000000f, 999999999999f).ToString();
+        // Two six-digit halves give a twelve-digit id.
+        ThisMonsterInformation.uniqueId = Random.Range(0, 1000000).ToString("D6") + Random.Range(0, 1000000).ToString("D6");
         // A team holds at most four monsters; a fifth or later capture goes to the second team
         // instead.
         if (thisPlayerInformation.teamList.Count < 4)

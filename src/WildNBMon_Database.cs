@@ -25,8 +25,6 @@ public class WildNBMon_Database : MonoBehaviour
         if (IncrementOnDestroy != null)
         {
             IncrementOnDestroy.TryIncrement();
-            // DialogueSystemTrigger now refers to the monster's own trigger, replaced in
-            // InsertDialogueSystemTriggerParameters.
             DialogueSystemTrigger.TryStart(null);
         }
 
@@ -47,8 +45,5 @@ public class WildNBMon_Database : MonoBehaviour
     private void InsertDialogueSystemTriggerParameters(DialogueSystemTrigger QuestSystem)
     {
         DialogueSystemTrigger.condition = QuestSystem.condition;
-        // Order matters: the condition is copied onto the previous trigger before the reference is
-        // replaced with the monster's trigger.
-        DialogueSystemTrigger = QuestSystem;
     }
 }

@@ -26,8 +26,9 @@ public class WildNBMon_DecoyItem : MonoBehaviour
                 NBmon = other.gameObject;
                 NBmon.GetComponent<WildNBMonParam>().decoyItem = this.gameObject;
                 // If this bait is not one of the monster's favourite berries, checkDecoyName
-                // clears the monster's link again, but NBmon here stays set.
+                // clears the monster's link again, and the bait stays free for another monster.
                 NBmon.GetComponent<WildNBMonParam>().checkDecoyName();
+                if (NBmon.GetComponent<WildNBMonParam>().decoyItem == null) NBmon = null;
             }
 
 

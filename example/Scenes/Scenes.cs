@@ -11,6 +11,7 @@ namespace Example
             EngineHost.RegisterScene("Login", Login);
             EngineHost.RegisterScene("MiniIsland", MiniIsland);
             EngineHost.RegisterScene("TurnBased", TurnBased);
+            EngineHost.RegisterScene("TurnBased - Copy", TurnBasedCopy);
         }
     }
 }

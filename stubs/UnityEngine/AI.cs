@@ -1,5 +1,6 @@
 // Stand-in for Unity's NavMeshAgent: with no navigation mesh, the agent moves straight toward its
-// destination at its speed each frame.
+// destination at its speed each frame, turning to face where it moves (an agent with speed 0 only
+// measures the distance).
 namespace UnityEngine.AI
 {
     public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
@@ -60,7 +61,7 @@ namespace UnityEngine.AI
             if (!destination.HasValue || isStopped) return;
             var target = destination.Value;
             var position = transform.position;
-            if (target - position != Vector3.zero) transform.rotation = Quaternion.LookRotation(new Vector3(target.x - position.x, 0, target.z - position.z));
+            if (speed > 0 && target - position != Vector3.zero) transform.rotation = Quaternion.LookRotation(new Vector3(target.x - position.x, 0, target.z - position.z));
             transform.position = Vector3.MoveTowards(position, target, speed * Time.deltaTime);
             if (Vector3.Distance(transform.position, target) <= Mathf.Max(stoppingDistance, 0.01f)) destination = null;
         }

@@ -1,5 +1,8 @@
 // Stand-in for Unity's animation: an Animator records its parameter values (the parameters its
-// controller declares are given by the host); nothing moves.
+// controller declares are given by the host); nothing moves. The host may also declare the states
+// of its controller that an int parameter selects: while that parameter holds the state's value the
+// state's clip plays (once or looping) and its animation events call the named methods on the
+// scripts of the animator's object as the clip passes their times, as Unity's animation events do.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -33,7 +36,16 @@ namespace UnityEngine
         public void DeclareParameter(string name, AnimatorControllerParameterType type)
             => declared.Add(new AnimatorControllerParameter { name = name, type = type });
 
-        public void SetInteger(string name, int value) => values[name] = value;
+        public void SetInteger(string name, int value)
+        {
+            values[name] = value;
+            if (states.Count > 0 && !animating.Contains(this))
+            {
+                animating.Add(this);
+                EngineHost.Ticked -= Tick;
+                EngineHost.Ticked += Tick;
+            }
+        }
         public int GetInteger(string name) => values.TryGetValue(name, out var v) && v is int i ? i : 0;
         public void SetBool(string name, bool value) => values[name] = value;
         public bool GetBool(string name) => values.TryGetValue(name, out var v) && v is bool b && b;
@@ -41,6 +53,56 @@ namespace UnityEngine
         public void SetTrigger(string name) => values[name] = true;
         public void ResetTrigger(string name) => values.Remove(name);
         public bool IsTriggerSet(string name) => GetBool(name);
+
+        /// <summary>The parameter values set so far, as the host prints them.</summary>
+        public IReadOnlyDictionary<string, object> Values => values;
+
+        class State
+        {
+            public string parameter;
+            public int value;
+            public float length;
+            public bool loop;
+            public (float time, string function)[] events;
+        }
+
+        static readonly List<Animator> animating = new List<Animator>();
+        List<State> states = new List<State>();
+        State playing;
+        float clipTime;
+
+        /// <summary>The host declares a state of the controller, entered while parameter equals value,
+        /// with its clip's length and animation events (time in seconds, method name).</summary>
+        public void DeclareState(string parameter, int value, float length, bool loop, params (float time, string function)[] events)
+            => states.Add(new State { parameter = parameter, value = value, length = length, loop = loop, events = events });
+
+        static void Tick()
+        {
+            animating.RemoveAll(a => a.destroyed);
+            foreach (var animator in animating.ToList()) animator.Advance();
+        }
+
+        void Advance()
+        {
+            if (!gameObject.inScene || !isActiveAndEnabled) return;
+            var state = states.FirstOrDefault(s => GetInteger(s.parameter) == s.value);
+            if (state != playing)
+            {
+                playing = state;
+                clipTime = 0;
+            }
+            if (playing == null || !playing.loop && clipTime > playing.length) return;
+            float from = clipTime;
+            clipTime += Time.deltaTime;
+            var due = playing.events.Where(e => e.time >= from && (e.time < clipTime || !playing.loop && e.time <= playing.length && clipTime > playing.length)).ToList();
+            if (playing.loop && clipTime >= playing.length)
+            {
+                clipTime -= playing.length;
+                due.AddRange(playing.events.Where(e => e.time < clipTime));
+            }
+            foreach (var e in due)
+                if (!destroyed) EngineHost.SendMessageTo(gameObject, e.function, null);
+        }
     }
 
     public class Animation : Behaviour

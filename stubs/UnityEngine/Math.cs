@@ -329,8 +329,12 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        // The project's own layers at the numbers its settings give them (the scripts test the wild
+        // creatures' layer both as 26 and as "Enemy").
+        static readonly System.Collections.Generic.Dictionary<string, int> projectLayers = new System.Collections.Generic.Dictionary<string, int> { { "Enemy", 26 } };
         public static int NameToLayer(string layerName)
         {
+            if (projectLayers.TryGetValue(layerName, out var layer)) return layer;
             int i = Array.IndexOf(names, layerName);
             return i >= 0 ? i : LayerIndex(layerName);
         }

@@ -19,8 +19,9 @@ namespace UnityEngine
     {
         internal Collision(Collider other) { collider = other; }
         public Collider collider { get; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
+        /// <summary>The object of the collider's rigidbody when it has one, else the collider's own.</summary>
+        public GameObject gameObject => (collider.GetComponentInParent<Rigidbody>() as Component ?? collider).gameObject;
+        public Transform transform => gameObject.transform;
     }
 
     public static class Physics
