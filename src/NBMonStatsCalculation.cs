@@ -70,7 +70,7 @@ public class NBMonStatsCalculation : MonoBehaviour
 
                     companion.teamList[i].gender = (NBMonProperties.Gender)UnityEngine.Random.Range(0 , 2);
 
-                    companion.teamList[i].uniqueId = "WILD" + UnityEngine.Random.Range(0f, 1000000000000f).ToString();
+                    companion.teamList[i].uniqueId = "WILD" + UnityEngine.Random.Range(0, 1000000).ToString("D6") + UnityEngine.Random.Range(0, 1000000).ToString("D6");
 
                     companion.teamList[i].Quality = (NBMonDataSave.MonsterQuality)UnityEngine.Random.Range(0, 2);
                 

@@ -30,6 +30,13 @@ namespace Example
         static partial void WildArea()
         {
             var db = WildMonsterDatabase();
+            // The enemy side a battle takes (the touched creature's or the trainer's team, or a grass
+            // party), kept with the mock references the battle scene reads.
+            Add<TeamManager>("GameManager/MockReferenceManager/Enemy", t =>
+            {
+                t.Owner = "Wild";
+                t.teamList = new List<NBMonDataSave>();
+            });
             var enemy = WildEnemyTeam();
 
             // The kept managers this scene's objects refer to (on a reload, the ones from the first load).
@@ -126,7 +133,7 @@ namespace Example
                 t.MusicName = "Trainer Battle";
                 t.Environment = "Beach";
                 t.BattleTurnLimit = 20;
-                t.teamList = new List<NBMonDataSave> { WildMember("Firelion", 6), WildMember("Leafox", 5) };
+                t.teamList = new List<NBMonDataSave> { WildMember("Firelion", 6, t.Owner), WildMember("Leafox", 5, t.Owner) };
             });
             Add<NPCBattleTrigger>("Trainer", n =>
             {
@@ -159,7 +166,7 @@ namespace Example
 
             var hud = player.transform.Find("Canvas & System/Normal UI Canvas").gameObject;
             var detection = Child(player, "Detection");
-            detection.AddComponent<SphereCollider>().radius = 15;
+            detection.AddComponent<SphereCollider>().radius = 12;
             detection.GetComponent<SphereCollider>().isTrigger = true;
             var detectionHud = Child(hud, "Detection");
             var d = detection.AddComponent<PlayerDetectionManager>();
@@ -242,17 +249,11 @@ namespace Example
 
         static EXPTableGenerator WildExpTable() => Asset("EXPTableGenerator", go => go.AddComponent<EXPTableGenerator>()).GetComponent<EXPTableGenerator>();
 
-        /// <summary>The enemy side a battle takes: the touched creature's or the trainer's team, or a grass party.</summary>
-        static TeamManager WildEnemyTeam() => Asset("Enemy Information", go =>
-        {
-            var t = go.AddComponent<TeamManager>();
-            t.Owner = "Wild";
-            t.teamList = new List<NBMonDataSave>();
-        }).GetComponent<TeamManager>();
+        static TeamManager WildEnemyTeam() => WildKept<TeamManager>("GameManager/MockReferenceManager/Enemy");
 
-        static NBMonDataSave WildMember(string species, int level) => new NBMonDataSave
+        static NBMonDataSave WildMember(string species, int level, string owner = "Wild") => new NBMonDataSave
         {
-            owner = "Wild", nickName = species, monsterId = species, level = level,
+            owner = owner, nickName = species, monsterId = species, level = level,
             setSkillByHPBoundaries = new List<NBMonDataSave.SkillByHP>(), statusEffectList = new List<NBMonProperties.StatusEffectCountGroup>(),
             skillList = new List<string> { "Tackle", species == "Firelion" ? "Flame Wave" : species == "Leafox" ? "Leech Bite" : "Gale" },
             uniqueSkillList = new List<string>(), passiveList = new List<string>(), temporaryPassives = new List<string>(),
@@ -335,10 +336,13 @@ namespace Example
             var hitbox = Child(model, "Hitbox");
             hitbox.tag = "WildNBMon";
             hitbox.AddComponent<BoxCollider>();
-            var range = Child(root, "Despawn Range");
-            range.AddComponent<SphereCollider>().radius = 50;
-            range.GetComponent<SphereCollider>().isTrigger = true;
-            range.AddComponent<DestroyObjectWhenPlayerExit>().ThisNBMonGameObject = root;
+            if (!aggressive && !boss)
+            {
+                var range = Child(root, "Despawn Range");
+                range.AddComponent<SphereCollider>().radius = 50;
+                range.GetComponent<SphereCollider>().isTrigger = true;
+                range.AddComponent<DestroyObjectWhenPlayerExit>().ThisNBMonGameObject = root;
+            }
 
             param.ball = WildCaptureBall();
             param.Timer = 10;
