@@ -16,6 +16,7 @@ namespace Tests
         public Play(string scene)
         {
             EngineHost.Reset();
+            PlayFab.PlayFabServerState.Reset();
             Example.Scenes.RegisterAll();
             Console.SetOut(log);
             commands.Start(scene);
