@@ -55,13 +55,13 @@ namespace Example
                 case "exit": Pointer<IPointerExitHandler>(Find(rest), (h, e) => h.OnPointerExit(e)); break;
                 case "enter":
                 {
-                    var (a, b) = Pair(rest);
+                    var (a, b) = TwoPaths(rest);
                     EngineHost.Enter(Collider(a), Collider(b));
                     break;
                 }
                 case "leave":
                 {
-                    var (a, b) = Pair(rest);
+                    var (a, b) = TwoPaths(rest);
                     EngineHost.Exit(Collider(a), Collider(b));
                     break;
                 }
@@ -87,14 +87,13 @@ namespace Example
         public static GameObject Find(string path)
             => EngineHost.FindAny(path) ?? throw new ArgumentException("no object at " + path);
 
-        /// <summary>Two object paths given one after the other; a path may hold spaces.</summary>
-        static (string, string) Pair(string rest)
+        /// <summary>Two paths a space apart; a path may hold spaces ("Player Character/Colliders/Capsule").</summary>
+        static (string, string) TwoPaths(string rest)
         {
             var words = rest.Split(' ');
             for (int i = 1; i < words.Length; i++)
             {
-                var a = string.Join(" ", words.Take(i));
-                var b = string.Join(" ", words.Skip(i));
+                string a = string.Join(" ", words.Take(i)), b = string.Join(" ", words.Skip(i));
                 if (EngineHost.FindAny(a) != null && EngineHost.FindAny(b) != null) return (a, b);
             }
             return (words[0], string.Join(" ", words.Skip(1)));
