@@ -171,7 +171,6 @@ namespace Example
                         case CanvasGroup group: state.Add($"alpha={group.alpha}"); break;
                         case Button button when !button.interactable: state.Add("disabled"); break;
                         case Image image when image.sprite != null: state.Add($"sprite={image.sprite.name}"); break;
-                        case ParticleSystem particles when particles.isPlaying: state.Add("particles playing"); break;
                         case Animator animator when animator.Values.Count > 0: state.Add(string.Join(" ", animator.Values.Select(v => v.Key + "=" + v.Value))); break;
                     }
                 }

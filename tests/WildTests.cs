@@ -155,7 +155,7 @@ namespace Tests
         {
             var play = Start(10).Run("hold S 263", "hold A 163");
             int before = DialogueLua.GetVariable("Leafox Caught").asInt;
-            play.Run("call Player Character/Items/Throwable GrenadeItem.ThrowItem", "frames 1", "enter Throwable Object(Clone) Wild NBMons/Leafox", "frames 1");
+            play.Run("call Player Character/Items/Throwable GrenadeItem.ThrowItem", "frames 1", "enter Thrown Ball(Clone) Wild NBMons/Leafox", "frames 1");
             Assert.False(Get<Pathfinding.AIPath>("Wild NBMons/Leafox").canMove);
             play.Run("seconds 7");
 
@@ -174,12 +174,12 @@ namespace Tests
         {
             var play = Start(11).Run("hold S 263", "hold A 163");
             for (int i = 0; i < 4; i++) Team("PlayerTeam").teamList.Add(Member("Rockbat"));
-            play.Run("call Player Character/Items/Throwable GrenadeItem.ThrowItem", "frames 1", "enter Throwable Object(Clone) Wild NBMons/Leafox", "seconds 7");
+            play.Run("call Player Character/Items/Throwable GrenadeItem.ThrowItem", "frames 1", "enter Thrown Ball(Clone) Wild NBMons/Leafox", "seconds 7");
             Assert.Equal(4, Team("PlayerTeam").teamList.Count);
             Assert.Equal("Leafox", Team("StellaPC").teamList.Single().monsterId);
 
             play.Run("hold D 538", "hold W 20", "call Player Character/Items/Throwable GrenadeItem.ThrowItem", "frames 1",
-                "enter Throwable Object(Clone) Wild NBMons/Firelion", "seconds 2");
+                "enter Thrown Ball(Clone) Wild NBMons/Firelion", "seconds 2");
             var ball = Play.Find("Capture Ball(Clone)").transform.position;
             play.Run("seconds 5");
             Assert.Contains("Firelion break free", play.Log);
@@ -197,7 +197,7 @@ namespace Tests
         public void AFavouriteBaitLuresOneNonBossCreatureAndAnotherBaitDoesNot()
         {
             var play = Start(12).Run("hold D 188", "hold S 275", "hold A 275", "hold W 1", "key E", "frames 1", "key E", "frames 1",
-                "call Player Character/Items/Throwable GrenadeItem.ThrowItem", "frames 1", "call Throwable Object(Clone) ThrowableItemData.ItemLureUponImpact",
+                "call Player Character/Items/Throwable GrenadeItem.ThrowItem", "frames 1", "call Thrown Ball(Clone) ThrowableItemData.ItemLureUponImpact",
                 "enter Sour Berry Wild NBMons/Leafox", "enter Sour Berry Wild NBMons/Rockbat", "enter Sour Berry Wild NBMons/Firelion");
             var berry = Play.Find("Sour Berry");
             Assert.Null(Get<WildNBMonParam>("Wild NBMons/Leafox").decoyItem);

@@ -427,7 +427,7 @@ namespace Example
 
         /// <summary>The thrown object: its item (and so its tag and what it does on impact) comes from the
         /// realm inventory's selection when it is thrown.</summary>
-        static GameObject WildThrowable() => Asset("Throwable Object", go =>
+        static GameObject WildThrowable() => Asset("Thrown Ball", go =>
         {
             go.tag = "NBMonCaptureItem";
             go.AddComponent<SphereCollider>().radius = 0.3f;
