@@ -43,7 +43,6 @@ namespace Example
             var mock = WildKept<MockReferenceManager>("GameManager/MockReferenceManager");
             mock.enemyPlayerGameobject = enemy.gameObject;
             mock.enemyPlayerTeam = enemy;
-            mock.monsterDatabase = db;
             var music = Obj("GameManager/Music Manager").GetComponent<MusicManager>();
             music.musicDatas.AddRange(Sounds(("Wild Encounter", 60f)));
             music.sfxDatas.AddRange(Sounds(("Cube Effect 1", 0.5f), ("Cube Captured", 1f), ("Fire Charge", 0.5f), ("Fire Shot", 0.5f)));
