@@ -224,6 +224,7 @@ namespace Example
                             state.Add($"grass interactors={Shader.GetGlobalFloat("_InteractorsLength")} first at ({moving[0].x:0.##}, {moving[0].y:0.##}, {moving[0].z:0.##})"); break;
                         case UtilityCursor _: state.Add($"cursor visible={Cursor.visible} lock={Cursor.lockState}"); break;
                         case Image image when image.sprite != null: state.Add($"sprite={image.sprite.name}"); break;
+                        case Animator animator when animator.Values.Count > 0: state.Add(string.Join(" ", animator.Values.Select(v => v.Key + "=" + v.Value))); break;
                     }
                     if (c is Graphic graphic && graphic.color != Color.white) state.Add($"color={graphic.color}");
                     // A script drawing immediate-mode GUI shows what it drew this frame.

@@ -152,15 +152,16 @@ namespace Tests
         public void QAndECycleTheThrowablesAndAThrowTakesOne()
         {
             const string ui = "Player Character/Canvas & System/Normal UI Canvas/Realm Inventory/";
-            var play = new Play("MiniIsland").Run("frames 2", "key E", "frames 1");
+            // The bag: the wild area's capture cube and berries, then the basic and great balls.
+            var play = new Play("MiniIsland").Run("frames 2", "key Q", "frames 1");
             Assert.Equal(("Great Ball", "1"), (Text(ui + "Name"), Text(ui + "Quantity")));
-            Assert.Equal(new[] { "Icon_BasicBall", "Icon_GreatBall", "Icon_BasicBall" },
+            Assert.Equal(new[] { "Icon_BasicBall", "Icon_GreatBall", "Capture Cube" },
                 new[] { "Previous", "Current", "Next" }.Select(i => Play.Find(ui + i).GetComponent<Image>().sprite.name));
             play.Run("key Q", "frames 1", "call Player Character/Items/Throwable GrenadeItem.ThrowItem", "frames 2");
             Assert.Equal(("Basic Ball", "1"), (Text(ui + "Name"), Text(ui + "Quantity")));
             Assert.NotNull(Play.Find("Thrown Ball(Clone)"));
             play.Run("key E", "frames 1", "call Player Character/Items/Throwable GrenadeItem.ThrowItem", "frames 2");
-            Assert.Equal(new[] { "Basic Ball" }, Bag.CaptureItemSlots.Select(s => s.ItemName));
+            Assert.Equal(new[] { "Capture Cube", "Sweet Berry", "Sour Berry", "Basic Ball" }, Bag.CaptureItemSlots.Select(s => s.ItemName));
         }
 
         [Fact]

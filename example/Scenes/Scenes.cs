@@ -23,6 +23,7 @@ namespace Example
             EngineHost.RegisterScene("MenuWorldTest", MenuWorldTest);
             EngineHost.RegisterScene("EffectsTest", EffectsTest);
             EngineHost.RegisterScene("TurnBasedOnline", TurnBasedOnline);
+            EngineHost.RegisterScene("TurnBased - Copy", TurnBased);
         }
     }
 }

@@ -24,7 +24,8 @@ namespace Example
         {
             var inventory = Obj("GameManager/Player Data/PlayerInventory").GetComponent<PlayerInventoryData>();
             inventory.ItemSlots = new List<PlayerItemSlotsData> { Slot("Potion", 3) };
-            inventory.CaptureItemSlots = new List<PlayerItemSlotsData> { Slot("Basic Ball", 2), Slot("Great Ball", 1) };
+            // The wild area's capture cube and berries come first in the bag.
+            inventory.CaptureItemSlots.AddRange(new[] { Slot("Basic Ball", 2), Slot("Great Ball", 1) });
             var items = Add<InventoryItems>("Item Database", d =>
             {
                 d.ItemDataBase = new List<Items>
@@ -32,6 +33,7 @@ namespace Example
                     Item("Potion", ItemCategory.Usable), Item("Super Potion", ItemCategory.Usable), Item("Herb", ItemCategory.Usable),
                     Item("Basic Ball", ItemCategory.Capture), Item("Great Ball", ItemCategory.Capture), Item("Realm Key", ItemCategory.Key),
                 };
+                d.ItemDataBase.AddRange(WildItems().ItemDataBase);
             });
             // The prefab's selector shows the bag kept in GameManager (the one of the first load).
             var selector = PlayerPrefab().GetComponentInChildren<RealmInventoryCanvas>(true);
@@ -264,11 +266,12 @@ namespace Example
             locomotion.Abilities = locomotion.Abilities.Append(new Interact { InputKey = KeyCode.F }).ToArray();
             var animator = player.GetComponent<Animator>() ?? player.AddComponent<Animator>();
 
-            var thrown = Prefab("Thrown Ball", typeof(SphereCollider), typeof(Rigidbody));
             var items = player.transform.Find("Items")?.gameObject ?? Child(player, "Items");
             var throwable = items.GetComponentInChildren<GrenadeItem>(true) ?? Child(items, "Throwable").AddComponent<GrenadeItem>();
-            if (throwable.ThrownObject == null) throwable.ThrownObject = thrown;
+            if (throwable.ThrownObject == null) throwable.ThrownObject = Prefab("Thrown Ball", typeof(SphereCollider), typeof(Rigidbody));
 
+            // The wild parts' selector, when they built one, is the player's one selector.
+            if (player.GetComponentInChildren<RealmInventoryCanvas>(true) != null) return;
             var ui = Child(player.transform.Find("Canvas & System/Normal UI Canvas").gameObject, "Realm Inventory");
             var selector = ui.AddComponent<RealmInventoryCanvas>();
             selector.RealmInventoryCanvasObject = ui.AddComponent<CanvasGroup>();
