@@ -1,7 +1,9 @@
 // The example's input for the sign-in services: the demo player that the web login server, the
 // web3 server and the PlayFab stand-in know, with its cloud data (teams, Stella PC lists,
-// inventory, NBMon characters), and the fixed test accounts the developer login scripts use.
+// inventory, NBMon characters), and the fixed test accounts the developer login scripts and the
+// world's session bootstrap use.
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using PlayFab;
 using PlayFab.AdminModels;
 using Servers;
@@ -55,6 +57,25 @@ namespace Example
             Player(UserHash, Email, Password, "DemoPlayer");   // the web login's PlayFab player
             Player(Email, null, null, "DemoPlayer");            // the web3 login's PlayFab player
             Player("GettingStartedGuide2", "test.player@example.com", "YOUR_PASSWORD", "TestPlayer");
+            SelnoRia();
+        }
+
+        /// <summary>The test account PlayFabLogin_SelnoRia signs in with (its e-mail and password are
+        /// written in the script): the NBMon menu's demo team and Stella PC lists, the world's starting
+        /// bag, and a quest save (the elder's welcome quest done).</summary>
+        static void SelnoRia()
+        {
+            var id = PlayFabServerState.AddAccount("second-tester", "second.tester@example.com", "YOUR_PASSWORD", "Selno");
+            PlayFabServerState.SetUserData(id, "CurrentPlayerTeam", JsonConvert.SerializeObject(MenuData.DemoTeam()));
+            PlayFabServerState.SetUserData(id, "StellaPC", JsonConvert.SerializeObject(MenuData.DemoStellaPC()));
+            PlayFabServerState.SetUserData(id, "StellaBlockChainPC", JsonConvert.SerializeObject(MenuData.DemoBlockChainPC()));
+            PlayFabServerState.SetUserData(id, "PlayerQuestData", "[{\"QuestID\":101,\"QuestName\":\"Welcome Back\",\"QuestState\":\"success\"}]");
+            PlayFabServerState.SetCatalog("SelnoRia", Item("Potion", "Potion", "Usable", true), Item("BasicBall", "Basic Ball", "Capture", true),
+                Item("GreatBall", "Great Ball", "Capture", true), Item("RealmKey", "Realm Key", "Key", false));
+            PlayFabServerState.GrantItem(id, "SelnoRia", "Potion", 3);
+            PlayFabServerState.GrantItem(id, "SelnoRia", "BasicBall", 2);
+            PlayFabServerState.GrantItem(id, "SelnoRia", "GreatBall");
+            PlayFabServerState.GrantItem(id, "SelnoRia", "RealmKey");
         }
 
         static void Player(string customId, string email, string password, string displayName)

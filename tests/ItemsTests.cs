@@ -19,6 +19,10 @@ namespace Tests
 
         static int Quantity(string name) => Bag.ItemSlots.Concat(Bag.CaptureItemSlots).FirstOrDefault(s => s.ItemName == name)?.Quantity ?? -1;
 
+        /// <summary>The world played offline: its session bootstrap (PlayFabLogin_SelnoRia) switched off
+        /// before the first frame, so no test account is signed in.</summary>
+        static Play Offline() => new Play("MiniIsland", () => Play.Find("PlayFabLogin").SetActive(false));
+
         /// <summary>A player account holding capture balls, logged in as the login scenes leave it.</summary>
         internal static Play LoggedIn(Play play)
         {
@@ -102,7 +106,7 @@ namespace Tests
         public void CraftingMenuShowsRecipesGrantsTheProductAndRefusesTooFewMaterials()
         {
             const string menu = "Canvas/Crafting System/";
-            var play = new Play("MiniIsland").Run("frames 2", "enter Crafting Station " + Capsule, "key F",
+            var play = Offline().Run("frames 2", "enter Crafting Station " + Capsule, "key F",
                 "click " + menu + "Crafting List Panel/Recipe(Clone)", "frames 1");
             Assert.Equal(0, Time.timeScale);
             Assert.Equal("Super Potion", Text(menu + "Current Item Panel/Current Item Main Text"));
@@ -152,7 +156,7 @@ namespace Tests
         public void QAndECycleTheThrowablesAndAThrowTakesOne()
         {
             const string ui = "Player Character/Canvas & System/Normal UI Canvas/Realm Inventory/";
-            var play = new Play("MiniIsland").Run("frames 2", "key E", "frames 1");
+            var play = Offline().Run("frames 2", "key E", "frames 1");
             Assert.Equal(("Great Ball", "1"), (Text(ui + "Name"), Text(ui + "Quantity")));
             Assert.Equal(new[] { "Icon_BasicBall", "Icon_GreatBall", "Icon_BasicBall" },
                 new[] { "Previous", "Current", "Next" }.Select(i => Play.Find(ui + i).GetComponent<Image>().sprite.name));

@@ -2,6 +2,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using PlayFab;
 using PlayFab.ClientModels;
+using PixelCrushers.DialogueSystem;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -17,36 +18,59 @@ namespace Tests
         static string Text(string path) => Example.Commands.Find(path).GetComponent<TMP_Text>().text;
         static string Name(int label) => Text($"{P}Labels/Label{label}/Name");
         static Example.MenuData Data => Example.MenuData.Assets;
+        static TeamManager Team => Example.MenuData.PlayerData<TeamManager>("PlayerTeam");
         static string[] Skills(int member) => Data.PlayerTeam.teamList[member].skillList.ToArray();
         static string[] Playing() => Example.Commands.Find("MMSoundManager").GetComponentsInChildren<AudioSource>().Select(a => a.clip.name).ToArray();
 
         [Fact]
+        public void WorldBootstrapSignsInLoadsTeamAndBagIntoTheMenuAndRestoresTheQuestSave()
+        {
+            var play = new Play("MiniIsland").Run("frames 6");
+            Assert.Contains("Successfully logged in as Selno", play.Log);
+            Assert.Equal(QuestState.Success, QuestLog.GetQuestState("Welcome Back"));
+
+            play.Run("key I", "frames 60", $"click {P}Tabs/Items", "frames 1");
+            Assert.Equal(new[] { "Bubbles", "Blaze", "Sprout", "Zap" }, Enumerable.Range(0, 4).Select(Name));
+            Assert.Equal("Potion", Example.Commands.Find(P + "Pages/Items/Slots/ItemSlot(Clone)/Icon").GetComponent<Image>().sprite.name);
+            Assert.Equal("3", Text(P + "Pages/Items/Slots/ItemSlot(Clone)/Quantity"));
+        }
+
+        [Fact]
+        public void WithASessionOpenTheBootstrapSignsInNoOneAndLoadsThatAccount()
+        {
+            var play = new Play("DevLogin").Run("frames 3", "scene MiniIsland", "frames 6");
+            Assert.DoesNotContain("logged in as Selno", play.Log);
+            Assert.Equal(new[] { "Pyrolynx", "Aquaphin" }, Team.teamList.Select(m => m.nickName));
+        }
+
+        [Fact]
         public void MenuKeyPausesAndLoadsTheMenuAndClosingSavesTheTeamAndPutsThePlayerBack()
         {
-            var play = new Play("MenuWorldTest").Run("frames 10", "hold W 10", "key I", "frames 5");
+            var play = new Play("MiniIsland").Run("frames 10", "hold W 10", "frames 2", "key I", "frames 5");
             Assert.Equal(0f, Time.timeScale);
-            Assert.True(Example.Commands.Find("NBMonInventory/BlackScreen").GetComponent<CanvasGroup>().alpha > 0);
+            Assert.True(Example.Commands.Find("NBMonInventory/Dummy UI Canvas/Black Screen").GetComponent<CanvasGroup>().alpha > 0);
 
             play.Run("frames 60");
             Assert.Equal("NBMonUICanvas", SceneManager.GetActiveScene().name);
             play.Run($"click {P}SwitchButton", $"click {P}Labels/Label0", $"click {P}Labels/Label2", "key Escape", "frames 60");
 
-            Assert.Equal("MenuWorldTest", SceneManager.GetActiveScene().name);
-            Assert.Equal(30.8f, Example.Commands.Find("Player Character").transform.position.z, 3);
+            Assert.Equal("MiniIsland", SceneManager.GetActiveScene().name);
+            Assert.Equal(5.8f, Example.Commands.Find("Player Character").transform.position.z, 3);
             GetUserDataResult saved = null;
             PlayFabClientAPI.GetUserData(new GetUserDataRequest(), r => saved = r, null);
-            play.Run("frames 1", "click Canvas & System/TeamButton", "frames 1");
+            play.Run("frames 1", "click Canvas/HUD/Team Button", "frames 1");
             Assert.Equal(new[] { "Sprout", "Blaze", "Bubbles", "Zap" }, JsonConvert.DeserializeObject<NBMonDataSave[]>(saved.Data["CurrentPlayerTeam"].Value).Select(m => m.nickName));
             Assert.Equal("Fern", JsonConvert.DeserializeObject<NBMonDataSave[]>(saved.Data["StellaPC"].Value)[0].nickName);
             Assert.Equal("Scales", JsonConvert.DeserializeObject<NBMonDataSave[]>(saved.Data["StellaBlockChainPC"].Value)[0].nickName);
-            Assert.Equal("Sprout", Text("Canvas & System/PlayerCanvas/Team/Label/Name"));
+            Assert.Equal("Sprout", Text("Canvas/Player Canvas/Team/Label/Name"));
+            Assert.Equal("Sprout", Team.teamList[0].nickName);
         }
 
         [Fact]
         public void TeamPanelOpensShowsAndPicksATeamMemberAndCloses()
         {
-            var play = new Play("MenuWorldTest").Run("frames 10", "click Canvas & System/TeamButton", "frames 1");
-            const string team = "Canvas & System/PlayerCanvas/Team/";
+            var play = new Play("MiniIsland").Run("frames 10", "click Canvas/HUD/Team Button", "frames 1");
+            const string team = "Canvas/Player Canvas/Team/";
             Assert.Equal("Bubbles", Text(team + "Label/Name"));
             Assert.True(Example.Commands.Find(team + "Slot3").GetComponent<Button>().interactable);
 
@@ -143,11 +167,11 @@ namespace Tests
         [Fact]
         public void PotionOnlineIsConsumedThroughPlayFab()
         {
-            var play = new Play("MenuWorldTest").Run("frames 10", "key I", "frames 60", $"click {P}Tabs/Items", "frames 1");
-            play.Run($"click {P}Pages/Items/Slots/ItemSlot(Clone)#2", $"click {P}Labels/Label1", "frames 3");
-            Assert.Equal("40/60", Text(P + "Labels/Label1/Energy"));
-            Assert.Equal("1", Text(P + "Pages/Items/Slots/ItemSlot(Clone)#2/Quantity"));
-            Assert.Equal(1, Data.Inventory.ItemSlots.Single(s => s.ItemName == "Energy Drink").PlayFabInstance.RemainingUses);
+            var play = new Play("MiniIsland").Run("frames 10", "key I", "frames 60", $"click {P}Tabs/Items", "frames 1");
+            play.Run($"click {P}Pages/Items/Slots/ItemSlot(Clone)#1", $"click {P}Labels/Label0", "frames 3");
+            Assert.Equal("90/120", Text(P + "Labels/Label0/HP"));
+            Assert.Equal("2", Text(P + "Pages/Items/Slots/ItemSlot(Clone)#1/Quantity"));
+            Assert.Equal(2, Data.Inventory.ItemSlots.Single(s => s.ItemName == "Potion").PlayFabInstance.RemainingUses);
         }
 
         [Fact]

@@ -2,10 +2,11 @@
 // at (the three teams, the inventory, the player's artifacts, the key bindings, the shared
 // LoadNewScene_NBMonUICanvas flags, the last music name) and the databases the menu reads, with a
 // few entries each. Assets live for the whole run, as prefab assets do in a player; Reset drops
-// them so a test starts from the inspector values again.
+// them so a test starts from the inspector values again. The menu's scripts take the teams and the
+// inventory only from fields set in the scene, so both scenes name the same objects: in a run that
+// has loaded the world, the player's data the world keeps in GameManager ("Player Data"); in a
+// start of the menu alone, the demo team and bag below.
 using System.Collections.Generic;
-using PlayFab;
-using PlayFab.AdminModels;
 using UnityEngine;
 using static ElementDatabase;
 using static NBMonProperties;
@@ -15,15 +16,15 @@ namespace Example
     public sealed class MenuData
     {
         static MenuData assets;
-        static bool accountSeeded;
 
         public static MenuData Assets => assets ??= new MenuData();
 
-        public static void Reset()
-        {
-            assets = null;
-            accountSeeded = false;
-        }
+        public static void Reset() => assets = null;
+
+        /// <summary>The player's data the world keeps in GameManager (the copy of the first load; a later
+        /// load's copy destroys itself), or null while no world has loaded.</summary>
+        public static T PlayerData<T>(string name) where T : Component
+            => EngineHost.FindAny("GameManager/Player Data/" + name)?.GetComponent<T>();
 
         public readonly TeamManager PlayerTeam, StellaPC, BlockChainPC;
         public readonly PlayerInventoryData Inventory;
@@ -42,32 +43,26 @@ namespace Example
 
         MenuData()
         {
-            PlayerTeam = Asset<TeamManager>("PlayerTeam");
-            PlayerTeam.Owner = "Selno";
-            PlayerTeam.teamList = new List<NBMonDataSave>
+            PlayerTeam = PlayerData<TeamManager>("PlayerTeam");
+            StellaPC = PlayerData<TeamManager>("StellaPC");
+            BlockChainPC = PlayerData<TeamManager>("StellaBlockChainPC");
+            Inventory = PlayerData<PlayerInventoryData>("PlayerInventory");
+            if (PlayerTeam == null)
             {
-                Mon("Bubbles", "Pondi", "Demo-0001", Gender.Male, 12, 70, 120, 40, 40, new[] { "Splash", "Tackle" }, new[] { "Spark" }, new[] { "Water Veil", "Thick Skin" }, poisoned: true),
-                Mon("Blaze", "Cindra", "Demo-0002", Gender.Female, 9, 95, 95, 10, 60, new[] { "Ember", "Tackle", "Flame Burst" }, new[] { "Flame Burst" }, new[] { "Quick Feet" }, mutated: true),
-                Mon("Sprout", "Leafon", "Wild-0003", Gender.Female, 5, 50, 50, 30, 30, new[] { "Vine Whip" }, new string[0], new[] { "Thick Skin" }),
-                Mon("Zap", "Voltik", "Wild-0004", Gender.Male, 7, 44, 44, 35, 35, new[] { "Spark", "Tackle" }, new string[0], new string[0]),
-            };
-            StellaPC = Asset<TeamManager>("StellaPC");
-            StellaPC.teamList = new List<NBMonDataSave>
-            {
-                Mon("Fern", "Leafon", "Wild-0005", Gender.Male, 4, 40, 40, 25, 25, new[] { "Vine Whip" }, new string[0], new string[0]),
-                Mon("Ashy", "Cindra", "Demo-0006", Gender.Female, 6, 61, 61, 33, 33, new[] { "Ember" }, new string[0], new string[0]),
-            };
-            BlockChainPC = Asset<TeamManager>("StellaBlockChainPC");
-            BlockChainPC.teamList = new List<NBMonDataSave>
-            {
-                Mon("Scales", "Drakel", "0x7a1f-0007", Gender.Male, 15, 150, 150, 70, 70, new[] { "Ember", "Flame Burst" }, new string[0], new[] { "Thick Skin" }),
-            };
+                PlayerTeam = Asset<TeamManager>("PlayerTeam");
+                PlayerTeam.Owner = "Selno";
+                PlayerTeam.teamList = DemoTeam();
+                StellaPC = Asset<TeamManager>("StellaPC");
+                StellaPC.teamList = DemoStellaPC();
+                BlockChainPC = Asset<TeamManager>("StellaBlockChainPC");
+                BlockChainPC.teamList = DemoBlockChainPC();
 
-            Inventory = Asset<PlayerInventoryData>("PlayerInventory");
-            Inventory.ItemSlots = Slots(("Small Potion", 3), ("Energy Drink", 2), ("Battle Tonic", 1));
-            Inventory.CaptureItemSlots = Slots(("Capture Orb", 5));
-            Inventory.KeyItemSlots = Slots(("Old Map", 1));
-            Inventory.ArtifactSlots = Slots(("Lucky Charm", 1), ("Power Ring", 1), ("Sun Crown", 1));
+                Inventory = Asset<PlayerInventoryData>("PlayerInventory");
+                Inventory.ItemSlots = Slots(("Small Potion", 3), ("Energy Drink", 2), ("Battle Tonic", 1));
+                Inventory.CaptureItemSlots = Slots(("Capture Orb", 5));
+                Inventory.KeyItemSlots = Slots(("Old Map", 1));
+                Inventory.ArtifactSlots = Slots(("Lucky Charm", 1), ("Power Ring", 1), ("Sun Crown", 1));
+            }
 
             PlayerManager = Asset<PlayerManagerPrefab>("PlayerManagerPrefab");
             PlayerManager.playerArtifacts = new List<string>();
@@ -77,9 +72,13 @@ namespace Example
             Keys.QuestMenuKey = KeyCode.Q;
             Keys.MainMenuKey = KeyCode.Tab;
 
-            SharedFlags = Asset<LoadNewScene_NBMonUICanvas>("LoadNewScene_NBMonUICanvas");
-            LastMusic = Asset<LastMusicNamePrefab>("LastMusicNamePrefab");
-            LastMusic.CurrentMusicName = LastMusic.LastMusicName = "Pondry Hills";
+            // The same project assets the world's builder names (SceneKit.Asset).
+            SharedFlags = SceneKit.Asset("LoadNewScene_NBMonUICanvas", go => go.AddComponent<LoadNewScene_NBMonUICanvas>()).GetComponent<LoadNewScene_NBMonUICanvas>();
+            LastMusic = SceneKit.Asset("LastMusicNamePrefab", go =>
+            {
+                var m = go.AddComponent<LastMusicNamePrefab>();
+                m.CurrentMusicName = m.LastMusicName = "Pondry Hills";
+            }).GetComponent<LastMusicNamePrefab>();
 
             Skills = Asset<SkillsDataBase>("SkillsDataBase");
             Skills.skillInfos = new List<SkillsDataBase.SkillInfo>
@@ -130,6 +129,12 @@ namespace Example
                 Item("Battle Tonic", "Restores 50 HP. Only works in battle.", ItemCategory.Usable, i => { i.HPRecovery = 50; i.ConsumableType = ConsumableType.BattleOnly; }),
                 Item("Capture Orb", "Throw it at a weakened wild NBMon.", ItemCategory.Capture, i => { i.CaptureItemType = CaptureItemType.NBMonCaptureItem; i.CaptureRate = 0.5f; }),
                 Item("Old Map", "A map of the island, worn at the folds.", ItemCategory.Key, i => { }),
+                // The world's items (the bag the world and the cloud hold).
+                Item("Potion", "Restores 20 HP.", ItemCategory.Usable, i => i.HPRecovery = 20),
+                Item("Super Potion", "Restores 60 HP.", ItemCategory.Usable, i => i.HPRecovery = 60),
+                Item("Basic Ball", "A plain ball for catching wild NBMons.", ItemCategory.Capture, i => { i.CaptureItemType = CaptureItemType.NBMonCaptureItem; i.CaptureRate = 0.3f; }),
+                Item("Great Ball", "A ball that catches more often.", ItemCategory.Capture, i => { i.CaptureItemType = CaptureItemType.NBMonCaptureItem; i.CaptureRate = 0.6f; }),
+                Item("Realm Key", "Opens a realm's gate.", ItemCategory.Key, i => { }),
             };
             ItemTable.ArtifactDatabase = new List<Items>
             {
@@ -139,24 +144,26 @@ namespace Example
             };
         }
 
-        /// <summary>The test player's account in the PlayFab stand-in, with the usable items of the
-        /// catalog in its inventory: the account PlayFabLogin_SelnoRia signs in to.</summary>
-        public static void SeedAccount()
+        /// <summary>The demo player's team and Stella PC lists: the menu's own when it starts alone,
+        /// and the cloud save of the test account PlayFabLogin_SelnoRia signs in to (Accounts).</summary>
+        public static List<NBMonDataSave> DemoTeam() => new List<NBMonDataSave>
         {
-            if (accountSeeded) return;
-            accountSeeded = true;
-            var id = PlayFabServerState.AddAccount("second-tester", "second.tester@example.com", "YOUR_PASSWORD", "Selno");
-            PlayFabServerState.SetCatalog("Items",
-                CatalogEntry("ITEM_01", "Small Potion", "Usable"), CatalogEntry("ITEM_02", "Energy Drink", "Usable"),
-                CatalogEntry("ITEM_03", "Capture Orb", "Capture"), CatalogEntry("ITEM_04", "Old Map", "Key"));
-            PlayFabServerState.GrantItem(id, "Items", "ITEM_01", 3);
-            PlayFabServerState.GrantItem(id, "Items", "ITEM_02", 2);
-            PlayFabServerState.GrantItem(id, "Items", "ITEM_03", 5);
-            PlayFabServerState.GrantItem(id, "Items", "ITEM_04");
-        }
+            Mon("Bubbles", "Pondi", "Demo-0001", Gender.Male, 12, 70, 120, 40, 40, new[] { "Splash", "Tackle" }, new[] { "Spark" }, new[] { "Water Veil", "Thick Skin" }, poisoned: true),
+            Mon("Blaze", "Cindra", "Demo-0002", Gender.Female, 9, 95, 95, 10, 60, new[] { "Ember", "Tackle", "Flame Burst" }, new[] { "Flame Burst" }, new[] { "Quick Feet" }, mutated: true),
+            Mon("Sprout", "Leafon", "Wild-0003", Gender.Female, 5, 50, 50, 30, 30, new[] { "Vine Whip" }, new string[0], new[] { "Thick Skin" }),
+            Mon("Zap", "Voltik", "Wild-0004", Gender.Male, 7, 44, 44, 35, 35, new[] { "Spark", "Tackle" }, new string[0], new string[0]),
+        };
 
-        static CatalogItem CatalogEntry(string id, string name, string itemClass)
-            => new CatalogItem { ItemId = id, DisplayName = name, ItemClass = itemClass, IsStackable = true, Consumable = new CatalogItemConsumableInfo { UsageCount = 1 } };
+        public static List<NBMonDataSave> DemoStellaPC() => new List<NBMonDataSave>
+        {
+            Mon("Fern", "Leafon", "Wild-0005", Gender.Male, 4, 40, 40, 25, 25, new[] { "Vine Whip" }, new string[0], new string[0]),
+            Mon("Ashy", "Cindra", "Demo-0006", Gender.Female, 6, 61, 61, 33, 33, new[] { "Ember" }, new string[0], new string[0]),
+        };
+
+        public static List<NBMonDataSave> DemoBlockChainPC() => new List<NBMonDataSave>
+        {
+            Mon("Scales", "Drakel", "0x7a1f-0007", Gender.Male, 15, 150, 150, 70, 70, new[] { "Ember", "Flame Burst" }, new string[0], new[] { "Thick Skin" }),
+        };
 
         static NBMonDataSave Mon(string nickName, string species, string uniqueId, Gender gender, int level, int hp, int maxHp, int energy, int maxEnergy,
             string[] skills, string[] uniqueSkills, string[] passives, bool poisoned = false, bool mutated = false)

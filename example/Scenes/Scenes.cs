@@ -20,7 +20,6 @@ namespace Example
             EngineHost.RegisterScene("LocalSave", LocalSave);
             EngineHost.RegisterScene("DevTools", DevTools);
             EngineHost.RegisterScene("NBMonUICanvas", NBMonUICanvas);
-            EngineHost.RegisterScene("MenuWorldTest", MenuWorldTest);
             EngineHost.RegisterScene("EffectsTest", EffectsTest);
             EngineHost.RegisterScene("TurnBasedOnline", TurnBasedOnline);
         }

@@ -214,16 +214,16 @@ namespace Example
             n.gameObject.tag = "NBMonInventory";
             n.ShouldFindMainCamera = true;
             n.UIName = "NBMonUICanvas";
-            n.DummyUICanvas = Inactive(Obj("NBMonInventory/Dummy UI Canvas"));
+            n.DummyUICanvas = Obj("NBMonInventory/Dummy UI Canvas"); // active: each load restores the world UI (RevertBackIntoNormalInMainScene)
             n.BlackScreenCanvasGrouMainScene = Add<CanvasGroup>("NBMonInventory/Dummy UI Canvas/Black Screen", g => g.alpha = 0);
             n.LastMusicNamePrefab = LastMusic();
             n.PublicKeyboardBinding = keys;
             n.DialogueObject = Obj("Dialogue Panel/Panel");
             n.ThisObjectAsPrefab = Asset("LoadNewScene_NBMonUICanvas", go => go.AddComponent<LoadNewScene_NBMonUICanvas>()).GetComponent<LoadNewScene_NBMonUICanvas>();
-            n.PlayerTeam = Obj("GameManager/Player Data/PlayerTeam").GetComponent<TeamManager>();
-            n.StellaPC = Obj("GameManager/Player Data/StellaPC").GetComponent<TeamManager>();
-            n.BlockChainPC = Obj("GameManager/Player Data/StellaBlockChainPC").GetComponent<TeamManager>();
-            n.ThisPlayerInventory = Obj("GameManager/Player Data/PlayerInventory").GetComponent<PlayerInventoryData>();
+            n.PlayerTeam = MenuData.PlayerData<TeamManager>("PlayerTeam");
+            n.StellaPC = MenuData.PlayerData<TeamManager>("StellaPC");
+            n.BlockChainPC = MenuData.PlayerData<TeamManager>("StellaBlockChainPC");
+            n.ThisPlayerInventory = MenuData.PlayerData<PlayerInventoryData>("PlayerInventory");
         }
     }
 }
