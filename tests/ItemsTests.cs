@@ -19,6 +19,8 @@ namespace Tests
 
         static int Quantity(string name) => Bag.ItemSlots.Concat(Bag.CaptureItemSlots).FirstOrDefault(s => s.ItemName == name)?.Quantity ?? -1;
 
+        /// <summary>The world played offline: its session bootstrap (PlayFabLogin_SelnoRia) switched off
+        /// before the first frame, so no test account is signed in.</summary>
         /// <summary>A player account holding capture balls, logged in as the login scenes leave it.</summary>
         internal static Play LoggedIn(Play play)
         {

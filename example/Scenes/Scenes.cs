@@ -14,13 +14,13 @@ namespace Example
             EngineHost.RegisterScene("DevLogin", DevLogin);
             EngineHost.RegisterScene("EarthPortal", EarthPortal);
             EngineHost.RegisterScene("MiniIsland", MiniIsland);
+            EngineHost.RegisterScene("SelnoRia", SelnoRia);
             EngineHost.RegisterScene("TurnBased", TurnBased);
             EngineHost.RegisterScene("NBMonBreedingScene", NBMonBreedingScene);
             EngineHost.RegisterScene("WebBreeding", WebBreeding);
             EngineHost.RegisterScene("LocalSave", LocalSave);
             EngineHost.RegisterScene("DevTools", DevTools);
             EngineHost.RegisterScene("NBMonUICanvas", NBMonUICanvas);
-            EngineHost.RegisterScene("MenuWorldTest", MenuWorldTest);
             EngineHost.RegisterScene("EffectsTest", EffectsTest);
             EngineHost.RegisterScene("TurnBasedOnline", TurnBasedOnline);
             EngineHost.RegisterScene("TurnBased - Copy", TurnBased);
