@@ -7,15 +7,11 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public enum FontStyles { Normal = 0, Bold = 1, Italic = 2, Underline = 4 }
-
     public class TMP_Text : MaskableGraphic
     {
         public virtual string text { get; set; } = "";
         public float fontSize { get; set; } = 36f;
-        public FontStyles fontStyle { get; set; }
         public float alpha { get => color.a; set { var c = color; c.a = value; color = c; } }
-        public void SetText(string value) => text = value;
     }
 
     public class TextMeshProUGUI : TMP_Text { }
@@ -24,10 +20,8 @@ namespace TMPro
 
     public class TMP_InputField : Selectable
     {
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public TMP_Text textComponent { get; set; }
         string current = "";
         public string text

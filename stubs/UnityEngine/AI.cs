@@ -54,8 +54,6 @@ namespace UnityEngine.AI
 
         public bool SetPath(NavMeshPath path) => SetDestination(path.destination);
 
-        public void ResetPath() => destination = null;
-
         void Update()
         {
             if (!destination.HasValue || isStopped) return;

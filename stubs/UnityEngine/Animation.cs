@@ -49,9 +49,7 @@ namespace UnityEngine
         public int GetInteger(string name) => values.TryGetValue(name, out var v) && v is int i ? i : 0;
         public void SetBool(string name, bool value) => values[name] = value;
         public bool GetBool(string name) => values.TryGetValue(name, out var v) && v is bool b && b;
-        public void SetFloat(string name, float value) => values[name] = value;
         public void SetTrigger(string name) => values[name] = true;
-        public void ResetTrigger(string name) => values.Remove(name);
         public bool IsTriggerSet(string name) => GetBool(name);
 
         /// <summary>The parameter values set so far, as the host prints them.</summary>

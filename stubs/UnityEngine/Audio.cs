@@ -12,11 +12,9 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool mute { get; set; }
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public float spatialBlend { get; set; }
         public bool isPlaying { get; private set; }
         public float time { get; set; }
 

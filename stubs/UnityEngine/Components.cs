@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
     }
     public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
     public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; public Vector3 center { get; set; } }
@@ -35,12 +34,8 @@ namespace UnityEngine
         FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
-        public int sortingOrder { get; set; }
     }
 
     public class CanvasGroup : Behaviour
@@ -72,7 +67,6 @@ namespace UnityEngine
     {
         public static bool isPlaying => true;
         public static string persistentDataPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-data");
-        public static int targetFrameRate { get; set; } = -1;
         public static void Quit()
         {
             Debug.Log("Application.Quit");

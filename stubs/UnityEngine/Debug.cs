@@ -7,13 +7,10 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message?.ToString() ?? "Null");
         public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
     }
 }

@@ -17,9 +17,8 @@ namespace UnityEngine
         internal sealed class PendingInvoke
         {
             public readonly string method;
-            public float due;
-            public readonly float repeat;
-            public PendingInvoke(string method, float due, float repeat) { this.method = method; this.due = due; this.repeat = repeat; }
+            public readonly float due;
+            public PendingInvoke(string method, float due) { this.method = method; this.due = due; }
         }
 
         sealed class SceneEntry { public string name; public Action build; }
@@ -43,7 +42,6 @@ namespace UnityEngine
         internal static string ActiveScene { get; private set; } = "";
         internal static int SceneIndex(string name) => scenes.FindIndex(s => s.name == name);
         internal static string SceneName(int index) => index >= 0 && index < scenes.Count ? scenes[index].name : null;
-        internal static IEnumerable<string> LoadedScenes => objects.Select(o => o.sceneName).Where(n => n != null).Distinct();
 
         public static void RegisterScene(string name, Action build)
         {
@@ -274,8 +272,7 @@ namespace UnityEngine
             foreach (var invoke in mb.invokes.ToArray())
             {
                 if (invoke.due > Time.time) continue;
-                if (invoke.repeat >= 0) invoke.due += Mathf.Max(invoke.repeat, FrameStep);
-                else mb.invokes.Remove(invoke);
+                mb.invokes.Remove(invoke);
                 CallMessage(mb, invoke.method);
             }
         }

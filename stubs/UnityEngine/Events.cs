@@ -13,8 +13,6 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        public int GetListenerCount() => Count;
-        internal abstract int Count { get; }
     }
 
     [Serializable]
@@ -22,7 +20,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> listeners = new List<UnityAction>();
         internal List<UnityAction> persistent = new List<UnityAction>();
-        internal override int Count => listeners.Count;
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
@@ -37,7 +34,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-        internal override int Count => listeners.Count;
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
         public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();

@@ -35,8 +35,6 @@ namespace UnityEngine
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; set; }
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
 
         /// <summary>The host presses a key for the next frame only.</summary>
         public static void Press(KeyCode key) { queuedPress.Add(key); releaseAfterFrame.Add(key); }
@@ -97,7 +95,6 @@ namespace UnityEngine
         public static bool GetKeyUp(string name) => GetKeyUp(KeyFromName(name));
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
         public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static float GetAxis(string axisName)

@@ -17,9 +17,7 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() => instanceId;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
@@ -76,8 +74,6 @@ namespace UnityEngine
         }
     }
 
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
-
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public class GameObject : Object
@@ -110,7 +106,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => inScene && !destroyed && ActiveUpwards();
-        public bool isStatic { get; set; }
         public Scene scene => new Scene(transform.root.gameObject.dontDestroyOnLoad ? "DontDestroyOnLoad" : transform.root.gameObject.sceneName);
 
         internal bool ActiveUpwards()
@@ -214,7 +209,6 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string name) => EngineHost.FindByPath(name);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag)
             => EngineHost.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
@@ -272,8 +266,6 @@ namespace UnityEngine
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal readonly List<EngineHost.PendingInvoke> invokes = new List<EngineHost.PendingInvoke>();
 
-        public bool useGUILayout { get; set; } = true;
-
         public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
@@ -298,12 +290,9 @@ namespace UnityEngine
             foreach (var c in coroutines.ToArray()) c.Stop();
         }
 
-        public void Invoke(string methodName, float time) => invokes.Add(new EngineHost.PendingInvoke(methodName, Time.time + time, -1));
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-            => invokes.Add(new EngineHost.PendingInvoke(methodName, Time.time + time, repeatRate));
+        public void Invoke(string methodName, float time) => invokes.Add(new EngineHost.PendingInvoke(methodName, Time.time + time));
         public void CancelInvoke() => invokes.Clear();
         public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.method == methodName);
-        public bool IsInvoking(string methodName) => invokes.Any(i => i.method == methodName);
 
         public static void print(object message) => Debug.Log(message);
     }

@@ -50,7 +50,6 @@ namespace UnityEngine.Rendering
     public class Volume : Behaviour
     {
         public VolumeProfile profile { get; set; }
-        public float weight { get; set; } = 1f;
     }
 }
 

@@ -12,8 +12,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name) { sceneName = name; }
         public string name => sceneName;
         public int buildIndex => EngineHost.SceneIndex(sceneName);
-        public bool isLoaded => sceneName != null && System.Linq.Enumerable.Contains(EngineHost.LoadedScenes, sceneName);
-        public bool IsValid() => sceneName != null;
         public override string ToString() => sceneName;
     }
 

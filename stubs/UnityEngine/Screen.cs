@@ -20,7 +20,6 @@ namespace UnityEngine
             new Resolution { width = 1600, height = 900 },
             new Resolution { width = 1920, height = 1080 },
         };
-        public static Resolution currentResolution => new Resolution { width = width, height = height };
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {

@@ -84,17 +84,6 @@ namespace UnityEngine
         static float Div(float a, float b) => b == 0 ? a : a / b;
 
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parentRef == null ? 0 : parentRef.children.IndexOf(this);
-        public void SetSiblingIndex(int index)
-        {
-            if (parentRef == null) return;
-            parentRef.children.Remove(this);
-            parentRef.children.Insert(Mathf.Clamp(index, 0, parentRef.children.Count), this);
-        }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void DetachChildren() { foreach (var child in children.ToArray()) child.SetParent(null); }
-        public bool IsChildOf(Transform other) { for (var t = this; t != null; t = t.parentRef) if (t == other) return true; return false; }
 
         public Transform Find(string path)
         {
@@ -124,7 +113,6 @@ namespace UnityEngine
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
         public void Translate(Vector3 translation, Space relativeTo)
@@ -173,12 +161,6 @@ namespace UnityEngine
         {
             base.CopyLocal(other);
             if (other is RectTransform r) { sizeDelta = r.sizeDelta; anchorMin = r.anchorMin; anchorMax = r.anchorMax; pivot = r.pivot; }
-        }
-
-        public Vector2 anchoredPosition
-        {
-            get => new Vector2(localPosition.x, localPosition.y);
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
 
         public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);

@@ -10,7 +10,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
         public Rect GetPixelAdjustedRect() => ((RectTransform)transform).rect;
     }
 
@@ -38,7 +37,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
         public virtual void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
     }
 
