@@ -36,10 +36,24 @@ namespace Example
             sfx.MusicName = "Ball Impact";
             Add<GrenadeItem>("Sound Test/Thrower", g => g.ThrownObject = ball);
 
-            // A wild area where crouching makes the player sneak.
+            // A wild area where crouching makes the player sneak; like every wild area it carries the
+            // encounter parties and stats calculation the player's encounter trigger reads (the tall grass's).
             var grass = Add<BoxCollider>("Sneak Grass", c => c.isTrigger = true).gameObject;
             grass.tag = "WildArea";
-            grass.AddComponent<WildAreaTriggerInfo>().nameLocation = "Sneak Grass";
+            var wild = Obj("Tall Grass").GetComponent<WildAreaTriggerInfo>();
+            var wildStats = wild.GetComponent<NBMonStatsCalculation>();
+            Add<WildAreaTriggerInfo>("Sneak Grass", w =>
+            {
+                w.nameLocation = "Sneak Grass";
+                w.EnemyInformation = wild.EnemyInformation;
+                w.WildNBMonEncounterParties = wild.WildNBMonEncounterParties;
+            });
+            Add<NBMonStatsCalculation>("Sneak Grass", s =>
+            {
+                s.TargetNBMonInformation = wildStats.TargetNBMonInformation;
+                s.MonsterDataBase = wildStats.MonsterDataBase;
+                s.EXPTableGeneratorPrefab = wildStats.EXPTableGeneratorPrefab;
+            });
 
             // The pause menu (ducks the music, blurs the screen), unless the world has built it.
             if (Object.FindObjectOfType<PlayerMainMenuButton>() == null)
