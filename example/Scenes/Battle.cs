@@ -83,6 +83,7 @@ namespace Example
                 b.Volume.profile.Add<WhiteBalance>();
                 b.DefaultIntensityValue = 0.2f;
             });
+            BeautifyVolume(); // the global volume each game scene carries (the world's post-processing resets it on load)
             var account = go.AddComponent<PlayFabAccountManager>();
             account.BattleManager = manager;
             account.ThisPlayerInventory = mock.thisPlayer.playerInventoryData.GetComponent<PlayerInventoryData>();
@@ -145,14 +146,7 @@ namespace Example
         /// stats calculation, the player's inventory and the music manager.</summary>
         static MockReferenceManager BattleDebugStart(GameObject db)
         {
-            var template = Prefab("NBMonTemplate");
-            var bridge = template.AddComponent<NBMonBridge>();
-            Set(bridge, "monsterDatabase", db.GetComponent<NBMonDatabase>());
-            bridge.spawnMonsterTransform = new GameObject("Model");
-            bridge.spawnMonsterTransform.transform.SetParent(template.transform, false);
-            EngineHost.Prefab(bridge.spawnMonsterTransform);
-            bridge.ThisMOnsterIncrementOnDestroy = template.AddComponent<PixelCrushers.DialogueSystem.IncrementOnDestroy>();
-            bridge.ThisMOnsterIncrementOnDestroy.incrementOn = PixelCrushers.DialogueSystem.IncrementOnDestroy.IncrementOn.Disable;
+            var template = MonsterTemplate(Prefab("NBMonTemplate"), db.GetComponent<NBMonDatabase>());
 
             var root = Obj("MockDatabase Manager");
             root.tag = "MockDatabase Manager";
@@ -201,6 +195,19 @@ namespace Example
                 musicManager.sfxDatas.Add(new MusicManager.MusicData { audioName = name, MusicClip = AudioClip.Create(name, 0.1f) });
             musicManager.currentMusic = musicManager.musicDatas[0];
             return mock;
+        }
+
+        /// <summary>The monster template a team's members are spawned from in battle.</summary>
+        static GameObject MonsterTemplate(GameObject template, NBMonDatabase db)
+        {
+            var bridge = template.AddComponent<NBMonBridge>();
+            Set(bridge, "monsterDatabase", db);
+            bridge.spawnMonsterTransform = new GameObject("Model");
+            bridge.spawnMonsterTransform.transform.SetParent(template.transform, false);
+            EngineHost.Prefab(bridge.spawnMonsterTransform);
+            bridge.ThisMOnsterIncrementOnDestroy = template.AddComponent<PixelCrushers.DialogueSystem.IncrementOnDestroy>();
+            bridge.ThisMOnsterIncrementOnDestroy.incrementOn = PixelCrushers.DialogueSystem.IncrementOnDestroy.IncrementOn.Disable;
+            return template;
         }
 
         static T With<T>(this T c, System.Action<T> setup) { setup(c); return c; }

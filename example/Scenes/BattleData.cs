@@ -10,9 +10,9 @@ namespace Example
 {
     public static partial class Scenes
     {
-        static GameObject BattleDatabases()
+        static GameObject BattleDatabases(GameObject root = null)
         {
-            var root = Obj("Databases");
+            root ??= Obj("Databases");
             var elements = root.AddComponent<ElementDatabase>().L();
             foreach (var e in new[] { Elem.Normal, Elem.Fire, Elem.Water, Elem.Nature, Elem.Earth, Elem.Wind, Elem.Toxic })
                 elements.elementPropDatabase.Add(new ElementDatabase.ElementProperties { element = e, color = Color.white, elementIcon = Sprite(e + "Icon"), fontColorDark = e == Elem.Normal });

@@ -88,13 +88,23 @@ namespace Example
                 p.spawnDataRelated = SpawnData();
             });
             Add<BattleTransitionManager>("GameManager/BattleTransitionManager", b => b.ThePrefab = LastMusic());
-            Add<TeamManager>("GameManager/Player Data/PlayerTeam", t => t.Owner = "Player");
+            Add<TeamManager>("GameManager/Player Data/PlayerTeam", t => { t.Owner = "Player"; t.monsterTemplate = BattleMonsterTemplate(); });
             Add<TeamManager>("GameManager/Player Data/StellaPC");
             Add<TeamManager>("GameManager/Player Data/StellaBlockChainPC");
             Add<PlayerInventoryData>("GameManager/Player Data/PlayerInventory");
+            // The player's side a battle takes: the team and the bag.
+            var player = Add<PlayerManagerPrefab>("GameManager/Player Data/PlayerTeam", p =>
+            {
+                p.playerId = "Player";
+                p.teamManager = p.GetComponent<TeamManager>();
+                p.playerInventoryData = Obj("GameManager/Player Data/PlayerInventory");
+            });
             Add<MockReferenceManager>("GameManager/MockReferenceManager", m =>
             {
-                m.thisPlayerTeam = Obj("GameManager/Player Data/PlayerTeam").GetComponent<TeamManager>();
+                m.thisPlayerGameObject = player.gameObject;
+                m.thisPlayerTeam = player.teamManager;
+                m.thisPlayer = player;
+                m.monsterDatabase = BattleMonsterDatabase();
                 m.Environment = "Forest";
             }).tag = "MockDatabase Manager";
 
@@ -126,6 +136,12 @@ namespace Example
                 list.Add(new MusicManager.MusicData { audioName = name, MusicClip = AudioClip.Create(name, length), id = id++ });
             return list;
         }
+
+        // The project's monster database and the monster template a battle spawns from (the battle's
+        // data assets), which the kept references hand to the battle scene.
+        static NBMonDatabase BattleMonsterDatabase() => Asset("Battle Databases", go => BattleDatabases(go)).GetComponent<NBMonDatabase>();
+
+        static GameObject BattleMonsterTemplate() => Asset("NBMonTemplate", go => MonsterTemplate(go, BattleMonsterDatabase()));
 
         // Data holders the scenes share (prefab assets the scripts write to).
         static SpawnDataRelated SpawnData() => Asset("SpawnData", go => go.AddComponent<SpawnDataRelated>().CurrentRealmLastLocation = "Pondry Hills").GetComponent<SpawnDataRelated>();

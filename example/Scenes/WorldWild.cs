@@ -36,13 +36,16 @@ namespace Example
             {
                 t.Owner = "Wild";
                 t.teamList = new List<NBMonDataSave>();
+                t.monsterTemplate = BattleMonsterTemplate();
             });
+            Add<PlayerManagerPrefab>("GameManager/MockReferenceManager/Enemy", p => { p.playerId = "Wild"; p.teamManager = p.GetComponent<TeamManager>(); });
             var enemy = WildEnemyTeam();
 
             // The kept managers this scene's objects refer to (on a reload, the ones from the first load).
             var mock = WildKept<MockReferenceManager>("GameManager/MockReferenceManager");
             mock.enemyPlayerGameobject = enemy.gameObject;
             mock.enemyPlayerTeam = enemy;
+            mock.enemyPlayer = enemy.GetComponent<PlayerManagerPrefab>();
             var music = Obj("GameManager/Music Manager").GetComponent<MusicManager>();
             music.musicDatas.AddRange(Sounds(("Wild Encounter", 60f)));
             music.sfxDatas.AddRange(Sounds(("Cube Effect 1", 0.5f), ("Cube Captured", 1f), ("Fire Charge", 0.5f), ("Fire Shot", 0.5f)));
