@@ -182,7 +182,14 @@ namespace Example
             foreach (var team in new[] { mock.thisPlayerGameObject, mock.enemyPlayerGameobject })
                 root.AddComponent<NBMonStatsCalculation>().With(s => { s.TargetNBMonInformation = team; s.MonsterDataBase = mock.monsterDatabase; s.EXPTableGeneratorPrefab = expTable; });
 
-            var music = Obj("MusicManager");
+            BattleMusicManager("MusicManager");
+            return mock;
+        }
+
+        /// <summary>The music manager a battle plays its music and button sounds through.</summary>
+        static void BattleMusicManager(string path)
+        {
+            var music = Obj(path);
             music.tag = "MusicManager";
             var sound = music.AddComponent<MoreMountains.Tools.MMSoundManager>();
             var musicManager = music.AddComponent<MusicManager>().L();
@@ -194,7 +201,6 @@ namespace Example
             foreach (var name in new[] { "Button 1", "Button 2", "Button 3" })
                 musicManager.sfxDatas.Add(new MusicManager.MusicData { audioName = name, MusicClip = AudioClip.Create(name, 0.1f) });
             musicManager.currentMusic = musicManager.musicDatas[0];
-            return mock;
         }
 
         /// <summary>The monster template a team's members are spawned from in battle.</summary>

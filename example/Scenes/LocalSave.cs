@@ -15,15 +15,21 @@ namespace Example
             var manager = Obj("GameManager");
             manager.tag = "MockDatabase Manager";
             Add<DontDestroyThisGameObject>("GameManager", d => d.TagName = "MockDatabase Manager");
+            var database = MonsterDatabase("GameManager/NBMonDatabase");
+            var template = MonsterTemplate(Prefab("NBMonTemplate"), database); // what a battle spawns the members from
             var playerTeam = Add<TeamManager>("GameManager/PlayerTeam", t =>
             {
                 t.teamList = new List<NBMonDataSave> { Mon("Pyrook", potential: 20) };
                 t.isHuman = true;
+                t.monsterTemplate = template;
             });
-            var player = Add<PlayerManagerPrefab>("GameManager/PlayerTeam", p => p.teamManager = playerTeam);
-            var enemyTeam = Add<TeamManager>("GameManager/EnemyTeam", t => t.teamList = new List<NBMonDataSave> { Mon("Aquaff", Gender.Female, level: 3) });
+            var player = Add<PlayerManagerPrefab>("GameManager/PlayerTeam", p =>
+            {
+                p.teamManager = playerTeam;
+                p.playerInventoryData = Add<PlayerInventoryData>("GameManager/PlayerInventory").gameObject; // the bag a battle reads
+            });
+            var enemyTeam = Add<TeamManager>("GameManager/EnemyTeam", t => { t.teamList = new List<NBMonDataSave> { Mon("Aquaff", Gender.Female, level: 3) }; t.monsterTemplate = template; });
             var enemy = Add<PlayerManagerPrefab>("GameManager/EnemyTeam", p => p.teamManager = enemyTeam);
-            var database = MonsterDatabase("GameManager/NBMonDatabase");
             var expTable = Add<EXPTableGenerator>("GameManager/EXPTable");
 
             Add<MockReferenceManager>("GameManager", m =>
@@ -39,6 +45,7 @@ namespace Example
                 m.Environment = "Forest";
                 m.RealmID = 2;
             });
+            BattleMusicManager("GameManager/MusicManager"); // the music a battle plays
             Add<SaveManager>("GameManager");
             Add<SaveTeamInit>("GameManager", s => s.initialTeam = new List<NBMonDataSave>
             {
