@@ -255,7 +255,7 @@ namespace Example
 
         static NBMonDataSave WildMember(string species, int level, string owner = "Wild") => new NBMonDataSave
         {
-            owner = owner, nickName = species, monsterId = species, level = level,
+            owner = owner, nickName = species, monsterId = species, level = level, uniqueId = owner + "-" + species + "-" + level, // the battle finds a member by it
             setSkillByHPBoundaries = new List<NBMonDataSave.SkillByHP>(), statusEffectList = new List<NBMonProperties.StatusEffectCountGroup>(),
             skillList = new List<string> { "Tackle", species == "Firelion" ? "Flame Wave" : species == "Leafox" ? "Leech Bite" : "Gale" },
             uniqueSkillList = new List<string>(), passiveList = new List<string>(), temporaryPassives = new List<string>(),
