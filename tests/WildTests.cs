@@ -117,6 +117,20 @@ namespace Tests
             Assert.True(Mock.IsEnemyBattleAdvantage && !Mock.IsPlayerBattleAdvantage);
         }
 
+        // The battle scene takes both sides, the monster database and template from the kept references.
+        [Fact]
+        public void AnEncounterOpensTheBattleWithTheKeptTeamsOnTheField()
+        {
+            var play = Start(7);
+            var leafox = Newtonsoft.Json.JsonConvert.DeserializeObject<NBMonDataSave>("{'monsterId':'Leafox','uniqueId':'P-1','level':5,'hp':40,'skillList':['Tackle']," +
+                "'statusEffectList':[],'passiveList':[],'uniqueSkillList':[],'temporaryPassives':[],'setSkillByHPBoundaries':[]}");
+            Team("PlayerTeam").teamList.Add(leafox);
+            play.Run("call Trainer NPCBattleTrigger.FindThisObject", "seconds 17");
+            Assert.Equal("Leafox", BattleManager.instances.allMonsterTeam1.Single().monsterBridge.ThisMonsterData().monsterId);
+            Assert.Equal(new[] { "Firelion", "Leafox" }, BattleManager.instances.allMonsterTeam2.Select(m => m.monsterBridge.ThisMonsterData().monsterId));
+            Assert.DoesNotContain("Exception", play.Log);
+        }
+
         [Fact]
         public void BossFromTheFrontGrassStepsAndTheTrainerStartTheirBattles()
         {
