@@ -268,15 +268,8 @@ namespace Example
             var statuses = db.GetComponent<StatusEffectIconDatabase>();
             var cp = Add<CPMonsterLabel>(path);
             cp.statusEffectIconDatabase = statuses;
-            var label = cp.onScreenMonsterLabel = cp.gameObject.AddComponent<OnScreenMonsterLabel>();
-            label.LabelParent = Obj(path + "/Label");
+            var label = cp.onScreenMonsterLabel = MonsterLabelTexts(cp.gameObject, path);
             label.FaintedText = Inactive(Label(path + "/Fainted", "Fainted").gameObject);
-            label.monsterName = Label(path + "/Label/Name");
-            label.hpText = Label(path + "/Label/HP");
-            label.energyText = Label(path + "/Label/Energy");
-            label.levelText = Label(path + "/Label/Level");
-            label.hpSlider = Add<Slider>(path + "/Label/HPBar");
-            label.epSlider = Add<Slider>(path + "/Label/EnergyBar");
             label.MonsterInUICanvas = Add<Image>(path + "/Label/Portrait");
             var icons = cp.onScreenStatusEffect = cp.gameObject.AddComponent<OnScreenStatusEffect>();
             icons.statusEffectIconDatabase = statuses;

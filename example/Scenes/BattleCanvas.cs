@@ -226,15 +226,8 @@ namespace Example
                 string path = "TeamCanvas/Team/Member" + i;
                 var bridge = Add<CPMonsterTeamBridge>(path);
                 bridge.canvasGroup = bridge.gameObject.AddComponent<CanvasGroup>();
-                var label = bridge.onScreenMonsterLabel = bridge.gameObject.AddComponent<OnScreenMonsterLabel>();
-                label.LabelParent = Obj(path + "/Label");
+                var label = bridge.onScreenMonsterLabel = MonsterLabelTexts(bridge.gameObject, path);
                 label.FaintedText = Inactive(Obj(path + "/Fainted"));
-                label.monsterName = Label(path + "/Label/Name");
-                label.hpText = Label(path + "/Label/HP");
-                label.energyText = Label(path + "/Label/Energy");
-                label.levelText = Label(path + "/Label/Level");
-                label.hpSlider = Add<Slider>(path + "/Label/HPBar");
-                label.epSlider = Add<Slider>(path + "/Label/EnergyBar");
                 var icons = bridge.onScreenStatusEffect = bridge.gameObject.AddComponent<OnScreenStatusEffect>();
                 icons.statusEffectIconDatabase = db.GetComponent<StatusEffectIconDatabase>();
                 icons.statusEffectContainer = Obj(path + "/Label/Statuses");
@@ -268,6 +261,20 @@ namespace Example
                 var shot = Add<Slate.Cutscene>("Cutscenes/" + list);
                 ((List<Slate.Cutscene>)typeof(BattleCutsceneManager).GetField(list).GetValue(cutscenes)).Add(shot);
             }
+        }
+
+        /// <summary>A monster label's name, HP, energy and level texts and its two bars under PATH/Label.</summary>
+        static OnScreenMonsterLabel MonsterLabelTexts(GameObject on, string path)
+        {
+            var label = on.AddComponent<OnScreenMonsterLabel>();
+            label.LabelParent = Obj(path + "/Label");
+            label.monsterName = Label(path + "/Label/Name");
+            label.hpText = Label(path + "/Label/HP");
+            label.energyText = Label(path + "/Label/Energy");
+            label.levelText = Label(path + "/Label/Level");
+            label.hpSlider = Add<Slider>(path + "/Label/HPBar");
+            label.epSlider = Add<Slider>(path + "/Label/EnergyBar");
+            return label;
         }
     }
 }
