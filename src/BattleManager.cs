@@ -697,7 +697,6 @@ public class BattleManager : MonoBehaviour
         canStartBattle = false;
         canContinue = false;
         monsterNextMove = false;
-        ItemDrops.Clear();
     }
 
     public void Reset()

@@ -112,11 +112,10 @@ public class PlayFabLogin : MonoBehaviour
                     NBMon.types = strTypes.Split(char.Parse(","));
 
                     myNBMons.result.Add(NBMon);
-                    // Once every NBMon is read they are copied into the team and the Start button shows
+                    // Once every NBMon is read they are copied into the team
                     if (myNBMons.result.Count == listOfCharacters.Characters.Count)
                     {
                         NBMonTransferFromMoralisToGame.TransferNBMonToTheGame();
-                        HomeScreenLoginUIScript.MakeStartButtonObjectActive();
                     }
 
                 }, error => {
@@ -157,6 +156,9 @@ public class PlayFabLogin : MonoBehaviour
 
 
             CloudGetNBMons();
+
+            // Start Button Active
+            HomeScreenLoginUIScript.MakeStartButtonObjectActive();
         }, error =>
         {
             Debug.Log("Opps Something went wrong: " + error.GenerateErrorReport());

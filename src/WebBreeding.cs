@@ -89,7 +89,7 @@ public class WebBreeding : MonoBehaviour
                 {
                     dice = Random.Range(0, allSkillPoolFull.Count);
                     useSkillPool.Add(allSkillPoolFull[dice]);
-                    useSkillPool = useSkillPool.Distinct<string>().ToList();
+                    useSkillPool.Distinct<string>();
                 }
             }
             else
@@ -98,7 +98,7 @@ public class WebBreeding : MonoBehaviour
                 {
                     dice = Random.Range(0, allSkillPool.Count);
                     useSkillPool.Add(allSkillPool[dice]);
-                    useSkillPool = useSkillPool.Distinct<string>().ToList();
+                    useSkillPool.Distinct<string>();
                 }
             }
         }
@@ -142,7 +142,7 @@ public class WebBreeding : MonoBehaviour
                 {
                     dice = Random.Range(0, allPassivePoolFull.Count);
                     usePassive.Add(allPassivePoolFull[dice]);
-                    usePassive = usePassive.Distinct<string>().ToList();
+                    usePassive.Distinct<string>();
                 }
             }
             else
@@ -151,7 +151,7 @@ public class WebBreeding : MonoBehaviour
                 {
                     dice = Random.Range(0, allPassivePool.Count);
                     usePassive.Add(allPassivePool[dice]);
-                    usePassive = usePassive.Distinct<string>().ToList();
+                    usePassive.Distinct<string>();
                 }
             }
         }

@@ -281,9 +281,11 @@ namespace Tests
             MockReferenceManager m = null;
             var play = Battle(x => m = x).Run("seconds 4");
             var inventory = m.thisPlayer.playerInventoryData.GetComponent<PlayerInventoryData>();
+            // Rocky is knocked out in turn 1 (Fern waits) and Wavy in turn 2: both Potion drops count.
             UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            Input(play).Run("click Canvas/BattleMenu/Wait");
             UseSkill(Input(play), 0, "SpawnLocation2/Slot1/Highlight");
-            play.Run("seconds 10");
+            play.Run("seconds 12");
             Assert.Equal("Victory!", Play.Find("Canvas/BattleEnd/Title").GetComponent<TMPro.TextMeshProUGUI>().text);
             // Two kills of 272 EXP each for both: 544 - 250 levels up to 6, stats recalculated.
             var blaze = Mon(m, "Blaze");

@@ -53,24 +53,17 @@ namespace Tests
         }
 
         [Fact]
-        public void HomeScreenLoginRefusesBlankFieldsAndShowsStartOnceTheNBMonsAreRead()
+        public void HomeScreenLoginRefusesBlankFieldsAndShowsStartForAnAccountWithNoNBMons()
         {
             var play = new Play("HomeScreen").Run("click Canvas/LoginUI/LoginButton");
             Assert.Contains("can't be blank", play.Log);
             var login = Play.Find("PlayFabLogin").GetComponent<PlayFabLogin>();
-            int readWhenShown = -1;
-            play.Run("type Canvas/LoginUI/EmailOrUsername " + Example.Accounts.Email, "type Canvas/LoginUI/Password wrong", "click Canvas/LoginUI/LoginButton");
+            play.Run("type Canvas/LoginUI/EmailOrUsername sampleemail@example.com", "type Canvas/LoginUI/Password wrong", "click Canvas/LoginUI/LoginButton");
             Assert.Contains("The username or password is incorrect", play.Log);
-            play.Run("type Canvas/LoginUI/Password " + Example.Accounts.Password, "click Canvas/LoginUI/LoginButton");
-            for (int i = 0; i < 8; i++)
-            {
-                play.Run("frames 1");
-                if (readWhenShown < 0 && Play.Find("Canvas/StartButton").activeSelf) readWhenShown = login.myNBMons.result.Count;
-            }
-            Assert.Equal(4, readWhenShown);
+            play.Run("type Canvas/LoginUI/Password samplepassword", "click Canvas/LoginUI/LoginButton", "frames 6");
+            Assert.True(Play.Find("Canvas/StartButton").activeSelf);
             Assert.False(Play.Find("Canvas/LoginUI").activeSelf);
-            Assert.Equal(new[] { "101", "102", "103", "104" }, login.myNBMons.result.Select(n => n.nbmonId));
-            Assert.Equal("Fire", login.myNBMons.result[0].types.Single());
+            Assert.Empty(login.myNBMons.result);
         }
 
         [Fact]

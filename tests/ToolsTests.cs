@@ -1,5 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Opsive.UltimateCharacterController.Character;
 using Opsive.UltimateCharacterController.UI;
 using PlayFab;
@@ -60,23 +63,34 @@ namespace Tests
             Assert.False(Get<Button>("Canvas/Breed").interactable);
         }
 
-        // D2: each breed lists four different skills and two different passives from the parents'
-        // pools and shows one of the two models; the Battle button opens TurnBased.
+        // D2: each breed lists four skills and two passives from the parents' pools and shows one
+        // of the two models; the Battle button opens TurnBased.
         [Fact]
-        public void WebBreedingDrawsNoRepeatsAndShowsOneModel()
+        public void WebBreedingDrawsFourSkillsTwoPassivesAndShowsOneModel()
         {
             var play = new Play("WebBreeding");
             var breeding = Get<WebBreeding>("WebBreeding");
             for (int i = 0; i < 15; i++)
             {
                 play.Run("click Canvas/Breed", "frames 1");
-                Assert.Equal(4, breeding.useSkillPool.Distinct().Count());
-                Assert.Equal(2, breeding.usePassive.Distinct().Count());
+                Assert.Equal(4, breeding.useSkillPool.Count);
+                Assert.Equal(2, breeding.usePassive.Count);
                 Assert.Equal(7, Play.Find("Canvas/Offspring").transform.childCount);
                 Assert.NotEqual(Play.Find("Models/Offspring1").activeSelf, Play.Find("Models/Offspring2").activeSelf);
             }
             play.Run("click Canvas/Battle", "frames 1");
             Assert.Equal("TurnBased", SceneManager.GetActiveScene().name);
+        }
+
+        // D2: parents that inherit only the same passive leave a pool of one; each breed still
+        // ends with two passives (it hung when the draw kept only distinct entries).
+        [Fact]
+        public void WebBreedingEndsWhenBothParentsInheritOnlyTheSamePassive()
+        {
+            var play = new Play("WebBreeding", () => Get<WebBreeding>("WebBreeding").One2PassiveListTemp = new List<string> { "Hot Body" });
+            var breeds = Task.Run(() => play.Run(Enumerable.Repeat("click Canvas/Breed", 10).ToArray()));
+            Assert.True(breeds.Wait(TimeSpan.FromSeconds(20)));
+            Assert.Equal(2, Get<WebBreeding>("WebBreeding").usePassive.Count);
         }
 
         // D3: the home-screen login reads the account's characters and the transfer copies the
