@@ -37,6 +37,29 @@ namespace Tests
             Assert.Equal("Realm Key", inventory.KeyItemSlots.Single().ItemName);
         }
 
+        // The signed-in path: the portal's open realm is the world that reads the account, an
+        // encounter sets the battle up with the account's monsters, and after the return a pickup
+        // lands in the kept bag.
+        [Fact]
+        public void SignedInPlayGoesFromTheLoginThroughTheWorldIntoABattleAndBack()
+        {
+            var play = new Play("Login").Run(
+                "type Canvas/LoginPanel/Email " + Example.Accounts.Email, "type Canvas/LoginPanel/Password " + Example.Accounts.Password,
+                "click Canvas/LoginPanel/LoginButton", "frames 12", "click Canvas/Realm Panel/Open Box/Enter", "seconds 8");
+            string Bag() => string.Join(",", Example.MenuData.PlayerData<PlayerInventoryData>("PlayerInventory").ItemSlots.Select(s => s.ItemName + ":" + s.Quantity));
+            Assert.Equal("SelnoRia", SceneManager.GetActiveScene().name);
+            Assert.Equal(new[] { "demo-001", "demo-002" }, Example.MenuData.PlayerData<TeamManager>("PlayerTeam").teamList.Select(m => m.uniqueId));
+            Assert.Equal("Potion:5,Super Potion:2", Bag());
+
+            play.Run("hold D 188", "hold S 263", "hold A 200", "hold W 31", "enter Wild NBMons/Firelion Player Character/BattleColliders/PlayerFrontCollider", "seconds 13");
+            Assert.Equal(new[] { "Pyrolynx", "Aquaphin" }, BattleManager.instances.allMonsterTeam1.Select(m => m.name));
+
+            play.Run("call GameManager/BattleTransitionManager BattleTransitionManager.EndBattleLogic", "frames 3",
+                "enter Quest Items/Herb Bundle Player Character/Colliders/Capsule", "key F", "frames 2");
+            Assert.Equal("SelnoRia", SceneManager.GetActiveScene().name);
+            Assert.Equal("Potion:5,Super Potion:2,Herb:1", Bag());
+        }
+
         [Fact]
         public void MainLoginWithAWrongPasswordGivesTheFormBack()
         {

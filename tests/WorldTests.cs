@@ -53,7 +53,7 @@ namespace Tests
             Assert.Equal("90/100", Text("Canvas/Currency/Energy"));
             Assert.Equal("Entering Pondry Hills", Text("Canvas/Transition/Loading Text/Text"));
             play.Run("seconds 6.5");
-            Assert.Equal("MiniIsland", SceneManager.GetActiveScene().name);
+            Assert.Equal("SelnoRia", SceneManager.GetActiveScene().name);
         }
 
         [Fact]

@@ -77,14 +77,35 @@ namespace Example
             // Level multipliers that make a level-5 stat twice its base (base + 4 x base x 0.25).
             monsters.MaxHP = monsters.MaxEnergy = monsters.Speed = monsters.Attack = monsters.SPAttack = monsters.Defense = monsters.SPDefense = 1;
             monsters.Norm_MaxHP = monsters.Norm_MaxEnergy = monsters.Norm_Speed = monsters.Norm_Attack = monsters.Norm_SPAttack = monsters.Norm_Defense = monsters.Norm_SPDefense = 0.25f;
-            monsters.monsters = new List<NBMonDatabase.MonsterInfo>
-            {
-                Monster("Firelion", Elem.Fire, Elem.Normal, 50, 50, 15, 30, 25, 15, 10),
-                Monster("Leafox", Elem.Nature, Elem.Normal, 45, 50, 10, 20, 20, 15, 15),
-                Monster("Aquaturtle", Elem.Water, Elem.Normal, 60, 40, 5, 15, 15, 15, 20),
-                Monster("Rockbat", Elem.Earth, Elem.Wind, 40, 40, 12, 20, 15, 10, 10),
-            };
+            monsters.monsters = WithEverySpecies(new List<NBMonDatabase.MonsterInfo>());
             return root;
+        }
+
+        /// <summary>The game has one monster database: each scene's copy holds its own entries, then
+        /// every other species an account, team or wild area of the example holds.</summary>
+        internal static List<NBMonDatabase.MonsterInfo> WithEverySpecies(List<NBMonDatabase.MonsterInfo> own)
+        {
+            foreach (var species in new[]
+                     {
+                         Monster("Firelion", Elem.Fire, Elem.Normal, 50, 50, 15, 30, 25, 15, 10),
+                         Monster("Leafox", Elem.Nature, Elem.Normal, 45, 50, 10, 20, 20, 15, 15),
+                         Monster("Aquaturtle", Elem.Water, Elem.Normal, 60, 40, 5, 15, 15, 15, 20),
+                         Monster("Rockbat", Elem.Earth, Elem.Wind, 40, 40, 12, 20, 15, 10, 10),
+                         Monster("Pyrolynx", Elem.Fire, Elem.Normal, 45, 50, 14, 25, 25, 12, 10),
+                         Monster("Aquaphin", Elem.Water, Elem.Normal, 50, 45, 12, 20, 25, 12, 12),
+                         Monster("Terrabun", Elem.Earth, Elem.Normal, 50, 40, 8, 20, 10, 20, 10),
+                         Monster("Voltmoth", Elem.Wind, Elem.Normal, 40, 50, 16, 15, 25, 10, 10),
+                         Monster("Pondi", Elem.Water, Elem.Normal, 55, 45, 8, 15, 20, 15, 15),
+                         Monster("Cindra", Elem.Fire, Elem.Normal, 45, 50, 14, 25, 20, 12, 10),
+                         Monster("Leafon", Elem.Nature, Elem.Normal, 45, 45, 10, 18, 18, 15, 15),
+                         Monster("Voltik", Elem.Wind, Elem.Normal, 40, 50, 16, 18, 22, 10, 10),
+                         Monster("Drakel", Elem.Fire, Elem.Earth, 60, 50, 12, 30, 25, 20, 15),
+                         Monster("Pyrook", Elem.Fire, Elem.Normal, 20, 10, 8, 12, 9, 7, 6),
+                         Monster("Aquaff", Elem.Water, Elem.Normal, 24, 12, 6, 8, 12, 9, 10),
+                         Monster("Steamlet", Elem.Fire, Elem.Water, 18, 14, 10, 10, 11, 8, 8),
+                     })
+                if (!own.Exists(m => m.monsterName == species.monsterName)) own.Add(species);
+            return own;
         }
 
         static ElementDatabase.ElementProperties_Prototype Element(Elem element, Elem[] strong, Elem[] weak, Elem[] immune = null) => new ElementDatabase.ElementProperties_Prototype
@@ -123,7 +144,7 @@ namespace Example
                 monsterName = name, monsterDescription = "A wild " + name + ".", monsterSprite = Sprite(name), monsterMesh = mesh,
                 elements = new List<Elem> { e1, e2 }, baseEXP = 10,
                 monsterBaseStat = new NBMonDatabase.MonsterBaseStat { maxHpBase = hp, maxEnergyBase = energy, speedBase = speed, attackBase = attack, specialAttackBase = spAttack, defenseBase = defense, specialDefenseBase = spDefense },
-                baseSkillAndPassive = new List<NBMonDatabase.BaseSkillAndPassive>(),
+                baseSkillAndPassive = new List<NBMonDatabase.BaseSkillAndPassive> { new NBMonDatabase.BaseSkillAndPassive { allBaseSkill = new List<string>() } },
                 RealmShardsMinimumm = 5, RealmShardsMaximum = 6, RealmCoinMinimum = 10, RealmCoinMaximum = 11,
                 LootLists = new List<NBMonDatabase.LootList> { new NBMonDatabase.LootList { RNGChance = 100, ItemDrop = new NBMonDatabase.LootItem { ItemName = "Potion", Quantity = 1 } } }
             };

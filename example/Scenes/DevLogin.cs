@@ -36,11 +36,11 @@ namespace Example
             {
                 new StatusEffectIconDatabase.StatusConditionData { statusEffect = NBMonProperties.StatusEffect.Poisoned, description = "Loses HP every turn." },
             });
-            sender.NBMonDatabase = Add<NBMonDatabase>("Databases/Monsters", d => d.monsters = new List<NBMonDatabase.MonsterInfo>
+            sender.NBMonDatabase = Add<NBMonDatabase>("Databases/Monsters", d => d.monsters = WithEverySpecies(new List<NBMonDatabase.MonsterInfo>
             {
                 new NBMonDatabase.MonsterInfo { monsterName = "Pyrolynx", elements = new List<ElementDatabase.Elements> { ElementDatabase.Elements.Fire }, baseEXP = 60 },
                 new NBMonDatabase.MonsterInfo { monsterName = "Terrabun", elements = new List<ElementDatabase.Elements> { ElementDatabase.Elements.Earth }, baseEXP = 45 },
-            });
+            }));
             sender.thisPlayerInformation = playerTeam;
             sender.enemyPlayerInformation = enemyTeam;
 

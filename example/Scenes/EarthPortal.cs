@@ -70,7 +70,7 @@ namespace Example
                 t.RealmManager = manager;
                 t.MMSoundManagerObject = sound.gameObject;
                 t.LoadingText = Label("Canvas/Transition/Loading Text/Text", "Entering ");
-                t.SceneName = new List<string> { "MiniIsland", "EmberPeak", "SkyIsle" };
+                t.SceneName = new List<string> { "SelnoRia", "EmberPeak", "SkyIsle" };
             });
             Set(ui, "clickButton", Button(panel + "/Open Box/Enter", transition.EnterRealm));
         }

@@ -94,14 +94,14 @@ namespace Example
             };
 
             Monsters = Asset<NBMonDatabase>("NBMonDatabase");
-            Monsters.monsters = new List<NBMonDatabase.MonsterInfo>
+            Monsters.monsters = Scenes.WithEverySpecies(new List<NBMonDatabase.MonsterInfo>
             {
                 Species("Pondi", "A calm pond dweller that keeps water in its cheeks.", NBMonDatabase.NBMonTierType.Origin, Elements.Water, Elements.Null, "Splash", "Tidal Wave", "Heal Pulse", "Tackle"),
                 Species("Cindra", "A hot-tempered lizard whose tail never goes out.", NBMonDatabase.NBMonTierType.Hybrid, Elements.Fire, Elements.Brawler, "Ember", "Tackle"),
                 Species("Leafon", "It naps in the sun and grows a leaf each day.", NBMonDatabase.NBMonTierType.Wild, Elements.Nature, Elements.Null, "Vine Whip", "Tackle", "Heal Pulse"),
                 Species("Voltik", "Its fur crackles before a storm.", NBMonDatabase.NBMonTierType.Wild, Elements.Electric, Elements.Wind, "Spark", "Tackle"),
                 Species("Drakel", "A scaled drake of the old volcano.", NBMonDatabase.NBMonTierType.Hybrid, Elements.Reptile, Elements.Fire, "Ember", "Flame Burst"),
-            };
+            });
 
             Passives = Asset<PassiveDatabase>("PassiveDatabase");
             Passives.passiveInfos = new List<PassiveDatabase.PassiveInfo>

@@ -50,12 +50,12 @@ namespace Example
         static NBMonDatabase MonsterDatabase(string path)
         {
             var database = SceneKit.Add<NBMonDatabase>(path);
-            database.monsters = new List<NBMonDatabase.MonsterInfo>
+            database.monsters = WithEverySpecies(new List<NBMonDatabase.MonsterInfo>
             {
                 Species("Pyrook", 20, 10, 8, 12, 9, 7, 6, ElementDatabase.Elements.Fire, ElementDatabase.Elements.Normal),
                 Species("Aquaff", 24, 12, 6, 8, 12, 9, 10, ElementDatabase.Elements.Water, ElementDatabase.Elements.Normal),
                 Species("Steamlet", 18, 14, 10, 10, 11, 8, 8, ElementDatabase.Elements.Fire, ElementDatabase.Elements.Water),
-            };
+            });
             database.MaxHP = 5; database.MaxEnergy = 3;
             database.Speed = database.Attack = database.SPAttack = database.Defense = database.SPDefense = 2;
             database.Norm_MaxHP = 0.5f;

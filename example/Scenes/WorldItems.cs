@@ -22,10 +22,12 @@ namespace Example
     {
         static partial void ItemsAndQuests()
         {
-            var inventory = Obj("GameManager/Player Data/PlayerInventory").GetComponent<PlayerInventoryData>();
-            inventory.ItemSlots = new List<PlayerItemSlotsData> { Slot("Potion", 3) };
+            var sceneBag = Obj("GameManager/Player Data/PlayerInventory").GetComponent<PlayerInventoryData>();
+            sceneBag.ItemSlots = new List<PlayerItemSlotsData> { Slot("Potion", 3) };
             // The wild area's capture cube and berries come first in the bag.
-            inventory.CaptureItemSlots.AddRange(new[] { Slot("Basic Ball", 2), Slot("Great Ball", 1) });
+            sceneBag.CaptureItemSlots.AddRange(new[] { Slot("Basic Ball", 2), Slot("Great Ball", 1) });
+            // The scripts act on the bag kept in GameManager (on a reload, the one of the first load).
+            var inventory = MenuData.PlayerData<PlayerInventoryData>("PlayerInventory");
             var items = Add<InventoryItems>("Item Database", d =>
             {
                 d.ItemDataBase = new List<Items>
@@ -35,9 +37,8 @@ namespace Example
                 };
                 d.ItemDataBase.AddRange(WildItems().ItemDataBase);
             });
-            // The prefab's selector shows the bag kept in GameManager (the one of the first load).
             var selector = PlayerPrefab().GetComponentInChildren<RealmInventoryCanvas>(true);
-            if (selector.playerInventory == null) selector.playerInventory = inventory;
+            selector.playerInventory = inventory;
             selector.inventoryDatabase = items;
 
             var debugPlayer = Obj("Debug Player");

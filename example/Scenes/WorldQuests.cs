@@ -163,8 +163,8 @@ namespace Example
             Add<DestroyObject_DS>("Dialogue Functions");
             Add<AddNBMonFromDialogue>("Dialogue Functions", a =>
             {
-                a.PlayerTeam = Obj("GameManager/Player Data/PlayerTeam").GetComponent<TeamManager>();
-                a.StellaTeam = Obj("GameManager/Player Data/StellaPC").GetComponent<TeamManager>();
+                a.PlayerTeam = MenuData.PlayerData<TeamManager>("PlayerTeam");
+                a.StellaTeam = MenuData.PlayerData<TeamManager>("StellaPC");
                 a.NPCTeamList = Add<TeamManager>("Dialogue Functions/Gift NBMon", t => t.teamList = new List<NBMonDataSave>
                 {
                     new NBMonDataSave { nickName = "Sprout", monsterId = "Leafox", uniqueId = "gift-001", level = 5 },

@@ -235,12 +235,12 @@ namespace Example
             db.MaxHP = db.MaxEnergy = db.Speed = db.Attack = db.SPAttack = db.Defense = db.SPDefense = 1;
             db.Norm_MaxHP = db.Norm_MaxEnergy = db.Norm_Speed = db.Norm_Attack = db.Norm_SPAttack = db.Norm_Defense = db.Norm_SPDefense = 0.25f;
             db.Potentialmodifier = 0.01f;
-            db.monsters = new List<NBMonDatabase.MonsterInfo>
+            db.monsters = WithEverySpecies(new List<NBMonDatabase.MonsterInfo>
             {
                 WildSpecies("Leafox", 45, 50, 10, 20, 20, 15, 15),
                 WildSpecies("Firelion", 50, 50, 15, 30, 25, 15, 10),
                 WildSpecies("Rockbat", 40, 40, 12, 20, 15, 10, 10),
-            };
+            });
         }).GetComponent<NBMonDatabase>();
 
         static NBMonDatabase.MonsterInfo WildSpecies(string name, int hp, int energy, int speed, int attack, int spAttack, int defense, int spDefense) => new NBMonDatabase.MonsterInfo
