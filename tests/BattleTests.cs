@@ -172,6 +172,26 @@ namespace Tests
             Assert.Equal(hp - 26, rocky.hp);
         }
 
+        // B2: a hovered skill card shows its description and element, a hovered status icon its
+        // effect's description; leaving hides the tooltip.
+        [Fact]
+        public void HoveringASkillCardOrAStatusIconShowsItsTooltipAndLeavingHidesIt()
+        {
+            const string Card = "Canvas/SkillMenu/Skills/SkillCard(Clone)#3", Icon = "Canvas/Labels/Enemy0/Label/Statuses/StatusIcon(Clone)";
+            static float Alpha(string tooltip) => Play.Find("Canvas/Tooltips/" + tooltip).GetComponent<CanvasGroup>().alpha;
+            static string Text(string path) => Play.Find("Canvas/Tooltips/" + path).GetComponent<TMPro.TextMeshProUGUI>().text;
+            var play = Input(Battle()).Run("click Canvas/BattleMenu/Abilities", "seconds 0.3", "hover " + Card, "frames 1");
+            Assert.Equal(1f, Alpha("SkillCard"));
+            Assert.Equal(("Ice Shard.", "Water"), (Text("SkillCard/Description"), Text("SkillCard/Element/Name")));
+            play.Run("exit " + Card);
+            Assert.Equal(0f, Alpha("SkillCard"));
+
+            play.Run("click " + Card, "seconds 0.3", "click SpawnLocation2/Slot0/Highlight", "seconds 4", "hover " + Icon, "frames 1");
+            Assert.Equal((1f, "Frozen solid"), (Alpha("StatusEffect"), Text("StatusEffect/Description")));
+            play.Run("exit " + Icon);
+            Assert.Equal(0f, Alpha("StatusEffect"));
+        }
+
         [Fact]
         public void FrozenStopsTheMonsterAndRefreezingAddsItsCountAndOneStack()
         {

@@ -293,6 +293,7 @@ namespace Example
                 else if (part == "Count") box.count = child.AddComponent<TextMeshProUGUI>();
                 else box.stack = child.AddComponent<TextMeshProUGUI>();
             }
+            TooltipTriggers(icon, TooltipCanvasManager.CanvasType.StatusEffect);
             return icon;
         }
     }

@@ -1,6 +1,6 @@
 // The battle scene's canvases: the command menu, the skill cards, the item menu, the message box,
-// the team (switch) panel, the speed and camera toggles and the end-of-battle panel, with the
-// inspector's event wiring; and the cutscene objects the dynamic camera plays.
+// the team (switch) panel, the tooltips, the speed and camera toggles and the end-of-battle panel,
+// with the inspector's event wiring; and the cutscene objects the dynamic camera plays.
 using System.Collections.Generic;
 using MoreMountains.Feedbacks;
 using TMPro;
@@ -27,7 +27,7 @@ namespace Example
             Set(description, "SkillDatabase", manager.skillDatabase);
             Set(description, "PassiveDatabase", db.GetComponent<PassiveDatabase>());
             Set(description, "ItemDatabase", manager.ItemDatabase);
-            canvasGo.AddComponent<TooltipCanvasManager>();
+            TooltipCanvases(canvasGo.AddComponent<TooltipCanvasManager>());
             var inventory = mock.thisPlayer.playerInventoryData;
 
             // The command menu
@@ -186,7 +186,40 @@ namespace Example
             card.gameObject.AddComponent<SkillCard>();
             Persistent(card.pressButton.onClick, card.OnSkillButtonPress);
             Persistent(card.pressButton.onClick, card.GetComponent<SkillCard>().ChooseSkill);
+            TooltipTriggers(card.gameObject, TooltipCanvasManager.CanvasType.Skillcard);
             return EngineHost.Prefab(card.gameObject);
+        }
+
+        /// <summary>The tooltip canvases a hovered skill card, passive or status icon shows.</summary>
+        static void TooltipCanvases(TooltipCanvasManager tooltips)
+        {
+            GameObject Tooltip(string name)
+            {
+                var go = Obj("Canvas/Tooltips/" + name, typeof(RectTransform));
+                go.AddComponent<CanvasGroup>().alpha = 0;
+                return go;
+            }
+            tooltips.skillCardCanvas = Tooltip("SkillCard");
+            var skill = tooltips.skillCardCanvas.AddComponent<TooltipSkill>();
+            skill.description = Label("Canvas/Tooltips/SkillCard/Description");
+            skill.boxElement = Add<CCBoxElement>("Canvas/Tooltips/SkillCard/Element", e =>
+            {
+                e.elementName = Label("Canvas/Tooltips/SkillCard/Element/Name");
+                e.image = Add<Image>("Canvas/Tooltips/SkillCard/Element");
+            });
+            tooltips.passiveCardCanvas = Tooltip("Passive");
+            tooltips.passiveCardCanvas.AddComponent<TooltipStatusEffect>().description = Label("Canvas/Tooltips/Passive/Description");
+            tooltips.statusEffectCanvas = Tooltip("StatusEffect");
+            tooltips.statusEffectCanvas.AddComponent<TooltipStatusEffect>().description = Label("Canvas/Tooltips/StatusEffect/Description");
+        }
+
+        /// <summary>Hovering opens the tooltip of the given type with this object's data; leaving hides it.</summary>
+        static void TooltipTriggers(GameObject on, TooltipCanvasManager.CanvasType type)
+        {
+            var enter = on.AddComponent<TooltipTriggerEnter>();
+            enter.passCanvasType = type;
+            enter.dataLocation = on;
+            on.AddComponent<TooltipTriggerExit>();
         }
 
         /// <summary>The team panel the Team command and a faint open: four member cards with their
