@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using PixelCrushers.DialogueSystem;
 using PlayFab;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -293,6 +294,25 @@ namespace Tests
             Assert.Equal("Successfully Escaped the Battle!", Message);
             play.Run("seconds 2.5");
             Assert.Equal("MiniIsland", SceneManager.GetActiveScene().name);
+        }
+
+        // Q1: a fainted Leafox raises its defeated counter; at the battle end the scene's quest
+        // trigger moves the world's battle quest on once two are defeated.
+        [Fact]
+        public void ALeafoxDefeatRaisesItsCounterAndTheBattleEndMovesTheQuestOn()
+        {
+            var play = Battle(x =>
+            {
+                Mon(x, "Rocky").monsterId = "Leafox";
+                Mon(x, "Rocky").hp = 20;
+                Lua.Run("Variable[\"Leafox_Defeated\"] = 1");
+                QuestLog.SetQuestState("Meadow Trouble", QuestState.Active);
+            }).Run("seconds 4");
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            UseSkill(Input(play), 0, "SpawnLocation2/Slot1/Highlight");
+            play.Run("seconds 10");
+            Assert.Equal(2, DialogueLua.GetVariable("Leafox_Defeated").asInt);
+            Assert.Equal(QuestState.ReturnToNPC, QuestLog.GetQuestState("Meadow Trouble"));
         }
 
         [Fact]

@@ -81,19 +81,20 @@ namespace Tests
             Assert.Equal($"Lost Key\n({distance:F0} M)", Text(mini + "Title"));
         }
 
+        // Two counters no dialogue has set are saved with the database's initial values.
         [Fact]
         public void QuestStatesAndVariablesGoToTheCloudAndComeBackWithTheirTypes()
         {
             var play = ItemsTests.LoggedIn(new Play("MiniIsland"));
-            play.Run("lua Variable[\"Met_Mira\"] = true", "lua Variable[\"Leafox_Defeated\"] = 2", "lua Variable[\"Herb_Bundles_Collected\"] = 1",
-                "lua Variable[\"Leafox_Captured\"] = 0", "lua SetQuestState(\"Meadow Trouble\", \"returnToNPC\")", "lua CheckQuestObject_InDialogue()", "frames 2");
+            play.Run("lua Variable[\"Met_Mira\"] = true", "lua Variable[\"Leafox_Defeated\"] = 2",
+                "lua SetQuestState(\"Meadow Trouble\", \"returnToNPC\")", "lua CheckQuestObject_InDialogue()", "frames 2");
             Assert.Contains("Updating PlayerQuestData and PlayerVariableData to PlayFab Player Title Data done!", play.Log);
 
             play.Run("lua Variable[\"Met_Mira\"] = false", "lua Variable[\"Leafox_Defeated\"] = 0", "lua SetQuestState(\"Meadow Trouble\", \"active\")",
                 "call PlayFabQuest PlayFabQuest.GetDataFromPlayFab", "frames 2");
             Assert.Equal(QuestState.ReturnToNPC, QuestLog.GetQuestState("Meadow Trouble"));
             Assert.Equal(QuestState.Unassigned, QuestLog.GetQuestState("Lost Key"));
-            Assert.Equal("true", Lua.Run("return Variable[\"Met_Mira\"] == true and Variable[\"Leafox_Defeated\"] >= 2").AsString);
+            Assert.Equal("true", Lua.Run("return Variable[\"Met_Mira\"] == true and Variable[\"Leafox_Defeated\"] >= 2 and Variable[\"Leafox_Captured\"] == 0").AsString);
         }
 
         [Fact]

@@ -1,7 +1,8 @@
-// The battle scene (TurnBased): the battle managers, the two spawn sides, the canvases and menus,
-// the cutscene and camera objects and the databases. Entered from an encounter, it takes the teams
-// the world's MockReferenceManager carries; loaded directly, it holds a debug start of its own
-// (MockReferenceManager with both teams, the player's inventory and the music manager).
+// The battle scene (TurnBased): the battle managers (with the trigger of the world's battle quest),
+// the two spawn sides, the canvases and menus, the cutscene and camera objects and the databases.
+// Entered from an encounter, it takes the teams the world's MockReferenceManager carries; loaded
+// directly, it holds a debug start of its own (MockReferenceManager with both teams, the player's
+// inventory and the music manager).
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -42,6 +43,15 @@ namespace Example
             manager.timeToWaitForCanvas = 3f;
             Set(manager, "NPCIncrement", Add<PixelCrushers.DialogueSystem.IncrementOnDestroy>("Battle Manager/NPCIncrement"));
             var quests = Add<BattleQuestManager>("Battle Manager/Quests");
+            // The world's battle quest: the second Leafox defeated sends Meadow Trouble back to Mira.
+            quests.QuestTriggers = new List<PixelCrushers.DialogueSystem.DialogueSystemTrigger>
+            {
+                Add<PixelCrushers.DialogueSystem.DialogueSystemTrigger>("Battle Manager/Quests/Meadow Trouble", t =>
+                {
+                    t.condition.luaConditions = new[] { "Variable[\"Leafox_Defeated\"] >= 2" };
+                    t.luaCode = "SetQuestState(\"Meadow Trouble\", \"returnToNPC\")";
+                }),
+            };
             Set(manager, "BattleQuestManager", quests);
             go.AddComponent<BattleStateManager>();
             var turns = go.AddComponent<BattleTurnManager>();
@@ -213,6 +223,8 @@ namespace Example
             EngineHost.Prefab(bridge.spawnMonsterTransform);
             bridge.ThisMOnsterIncrementOnDestroy = template.AddComponent<PixelCrushers.DialogueSystem.IncrementOnDestroy>();
             bridge.ThisMOnsterIncrementOnDestroy.incrementOn = PixelCrushers.DialogueSystem.IncrementOnDestroy.IncrementOn.Disable;
+            // Off: the faint counts itself (NBMonOnScreen.OnDeath), so removing the monster adds no second count.
+            bridge.ThisMOnsterIncrementOnDestroy.enabled = false;
             return template;
         }
 

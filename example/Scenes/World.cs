@@ -107,6 +107,13 @@ namespace Example
                 m.monsterDatabase = BattleMonsterDatabase();
                 m.Environment = "Forest";
             }).tag = "MockDatabase Manager";
+            // The stats calculation a battle's end levels the player's team up with.
+            Add<NBMonStatsCalculation>("GameManager/MockReferenceManager", s =>
+            {
+                s.TargetNBMonInformation = player.gameObject;
+                s.MonsterDataBase = BattleMonsterDatabase();
+                s.EXPTableGeneratorPrefab = WildExpTable();
+            });
 
             // Music: MusicManager plays through the MMSoundManager next to it.
             var sound = Add<MMSoundManager>("GameManager/MMSoundManager");

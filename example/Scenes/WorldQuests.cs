@@ -1,7 +1,8 @@
 // Quests and dialogue hooks in the world scene (MiniIsland): the quest database (two quests, the
-// counted variables), the journal's panels, the new-quest popup, the waypoint, the quest-giving NPCs
-// with their markers and the quest location, the cloud save of quests (PlayFabQuest), the objects
-// and functions dialogue Lua acts on, the debug console and the tutorial panel.
+// counted variables) and the dialogue manager that loads it, the journal's panels, the new-quest
+// popup, the waypoint, the quest-giving NPCs with their markers and the quest location, the cloud
+// save of quests (PlayFabQuest), the objects and functions dialogue Lua acts on, the debug console
+// and the tutorial panel.
 using System.Collections.Generic;
 using PixelCrushers.DialogueSystem;
 using TMPro;
@@ -26,6 +27,7 @@ namespace Example
             database.variables.Add(Variable(2, "Leafox_Captured", FieldType.Number, "0"));
             database.variables.Add(Variable(3, "Leafox_Defeated", FieldType.Number, "0"));
             database.variables.Add(Variable(4, "Met_Mira", FieldType.Boolean, "false"));
+            Add<DialogueSystemController>("Dialogue Manager", d => d.initialDatabase = database);
 
             quests.QuestPanelPrefab = QuestPanel("Quest Panel");
             quests.MiniQuestPanelPrefab = QuestPanel("Mini Quest Panel Entry");

@@ -1,7 +1,9 @@
 // Stand-in for the Dialogue System for Unity's components (PixelCrushers.DialogueSystem):
 // IncrementOnDestroy adds one to a Lua variable, DialogueSystemTrigger runs its Lua code, each when
-// its Lua condition holds.
+// its Lua condition holds; the dialogue manager (DialogueSystemController) loads its database's
+// variables into Lua with their initial values.
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -64,6 +66,24 @@ namespace PixelCrushers.DialogueSystem
         {
             if (!condition.IsTrue(actor)) return;
             if (!string.IsNullOrEmpty(luaCode)) Lua.Run(luaCode);
+        }
+    }
+
+    public class DialogueSystemController : MonoBehaviour
+    {
+        public DialogueDatabase initialDatabase;
+
+        /// <summary>Gives each of the database's variables its initial value; a variable already
+        /// set (the manager of an earlier load keeps the game's values) stays as it is.</summary>
+        void Awake()
+        {
+            foreach (var variable in initialDatabase.variables)
+            {
+                if (DialogueLua.GetVariable(variable.Name).AsString != "nil") continue;
+                string initial = variable.fields.Find(f => f.title == "Initial Value")?.value ?? string.Empty;
+                DialogueLua.SetVariable(variable.Name, variable.Type == FieldType.Boolean ? bool.Parse(initial)
+                    : variable.Type == FieldType.Number ? float.Parse(initial, CultureInfo.InvariantCulture) : (object)initial);
+            }
         }
     }
 }
