@@ -29,6 +29,7 @@ namespace Tests
         {
             var play = new Play("MiniIsland").Run("seconds 2.5");
             Assert.Contains("Pondry Hills@0.8", Playing());
+            Assert.Contains("play musicPondry Hills", play.Log); // the DebugOptions switch turns on the script's log
             Assert.Contains("Waterfall@0.7", Playing());
             Assert.Equal(new Vector3(20, 0, 30), Play.Find("GameManager/MMSoundManager").GetComponentsInChildren<AudioSource>().Single(s => s.clip.name == "Waterfall").transform.position);
 

@@ -170,6 +170,13 @@ namespace Tests
             Assert.Contains(enemy[0].uniqueId, Get<PlayFabTeamManager>("Tools/PlayFabTeamManager").EnemyTeamJsonString);
 
             Assert.Contains("Convertion Success", play.Log);
+
+            // The team-order panel: a picked member swaps into the chosen slot; a cancelled pick changes nothing.
+            const string Panel = "Canvas/Team Switching/";
+            play.Run("click " + Panel + "Slot0/Switch", "click " + Panel + "Slot2/Place With", "click " + Panel + "Slot1/Switch", "click " + Panel + "Cancel");
+            Assert.Equal(new[] { "Steamlet", "Aquaff", "Pyrook" }, Get<TeamManager>("Teams/SwitchTeam").teamList.Select(m => m.nickName));
+            Assert.Equal("Pyrook", Get<TMPro.TextMeshProUGUI>(Panel + "Slot2/Name").text);
+            Assert.Empty(Get<TeamManager>("Canvas/Team Switching").teamList);
             var account = PlayFabServerState.AddAccount("checker");
             PlayFabServerState.GrantItem(account, "InventoryTest", "000001");
         }

@@ -22,6 +22,23 @@ namespace Tests
             play.Run("call ReturnPortal LoadScene.TriggerLoadSceen", "frames 2");
             Assert.Equal("MiniIsland", SceneManager.GetActiveScene().name);
             Assert.Single(GameObject.FindGameObjectsWithTag("GameManager"));
+
+            // The developer's shortcut into the battle, its fade once the scene is loaded.
+            play.Run("call DevTools DebugChangeScene.LoadBattle", "seconds 0.2");
+            Assert.Equal("TurnBased", SceneManager.GetActiveScene().name);
+            Assert.Contains("OnSceneLoaded: TurnBased", play.Log);
+        }
+
+        // N7's FollowPlayer walks the companion to its player's follow point; B8's
+        // DissactivateOnBattleStart hides a kept object once the encounter's battle scene is open.
+        [Fact]
+        public void TheCompanionReachesTheFollowPointAndTheKeptHudHidesInTheBattle()
+        {
+            var play = new Play("WorldTest").Run("seconds 2");
+            Assert.Equal(new Vector3(0, 0, -2), Play.Find("Companion").transform.position);
+            Assert.True(Play.Find("Kept World/HUD").activeSelf);
+            play.Run("scene TurnBased - Copy", "frames 1");
+            Assert.False(Play.Find("Kept World/HUD").activeSelf);
         }
 
         [Fact]

@@ -2,8 +2,9 @@
 // teams TurnBasedSimulator fills, and the exporters that turn them into JSON: PlayFabDatabaseSender
 // (sent after PlayFabLoginDemo's login), SetupItemForNewPlayer, ItemDatabaseConverter (the catalog
 // upload), ElementDatabaseJsonString, FixedBattleDatabase, RandomBattleDatabase and PlayFabTeamManager
-// (filled by LoginPlayFabForTesting); and the character-creation tool (CharacterCreation.cs). The
-// host's part: the PlayFab test account of that login.
+// (filled by LoginPlayFabForTesting); the team-order test panel (NBMonSwitchingManager); and the
+// character-creation tool (CharacterCreation.cs). The host's part: the PlayFab test account of that
+// login.
 using System.Collections.Generic;
 using PlayFab;
 using UnityEngine;
@@ -107,7 +108,34 @@ namespace Example
                 l.EnemyTeam = enemyTeam;
                 typeof(LoginPlayFabForTesting).GetField("PlayFabTeamManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(l, teamJson);
             });
+            TeamSwitching();
             CharacterCreationTool();
+        }
+
+        /// <summary>The team-order test panel (NBMonSwitchingManager): a slot's Switch button picks
+        /// that member, a Place With button swaps it into that slot, Cancel drops the pick.</summary>
+        static void TeamSwitching()
+        {
+            var team = Add<TeamManager>("Teams/SwitchTeam", t => t.teamList = new List<NBMonDataSave> { Mon("Pyrook"), Mon("Aquaff"), Mon("Steamlet") });
+            const string panel = "Canvas/Team Switching";
+            Obj(panel, typeof(TeamManager)); // the picked member's scratch slot
+            var switching = Add<NBMonSwitchingManager>(panel);
+            Set(switching, "Team1Information", team.gameObject);
+            var names = new List<TMPro.TextMeshProUGUI>();
+            var pick = new List<UnityEngine.UI.Button>();
+            var placeWith = new List<UnityEngine.UI.Button>();
+            for (int i = 0; i < 4; i++)
+            {
+                int slot = i;
+                names.Add(Label($"{panel}/Slot{i}/Name"));
+                pick.Add(Button($"{panel}/Slot{i}/Switch", () => switching.SwitchButton(slot)));
+                placeWith.Add(Button($"{panel}/Slot{i}/Place With", () => switching.SwitchWithButton(slot)));
+            }
+            Set(switching, "NBMonName_Text", names);
+            Set(switching, "NBMon_Switch_Button", pick);
+            Set(switching, "NBMon_SwitchPlaceWith_Button", placeWith);
+            Set(switching, "NBMonThatWantToSwitch_Text", Label(panel + "/Picked"));
+            Set(switching, "CancelSwitchButton", Button(panel + "/Cancel", switching.CancelSwitch));
         }
 
         static SkillsDataBase.SkillInfo Skill(string name, Elements element, int energy, int attack, int spAttack) => new SkillsDataBase.SkillInfo

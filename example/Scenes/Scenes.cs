@@ -22,6 +22,7 @@ namespace Example
             EngineHost.RegisterScene("DevTools", DevTools);
             EngineHost.RegisterScene("NBMonUICanvas", NBMonUICanvas);
             EngineHost.RegisterScene("EffectsTest", EffectsTest);
+            EngineHost.RegisterScene("WorldTest", WorldTest);
             EngineHost.RegisterScene("TurnBasedOnline", TurnBasedOnline);
             EngineHost.RegisterScene("TurnBased - Copy", TurnBased);
         }

@@ -18,9 +18,12 @@ namespace Example
     {
         static void MiniIsland()
         {
+            // The developer's switches, first so the music scripts find them when they wake.
+            Add<DebugOptions>("Debug Options", d => { d.DebugPlayThisMusic = true; d.DebugMusicManager = true; }).tag = "DebugOptions";
             var game = GameManager();
             var devCube = Obj("DevCube");
             Add<DisableDevelopingObject>("DevTools", d => d.DevObjectWantsToBeRemoved = new List<GameObject> { devCube });
+            Add<DebugChangeScene>("DevTools");
             Add<LoadScene>("Portal", l => l.sceneId = LoadScene.SceneId.TurnBased);
 
             // The spawn: a player placed in the scene for testing stays off, so the prefab spawns at
