@@ -92,7 +92,7 @@ namespace Tests
             play.Run("hold S 562", "seconds 12");
             manager.CheckNullNBMon();
             Assert.Equal(3, manager.ExistingWildNBMon.Count);
-            play.Run("seconds 121");
+            play.Run("seconds 255");
             Assert.False(first[2]);
             Assert.All(Play.Find("Wild NBMons").transform.Cast<Transform>(), c => Assert.Equal("Leafox", c.name));
         }

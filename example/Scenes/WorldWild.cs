@@ -98,7 +98,7 @@ namespace Example
             Add<NBMonSpawnerManager>("NBMon Spawner Manager", m =>
             {
                 m.MaximumWildNBMonSpawned = 3;
-                m.NBMonTimeDurability = 60f;
+                m.NBMonTimeDurability = 150f; // outlasts a capture run (wild-capture.txt): no hit creature times out mid-capture
             });
 
             // The catch card and the wild-monster list captures look up, with the quest components a
@@ -332,7 +332,8 @@ namespace Example
             anim.DeclareState("Action", 2, 1f, false, (0.1f, "WildNBMonOnAlertParticle"));
             anim.DeclareState("Action", 3, 0.6f, true);
             anim.DeclareState("Action", 4, 1f, true);
-            anim.DeclareState("Action", 5, 2f, false, (0.5f, "WildNBMonGotCaughtParticle"), (1.5f, "WildNBMonDestroy"));
+            // Caught: the clip plays out to the destroy event, whatever the other branches set meanwhile.
+            anim.DeclareFinalState("Action", 5, 2f, (0.5f, "WildNBMonGotCaughtParticle"), (1.5f, "WildNBMonDestroy"));
             anim.DeclareState("Action", 6, 1.2f, false, (0.2f, "WildNBMonChargingParticle"), (0.8f, "WildNBMonRangedAttack"));
             model.AddComponent<WildNBMonEventAnimator>().param = param;
             var hitbox = Child(model, "Hitbox");
@@ -377,7 +378,9 @@ namespace Example
             // The tree: a capture hit and the despawn check run beside the rest; then, first that
             // holds: a favourite bait, a run already under way, the player in sight, the way home, idling.
             var hit = new WildNBMon_OnHitBall { ParentObject = root, ImpactParticle = WildEffect("Ball Impact FX"), SparkParticle = WildEffect("Spark FX") };
-            tree.Branches.Add(new BehaviorTree.Branch(hit, WildIdle(anim, 5, 3f)) { Parallel = true });
+            // The caught pose lasts its clip (2 s), out of step with the 3-second idle that would
+            // otherwise reset the animator in the same frame each time.
+            tree.Branches.Add(new BehaviorTree.Branch(hit, WildIdle(anim, 5, 2f)) { Parallel = true });
             if (boss)
             {
                 tree.Branches.Add(new BehaviorTree.Branch(WildIdle(anim, 0, 3f)));

@@ -1,8 +1,9 @@
 // Stand-in for Unity's animation: an Animator records its parameter values (the parameters its
 // controller declares are given by the host); nothing moves. The host may also declare the states
 // of its controller that an int parameter selects: while that parameter holds the state's value the
-// state's clip plays (once or looping) and its animation events call the named methods on the
-// scripts of the animator's object as the clip passes their times, as Unity's animation events do.
+// state's clip plays (once or looping; a final state, which has no transition out, plays to its end)
+// and its animation events call the named methods on the scripts of the animator's object as the
+// clip passes their times, as Unity's animation events do.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -61,6 +62,7 @@ namespace UnityEngine
             public int value;
             public float length;
             public bool loop;
+            public bool final;
             public (float time, string function)[] events;
         }
 
@@ -74,6 +76,11 @@ namespace UnityEngine
         public void DeclareState(string parameter, int value, float length, bool loop, params (float time, string function)[] events)
             => states.Add(new State { parameter = parameter, value = value, length = length, loop = loop, events = events });
 
+        /// <summary>A state with no transition out: once entered, its clip plays to the end whatever
+        /// the parameter becomes.</summary>
+        public void DeclareFinalState(string parameter, int value, float length, params (float time, string function)[] events)
+            => states.Add(new State { parameter = parameter, value = value, length = length, final = true, events = events });
+
         static void Tick()
         {
             animating.RemoveAll(a => a.destroyed);
@@ -83,7 +90,7 @@ namespace UnityEngine
         void Advance()
         {
             if (!gameObject.inScene || !isActiveAndEnabled) return;
-            var state = states.FirstOrDefault(s => GetInteger(s.parameter) == s.value);
+            var state = playing != null && playing.final ? playing : states.FirstOrDefault(s => GetInteger(s.parameter) == s.value);
             if (state != playing)
             {
                 playing = state;
