@@ -1,6 +1,6 @@
 // The home screen (HomeScreen): the web3 login form (HomeScreenLoginUIScript) driving PlayFabLogin,
 // the Start button it shows once UserSetNBMons answers, and NBMonTransferFromMoralisToGame
-// copying those NBMons into the player's team, whose stats the object tagged "MockDatabase
+// copying the account's NBMons into the player's team, whose stats the object tagged "MockDatabase
 // Manager" recalculates.
 using System.Collections.Generic;
 using UnityEngine;
