@@ -85,26 +85,26 @@ namespace Example
         /// every other species an account, team or wild area of the example holds.</summary>
         internal static List<NBMonDatabase.MonsterInfo> WithEverySpecies(List<NBMonDatabase.MonsterInfo> own)
         {
-            foreach (var species in new[]
+            foreach (var (name, e1, e2, hp, energy, speed, attack, spAttack, defense, spDefense) in new[]
                      {
-                         Monster("Firelion", Elem.Fire, Elem.Normal, 50, 50, 15, 30, 25, 15, 10),
-                         Monster("Leafox", Elem.Nature, Elem.Normal, 45, 50, 10, 20, 20, 15, 15),
-                         Monster("Aquaturtle", Elem.Water, Elem.Normal, 60, 40, 5, 15, 15, 15, 20),
-                         Monster("Rockbat", Elem.Earth, Elem.Wind, 40, 40, 12, 20, 15, 10, 10),
-                         Monster("Pyrolynx", Elem.Fire, Elem.Normal, 45, 50, 14, 25, 25, 12, 10),
-                         Monster("Aquaphin", Elem.Water, Elem.Normal, 50, 45, 12, 20, 25, 12, 12),
-                         Monster("Terrabun", Elem.Earth, Elem.Normal, 50, 40, 8, 20, 10, 20, 10),
-                         Monster("Voltmoth", Elem.Wind, Elem.Normal, 40, 50, 16, 15, 25, 10, 10),
-                         Monster("Pondi", Elem.Water, Elem.Normal, 55, 45, 8, 15, 20, 15, 15),
-                         Monster("Cindra", Elem.Fire, Elem.Normal, 45, 50, 14, 25, 20, 12, 10),
-                         Monster("Leafon", Elem.Nature, Elem.Normal, 45, 45, 10, 18, 18, 15, 15),
-                         Monster("Voltik", Elem.Wind, Elem.Normal, 40, 50, 16, 18, 22, 10, 10),
-                         Monster("Drakel", Elem.Fire, Elem.Earth, 60, 50, 12, 30, 25, 20, 15),
-                         Monster("Pyrook", Elem.Fire, Elem.Normal, 20, 10, 8, 12, 9, 7, 6),
-                         Monster("Aquaff", Elem.Water, Elem.Normal, 24, 12, 6, 8, 12, 9, 10),
-                         Monster("Steamlet", Elem.Fire, Elem.Water, 18, 14, 10, 10, 11, 8, 8),
+                         ("Firelion", Elem.Fire, Elem.Normal, 50, 50, 15, 30, 25, 15, 10),
+                         ("Leafox", Elem.Nature, Elem.Normal, 45, 50, 10, 20, 20, 15, 15),
+                         ("Aquaturtle", Elem.Water, Elem.Normal, 60, 40, 5, 15, 15, 15, 20),
+                         ("Rockbat", Elem.Earth, Elem.Wind, 40, 40, 12, 20, 15, 10, 10),
+                         ("Pyrolynx", Elem.Fire, Elem.Normal, 45, 50, 14, 25, 25, 12, 10),
+                         ("Aquaphin", Elem.Water, Elem.Normal, 50, 45, 12, 20, 25, 12, 12),
+                         ("Terrabun", Elem.Earth, Elem.Normal, 50, 40, 8, 20, 10, 20, 10),
+                         ("Voltmoth", Elem.Wind, Elem.Normal, 40, 50, 16, 15, 25, 10, 10),
+                         ("Pondi", Elem.Water, Elem.Normal, 55, 45, 8, 15, 20, 15, 15),
+                         ("Cindra", Elem.Fire, Elem.Normal, 45, 50, 14, 25, 20, 12, 10),
+                         ("Leafon", Elem.Nature, Elem.Normal, 45, 45, 10, 18, 18, 15, 15),
+                         ("Voltik", Elem.Wind, Elem.Normal, 40, 50, 16, 18, 22, 10, 10),
+                         ("Drakel", Elem.Fire, Elem.Earth, 60, 50, 12, 30, 25, 20, 15),
+                         ("Pyrook", Elem.Fire, Elem.Normal, 20, 10, 8, 12, 9, 7, 6),
+                         ("Aquaff", Elem.Water, Elem.Normal, 24, 12, 6, 8, 12, 9, 10),
+                         ("Steamlet", Elem.Fire, Elem.Water, 18, 14, 10, 10, 11, 8, 8),
                      })
-                if (!own.Exists(m => m.monsterName == species.monsterName)) own.Add(species);
+                if (!own.Exists(m => m.monsterName == name)) own.Add(Monster(name, e1, e2, hp, energy, speed, attack, spAttack, defense, spDefense));
             return own;
         }
 
