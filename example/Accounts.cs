@@ -52,10 +52,12 @@ namespace Example
             PlayFabServerState.SetCatalog(Catalog,
                 Item("Potion", "Potion", "Usable", true),
                 Item("SuperPotion", "Super Potion", "Usable", true),
+                Item("Herb", "Herb", "Usable", true),
                 Item("BasicBall", "Basic Ball", "Capture", true),
                 Item("RealmKey", "Realm Key", "Key", false));
-            Player(UserHash, Email, Password, "DemoPlayer");   // the web login's PlayFab player
-            Player(Email, null, null, "DemoPlayer");            // the web3 login's PlayFab player
+            // The demo player's two PlayFab players (the web login's, the web3 login's) hold a crafting herb.
+            PlayFabServerState.GrantItem(Player(UserHash, Email, Password, "DemoPlayer"), Catalog, "Herb");
+            PlayFabServerState.GrantItem(Player(Email, null, null, "DemoPlayer"), Catalog, "Herb");
             Player("GettingStartedGuide2", "test.player@example.com", "YOUR_PASSWORD", "TestPlayer");
             SelnoRia();
         }
@@ -78,7 +80,7 @@ namespace Example
             PlayFabServerState.GrantItem(id, "SelnoRia", "RealmKey");
         }
 
-        static void Player(string customId, string email, string password, string displayName)
+        static string Player(string customId, string email, string password, string displayName)
         {
             var id = PlayFabServerState.AddAccount(customId, email, password, displayName);
             PlayFabServerState.SetUserData(id, "CurrentPlayerTeam", "[" + Mon("Pyrolynx", "demo-001", 6, "Ember") + "," + Mon("Aquaphin", "demo-002", 5, "Splash") + "]");
@@ -94,6 +96,7 @@ namespace Example
             egg["isEgg"] = "true";
             PlayFabServerState.AddCharacter(id, "Egg", "NBMon", egg);
             PlayFabServerState.AddCharacter(id, "Steamlet", "NBMon", Nbmon("104", "1,1,0,0,3,4", "10,10,10,10,10,10,10", "Fire"));
+            return id;
         }
 
         static CatalogItem Item(string id, string name, string itemClass, bool stackable) => new CatalogItem

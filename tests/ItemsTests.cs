@@ -167,6 +167,16 @@ namespace Tests
         }
 
         [Fact]
+        public void AThrownBasicBallStartsACatchAndNotALure()
+        {
+            var play = new Play("MiniIsland").Run("frames 2", "hold S 263", "hold A 163", "key Q", "frames 1", "key Q", "frames 1",
+                "call Player Character/Items/Throwable GrenadeItem.ThrowItem", "frames 1");
+            Assert.Equal("NBMonCaptureItem", Play.Find("Thrown Ball(Clone)").tag);
+            play.Run("enter Thrown Ball(Clone) Wild NBMons/Leafox", "seconds 2");
+            Assert.Equal(0.3f, Play.Find("Capture Ball(Clone)").GetComponent<WildNBMon_BallMonster>().chance);
+        }
+
+        [Fact]
         public void OnlineAThrowIsConsumedOnTheServerAndItsSlotGoesAtZero()
         {
             const string throwBall = "call Player Character/Items/Throwable GrenadeItem.ThrowItem";

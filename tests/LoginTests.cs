@@ -32,14 +32,14 @@ namespace Tests
             Assert.Equal("Terrabun", Play.Find("PlayFabLogin/StellaPC").GetComponent<TeamManager>().teamList.Single().monsterId);
             Assert.Equal(8, Play.Find("PlayFabLogin/StellaBlockChainPC").GetComponent<TeamManager>().teamList.Single().level);
             var inventory = Play.Find("PlayFabLogin/PlayerInventory").GetComponent<PlayerInventoryData>();
-            Assert.Equal(new[] { "Potion:5", "Super Potion:2" }, inventory.ItemSlots.Select(s => s.ItemName + ":" + s.Quantity));
+            Assert.Equal(new[] { "Herb:1", "Potion:5", "Super Potion:2" }, inventory.ItemSlots.Select(s => s.ItemName + ":" + s.Quantity));
             Assert.Equal("Basic Ball:10", inventory.CaptureItemSlots.Select(s => s.ItemName + ":" + s.Quantity).Single());
             Assert.Equal("Realm Key", inventory.KeyItemSlots.Single().ItemName);
         }
 
-        // The signed-in path: the portal's open realm is the world that reads the account, an
-        // encounter sets the battle up with the account's monsters, and after the return a pickup
-        // lands in the kept bag.
+        // The signed-in path: the portal's open realm is the world that reads the account, a craft
+        // takes its materials on the account, an encounter sets the battle up with the account's
+        // monsters, and after the return a pickup lands in the kept bag.
         [Fact]
         public void SignedInPlayGoesFromTheLoginThroughTheWorldIntoABattleAndBack()
         {
@@ -49,7 +49,12 @@ namespace Tests
             string Bag() => string.Join(",", Example.MenuData.PlayerData<PlayerInventoryData>("PlayerInventory").ItemSlots.Select(s => s.ItemName + ":" + s.Quantity));
             Assert.Equal("SelnoRia", SceneManager.GetActiveScene().name);
             Assert.Equal(new[] { "demo-001", "demo-002" }, Example.MenuData.PlayerData<TeamManager>("PlayerTeam").teamList.Select(m => m.uniqueId));
-            Assert.Equal("Potion:5,Super Potion:2", Bag());
+            Assert.Equal("Herb:1,Potion:5,Super Potion:2", Bag());
+
+            play.Run("enter Crafting Station Player Character/Colliders/Capsule", "key F", "click Canvas/Crafting System/Crafting List Panel/Recipe(Clone)",
+                "click Canvas/Crafting System/Craft Button", "frames 3", "key Escape", "leave Crafting Station Player Character/Colliders/Capsule");
+            Assert.Contains("ExecuteFunction PickItem {\"itemID\":\"SuperPotion\",\"itemQuantity\":1}", play.Log);
+            Assert.Equal("Potion:3,Super Potion:2", Bag());
 
             play.Run("hold D 188", "hold S 263", "hold A 200", "hold W 31", "enter Wild NBMons/Firelion Player Character/BattleColliders/PlayerFrontCollider", "seconds 13");
             Assert.Equal(new[] { "Pyrolynx", "Aquaphin" }, BattleManager.instances.allMonsterTeam1.Select(m => m.name));
@@ -57,7 +62,7 @@ namespace Tests
             play.Run("call GameManager/BattleTransitionManager BattleTransitionManager.EndBattleLogic", "frames 3",
                 "enter Quest Items/Herb Bundle Player Character/Colliders/Capsule", "key F", "frames 2");
             Assert.Equal("SelnoRia", SceneManager.GetActiveScene().name);
-            Assert.Equal("Potion:5,Super Potion:2,Herb:1", Bag());
+            Assert.Equal("Potion:3,Super Potion:2,Herb:1", Bag());
         }
 
         [Fact]

@@ -132,8 +132,8 @@ namespace Example
                 // The world's items (the bag the world and the cloud hold).
                 Item("Potion", "Restores 20 HP.", ItemCategory.Usable, i => i.HPRecovery = 20),
                 Item("Super Potion", "Restores 60 HP.", ItemCategory.Usable, i => i.HPRecovery = 60),
-                Item("Basic Ball", "A plain ball for catching wild NBMons.", ItemCategory.Capture, i => { i.CaptureItemType = CaptureItemType.NBMonCaptureItem; i.CaptureRate = 0.3f; }),
-                Item("Great Ball", "A ball that catches more often.", ItemCategory.Capture, i => { i.CaptureItemType = CaptureItemType.NBMonCaptureItem; i.CaptureRate = 0.6f; }),
+                Item("Basic Ball", "A plain ball for catching wild NBMons.", ItemCategory.Capture, Ball),
+                Item("Great Ball", "A ball that catches more often.", ItemCategory.Capture, Ball),
                 Item("Realm Key", "Opens a realm's gate.", ItemCategory.Key, i => { }),
             };
             ItemTable.ArtifactDatabase = new List<Items>
@@ -207,6 +207,13 @@ namespace Example
                 elements = new List<Elements> { first, second }, Tier = tier,
                 baseSkillAndPassive = new List<NBMonDatabase.BaseSkillAndPassive> { new NBMonDatabase.BaseSkillAndPassive { allBaseSkill = new List<string>(skills) } },
             };
+        }
+
+        /// <summary>The world's balls catch, the great ball more often (the world's item database and this one).</summary>
+        public static void Ball(Items item)
+        {
+            item.CaptureItemType = CaptureItemType.NBMonCaptureItem;
+            item.CaptureRate = item.Name == "Great Ball" ? 0.6f : 0.3f;
         }
 
         static Items Item(string name, string information, ItemCategory type, System.Action<Items> setup)

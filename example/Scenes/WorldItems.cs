@@ -33,7 +33,7 @@ namespace Example
                 d.ItemDataBase = new List<Items>
                 {
                     Item("Potion", ItemCategory.Usable), Item("Super Potion", ItemCategory.Usable), Item("Herb", ItemCategory.Usable),
-                    Item("Basic Ball", ItemCategory.Capture), Item("Great Ball", ItemCategory.Capture), Item("Realm Key", ItemCategory.Key),
+                    Item("Basic Ball", ItemCategory.Capture, MenuData.Ball), Item("Great Ball", ItemCategory.Capture, MenuData.Ball), Item("Realm Key", ItemCategory.Key),
                 };
                 d.ItemDataBase.AddRange(WildItems().ItemDataBase);
             });
@@ -53,7 +53,12 @@ namespace Example
 
         static PlayerItemSlotsData Slot(string name, int quantity) => new PlayerItemSlotsData { ItemName = name, Quantity = quantity };
 
-        static Items Item(string name, ItemCategory type) => new Items { Name = name, Type = type, Icon = Sprite("Icon_" + name.Replace(" ", "")) };
+        static Items Item(string name, ItemCategory type, System.Action<Items> setup = null)
+        {
+            var item = new Items { Name = name, Type = type, Icon = Sprite("Icon_" + name.Replace(" ", "")) };
+            setup?.Invoke(item);
+            return item;
+        }
 
         /// <summary>The "Press F" prompt and the picked-item popups.</summary>
         static void PickupCanvas(InventoryItems items)
