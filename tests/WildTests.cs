@@ -206,6 +206,19 @@ namespace Tests
             Assert.Empty(Mock.enemyPlayerTeam.teamList);
         }
 
+        // wild-capture.txt as the README runs it, with a seed whose fifth Leafox was hit in the frame
+        // its idle branch started again (setting Action 0 after the hit branch's 5): every catch
+        // still plays the caught pose and the fifth goes to storage.
+        [Fact]
+        public void TheCaptureFileCatchesEveryLeafoxEvenWhenAHitMeetsAnIdleRestart()
+        {
+            var lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "../../../../example/commands/wild-capture.txt"));
+            Random.InitState(74);
+            new Play("MiniIsland").Run(lines.Where(l => l.Trim().Length > 0 && !l.StartsWith("#")).ToArray());
+            Assert.Equal(4, Team("PlayerTeam").teamList.Count);
+            Assert.Single(Team("StellaPC").teamList);
+        }
+
         // N5
         [Fact]
         public void AFavouriteBaitLuresOneNonBossCreatureAndAnotherBaitDoesNot()

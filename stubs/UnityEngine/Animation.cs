@@ -40,6 +40,14 @@ namespace UnityEngine
         public void SetInteger(string name, int value)
         {
             values[name] = value;
+            // A final state is entered as its parameter takes its value, even when a later call of
+            // the same frame sets another value.
+            var final = states.FirstOrDefault(s => s.final && s.parameter == name && s.value == value);
+            if (final != null && playing?.final != true)
+            {
+                playing = final;
+                clipTime = 0;
+            }
             if (states.Count > 0 && !animating.Contains(this))
             {
                 animating.Add(this);
@@ -76,8 +84,8 @@ namespace UnityEngine
         public void DeclareState(string parameter, int value, float length, bool loop, params (float time, string function)[] events)
             => states.Add(new State { parameter = parameter, value = value, length = length, loop = loop, events = events });
 
-        /// <summary>A state with no transition out: once entered, its clip plays to the end whatever
-        /// the parameter becomes.</summary>
+        /// <summary>A state with no transition out: entered as soon as the parameter is set to value,
+        /// its clip then plays to the end whatever the parameter becomes.</summary>
         public void DeclareFinalState(string parameter, int value, float length, params (float time, string function)[] events)
             => states.Add(new State { parameter = parameter, value = value, length = length, final = true, events = events });
 
