@@ -11,7 +11,7 @@ namespace Tests
 {
     /// <summary>The battle scene (TurnBased) as the debug start enters it: Blaze (Firelion, speed 30,
     /// atk 60, 70/100 HP) and Fern (Leafox, speed 20, atk 40) against Rocky (Rockbat, speed 24,
-    /// atk 40, def 20, 40/80 HP) and Wavy (Aquaturtle, speed 10, def 30, 20/120 HP).</summary>
+    /// atk 40, def 20, 40/40 HP) and Wavy (Aquaturtle, speed 10, def 30, 20/20 HP).</summary>
     public class BattleTests
     {
         static Play Battle(Action<MockReferenceManager> setup = null, int seed = 1)
@@ -103,6 +103,7 @@ namespace Tests
             Battle(m =>
             {
                 var rocky = Mon(m, "Rocky");
+                rocky.maxHp = 80;
                 rocky.skillList.Add("Mend");
                 rocky.selectSkillsByHP = true;
                 rocky.setSkillByHPBoundaries.Add(new NBMonDataSave.SkillByHP { HPHasToBeLowerThan = 50, HPHasToBeBiggerThan = 0, SkillName = "Mend" });
@@ -119,7 +120,7 @@ namespace Tests
         public void DamageIsAttackMinusDefenseTimesElementAndDrainHealsTheAttacker()
         {
             MockReferenceManager m = null;
-            var play = Input(Battle(x => { m = x; Mon(x, "Fern").hp = 50; Mon(x, "Wavy").hp = 120; Mon(x, "Rocky").hp = 80; }));
+            var play = Input(Battle(x => { m = x; Mon(x, "Fern").hp = 50; Mon(x, "Wavy").maxHp = Mon(x, "Wavy").hp = 120; Mon(x, "Rocky").maxHp = Mon(x, "Rocky").hp = 80; }));
             // Blaze's Tackle: floor((30 + 60) / 1.5) = 60 minus Rocky's defense 20 = 40, Normal on Earth/Wind x1.
             UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
             play.Run("seconds 3");
@@ -138,7 +139,7 @@ namespace Tests
         public void ImmuneToCriticalStopsARolledCritical()
         {
             MockReferenceManager m = null;
-            var play = Battle(x => { m = x; Mon(x, "Blaze").criticalHit = 100; Mon(x, "Rocky").hp = 80; Mon(x, "Rocky").immuneCritical = 1; });
+            var play = Battle(x => { m = x; Mon(x, "Blaze").criticalHit = 100; Mon(x, "Rocky").maxHp = Mon(x, "Rocky").hp = 80; Mon(x, "Rocky").immuneCritical = 1; });
             play.Run("seconds 4");
             UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
             play.Run("seconds 3");
@@ -150,7 +151,7 @@ namespace Tests
         public void PoisonIsAppliedTicksEachTurnStacksAndExpires()
         {
             MockReferenceManager m = null;
-            var play = Battle(x => { m = x; Mon(x, "Rocky").hp = 80; Mon(x, "Blaze").skillList[0] = "Venom Sting"; });
+            var play = Battle(x => { m = x; Mon(x, "Rocky").maxHp = Mon(x, "Rocky").hp = 80; Mon(x, "Blaze").skillList[0] = "Venom Sting"; });
             play.Run("seconds 4");
             // Venom Sting: floor((10 + 60) / 1.5) - 20 = 26, and 3 turns of poison.
             UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
@@ -197,7 +198,7 @@ namespace Tests
         public void FrozenStopsTheMonsterAndRefreezingAddsItsCountAndOneStack()
         {
             MockReferenceManager m = null;
-            var play = Input(Battle(x => { m = x; Mon(x, "Rocky").hp = 80; }));
+            var play = Input(Battle(x => { m = x; Mon(x, "Rocky").maxHp = Mon(x, "Rocky").hp = 80; }));
             UseSkill(play, 2, "SpawnLocation2/Slot0/Highlight");
             for (int i = 0; i < 1000 && !Message.Contains("frozen"); i++) play.Run("frames 1");
             Assert.Equal("Rocky is frozen solid!", Message);

@@ -183,6 +183,28 @@ namespace Tests
             Assert.Equal(7, Get<PlayerInventoryData>("GameManager/Player Data/PlayerInventory").CaptureItemSlots[0].Quantity);
         }
 
+        // A battle from the world with Mira's gift (Q3) and a caught Leafox against a grass party: the
+        // enemy comes in at full HP, the gift offers its species' skills, and a win at the same level
+        // leaves the team's stats as they were.
+        [Fact]
+        public void AGrassBattleMeetsTheEnemyAtFullHpTheGiftFightsAndAWinKeepsTheTeamsStats()
+        {
+            var play = Start(10).Run("lua AddNBMon()", "hold S 263", "hold A 163", "call Player Character/Items/Throwable GrenadeItem.ThrowItem", "frames 1",
+                "enter Thrown Ball(Clone) Wild NBMons/Leafox", "seconds 7");
+            var team = Team("PlayerTeam").teamList;
+            var stats = team.Select(m => (m.monsterId, m.level, m.maxHp, m.attack, m.defense)).ToList();
+            Assert.Equal(new[] { "Leafox", "Leafox" }, stats.Select(m => m.monsterId));
+            play.Run("hold A 75", "enter Tall Grass " + Capsule, "hold W 25");
+            Assert.True(Until(play, () => BattleCanvasManager.instances != null && BattleCanvasManager.instances.BattleMenuObject.activeInHierarchy, 3000));
+            Assert.All(Mock.enemyPlayerTeam.teamList, m => Assert.True(m.hp == m.maxHp && m.maxHp > 10));
+            play.Run("click Canvas/BattleMenu/Abilities", "seconds 0.3");
+            Assert.Equal(new[] { "Tackle", "Leech Bite" }, BattleMenuInputSkillCanvas.instances.screenSkillList.Select(c => c.GetComponent<OnScreenSkill>().skillInfo.skillName));
+
+            play.Run("key BackQuote", "type GUI -WinBattle", "frames 1", "key Return", "key BackQuote", "seconds 6");
+            Assert.Equal("Victory!", Get<TMPro.TextMeshProUGUI>("Canvas/BattleEnd/Title").text);
+            Assert.Equal(stats, team.Select(m => (m.monsterId, m.level, m.maxHp, m.attack, m.defense)));
+        }
+
         [Fact]
         public void WithFourInTheTeamACatchGoesToStorageAndAFailedRollLetsTheCreatureFree()
         {

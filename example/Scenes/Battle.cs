@@ -9,8 +9,10 @@ using System.Reflection;
 using MoreMountains.Feedbacks;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.Rendering;
 using UnityEngine.Rendering.Universal;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static Example.SceneKit;
 
@@ -98,6 +100,11 @@ namespace Example
             account.BattleManager = manager;
             account.ThisPlayerInventory = mock.thisPlayer.playerInventoryData.GetComponent<PlayerInventoryData>();
             manager.PlayFabAccountManager = account;
+            // The scene's start event: the enemy team comes in at full HP (its stats are worked out on
+            // wake; the battle's start draws the labels).
+            var reset = Add<TempBattleOnStartReset>("Battle Manager/OnStartReset");
+            UnityAction<Scene, LoadSceneMode> onStart = null;
+            SceneManager.sceneLoaded += onStart = (scene, mode) => { SceneManager.sceneLoaded -= onStart; reset.ResetEnemyHP(); };
 
             var teams = Add<BattleTeamManager>("BattleTeamManager");
             Set(teams, "NBMonOnScreenPrefab", Prefab("NBMonOnScreen", typeof(NBMonOnScreen)));

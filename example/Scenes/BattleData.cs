@@ -77,6 +77,7 @@ namespace Example
             // Level multipliers that make a level-5 stat twice its base (base + 4 x base x 0.25).
             monsters.MaxHP = monsters.MaxEnergy = monsters.Speed = monsters.Attack = monsters.SPAttack = monsters.Defense = monsters.SPDefense = 1;
             monsters.Norm_MaxHP = monsters.Norm_MaxEnergy = monsters.Norm_Speed = monsters.Norm_Attack = monsters.Norm_SPAttack = monsters.Norm_Defense = monsters.Norm_SPDefense = 0.25f;
+            monsters.Potentialmodifier = 0.01f;
             monsters.monsters = WithEverySpecies(new List<NBMonDatabase.MonsterInfo>());
             return root;
         }
@@ -169,10 +170,12 @@ namespace Example
                 Member("Player", "Fern", "Leafox", "P-2", 90, 75, "Leech Bite", "Venom Sting", "Mend", "Gale"),
                 Member("Player", "Shelly", "Aquaturtle", "P-3", 120, 55, "Tackle", "Quake"),
             };
+            // The wild two come in at full HP (TempBattleOnStartReset), one hit from fainting: their HP
+            // potential takes their level-5 max HP (80 and 120) down to 40 and 20.
             enemy.teamList = new List<NBMonDataSave>
             {
-                Member("", "Rocky", "Rockbat", "W-1", 40, 55, "Tackle"),
-                Member("", "Wavy", "Aquaturtle", "W-2", 20, 55, "Tackle"),
+                Member("", "Rocky", "Rockbat", "W-1", 40, 55, "Tackle").With(m => m.maxHpPotential = -50),
+                Member("", "Wavy", "Aquaturtle", "W-2", 20, 55, "Tackle").With(m => m.maxHpPotential = -83),
             };
         }
     }

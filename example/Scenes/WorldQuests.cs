@@ -169,7 +169,13 @@ namespace Example
                 a.StellaTeam = MenuData.PlayerData<TeamManager>("StellaPC");
                 a.NPCTeamList = Add<TeamManager>("Dialogue Functions/Gift NBMon", t => t.teamList = new List<NBMonDataSave>
                 {
-                    new NBMonDataSave { nickName = "Sprout", monsterId = "Leafox", uniqueId = "gift-001", level = 5 },
+                    // The species' skills, and its stats at level 5 with the default potentials (three times
+                    // the base, as NBMonStatsCalculation works them out from the monster database).
+                    new NBMonDataSave
+                    {
+                        nickName = "Sprout", monsterId = "Leafox", uniqueId = "gift-001", level = 5, skillList = new List<string> { "Tackle", "Leech Bite" },
+                        hp = 135, maxHp = 135, energy = 150, maxEnergy = 150, speed = 30, battleSpeed = 30, attack = 60, specialAttack = 60, defense = 45, specialDefense = 45
+                    },
                 });
             });
         }
