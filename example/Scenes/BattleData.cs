@@ -74,12 +74,19 @@ namespace Example
             var monsters = root.AddComponent<NBMonDatabase>();
             monsters.elementDatabase = elements;
             monsters.statusEffectIconDatabase = statuses;
-            // Level multipliers that make a level-5 stat twice its base (base + 4 x base x 0.25).
-            monsters.MaxHP = monsters.MaxEnergy = monsters.Speed = monsters.Attack = monsters.SPAttack = monsters.Defense = monsters.SPDefense = 1;
-            monsters.Norm_MaxHP = monsters.Norm_MaxEnergy = monsters.Norm_Speed = monsters.Norm_Attack = monsters.Norm_SPAttack = monsters.Norm_Defense = monsters.Norm_SPDefense = 0.25f;
-            monsters.Potentialmodifier = 0.01f;
+            StatMultipliers(monsters);
             monsters.monsters = WithEverySpecies(new List<NBMonDatabase.MonsterInfo>());
             return root;
+        }
+
+        /// <summary>The game has one monster database: each scene's copy holds its multipliers and
+        /// modifiers. Level multipliers make a level-5 stat twice its base (base + 4 x base x 0.25);
+        /// a potential adds potential x 0.01 of that.</summary>
+        static void StatMultipliers(NBMonDatabase db)
+        {
+            db.MaxHP = db.MaxEnergy = db.Speed = db.Attack = db.SPAttack = db.Defense = db.SPDefense = 1;
+            db.Norm_MaxHP = db.Norm_MaxEnergy = db.Norm_Speed = db.Norm_Attack = db.Norm_SPAttack = db.Norm_Defense = db.Norm_SPDefense = 0.25f;
+            db.Potentialmodifier = 0.01f;
         }
 
         /// <summary>The game has one monster database: each scene's copy holds its own entries, then

@@ -232,9 +232,7 @@ namespace Example
         static NBMonDatabase WildMonsterDatabase() => Asset("Wild NBMon Database", go =>
         {
             var db = go.AddComponent<NBMonDatabase>();
-            db.MaxHP = db.MaxEnergy = db.Speed = db.Attack = db.SPAttack = db.Defense = db.SPDefense = 1;
-            db.Norm_MaxHP = db.Norm_MaxEnergy = db.Norm_Speed = db.Norm_Attack = db.Norm_SPAttack = db.Norm_Defense = db.Norm_SPDefense = 0.25f;
-            db.Potentialmodifier = 0.01f;
+            StatMultipliers(db);
             db.monsters = WithEverySpecies(new List<NBMonDatabase.MonsterInfo>
             {
                 WildSpecies("Leafox", 45, 50, 10, 20, 20, 15, 15),
