@@ -315,14 +315,13 @@ public class NBMonDataSave
 
     public void RefreshStatusEffectList()
     {
-        // The copy is taken before removal and assigned back afterwards, so the list ends
-        // unchanged.
+        // The expired effects are removed from the copy, which then becomes the list.
         List<NBMonProperties.StatusEffectCountGroup> tempList = new List<NBMonProperties.StatusEffectCountGroup>(statusEffectList);
         foreach (var status in statusEffectList.ToList())
         {
             if (status.counter < 0)
             {
-                statusEffectList.Remove(status);
+                tempList.Remove(status);
             }
         }
 

@@ -141,6 +141,12 @@ namespace Tests
             Assert.Same(monster.statusEffectList[1], monster.returnStatusCountGroup(StatusEffect.Frozen));
             Assert.Null(monster.returnStatusCountGroup(StatusEffect.Poisoned));
             Assert.True(monster.FindStatusEffect(StatusEffect.Paralyzed));
+
+            // A counter run below zero is dropped on refresh.
+            monster.statusEffectList[1].counter = -1;
+            monster.RefreshStatusEffectList();
+            Assert.Equal(2, monster.statusEffectList.Count);
+            Assert.Null(monster.returnStatusCountGroup(StatusEffect.Frozen));
         }
     }
 }
