@@ -108,7 +108,7 @@ public class LoadNewScene_NBMonUICanvas : MonoBehaviour
     {
         if(ShouldFindMainCamera == true)
         {
-            if(DialogueObject == null)
+            if(DialogueObject == null && DialoguePanelInstance.instance != null)
             {
                 DialogueObject = DialoguePanelInstance.instance.Panel;
             }

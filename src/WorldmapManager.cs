@@ -47,7 +47,7 @@ public class WorldmapManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (DialogueObject == null)
+        if (DialogueObject == null && DialoguePanelInstance.instance != null)
         {
             DialogueObject = DialoguePanelInstance.instance.Panel;
         }

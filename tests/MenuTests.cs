@@ -64,6 +64,17 @@ namespace Tests
             Assert.Equal("Scales", JsonConvert.DeserializeObject<NBMonDataSave[]>(saved.Data["StellaBlockChainPC"].Value)[0].nickName);
             Assert.Equal("Sprout", Text("Canvas/Player Canvas/Team/Label/Name"));
             Assert.Equal("Sprout", Team.teamList[0].nickName);
+
+            // A world with no dialogue panel restores its UI at start and opens the menu too.
+            play = new Play("SelnoRia", () =>
+            {
+                Example.Commands.Find("Dialogue Panel").SetActive(false);
+                DialoguePanelInstance.instance = null;
+                Example.Commands.Find("NBMonInventory").GetComponent<LoadNewScene_NBMonUICanvas>().DialogueObject = null;
+            }).Run("frames 10");
+            Assert.False(Example.Commands.Find("NBMonInventory/Dummy UI Canvas").activeSelf);
+            play.Run("key I", "frames 60");
+            Assert.Equal("NBMonUICanvas", SceneManager.GetActiveScene().name);
         }
 
         [Fact]

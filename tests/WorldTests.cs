@@ -133,6 +133,15 @@ namespace Tests
             play.Run("key Mouse1", "frames 1", "key M", "frames 1");
             Assert.Equal("(0.00, 500.00, 0.00) 500", map.transform.position + " " + map.GetComponent<Camera>().orthographicSize);
             Assert.Equal(1f, Time.timeScale);
+
+            // A world with no dialogue panel opens the map too.
+            new Play("MiniIsland", () =>
+            {
+                Play.Find("Dialogue Panel").SetActive(false);
+                DialoguePanelInstance.instance = null;
+                Play.Find("WorldmapManager").GetComponent<WorldmapManager>().DialogueObject = null;
+            }).Run("frames 2", "key M", "frames 1");
+            Assert.True(Play.Find("Canvas/World Map").activeSelf);
         }
 
         [Fact]
