@@ -141,6 +141,9 @@ public class BreedingFunction : MonoBehaviour
 
                 GenerateOffSpringNBMonIntoPlayerSlot();
 
+                //Check the parents again, so a parent with no fertility left can't breed
+                CheckNBMonParents();
+
                 return;
             }
         }

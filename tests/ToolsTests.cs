@@ -24,7 +24,8 @@ namespace Tests
 
         // D1: the checked parents' recipe puts a Steamlet in the first free slot, with stats grown
         // from its potential (51..70, so +1 a stat at level 1), the species' skills and base
-        // passive; each parent spends a fertility point; Reset reloads the scene.
+        // passive; each parent spends a fertility point, and the spent female turns Breed off;
+        // Reset reloads the scene.
         [Fact]
         public void BreedingPutsTheOffspringInTheFirstFreeSlotAndResetReloads()
         {
@@ -42,6 +43,8 @@ namespace Tests
             Assert.Contains(child.passiveList[1], new[] { "Flame Aura", "Swift Swim" });
             Assert.Equal("", Slots[3].monsterId);
             Assert.Contains("Steamlet (", Get<TMPro.TextMeshProUGUI>("Canvas/PlayerSlot/SlotText").text);
+            play.Run("click Canvas/Breed", "frames 1");
+            Assert.Equal(("", 0), (Slots[3].monsterId, Slots[1].fertility));
 
             play.Run("click Canvas/Reset", "frames 2");
             Assert.Equal("", Slots[2].monsterId);
