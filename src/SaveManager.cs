@@ -10,7 +10,7 @@ public class SaveManager : MonoBehaviour
     
     public string fileName = "NBMonSave.es3";
 
-    private List<NBMonDataSave> teamDefaultValue;
+    private List<NBMonDataSave> teamDefaultValue = new List<NBMonDataSave>();
     
     private void OnEnable()
     {
@@ -41,8 +41,7 @@ public class SaveManager : MonoBehaviour
 
     public List<NBMonDataSave> TriggerLoadTeam()
     {
-        // teamDefaultValue is never assigned, so a missing key returns null and the Count log
-        // throws.
+        // A missing key returns the empty default team.
         var TestDebug = ES3.Load("teamList", fileName, teamDefaultValue);
         Debug.Log(TestDebug.Count);
         return TestDebug;

@@ -143,6 +143,10 @@ namespace Tests
             }
             finally
             {
+
+                // A save file with no team key yet loads an empty team.
+                File.WriteAllText(Path.Combine(folder, "NBMonSave.es3"), "{}");
+                Assert.Empty(SaveManager.instances.TriggerLoadTeam());
                 Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-data");
                 Directory.Delete(folder, true);
             }
