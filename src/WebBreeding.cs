@@ -64,8 +64,9 @@ public class WebBreeding : MonoBehaviour
 
     public void SetSkills()
     {
-        // These pools are never cleared, so every Breed call adds the parents' lists again and
-        // later draws are weighted by the repeats.
+        // The pools are filled again from these parents on every Breed call.
+        allSkillPoolFull.Clear();
+        allSkillPool.Clear();
         allSkillPoolFull.AddRange(nBMon1SkillListTemp);
         allSkillPoolFull.AddRange(nBMon2SkillListTemp);
 
@@ -76,20 +77,22 @@ public class WebBreeding : MonoBehaviour
         useSkillPool.Clear();
 
         // Each round picks the full pool on a roll of 1 and the smaller pool on 2 or 3, so the
-        // full pool is used about a third of the time.
+        // full pool is used about a third of the time; a smaller pool of fewer than four skills
+        // always gives way to the full pool.
         for (int i = 1; useSkillPool.Count < 4; i++)
         {
             int dice = Random.Range(1, 4);
 
-            if (dice == 1)
+            if (dice == 1 || allSkillPool.Count < 4)
             {
-                // The inner loop runs until Count is past i, so the first round adds two entries.
+                // The inner loop runs until Count is past i, so the first round adds two entries;
+                // a skill drawn twice is dropped while the full pool has one not drawn yet.
                 // With an empty pool the indexing fails.
                 while (useSkillPool.Count <= i)
                 {
                     dice = Random.Range(0, allSkillPoolFull.Count);
                     useSkillPool.Add(allSkillPoolFull[dice]);
-                    useSkillPool.Distinct<string>();
+                    if (allSkillPoolFull.Except(useSkillPool).Any()) useSkillPool = useSkillPool.Distinct<string>().ToList();
                 }
             }
             else
@@ -98,7 +101,7 @@ public class WebBreeding : MonoBehaviour
                 {
                     dice = Random.Range(0, allSkillPool.Count);
                     useSkillPool.Add(allSkillPool[dice]);
-                    useSkillPool.Distinct<string>();
+                    useSkillPool = useSkillPool.Distinct<string>().ToList();
                 }
             }
         }
@@ -120,7 +123,8 @@ public class WebBreeding : MonoBehaviour
 
     public void SetPassive()
     {
-            
+        allPassivePool.Clear();
+        allPassivePoolFull.Clear();
 
         allPassivePool.AddRange(One1PassiveListTemp);
         allPassivePool.AddRange(One2PassiveListTemp);
@@ -136,13 +140,13 @@ public class WebBreeding : MonoBehaviour
         {
             int dice = Random.Range(1, 4);
 
-            if (dice == 1)
+            if (dice == 1 || allPassivePool.Count < 2)
             {
                 while (usePassive.Count <= i)
                 {
                     dice = Random.Range(0, allPassivePoolFull.Count);
                     usePassive.Add(allPassivePoolFull[dice]);
-                    usePassive.Distinct<string>();
+                    if (allPassivePoolFull.Except(usePassive).Any()) usePassive = usePassive.Distinct<string>().ToList();
                 }
             }
             else
@@ -151,7 +155,7 @@ public class WebBreeding : MonoBehaviour
                 {
                     dice = Random.Range(0, allPassivePool.Count);
                     usePassive.Add(allPassivePool[dice]);
-                    usePassive.Distinct<string>();
+                    usePassive = usePassive.Distinct<string>().ToList();
                 }
             }
         }

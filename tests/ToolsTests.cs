@@ -66,8 +66,8 @@ namespace Tests
             Assert.False(Get<Button>("Canvas/Breed").interactable);
         }
 
-        // D2: each breed lists four skills and two passives from the parents' pools and shows one
-        // of the two models; the Battle button opens TurnBased.
+        // D2: each breed lists four different skills and two different passives from these
+        // parents' pools and shows one of the two models; the Battle button opens TurnBased.
         [Fact]
         public void WebBreedingDrawsFourSkillsTwoPassivesAndShowsOneModel()
         {
@@ -76,8 +76,9 @@ namespace Tests
             for (int i = 0; i < 15; i++)
             {
                 play.Run("click Canvas/Breed", "frames 1");
-                Assert.Equal(4, breeding.useSkillPool.Count);
-                Assert.Equal(2, breeding.usePassive.Count);
+                Assert.Equal((4, 4), (breeding.useSkillPool.Count, breeding.useSkillPool.Distinct().Count()));
+                Assert.Equal((2, 2), (breeding.usePassive.Count, breeding.usePassive.Distinct().Count()));
+                Assert.Equal((16, 6), (breeding.allSkillPoolFull.Count, breeding.allPassivePoolFull.Count));
                 Assert.Equal(7, Play.Find("Canvas/Offspring").transform.childCount);
                 Assert.NotEqual(Play.Find("Models/Offspring1").activeSelf, Play.Find("Models/Offspring2").activeSelf);
             }
@@ -86,14 +87,16 @@ namespace Tests
         }
 
         // D2: parents that inherit only the same passive leave a pool of one; each breed still
-        // ends with two passives (it hung when the draw kept only distinct entries).
+        // ends with two different passives from the full pool (the draw keeps only distinct
+        // entries).
         [Fact]
         public void WebBreedingEndsWhenBothParentsInheritOnlyTheSamePassive()
         {
             var play = new Play("WebBreeding", () => Get<WebBreeding>("WebBreeding").One2PassiveListTemp = new List<string> { "Hot Body" });
             var breeds = Task.Run(() => play.Run(Enumerable.Repeat("click Canvas/Breed", 10).ToArray()));
             Assert.True(breeds.Wait(TimeSpan.FromSeconds(20)));
-            Assert.Equal(2, Get<WebBreeding>("WebBreeding").usePassive.Count);
+            var passives = Get<WebBreeding>("WebBreeding").usePassive;
+            Assert.Equal((2, 2), (passives.Count, passives.Distinct().Count()));
         }
 
         // D3: the home-screen login reads the account's characters and the transfer copies the
@@ -140,13 +143,13 @@ namespace Tests
                 Assert.Same(team, MockReferenceManager.instances.thisPlayerTeam.teamList);
                 Assert.Equal(2, MockReferenceManager.instances.RealmID);
                 Assert.True(MockReferenceManager.instances.IsPlayerBattleAdvantage);
-            }
-            finally
-            {
 
                 // A save file with no team key yet loads an empty team.
                 File.WriteAllText(Path.Combine(folder, "NBMonSave.es3"), "{}");
                 Assert.Empty(SaveManager.instances.TriggerLoadTeam());
+            }
+            finally
+            {
                 Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-data");
                 Directory.Delete(folder, true);
             }
