@@ -555,12 +555,12 @@ public class NBMonBridge : MonoBehaviour
         if (surviveLethalBlow >= 1)
         {
             int defenderMonsterHP = ThisMonsterData().hp;
-            if(defenderMonsterHP > 1 && (Damage > defenderMonsterHP))
+            if(defenderMonsterHP > 1 && (Damage >= defenderMonsterHP))
             {
                 Damage = defenderMonsterHP - 1;
             }
 
-            if (defenderMonsterHP > 1 && (SPDamage > defenderMonsterHP))
+            if (defenderMonsterHP > 1 && (SPDamage >= defenderMonsterHP))
             {
                 SPDamage = defenderMonsterHP - 1;
             }

@@ -418,6 +418,17 @@ namespace Tests
         }
 
         [Fact]
+        public void SurviveLethalBlowLeavesOneHpAfterAHitOfExactlyItsHp()
+        {
+            MockReferenceManager m = null;
+            var play = Battle(x => { m = x; Mon(x, "Rocky").surviveLethalBlow = 1; }).Run("seconds 4");
+            // Blaze's Tackle takes 40, all of Rocky's 40 HP.
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            play.Run("seconds 3");
+            Assert.Equal(1, Mon(m, "Rocky").hp);
+        }
+
+        [Fact]
         public void CheatEndEndsTheBattleAsAWin()
         {
             Battle().Run("seconds 4", "call Battle Manager BattleManager.CheatEnd", "seconds 4.5");
