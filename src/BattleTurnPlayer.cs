@@ -144,7 +144,7 @@ public class BattleTurnPlayer : MonoBehaviour
 
     public void SortBasedOnTeamOrder()
     {
-        monsterTeam.OrderBy(s => MockReferenceManager.instances.thisPlayerTeam.teamList);
+        monsterTeam = monsterTeam.OrderBy(s => MockReferenceManager.instances.thisPlayerTeam.teamList.IndexOf(s.monsterBridge.ThisMonsterData())).ToList();
     }
 
     /// <summary>
@@ -258,12 +258,12 @@ public class BattleTurnPlayer : MonoBehaviour
     }
 
     /// <summary>
-    /// No lower bound on the cursor: at 0 it becomes -1, and the next indexed access throws.
+    /// The cursor stops at 0, so going back from the first monster stays on it.
     /// </summary>
     void GoBackOrderLogic()
     {
         monsterOrderHaveInput[currentLoop] = false;
-        currentLoop--;
+        currentLoop = Mathf.Max(0, currentLoop - 1);
     }
 
     /// <summary>

@@ -429,6 +429,19 @@ namespace Tests
         }
 
         [Fact]
+        public void GoingBackFromTheFirstMonstersInputStaysOnItAndSortingRestoresTheTeamOrder()
+        {
+            var play = Battle().Run("seconds 4", "call Battle Manager/TurnPlayer1 BattleTurnPlayer.GoBackPreviousMonster", "frames 1");
+            var turn = BattleTurnManager.instances.TurnPlayer1;
+            Assert.Equal(0, turn.currentLoop);
+            Assert.DoesNotContain("Exception", play.Log);
+            Assert.StartsWith("It's Blaze's turn now!", BattleMenuInputSkillCanvas.instances.monsterName.text);
+            turn.OrderThisTeamByAscending();
+            turn.SortBasedOnTeamOrder();
+            Assert.Equal(new[] { "Blaze", "Fern" }, turn.monsterTeam.Select(x => x.name));
+        }
+
+        [Fact]
         public void CheatEndEndsTheBattleAsAWin()
         {
             Battle().Run("seconds 4", "call Battle Manager BattleManager.CheatEnd", "seconds 4.5");
