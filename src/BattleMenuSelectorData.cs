@@ -50,6 +50,7 @@ public class BattleMenuSelectorData : MonoBehaviour, IPointerEnterHandler
 
     public void PlaySelectedFeedback()
     {
+        shouldUnselectSpecialCondition = false;
         onSelectedFeedback?.PlayFeedbacks();
     }
 

@@ -428,6 +428,16 @@ namespace Tests
             Assert.Equal(1, Mon(m, "Rocky").hp);
         }
 
+        // B2: a command menu entry by pointer and the input cursor; B5: the team panel.
+        [Fact]
+        public void AMenuEntryEnteredAgainBeforeItsSelectFeedbackEndsStaysSelected()
+        {
+            const string Wait = "Canvas/BattleMenu/Wait";
+            var play = Battle().Run("seconds 4", $"call {Wait} BattleMenuSelectorData.OnHoverBattleMenu", $"call {Wait} BattleMenuSelectorData.OnHoverExit",
+                $"call {Wait} BattleMenuSelectorData.OnHoverBattleMenu", "frames 2");
+            Assert.Equal(0, Play.Find(Wait + "/Unselected").GetComponent<MoreMountains.Feedbacks.MMFeedbacks>().PlayCount);
+        }
+
         [Fact]
         public void GoingBackFromTheFirstMonstersInputStaysOnItAndSortingRestoresTheTeamOrder()
         {
