@@ -357,6 +357,7 @@ public class TeamCanvasManager : MonoBehaviour
     }
     private void OnStartPrepareCanvas()
     {
+        ResetCanvasComponents();
         if (canvasStatus == CanvasStatus.SwitchMonsterIn)
         {
             foreach (CPMonsterTeamBridge item in allMonsterTeamBridge)

@@ -439,6 +439,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheTeamPanelOpenedInNormalModeShowsNoSwitchInButtons()
+        {
+            Battle().Run("seconds 4", "click Canvas/BattleMenu/Team", "frames 2");
+            Assert.True(Play.Find("TeamCanvas/Team/Member2/SwitchIn").activeSelf);
+            var team = Play.Find("TeamCanvas/Team").GetComponent<TeamCanvasManager>();
+            team.CloseCanvasParentLogic();
+            team.canvasStatus = TeamCanvasManager.CanvasStatus.Normal;
+            PlayerCanvasManager.instances.ToggleTeamCanvasManagerParent(true);
+            Assert.False(Play.Find("TeamCanvas/Team/Member2/SwitchIn").activeSelf);
+        }
+
+        [Fact]
         public void GoingBackFromTheFirstMonstersInputStaysOnItAndSortingRestoresTheTeamOrder()
         {
             var play = Battle().Run("seconds 4", "call Battle Manager/TurnPlayer1 BattleTurnPlayer.GoBackPreviousMonster", "frames 1");
