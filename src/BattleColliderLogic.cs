@@ -25,7 +25,7 @@ public class BattleColliderLogic : MonoBehaviour
 				gameObject.transform.position = PlayerManagerScene.instances.spawnDataRelated.lastTransformPosition;
 				gameObject.transform.rotation = PlayerManagerScene.instances.spawnDataRelated.lastTransformRotation;
 
-				GameObject.Find("[HUD Navigation Canvas]").SetActive(true);
+				System.Array.Find(FindObjectsOfType<Transform>(true), t => t.name == "[HUD Navigation Canvas]").gameObject.SetActive(true);
 				PlayerManagerScene.instances.spawnedAfterBattle = false;
 			}
 		}

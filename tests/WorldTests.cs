@@ -42,6 +42,18 @@ namespace Tests
         }
 
         [Fact]
+        public void BackFromABattleTheInactiveHudCanvasIsShownAgain()
+        {
+            new Play("MiniIsland", () =>
+            {
+                PlayerManagerScene.instances.spawnedAfterBattle = true;
+                GameObject.Find("[HUD Navigation Canvas]").SetActive(false);
+            }).Run("frames 1");
+            Assert.True(Play.Find("[HUD Navigation Canvas]").activeSelf);
+            Assert.False(PlayerManagerScene.instances.spawnedAfterBattle);
+        }
+
+        [Fact]
         public void PlayerSpawnsHookedAndIsBackWhereTheBattleStarted()
         {
             var play = new Play("MiniIsland").Run("frames 2");
