@@ -428,6 +428,36 @@ namespace Tests
             Assert.Equal(1, Mon(m, "Rocky").hp);
         }
 
+        [Fact]
+        public void AnNpcsCoinRewardIsCreditedAsCoins()
+        {
+            MockReferenceManager m = null;
+            Battle(x => { m = x; x.enemyPlayerTeam.isNPC = true; x.enemyPlayerTeam.RECGained = 50; })
+                .Run("seconds 4", "call Battle Manager BattleManager.CheatEnd", "seconds 4.5");
+            var inventory = m.thisPlayer.playerInventoryData.GetComponent<PlayerInventoryData>();
+            // The bag held 100 REC and 50 RES.
+            Assert.Equal((150, 50), (inventory.REC, inventory.RES));
+        }
+
+        [Fact]
+        public void TheAiReplacesTheMonsterItSwitchedInWhenThatOneFaintsToo()
+        {
+            static NBMonDataSave Reserve(string nick) => new NBMonDataSave { owner = "Tom", nickName = nick, monsterId = "Rockbat", uniqueId = "W-" + nick, level = 5, hp = 1, maxHp = 80,
+                energy = 50, maxEnergy = 80, skillList = new() { "Tackle" }, statusEffectList = new(), passiveList = new(), temporaryPassives = new(), setSkillByHPBoundaries = new(), uniqueSkillList = new() };
+            var play = Input(Battle(x =>
+            {
+                x.enemyPlayerTeam.isNPC = true;
+                x.enemyPlayerTeam.teamList.AddRange(new[] { Reserve("Pebble"), Reserve("Stone") });
+                foreach (var e in x.enemyPlayerTeam.teamList) e.owner = "Tom";
+            }));
+            // Rocky falls in slot 0 and Pebble takes it; the next turn Pebble falls there and Stone comes in.
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            Input(Input(play).Run("click Canvas/BattleMenu/Wait"));
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            Input(play);
+            Assert.Equal(new[] { "Stone", "Wavy" }, BattleManager.instances.allMonsterTeam2.Where(x => x != null).Select(x => x.name).OrderBy(n => n));
+        }
+
         // B2: a command menu entry by pointer and the input cursor; B5: the team panel.
         [Fact]
         public void AMenuEntryEnteredAgainBeforeItsSelectFeedbackEndsStaysSelected()
