@@ -418,6 +418,82 @@ namespace Tests
         }
 
         [Fact]
+        public void SurviveLethalBlowLeavesOneHpAfterAHitOfExactlyItsHp()
+        {
+            MockReferenceManager m = null;
+            var play = Battle(x => { m = x; Mon(x, "Rocky").surviveLethalBlow = 1; }).Run("seconds 4");
+            // Blaze's Tackle takes 40, all of Rocky's 40 HP.
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            play.Run("seconds 3");
+            Assert.Equal(1, Mon(m, "Rocky").hp);
+        }
+
+        [Fact]
+        public void AnNpcsCoinRewardIsCreditedAsCoins()
+        {
+            MockReferenceManager m = null;
+            Battle(x => { m = x; x.enemyPlayerTeam.isNPC = true; x.enemyPlayerTeam.RECGained = 50; })
+                .Run("seconds 4", "call Battle Manager BattleManager.CheatEnd", "seconds 4.5");
+            var inventory = m.thisPlayer.playerInventoryData.GetComponent<PlayerInventoryData>();
+            // The bag held 100 REC and 50 RES.
+            Assert.Equal((150, 50), (inventory.REC, inventory.RES));
+        }
+
+        [Fact]
+        public void TheAiReplacesTheMonsterItSwitchedInWhenThatOneFaintsToo()
+        {
+            static NBMonDataSave Reserve(string nick) => new NBMonDataSave { owner = "Tom", nickName = nick, monsterId = "Rockbat", uniqueId = "W-" + nick, level = 5, hp = 1, maxHp = 80,
+                energy = 50, maxEnergy = 80, skillList = new() { "Tackle" }, statusEffectList = new(), passiveList = new(), temporaryPassives = new(), setSkillByHPBoundaries = new(), uniqueSkillList = new() };
+            var play = Input(Battle(x =>
+            {
+                x.enemyPlayerTeam.isNPC = true;
+                x.enemyPlayerTeam.teamList.AddRange(new[] { Reserve("Pebble"), Reserve("Stone") });
+                foreach (var e in x.enemyPlayerTeam.teamList) e.owner = "Tom";
+            }));
+            // Rocky falls in slot 0 and Pebble takes it; the next turn Pebble falls there and Stone comes in.
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            Input(Input(play).Run("click Canvas/BattleMenu/Wait"));
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            Input(play);
+            Assert.Equal(new[] { "Stone", "Wavy" }, BattleManager.instances.allMonsterTeam2.Where(x => x != null).Select(x => x.name).OrderBy(n => n));
+        }
+
+        // B2: a command menu entry by pointer and the input cursor; B5: the team panel.
+        [Fact]
+        public void AMenuEntryEnteredAgainBeforeItsSelectFeedbackEndsStaysSelected()
+        {
+            const string Wait = "Canvas/BattleMenu/Wait";
+            var play = Battle().Run("seconds 4", $"call {Wait} BattleMenuSelectorData.OnHoverBattleMenu", $"call {Wait} BattleMenuSelectorData.OnHoverExit",
+                $"call {Wait} BattleMenuSelectorData.OnHoverBattleMenu", "frames 2");
+            Assert.Equal(0, Play.Find(Wait + "/Unselected").GetComponent<MoreMountains.Feedbacks.MMFeedbacks>().PlayCount);
+        }
+
+        [Fact]
+        public void TheTeamPanelOpenedInNormalModeShowsNoSwitchInButtons()
+        {
+            Battle().Run("seconds 4", "click Canvas/BattleMenu/Team", "frames 2");
+            Assert.True(Play.Find("TeamCanvas/Team/Member2/SwitchIn").activeSelf);
+            var team = Play.Find("TeamCanvas/Team").GetComponent<TeamCanvasManager>();
+            team.CloseCanvasParentLogic();
+            team.canvasStatus = TeamCanvasManager.CanvasStatus.Normal;
+            PlayerCanvasManager.instances.ToggleTeamCanvasManagerParent(true);
+            Assert.False(Play.Find("TeamCanvas/Team/Member2/SwitchIn").activeSelf);
+        }
+
+        [Fact]
+        public void GoingBackFromTheFirstMonstersInputStaysOnItAndSortingRestoresTheTeamOrder()
+        {
+            var play = Battle().Run("seconds 4", "call Battle Manager/TurnPlayer1 BattleTurnPlayer.GoBackPreviousMonster", "frames 1");
+            var turn = BattleTurnManager.instances.TurnPlayer1;
+            Assert.Equal(0, turn.currentLoop);
+            Assert.DoesNotContain("Exception", play.Log);
+            Assert.StartsWith("It's Blaze's turn now!", BattleMenuInputSkillCanvas.instances.monsterName.text);
+            turn.OrderThisTeamByAscending();
+            turn.SortBasedOnTeamOrder();
+            Assert.Equal(new[] { "Blaze", "Fern" }, turn.monsterTeam.Select(x => x.name));
+        }
+
+        [Fact]
         public void CheatEndEndsTheBattleAsAWin()
         {
             Battle().Run("seconds 4", "call Battle Manager BattleManager.CheatEnd", "seconds 4.5");
