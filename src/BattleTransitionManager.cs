@@ -93,7 +93,7 @@ public class BattleTransitionManager : MonoBehaviour
         // Unsubscribes right away so the respawn runs only once, not on every later scene load.
         SceneManager.sceneLoaded -= RespawnPlayerAfterBattle;
 
-        var HUDNavigationCanvasTemp = GameObject.Find("[HUD Navigation Canvas]");
+        var HUDNavigationCanvasTemp = System.Array.Find(FindObjectsOfType<Transform>(true), t => t.name == "[HUD Navigation Canvas]").gameObject;
         HUDNavigationCanvasTemp.SetActive(true);
     }
 

@@ -39,6 +39,7 @@ public class StatusEffectIconDatabase : MonoBehaviour
         public int HPChangesInNumber;
         public int EnergyChangesInNumber;
         public int HPChangesInPercent;
+        public int EnergyChangesInPercent;
         // Percent per stack.
         public float Speed;
         public float Attack;

@@ -38,7 +38,7 @@ public class StatusEffectLogic : MonoBehaviour
                 originMonsterMemory.monsterBridge.ThisMonsterData().StatsValueChange(NBMonProperties.StatsType.Hp, Data.HPChangesInNumber * Stacks);
                 originMonsterMemory.monsterBridge.ThisMonsterData().StatsValueChange(NBMonProperties.StatsType.Energy, Data.EnergyChangesInNumber * Stacks);
                 originMonsterMemory.monsterBridge.ThisMonsterData().StatsPercentageChange(NBMonProperties.StatsType.Hp, Data.HPChangesInPercent * Stacks);
-                originMonsterMemory.monsterBridge.ThisMonsterData().StatsPercentageChange(NBMonProperties.StatsType.Energy, Data.EnergyChangesInNumber * Stacks);
+                originMonsterMemory.monsterBridge.ThisMonsterData().StatsPercentageChange(NBMonProperties.StatsType.Energy, Data.EnergyChangesInPercent * Stacks);
 
                 // Only an hp of exactly 0 is raised to 1 here.
                 if (originMonsterMemory.monsterBridge.ThisMonsterData().hp == 0) 

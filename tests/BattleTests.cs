@@ -172,6 +172,11 @@ namespace Tests
             play.Run("seconds 3");
             Assert.Equal((3, 2), (poison.counter, poison.stacks));
             Assert.Equal(hp - 26, rocky.hp);
+            // A flat energy change is taken once a stack, not again as a percentage.
+            UnityEngine.Object.FindObjectOfType<StatusEffectIconDatabase>().FindStatusEffectIcon(NBMonProperties.StatusEffect.Poisoned).EnergyChangesInNumber = -5;
+            rocky.energy = rocky.maxEnergy;
+            StatusEffectLogic.instances.StatusEffectLogicDuringStartTurn(BattleManager.instances.allMonsterTeam2.Single(x => x.name == "Rocky"));
+            Assert.Equal(rocky.maxEnergy - 10, rocky.energy);
         }
 
         // B2: a hovered skill card shows its description and element, a hovered status icon its
