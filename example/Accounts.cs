@@ -99,10 +99,12 @@ namespace Example
             return id;
         }
 
+        /// <summary>A catalog item; a stackable one is used up (one use an instance), the other (the
+        /// Realm Key) is durable: its instances carry no use count.</summary>
         static CatalogItem Item(string id, string name, string itemClass, bool stackable) => new CatalogItem
         {
             ItemId = id, DisplayName = name, ItemClass = itemClass, IsStackable = stackable,
-            Consumable = new CatalogItemConsumableInfo { UsageCount = 1 }
+            Consumable = stackable ? new CatalogItemConsumableInfo { UsageCount = 1 } : null
         };
 
         /// <summary>A team member as the game saves it (a JSON NBMonDataSave).</summary>

@@ -396,9 +396,9 @@ public class LoadNewScene_NBMonUICanvas : MonoBehaviour
         {
             PlayerItemSlotsData Data = new PlayerItemSlotsData();
             Data.ItemName = component.DisplayName;
-            // .Value throws for items that have no RemainingUses, so every inventory item is
-            // expected to be consumable with a count.
-            Data.Quantity = component.RemainingUses.Value;
+            // An item that has no RemainingUses (one that is not used up, e.g. a key item) counts
+            // as one.
+            Data.Quantity = component.RemainingUses ?? 1;
             Data.PlayFabInstance = component;
 
             // Items whose class matches none of the three categories are dropped from every list.

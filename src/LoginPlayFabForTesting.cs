@@ -190,8 +190,8 @@ public class LoginPlayFabForTesting : MonoBehaviour
             PlayerItemSlotsDataPlayFab itemData = new PlayerItemSlotsDataPlayFab();
 
             itemData.ItemName = item.DisplayName;
-            // Reading Value on RemainingUses throws if an item has no uses count.
-            itemData.Quantity = item.RemainingUses.Value;
+            // An item with no use count (one that is not used up, e.g. a key item) counts as one.
+            itemData.Quantity = item.RemainingUses ?? 1;
             itemData.PlayFabInstance = item;
 
             PlayFabItemData.Add(itemData);

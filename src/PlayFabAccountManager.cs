@@ -138,8 +138,8 @@ public class PlayFabAccountManager : MonoBehaviour
         {
             PlayerItemSlotsData playerItemSlotsData = new PlayerItemSlotsData();
             playerItemSlotsData.ItemName = item.DisplayName;
-            // RemainingUses is nullable; reading Value throws for items without a use count.
-            playerItemSlotsData.Quantity = item.RemainingUses.Value;
+            // An item with no use count (one that is not used up, e.g. a key item) counts as one.
+            playerItemSlotsData.Quantity = item.RemainingUses ?? 1;
             playerItemSlotsData.PlayFabInstance = item;
 
             // Items whose class matches no category are dropped.

@@ -306,8 +306,8 @@ public class PlayFabLoginMain : MonoBehaviour
         {
             var defaultData = new PlayerItemSlotsData();
             defaultData.ItemName = item.DisplayName;
-            // Every item must carry a use count, because .Value on a null RemainingUses throws.
-            defaultData.Quantity = item.RemainingUses.Value;
+            // An item with no use count (one that is not used up, e.g. a key item) counts as one.
+            defaultData.Quantity = item.RemainingUses ?? 1;
             defaultData.PlayFabInstance = item;
 
             // Items whose class matches none of the three categories are left out.

@@ -350,7 +350,7 @@ namespace Tests
             var inventory = MockReferenceManager.instances.thisPlayer.playerInventoryData.GetComponent<PlayerInventoryData>();
             Assert.Equal(new[] { "Potion x4", "Antidote x1" }, inventory.ItemSlots.Select(x => x.ItemName + " x" + x.Quantity));
             Assert.Equal("Ball", inventory.CaptureItemSlots.Single().ItemName);
-            Assert.Equal("Realm Key", inventory.KeyItemSlots.Single().ItemName);
+            Assert.Equal("Realm Key x1", inventory.KeyItemSlots.Select(x => x.ItemName + " x" + x.Quantity).Single());
             Assert.Equal(new[] { "Blaze", "Fern", "Shelly" }, MockReferenceManager.instances.thisPlayerTeam.teamList.Select(x => x.nickName));
             Assert.Contains("PlayFab ExecuteFunction InitialTeamSetupAzure null", play.Log);
             Assert.True(ActionLogic.instances.IsOnlineMode);

@@ -34,7 +34,8 @@ namespace Tests
             var inventory = Play.Find("PlayFabLogin/PlayerInventory").GetComponent<PlayerInventoryData>();
             Assert.Equal(new[] { "Herb:1", "Potion:5", "Super Potion:2" }, inventory.ItemSlots.Select(s => s.ItemName + ":" + s.Quantity));
             Assert.Equal("Basic Ball:10", inventory.CaptureItemSlots.Select(s => s.ItemName + ":" + s.Quantity).Single());
-            Assert.Equal("Realm Key", inventory.KeyItemSlots.Single().ItemName);
+            // The Realm Key is durable: its instance has no use count and counts as one.
+            Assert.Equal("Realm Key:1", inventory.KeyItemSlots.Select(s => s.ItemName + ":" + s.Quantity).Single());
         }
 
         // The signed-in path: the portal's open realm is the world that reads the account, a craft

@@ -33,6 +33,7 @@ namespace Tests
             Assert.Equal(new[] { "Bubbles", "Blaze", "Sprout", "Zap" }, Enumerable.Range(0, 4).Select(Name));
             Assert.Equal("Potion", Example.Commands.Find(P + "Pages/Items/Slots/ItemSlot(Clone)/Icon").GetComponent<Image>().sprite.name);
             Assert.Equal("3", Text(P + "Pages/Items/Slots/ItemSlot(Clone)/Quantity"));
+            Assert.Equal(1, Data.Inventory.KeyItemSlots.Single(s => s.ItemName == "Realm Key").Quantity);
         }
 
         [Fact]

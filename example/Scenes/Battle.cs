@@ -119,8 +119,8 @@ namespace Example
         }
 
         /// <summary>The battle scene as the editor runs it online: the developer's PlayFab account
-        /// (teams in its user data, items in its inventory) is set on PlayFabAccountManager, and the
-        /// PlayFab stand-in is seeded with that account.</summary>
+        /// (teams in its user data, items in its inventory, the Realm Key durable: no use count) is set
+        /// on PlayFabAccountManager, and the PlayFab stand-in is seeded with that account.</summary>
         static void TurnBasedOnline()
         {
             var player = new GameObject("seed").AddComponent<TeamManager>();
@@ -136,7 +136,7 @@ namespace Example
                 new PlayFab.AdminModels.CatalogItem { ItemId = "1", DisplayName = "Potion", ItemClass = "Usable", IsStackable = true, Consumable = new PlayFab.AdminModels.CatalogItemConsumableInfo { UsageCount = 1 } },
                 new PlayFab.AdminModels.CatalogItem { ItemId = "2", DisplayName = "Antidote", ItemClass = "Usable", IsStackable = true, Consumable = new PlayFab.AdminModels.CatalogItemConsumableInfo { UsageCount = 1 } },
                 new PlayFab.AdminModels.CatalogItem { ItemId = "3", DisplayName = "Ball", ItemClass = "Capture", IsStackable = true, Consumable = new PlayFab.AdminModels.CatalogItemConsumableInfo { UsageCount = 1 } },
-                new PlayFab.AdminModels.CatalogItem { ItemId = "4", DisplayName = "Realm Key", ItemClass = "Key", IsStackable = true, Consumable = new PlayFab.AdminModels.CatalogItemConsumableInfo { UsageCount = 1 } });
+                new PlayFab.AdminModels.CatalogItem { ItemId = "4", DisplayName = "Realm Key", ItemClass = "Key" });
             PlayFab.PlayFabServerState.GrantItem(id, "Items", "1", 4);
             PlayFab.PlayFabServerState.GrantItem(id, "Items", "2", 1);
             PlayFab.PlayFabServerState.GrantItem(id, "Items", "3", 2);
