@@ -209,11 +209,16 @@ public class LoginPlayFabForTesting : MonoBehaviour
         CanDoStuffs = false;
         int CurrentSelectedItem = WhichItem;
         // An index past the end is clamped to the last item, e.g. WhichItem 7 with 3 items uses
-        // index 2. An empty list still gives -1 and indexing fails.
+        // index 2. An empty list gives -1: there is nothing to use, and the keys work again.
         if (PlayFabItemData.Count <= CurrentSelectedItem)
         {
             //Is not 0 
             CurrentSelectedItem = PlayFabItemData.Count - 1;
+        }
+        if (CurrentSelectedItem < 0)
+        {
+            CanDoStuffs = true;
+            return;
         }
 
         var request = new ConsumeItemRequest
@@ -334,7 +339,7 @@ public class LoginPlayFabForTesting : MonoBehaviour
 
     /// <summary>
     /// Sends the selected item's ItemId to the "GrandItem" cloud function, using the same index
-    /// clamping as ConsumeItem.
+    /// clamping (and empty-list return) as ConsumeItem.
     /// </summary>
     void GrandItem()
     {
@@ -344,6 +349,11 @@ public class LoginPlayFabForTesting : MonoBehaviour
         {
             //Is not 0 
             CurrentSelectedItem = PlayFabItemData.Count - 1;
+        }
+        if (CurrentSelectedItem < 0)
+        {
+            CanDoStuffs = true;
+            return;
         }
 
         var request = new PlayFab.CloudScriptModels.ExecuteFunctionRequest()

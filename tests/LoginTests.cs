@@ -110,7 +110,8 @@ namespace Tests
             var tester = Play.Find("LoginPlayFabForTesting").GetComponent<LoginPlayFabForTesting>();
             string Items() => string.Join(",", tester.PlayFabItemData.Select(i => i.ItemName + ":" + i.Quantity));
 
-            play.Run("key D", "frames 3");
+            // Use and grant with no items loaded yet do nothing, and the keys still work.
+            play.Run("key Space", "key G", "key D", "frames 3");
             Assert.Equal("Basic Ball:10,Potion:5,Realm Key:1,Super Potion:2", Items());
             play.Run("key Space", "frames 3");
             Assert.Equal("Basic Ball:9,Potion:5,Realm Key:1,Super Potion:2", Items());
