@@ -16,6 +16,11 @@ namespace Example
         public const string Password = "demo-pass";
         /// <summary>The web login's userUniqueHash for the demo player: its PlayFab custom id.</summary>
         public const string UserHash = "a9c3f7e1d2b4";
+        /// <summary>The web3 login's userUniqueHash for the demo player: the PlayFab custom id of its
+        /// home-screen player.</summary>
+        const string Web3Hash = "e4d2b6a8c1f3";
+        /// <summary>The web3 login's userUniqueHash for the sample account PFLoginTest signs in with.</summary>
+        const string SampleHash = "5b1e8c0f7a9d";
         public const string Catalog = "InventoryTest";
 
         static WebLoginServer webLogin;
@@ -27,14 +32,17 @@ namespace Example
         /// <summary>The web3 server's address (started with the demo player when not running).</summary>
         public static string Web3Uri { get { StartServers(); return web3.ServerUri; } }
 
+        /// <summary>The sample account's PlayFab player (it holds no NBMons).</summary>
+        public static string SamplePlayFabId { get; private set; }
+
         public static void StartServers()
         {
             if (webLogin != null) return;
             webLogin = new WebLoginServer();
             webLogin.AddAccount(Email, Password, UserHash);
             web3 = new Web3Server();
-            web3.AddAccount(Email, Password);
-            web3.AddAccount("sampleemail@example.com", "samplepassword");
+            web3.AddAccount(Email, Password, Web3Hash);
+            web3.AddAccount("sampleemail@example.com", "samplepassword", SampleHash);
         }
 
         public static void StopServers()
@@ -57,7 +65,8 @@ namespace Example
                 Item("RealmKey", "Realm Key", "Key", false));
             // The demo player's two PlayFab players (the web login's, the web3 login's) hold a crafting herb.
             PlayFabServerState.GrantItem(Player(UserHash, Email, Password, "DemoPlayer"), Catalog, "Herb");
-            PlayFabServerState.GrantItem(Player(Email, null, null, "DemoPlayer"), Catalog, "Herb");
+            PlayFabServerState.GrantItem(Player(Web3Hash, null, null, "DemoPlayer"), Catalog, "Herb");
+            SamplePlayFabId = PlayFabServerState.AddAccount(SampleHash);
             Player("GettingStartedGuide2", "test.player@example.com", "YOUR_PASSWORD", "TestPlayer");
             SelnoRia();
         }

@@ -1,6 +1,8 @@
+using System.Collections;
 using System.IO;
 using System.Net;
 using UnityEngine;
+using UnityEngine.Networking;
 using PlayFab;
 using PlayFab.ClientModels;
 using PlayFab.CloudScriptModels;
@@ -73,22 +75,26 @@ public class PFLoginTest : MonoBehaviour
     }
 
     /// <summary>
-    /// Calls the login function to confirm whether a current user can log in to the Moralis application's server
+    /// Calls the login function to confirm whether a current user can log in to the Moralis application's server.
+    /// A coroutine, so the game goes on while the server answers; the username and password go in the body.
     /// </summary>
-    public void Start()
+    public IEnumerator Start()
     {
         username = "sampleemail@example.com";
         password = "samplepassword";
-        string url = MoralisServerURI + "/functions/moralisUserLogin?" + "_ApplicationId="
-            + System.Uri.EscapeDataString(this.MoralisApplicationId) + "&username=" + System.Uri.EscapeDataString(username) + "&password=" + System.Uri.EscapeDataString(password);
+        string url = MoralisServerURI + "/functions/moralisUserLogin";
+        string body = JsonUtility.ToJson(new PlayFabLogin.MoralisLoginForm { _ApplicationId = this.MoralisApplicationId, username = username, password = password });
         Debug.Log(MoralisServerURI + "/functions/moralisUserLogin?username=" + username);
-        var httpRequestForAllPath = (HttpWebRequest)WebRequest.Create(url);
-        var responseForAllPath = (HttpWebResponse)httpRequestForAllPath.GetResponse();
-        var reader = new StreamReader(responseForAllPath.GetResponseStream());
-        string ResultSuccessOrNot = reader.ReadToEnd().ToString();
+        var httpRequestForAllPath = new UnityWebRequest(url, "POST");
+        httpRequestForAllPath.uploadHandler = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(body));
+        httpRequestForAllPath.downloadHandler = new DownloadHandlerBuffer();
+        httpRequestForAllPath.SetRequestHeader("Content-Type", "application/json");
+        yield return httpRequestForAllPath.SendWebRequest();
+        string ResultSuccessOrNot = httpRequestForAllPath.downloadHandler.text;
 
         Debug.Log(ResultSuccessOrNot);
-        success = JsonUtility.FromJson<MoralisLogin>(ResultSuccessOrNot);
+        // No answer (the server cannot be reached) is no login.
+        success = JsonUtility.FromJson<MoralisLogin>(ResultSuccessOrNot) ?? new MoralisLogin();
         //Convert Back to PlayFab
         Debug.Log(success.result);
 
@@ -99,7 +105,8 @@ public class PFLoginTest : MonoBehaviour
         }
         if (success.result == "true")
         {
-            var request_login = new LoginWithCustomIDRequest { CustomId = username, CreateAccount = true };
+            // The account the server's hash names: it comes only with the right password.
+            var request_login = new LoginWithCustomIDRequest { CustomId = success.userUniqueHash, CreateAccount = true };
             PlayFabClientAPI.LoginWithCustomID(request_login, OnLoginSuccess, OnLoginFailure);
         }
         else
@@ -124,6 +131,7 @@ public class PFLoginTest : MonoBehaviour
     public class MoralisLogin
     {
         public string result;
+        public string userUniqueHash;
     }
 
     [System.Serializable]

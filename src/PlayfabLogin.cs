@@ -1,10 +1,12 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using PlayFab;
 using PlayFab.ClientModels;
 using PlayFab.CloudScriptModels;
 using System.IO;
 using System.Net;
+using UnityEngine.Networking;
 
 public class PlayFabLogin : MonoBehaviour
 {
@@ -43,6 +45,15 @@ public class PlayFabLogin : MonoBehaviour
     public class MoralisLogin
     {
         public string result;
+        public string userUniqueHash;
+    }
+
+    [System.Serializable]
+    public class MoralisLoginForm
+    {
+        public string _ApplicationId;
+        public string username;
+        public string password;
     }
 
 
@@ -177,35 +188,47 @@ public class PlayFabLogin : MonoBehaviour
         username = HomeScreenLoginUIScript.EmailOrUsername.text;
         password = HomeScreenLoginUIScript.Password.text;
 
-        string functionName = "moralisUserLogin" + "?_ApplicationId=" +
-            MoralisApplicationId +
-            "&username=" + System.Uri.EscapeDataString(username) +
-            "&password=" + System.Uri.EscapeDataString(password);
+        // The application id, username and password go in the request's body, never in its address.
+        string functionName = "moralisUserLogin";
+        string body = JsonUtility.ToJson(new MoralisLoginForm { _ApplicationId = MoralisApplicationId, username = username, password = password });
 
         Debug.Log(MoralisServerURI + "/functions/moralisUserLogin");
 
-        HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(MoralisServerURI + "/functions/" + functionName);
-        HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-        string result = new StreamReader(httpWebResponse.GetResponseStream()).ReadToEnd();
+        // The request runs as a coroutine, so the game goes on while the server answers, and an
+        // error status still gives the server's answer.
+        StartCoroutine(LoginPOST());
 
-        Debug.Log(result);
-
-        success = JsonUtility.FromJson<MoralisLogin>(result);
-        Debug.Log(success.result);
-
-        if (string.IsNullOrEmpty(PlayFabSettings.staticSettings.TitleId))
+        IEnumerator LoginPOST()
         {
-            PlayFabSettings.staticSettings.TitleId = "42";
-        }
+            UnityWebRequest httpWebRequest = new UnityWebRequest(MoralisServerURI + "/functions/" + functionName, "POST");
+            httpWebRequest.uploadHandler = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(body));
+            httpWebRequest.downloadHandler = new DownloadHandlerBuffer();
+            httpWebRequest.SetRequestHeader("Content-Type", "application/json");
+            yield return httpWebRequest.SendWebRequest();
+            string result = httpWebRequest.downloadHandler.text;
 
-        if (success.result == "true")
-        {
-            var request = new LoginWithCustomIDRequest { CustomId = username, CreateAccount = true };
-            PlayFabClientAPI.LoginWithCustomID(request, OnLoginSuccess, OnLoginFailure);
-        }
-        else
-        {
-            Debug.Log("The username or password is incorrect");
+            Debug.Log(result);
+
+            // No answer (the server cannot be reached) is no login.
+            success = JsonUtility.FromJson<MoralisLogin>(result) ?? new MoralisLogin();
+            Debug.Log(success.result);
+
+            if (string.IsNullOrEmpty(PlayFabSettings.staticSettings.TitleId))
+            {
+                PlayFabSettings.staticSettings.TitleId = "42";
+            }
+
+            if (success.result == "true")
+            {
+                // The PlayFab account is the one the server's hash names, which comes only with the
+                // right password; the username alone would open anyone's account.
+                var request = new LoginWithCustomIDRequest { CustomId = success.userUniqueHash, CreateAccount = true };
+                PlayFabClientAPI.LoginWithCustomID(request, OnLoginSuccess, OnLoginFailure);
+            }
+            else
+            {
+                Debug.Log("The username or password is incorrect");
+            }
         }
     }
 

@@ -87,19 +87,32 @@ namespace Tests
             var play = new Play("HomeScreen").Run("click Canvas/LoginUI/LoginButton");
             Assert.Contains("can't be blank", play.Log);
             var login = Play.Find("PlayFabLogin").GetComponent<PlayFabLogin>();
-            play.Run("type Canvas/LoginUI/EmailOrUsername sampleemail@example.com", "type Canvas/LoginUI/Password wrong", "click Canvas/LoginUI/LoginButton");
+            play.Run("type Canvas/LoginUI/EmailOrUsername sampleemail@example.com", "type Canvas/LoginUI/Password wrong", "click Canvas/LoginUI/LoginButton", "frames 1");
             Assert.Contains("The username or password is incorrect", play.Log);
             play.Run("type Canvas/LoginUI/Password samplepassword", "click Canvas/LoginUI/LoginButton", "frames 6");
             Assert.True(Play.Find("Canvas/StartButton").activeSelf);
             Assert.False(Play.Find("Canvas/LoginUI").activeSelf);
             Assert.Empty(login.myNBMons.result);
+            // The PlayFab player is the one the web3 server's answer names, not the username's.
+            Assert.Equal(Example.Accounts.SamplePlayFabId, PlayFab.PlayFabSettings.staticPlayer.PlayFabId);
+
+            // With the web3 server down the login is refused, not thrown, and the form stays.
+            play.Run("scene HomeScreen");
+            Example.Accounts.StopServers();
+            play.Run("type Canvas/LoginUI/EmailOrUsername sampleemail@example.com", "type Canvas/LoginUI/Password samplepassword", "click Canvas/LoginUI/LoginButton", "frames 1");
+            Assert.DoesNotContain("Exception", play.Log);
+            Assert.True(Play.Find("Canvas/LoginUI").activeSelf);
         }
 
         [Fact]
         public void HomeScreenTwinSignsInWithItsOwnAccount()
         {
-            var play = new Play("LoginTest").Run("frames 3");
+            var play = new Play("LoginTest").Run("frames 4");
             Assert.Contains("sampleemail@example.com", Line(play, "ExecuteFunction UserSetNBMons"));
+            Assert.Equal(Example.Accounts.SamplePlayFabId, PlayFab.PlayFabSettings.staticPlayer.PlayFabId);
+            // With the web3 server down its login is refused, not thrown.
+            var down = new Play("LoginTest", Example.Accounts.StopServers).Run("frames 2");
+            Assert.Contains("The username or password is incorrect", down.Log);
         }
 
         [Fact]
