@@ -64,7 +64,7 @@ public class PlayFabLoginMain : MonoBehaviour
 
     /// <summary>
     /// FadeInLoginUI hides the form and blocks input while the reply is pending. It is shown again
-    /// only on an "error" status.
+    /// when the login fails at any step.
     /// </summary>
     public void LoginHeroku()
     {
@@ -84,16 +84,26 @@ public class PlayFabLoginMain : MonoBehaviour
     public void LoginAfterHeroku(string response)
     {
         HerokuResponse loadedCallback = new HerokuResponse();
-        loadedCallback = JsonUtility.FromJson<HerokuResponse>(response);
+        // No body (no connection) or one that is not JSON (an error page) leaves the empty answer.
+        try
+        {
+            loadedCallback = JsonUtility.FromJson<HerokuResponse>(response) ?? loadedCallback;
+        }
+        catch (Exception) { }
         
-        // Only a status of exactly "error" counts as failure. Any other status goes on to the
-        // PlayFab login.
+        // A status of exactly "error" is a refused login. Any other answer goes on to the PlayFab
+        // login only with the account's hash; without one the form comes back, the status code shown.
         if (loadedCallback.status == "error")
         {
             LogMessage.text = "Invalid Email or Password!";
             FadeOutLoginUI();
             // The message clears after 2 seconds.
             StartCoroutine(HideAfterTime(2f));
+            return;
+        }
+        if (string.IsNullOrEmpty(loadedCallback.userUniqueHash))
+        {
+            FadeOutLoginUI();
             return;
         }
 
@@ -124,19 +134,23 @@ public class PlayFabLoginMain : MonoBehaviour
             FunctionParameter = new Dictionary<string, object>() { { "sessionToken", SessionToken } }, // The parameter provided to your function
             GeneratePlayStreamEvent = false, // Optional - Shows this event in PlayStream
         };
-        // On error the same function is called again with the same arguments, and this repeats
-        // until it succeeds.
+        // On error the form comes back, so the player can log in again.
         PlayFabCloudScriptAPI.ExecuteFunction(request, OnCloudHelloWorld, error =>
         {
             Debug.Log("Opps Something went wrong: " + error.GenerateErrorReport());
             LogMessage.text = "Set Session Token failed, redo the process...";
-            SetSessionToken(FunctionName, SessionToken);
+            FadeOutLoginUI();
         });
     }
     
+    /// <summary>
+    /// A failed step stops the login: its error is shown and the form comes back.
+    /// </summary>
     void OnErrorShared(PlayFabError error)
     {
         Debug.Log("Opps Something went wrong: " + error.GenerateErrorReport());
+        LogMessage.text = error.ErrorMessage;
+        FadeOutLoginUI();
     }
 
     public void HerokuAddGenesisNBMons()
@@ -168,8 +182,8 @@ public class PlayFabLoginMain : MonoBehaviour
         request.uploadHandler = new UploadHandlerRaw(bodyRaw);
         request.downloadHandler = new DownloadHandlerBuffer();
         request.SetRequestHeader("Content-Type", "application/json");
-        // The body is passed on whatever the status code. LoginAfterHeroku decides only from its
-        // status field.
+        // The body is passed on whatever the status code. LoginAfterHeroku decides from its status
+        // field and its hash.
         yield return request.SendWebRequest();
 
         Debug.Log("Status Code: " + request.responseCode);
@@ -201,6 +215,7 @@ public class PlayFabLoginMain : MonoBehaviour
         Debug.LogWarning("Something went wrong with your first API call.  :(");
         Debug.LogError("Here's some debug information:");
         Debug.LogError(error.GenerateErrorReport());
+        OnErrorShared(error);
     }
 
     void FadeInLoginUI()
@@ -277,6 +292,7 @@ public class PlayFabLoginMain : MonoBehaviour
             LoadPlayerInventoryData();
         }, error => {
             Debug.LogError(error.GenerateErrorReport());
+            OnErrorShared(error);
         }, null, null);
     }
     
@@ -291,6 +307,7 @@ public class PlayFabLoginMain : MonoBehaviour
         }, error =>
         {
             Debug.LogError(error.GenerateErrorReport());
+            OnErrorShared(error);
         }, null, null);
     }
     

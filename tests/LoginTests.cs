@@ -79,6 +79,12 @@ namespace Tests
             Assert.True(form.interactable && form.blocksRaycasts && form.alpha == 1f);
             Assert.Equal("Login", SceneManager.GetActiveScene().name);
             Assert.DoesNotContain("ExecuteFunction", play.Log);
+
+            // With the login server down there is no answer: the form comes back too.
+            Example.Accounts.StopServers();
+            play.Run("type Canvas/LoginPanel/Password " + Example.Accounts.Password, "click Canvas/LoginPanel/LoginButton", "seconds 1");
+            Assert.True(form.interactable && form.alpha == 1f);
+            Assert.DoesNotContain("ExecuteFunction", play.Log);
         }
 
         [Fact]
