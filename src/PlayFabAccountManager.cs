@@ -205,8 +205,8 @@ public class PlayFabAccountManager : MonoBehaviour
         error =>
         {
             Debug.Log("Opps Something went wrong: " + error.GenerateErrorReport());
-            // Retries immediately with no limit while the call keeps failing.
-            SetupTeamAzure();
+            // Retries a second later while the call keeps failing.
+            Invoke("SetupTeamAzure", 1f);
         });               
     }
 }
