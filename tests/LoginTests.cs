@@ -34,7 +34,8 @@ namespace Tests
             var inventory = Play.Find("PlayFabLogin/PlayerInventory").GetComponent<PlayerInventoryData>();
             Assert.Equal(new[] { "Herb:1", "Potion:5", "Super Potion:2" }, inventory.ItemSlots.Select(s => s.ItemName + ":" + s.Quantity));
             Assert.Equal("Basic Ball:10", inventory.CaptureItemSlots.Select(s => s.ItemName + ":" + s.Quantity).Single());
-            Assert.Equal("Realm Key", inventory.KeyItemSlots.Single().ItemName);
+            // The Realm Key is durable: its instance has no use count and counts as one.
+            Assert.Equal("Realm Key:1", inventory.KeyItemSlots.Select(s => s.ItemName + ":" + s.Quantity).Single());
         }
 
         // The signed-in path: the portal's open realm is the world that reads the account, a craft
@@ -78,6 +79,12 @@ namespace Tests
             Assert.True(form.interactable && form.blocksRaycasts && form.alpha == 1f);
             Assert.Equal("Login", SceneManager.GetActiveScene().name);
             Assert.DoesNotContain("ExecuteFunction", play.Log);
+
+            // With the login server down there is no answer: the form comes back too.
+            Example.Accounts.StopServers();
+            play.Run("type Canvas/LoginPanel/Password " + Example.Accounts.Password, "click Canvas/LoginPanel/LoginButton", "seconds 1");
+            Assert.True(form.interactable && form.alpha == 1f);
+            Assert.DoesNotContain("ExecuteFunction", play.Log);
         }
 
         [Fact]
@@ -86,19 +93,32 @@ namespace Tests
             var play = new Play("HomeScreen").Run("click Canvas/LoginUI/LoginButton");
             Assert.Contains("can't be blank", play.Log);
             var login = Play.Find("PlayFabLogin").GetComponent<PlayFabLogin>();
-            play.Run("type Canvas/LoginUI/EmailOrUsername sampleemail@example.com", "type Canvas/LoginUI/Password wrong", "click Canvas/LoginUI/LoginButton");
+            play.Run("type Canvas/LoginUI/EmailOrUsername sampleemail@example.com", "type Canvas/LoginUI/Password wrong", "click Canvas/LoginUI/LoginButton", "frames 1");
             Assert.Contains("The username or password is incorrect", play.Log);
             play.Run("type Canvas/LoginUI/Password samplepassword", "click Canvas/LoginUI/LoginButton", "frames 6");
             Assert.True(Play.Find("Canvas/StartButton").activeSelf);
             Assert.False(Play.Find("Canvas/LoginUI").activeSelf);
             Assert.Empty(login.myNBMons.result);
+            // The PlayFab player is the one the web3 server's answer names, not the username's.
+            Assert.Equal(Example.Accounts.SamplePlayFabId, PlayFab.PlayFabSettings.staticPlayer.PlayFabId);
+
+            // With the web3 server down the login is refused, not thrown, and the form stays.
+            play.Run("scene HomeScreen");
+            Example.Accounts.StopServers();
+            play.Run("type Canvas/LoginUI/EmailOrUsername sampleemail@example.com", "type Canvas/LoginUI/Password samplepassword", "click Canvas/LoginUI/LoginButton", "frames 1");
+            Assert.DoesNotContain("Exception", play.Log);
+            Assert.True(Play.Find("Canvas/LoginUI").activeSelf);
         }
 
         [Fact]
         public void HomeScreenTwinSignsInWithItsOwnAccount()
         {
-            var play = new Play("LoginTest").Run("frames 3");
+            var play = new Play("LoginTest").Run("frames 4");
             Assert.Contains("sampleemail@example.com", Line(play, "ExecuteFunction UserSetNBMons"));
+            Assert.Equal(Example.Accounts.SamplePlayFabId, PlayFab.PlayFabSettings.staticPlayer.PlayFabId);
+            // With the web3 server down its login is refused, not thrown.
+            var down = new Play("LoginTest", Example.Accounts.StopServers).Run("frames 2");
+            Assert.Contains("The username or password is incorrect", down.Log);
         }
 
         [Fact]
@@ -109,7 +129,8 @@ namespace Tests
             var tester = Play.Find("LoginPlayFabForTesting").GetComponent<LoginPlayFabForTesting>();
             string Items() => string.Join(",", tester.PlayFabItemData.Select(i => i.ItemName + ":" + i.Quantity));
 
-            play.Run("key D", "frames 3");
+            // Use and grant with no items loaded yet do nothing, and the keys still work.
+            play.Run("key Space", "key G", "key D", "frames 3");
             Assert.Equal("Basic Ball:10,Potion:5,Realm Key:1,Super Potion:2", Items());
             play.Run("key Space", "frames 3");
             Assert.Equal("Basic Ball:9,Potion:5,Realm Key:1,Super Potion:2", Items());
