@@ -20,6 +20,7 @@ public class ItemPickupCollider : MonoBehaviour
     public string Quantity;
     
     private bool pickedUp;
+    private bool playerInside;
     public string PickupText = "Press F to Pick Up";
     
     public bool MultiObject;
@@ -44,7 +45,9 @@ public class ItemPickupCollider : MonoBehaviour
 
     void Update()
     {
-        
+        // The pickup key is read every frame while inside, not on physics steps, so a release is
+        // seen once.
+        if (playerInside) CheckPickupKey();
     }
 
     private void OnTriggerExit()
@@ -53,11 +56,13 @@ public class ItemPickupCollider : MonoBehaviour
         // roll.
         StateManager.SetState(player, "DisableRoll", false);
         pickupTextInstantiated.SetActive(false);
+        playerInside = false;
     }
 
     private void OnTriggerEnter()
     {
         StateManager.SetState(player, "DisableRoll", true);
+        playerInside = true;
 
         if (pickedUp != true)
         {
@@ -65,11 +70,10 @@ public class ItemPickupCollider : MonoBehaviour
         }
     }
 
-    void OnTriggerStay()
+    void CheckPickupKey()
     {
-        // GetKeyUp is checked only while a trigger contact persists, so the release has to happen
-        // that frame.
-        if (Input.GetKeyUp(KeyCode.F))
+        // A pickup is collected once; later releases inside the trigger do nothing.
+        if (Input.GetKeyUp(KeyCode.F) && pickedUp != true)
         {
             pickupTextInstantiated.SetActive(false);
 
@@ -78,11 +82,11 @@ public class ItemPickupCollider : MonoBehaviour
             {
                 foreach (GameObject quests in ObjectsToDestroy)
                 {
-                    // Each object queues its own reward with the full quantity. For example, 3
-                    // objects queue three "_3" rewards.
-                    questReward.AddReward(Type + "_" + Name + "_" + Quantity);
                     Destroy(quests);
                 }
+                // As below, OnDestroy grants the reward and the items once, with the quantity the
+                // objects count. For example, 3 objects give one "_3" reward.
+                Destroy(gameObject, 0f);
             }
             else
             {

@@ -84,6 +84,8 @@ public class QuestReward : MonoBehaviour
         yield return new WaitForSeconds(TimeForShow);
 
         HideCanvas();
+        // The next reward waits for the hide tweens to end, or they would fade it out at once.
+        yield return new WaitForSeconds(LerpTimeDuration);
         // The reward is removed only after it is hidden, so index 0 stays the one on screen.
         QueueRewards.RemoveAt(0);
 

@@ -90,14 +90,26 @@ namespace Tests
             Assert.Equal(1, Quantity("Herb"));
             Assert.Equal(99, Quantity("Basic Ball"));
             Assert.Equal("Herb", Text("Canvas/Quest Reward/Banner/Name"));
-            play.Run("seconds 2.1");
+            // The next banner comes once the first has faded out, and stays shown.
+            play.Run("seconds 2.6");
             Assert.Equal("Basic Ball", Text("Canvas/Quest Reward/Banner/Name"));
             Assert.Equal("99", Text("Canvas/Quest Reward/Banner/Quantity"));
+            Assert.Equal(1f, Play.Find("Canvas/Quest Reward/Banner").GetComponent<CanvasGroup>().alpha);
 
             // The sprig was never picked up: unloading the scene grants nothing.
             var bag = Bag;
             play.Run("scene MiniIsland");
             Assert.Equal(1, bag.ItemSlots.Single(s => s.ItemName == "Herb").Quantity);
+
+            // The sprig as two objects: one "2" banner and two herbs, however often F is released.
+            new Play("MiniIsland", () =>
+            {
+                var sprig = Play.Find("Quest Items/Herb Sprig").GetComponent<ItemPickupCollider>();
+                sprig.MultiObject = true;
+                sprig.ObjectsToDestroy = new[] { new GameObject("Leaf A"), new GameObject("Leaf B") };
+            }).Run("frames 1", "enter Quest Items/Herb Sprig " + Capsule, "key F", "frames 1", "key F", "frames 2");
+            Assert.Equal(2, Quantity("Herb"));
+            Assert.Equal("2", Object.FindObjectOfType<QuestReward>().QueueRewards.Single().Quantity);
         }
 
         [Fact]
