@@ -39,8 +39,8 @@ public class ItemPickupData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The cloud grant, the saved ID and the UI all start at the same time. The popup and saving do
-	/// not wait for the server to succeed.
+	/// The saved ID and the popup wait for the cloud grant to succeed; a failed grant puts the
+	/// pickup back, so the item can be picked up again.
 	/// </summary>
 	public void CheckItemState()
 	{
@@ -68,21 +68,23 @@ public class ItemPickupData : MonoBehaviour
 				Destroy(gameObject, 1.0f);
             }
 			
+			if (IsFixed)
+			{
+				// Only fixed pickups are remembered across loads. Others can appear again.
+				ItemPickupManager.instance.ThisRealmItemPickupDatabase.PickedItemObjectIDs.Add(ItemPickupID);
+				ItemPickupManager.instance.SaveDataToPlayFab();
+			}
+			// PlayFabItemInstanceID must be a numeric string that is a valid index into ItemDataBase,
+			// or this throws.
+			var ItemFromDataBase = ItemPickupCanvas.instance.ItemDatabase.ItemDataBase[int.Parse(PlayFabItemInstanceID)];
+			ItemPickupCanvas.instance.SpawnItemPickupUI(ItemFromDataBase.Name, 1);
 		}, (PlayFabError error) =>
 		{
 			Debug.Log("Opps Something went wrong: " + error.GenerateErrorReport());
+			ChildObject.SetActive(true);
+			OnRespawn();
 		});
 
-		if (IsFixed)
-		{
-			// Only fixed pickups are remembered across loads. Others can appear again.
-			ItemPickupManager.instance.ThisRealmItemPickupDatabase.PickedItemObjectIDs.Add(ItemPickupID);
-			ItemPickupManager.instance.SaveDataToPlayFab();
-		}
-		// PlayFabItemInstanceID must be a numeric string that is a valid index into ItemDataBase,
-		// or this throws.
-		var ItemFromDataBase = ItemPickupCanvas.instance.ItemDatabase.ItemDataBase[int.Parse(PlayFabItemInstanceID)];
-		ItemPickupCanvas.instance.SpawnItemPickupUI(ItemFromDataBase.Name, 1);
 		ItemPickupCanvas.instance.CloseInteractCanvas();
 	}
 }

@@ -57,6 +57,12 @@ namespace Tests
 
             play.Run("scene MiniIsland", "frames 2");
             Assert.False(Play.Find("Pickups/Potion Pickup").activeSelf);
+
+            // Offline the grant fails: no popup, the ID is not saved and the potion is back.
+            new Play("MiniIsland").Run("frames 2", "enter Pickups/Potion Pickup/Potion " + Capsule, "key F", "frames 3");
+            Assert.Null(Play.Find(popup + "Name"));
+            Assert.Empty(ItemPickupManager.instance.ThisRealmItemPickupDatabase.PickedItemObjectIDs);
+            Assert.True(Play.Find("Pickups/Potion Pickup/Potion").activeSelf);
         }
 
         [Fact]
