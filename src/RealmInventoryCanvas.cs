@@ -72,10 +72,12 @@ public class RealmInventoryCanvas : MonoBehaviour
             if (playerInventory.CaptureItemSlots[i].ItemName == ItemName)
             {
                 playerInventory.CaptureItemSlots.RemoveAt(i);
+                i--;
                 inventorySize = playerInventory.CaptureItemSlots.Count;
-                // Removing at i shifts later slots down and the loop keeps going, so every slot
-                // with that name is removed.
-                currentIndex = rollID(currentIndex + 1);
+                // Removing at i shifts later slots down and i is stepped back, so every slot with
+                // that name is removed. The index can equal the new size here, so it is wrapped
+                // before the step, which keeps it in range with one slot left.
+                currentIndex = rollID(rollID(currentIndex) + 1);
                 RefreshCanvas();
             }
         }
@@ -111,12 +113,13 @@ public class RealmInventoryCanvas : MonoBehaviour
         RefreshCanvas();
     }
     /// <summary>
-    /// Shows the selected item with its neighbours on either side. Needs at least one slot; an
-    /// empty list throws on indexing.
+    /// Shows the selected item with its neighbours on either side. With no slot left it keeps
+    /// what it shows.
     /// </summary>
     private void RefreshCanvas()
     {
         inventorySize = playerInventory.CaptureItemSlots.Count;
+        if (inventorySize == 0) return;
         throwableName.text = playerInventory.CaptureItemSlots[rollID(currentIndex)].ItemName;
         selectedItemQuantity.text = playerInventory.CaptureItemSlots[rollID(currentIndex)].Quantity.ToString();
         previousItemImage.sprite = inventoryDatabase.FindItemFromDataBase(playerInventory.CaptureItemSlots[rollID(currentIndex - 1)].ItemName).Icon;
@@ -154,6 +157,8 @@ public class RealmInventoryCanvas : MonoBehaviour
             RefreshCanvas();
         }
 
+        // With no slot left there is nothing to count or throw.
+        if (inventorySize == 0) return;
         int QuantityRealTime = playerInventory.CaptureItemSlots[rollID(currentIndex)].Quantity;
         selectedItemQuantity.text = playerInventory.CaptureItemSlots[rollID(currentIndex)].Quantity.ToString();
 
@@ -196,17 +201,18 @@ public class RealmInventoryCanvas : MonoBehaviour
         }
         else
         {
-            string ItemInstanceId = playerInventory.CaptureItemSlots[rollID(currentIndex)].PlayFabInstance.ItemInstanceId;
+            PlayerItemSlotsData ThrownSlot = playerInventory.CaptureItemSlots[rollID(currentIndex)];
+            string ItemInstanceId = ThrownSlot.PlayFabInstance.ItemInstanceId;
             PlayFabClientAPI.ConsumeItem(new ConsumeItemRequest
             {
                 ConsumeCount = 1,
                 ItemInstanceId = ItemInstanceId
             }, (result) =>
             {
-                // The index is re-read when the reply arrives, so it applies to whatever slot is
-                // selected then.
-                playerInventory.CaptureItemSlots[rollID(currentIndex)].Quantity = (int)result.RemainingUses;
-                if (result.RemainingUses == 0) RemoveItemAt(rollID(currentIndex));
+                // The thrown slot is kept from the throw, so a Q or E press before the reply does
+                // not change which slot is updated.
+                ThrownSlot.Quantity = (int)result.RemainingUses;
+                if (result.RemainingUses == 0) RemoveItemAt(playerInventory.CaptureItemSlots.IndexOf(ThrownSlot));
             }, (error) =>
             {
                 Debug.LogError(error.GenerateErrorReport());

@@ -182,6 +182,16 @@ namespace Tests
             Assert.NotNull(Play.Find("Thrown Ball(Clone)"));
             play.Run("key E", "frames 1", "call Player Character/Items/Throwable GrenadeItem.ThrowItem", "frames 2");
             Assert.Equal(new[] { "Capture Cube", "Sweet Berry", "Sour Berry", "Basic Ball" }, Bag.CaptureItemSlots.Select(s => s.ItemName));
+
+            // Two adjacent slots of a name both go; the last slot used up leaves the selector working.
+            var selector = Object.FindObjectOfType<RealmInventoryCanvas>();
+            selector.AddItem("Basic Ball_1");
+            foreach (var name in new[] { "Basic Ball", "Capture Cube", "Sweet Berry" }) selector.RemoveItemByName(name);
+            Assert.Equal(new[] { "Sour Berry" }, Bag.CaptureItemSlots.Select(s => s.ItemName));
+            const string throwOne = "call Player Character/Items/Throwable GrenadeItem.ThrowItem";
+            play.Run(throwOne, "frames 2", throwOne, "frames 2", throwOne, "frames 2", "key Q", "frames 2");
+            Assert.Empty(Bag.CaptureItemSlots);
+            Assert.DoesNotContain("Exception", play.Log);
         }
 
         [Fact]
@@ -200,7 +210,8 @@ namespace Tests
             const string throwBall = "call Player Character/Items/Throwable GrenadeItem.ThrowItem";
             var play = LoggedIn(new Play("MiniIsland"));
             LoadNewScene_NBMonUICanvas.instance.LoadPlayerItemData();
-            play.Run("frames 2", throwBall, "frames 1", "key E", "frames 2");
+            // E is let go before the server answers: the answer still goes to the thrown ball's slot.
+            play.Run("frames 2", throwBall, "key E", "frames 2");
             Assert.Equal(new[] { ("Basic Ball", 3), ("Great Ball", 1) }, Bag.CaptureItemSlots.Select(s => (s.ItemName, s.Quantity)));
             play.Run(throwBall, "frames 3");
             Assert.Equal(new[] { ("Basic Ball", 3) }, Bag.CaptureItemSlots.Select(s => (s.ItemName, s.Quantity)));
