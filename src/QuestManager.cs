@@ -187,10 +187,10 @@ public class QuestManager : MonoBehaviour
         }
 
         // Dialogue or the creature UI canvas opening takes priority and force-closes the journal
-        // every frame it stays open; both singletons are used here without null checks.
+        // every frame it stays open; as in CheckOtherUICanvas, a missing singleton counts as closed.
         if (QuestCanvas.activeInHierarchy)
         {
-            if (DialoguePanelInstance.instance.Panel.activeInHierarchy || LoadNewScene_NBMonUICanvas.instance.DummyUICanvas.activeInHierarchy)
+            if ((DialoguePanelInstance.instance != null && DialoguePanelInstance.instance.Panel.activeInHierarchy) || (LoadNewScene_NBMonUICanvas.instance != null && LoadNewScene_NBMonUICanvas.instance.DummyUICanvas.activeInHierarchy))
             {
                 CloseQuestUICanvas();
             }

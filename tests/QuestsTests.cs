@@ -71,6 +71,14 @@ namespace Tests
         }
 
         [Fact]
+        public void TheJournalStaysOpenWithoutTheNBMonMenuSingleton()
+        {
+            var play = new Play("MiniIsland", () => LoadNewScene_NBMonUICanvas.instance = null).Run("frames 2", "key J", "frames 2");
+            Assert.True(Play.Find("Quest Canvas").activeSelf);
+            Assert.DoesNotContain("NullReferenceException", play.Log);
+        }
+
+        [Fact]
         public void NpcVoiceKeepsTheWaypointAndTheMiniPanelShowsTheSameDistance()
         {
             var play = GiveQuest(new Play("MiniIsland").Run("frames 2"), "Lost Key");
