@@ -230,11 +230,14 @@ public class CraftingManager : MonoBehaviour
                 return;
             }
 
+            // Online, the materials are consumed only once the crafted item is granted, so a failed
+            // grant keeps them.
+            Action ConsumeMaterials = null;
             if (!string.IsNullOrEmpty(PlayFabSettings.staticPlayer.EntityId))
             {
                 PlayerItemSlotsData CraftedItem = PlayerInventoryData.FindThisItemSlotForBattle(playerItemSlotsData.ItemName, ItemDatabase);
 
-                AzureCloudFunction(CraftedItem, playerItemSlotsData.Quantity);
+                AzureCloudFunction(CraftedItem, playerItemSlotsData.Quantity, () => ConsumeMaterials?.Invoke());
             }
             else
             {
@@ -255,7 +258,7 @@ public class CraftingManager : MonoBehaviour
 
                 if (!string.IsNullOrEmpty(PlayFabSettings.staticPlayer.EntityId))
                 {
-                    ConsumeCraftedMaterial(ThingsToBeConsumedNeededToCraft, playerItemSlotsDataMaterials.Quantity);
+                    ConsumeMaterials += () => ConsumeCraftedMaterial(ThingsToBeConsumedNeededToCraft, playerItemSlotsDataMaterials.Quantity);
                 }
                 else
                 {
@@ -286,7 +289,7 @@ public class CraftingManager : MonoBehaviour
             });
         }
         
-        void AzureCloudFunction(PlayerItemSlotsData CraftedItem, int Quantity)
+        void AzureCloudFunction(PlayerItemSlotsData CraftedItem, int Quantity, Action Granted)
         {
             string CraftedItemID = CraftedItem.PlayFabInstance.ItemId;
 
@@ -300,6 +303,7 @@ public class CraftingManager : MonoBehaviour
             }, (result) =>
             {
                 Debug.Log($"Crafting {CraftedItem.ItemName} {Quantity}x Success!, Time Taken: {result.ExecutionTimeMilliseconds} ms");
+                Granted();
             },
             (error) =>
             {
