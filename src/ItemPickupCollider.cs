@@ -102,6 +102,9 @@ public class ItemPickupCollider : MonoBehaviour
         // Grants only a picked-up pickup, not one destroyed by a scene unload. Quantity must parse
         // as an int, or int.Parse throws.
         if (!pickedUp) return;
+        // It is picked up from inside, and a destroyed trigger sends no exit, so rolling is allowed
+        // again here.
+        StateManager.SetState(player, "DisableRoll", false);
         questReward.AddReward(Type + "_" + Name + "_" + Quantity);
 
         PlayerItemSlotsData playerItemInventorySlot = new PlayerItemSlotsData();
