@@ -57,6 +57,12 @@ namespace Tests
 
             play.Run("scene MiniIsland", "frames 2");
             Assert.False(Play.Find("Pickups/Potion Pickup").activeSelf);
+
+            // Offline the grant fails: no popup, the ID is not saved and the potion is back.
+            new Play("MiniIsland").Run("frames 2", "enter Pickups/Potion Pickup/Potion " + Capsule, "key F", "frames 3");
+            Assert.Null(Play.Find(popup + "Name"));
+            Assert.Empty(ItemPickupManager.instance.ThisRealmItemPickupDatabase.PickedItemObjectIDs);
+            Assert.True(Play.Find("Pickups/Potion Pickup/Potion").activeSelf);
         }
 
         [Fact]
@@ -90,14 +96,26 @@ namespace Tests
             Assert.Equal(1, Quantity("Herb"));
             Assert.Equal(99, Quantity("Basic Ball"));
             Assert.Equal("Herb", Text("Canvas/Quest Reward/Banner/Name"));
-            play.Run("seconds 2.1");
+            // The next banner comes once the first has faded out, and stays shown.
+            play.Run("seconds 2.6");
             Assert.Equal("Basic Ball", Text("Canvas/Quest Reward/Banner/Name"));
             Assert.Equal("99", Text("Canvas/Quest Reward/Banner/Quantity"));
+            Assert.Equal(1f, Play.Find("Canvas/Quest Reward/Banner").GetComponent<CanvasGroup>().alpha);
 
             // The sprig was never picked up: unloading the scene grants nothing.
             var bag = Bag;
             play.Run("scene MiniIsland");
             Assert.Equal(1, bag.ItemSlots.Single(s => s.ItemName == "Herb").Quantity);
+
+            // The sprig as two objects: one "2" banner and two herbs, however often F is released.
+            new Play("MiniIsland", () =>
+            {
+                var sprig = Play.Find("Quest Items/Herb Sprig").GetComponent<ItemPickupCollider>();
+                sprig.MultiObject = true;
+                sprig.ObjectsToDestroy = new[] { new GameObject("Leaf A"), new GameObject("Leaf B") };
+            }).Run("frames 1", "enter Quest Items/Herb Sprig " + Capsule, "key F", "frames 1", "key F", "frames 2");
+            Assert.Equal(2, Quantity("Herb"));
+            Assert.Equal("2", Object.FindObjectOfType<QuestReward>().QueueRewards.Single().Quantity);
         }
 
         [Fact]
@@ -164,6 +182,16 @@ namespace Tests
             Assert.NotNull(Play.Find("Thrown Ball(Clone)"));
             play.Run("key E", "frames 1", "call Player Character/Items/Throwable GrenadeItem.ThrowItem", "frames 2");
             Assert.Equal(new[] { "Capture Cube", "Sweet Berry", "Sour Berry", "Basic Ball" }, Bag.CaptureItemSlots.Select(s => s.ItemName));
+
+            // Two adjacent slots of a name both go; the last slot used up leaves the selector working.
+            var selector = Object.FindObjectOfType<RealmInventoryCanvas>();
+            selector.AddItem("Basic Ball_1");
+            foreach (var name in new[] { "Basic Ball", "Capture Cube", "Sweet Berry" }) selector.RemoveItemByName(name);
+            Assert.Equal(new[] { "Sour Berry" }, Bag.CaptureItemSlots.Select(s => s.ItemName));
+            const string throwOne = "call Player Character/Items/Throwable GrenadeItem.ThrowItem";
+            play.Run(throwOne, "frames 2", throwOne, "frames 2", throwOne, "frames 2", "key Q", "frames 2");
+            Assert.Empty(Bag.CaptureItemSlots);
+            Assert.DoesNotContain("Exception", play.Log);
         }
 
         [Fact]
@@ -182,7 +210,8 @@ namespace Tests
             const string throwBall = "call Player Character/Items/Throwable GrenadeItem.ThrowItem";
             var play = LoggedIn(new Play("MiniIsland"));
             LoadNewScene_NBMonUICanvas.instance.LoadPlayerItemData();
-            play.Run("frames 2", throwBall, "frames 1", "key E", "frames 2");
+            // E is let go before the server answers: the answer still goes to the thrown ball's slot.
+            play.Run("frames 2", throwBall, "key E", "frames 2");
             Assert.Equal(new[] { ("Basic Ball", 3), ("Great Ball", 1) }, Bag.CaptureItemSlots.Select(s => (s.ItemName, s.Quantity)));
             play.Run(throwBall, "frames 3");
             Assert.Equal(new[] { ("Basic Ball", 3) }, Bag.CaptureItemSlots.Select(s => (s.ItemName, s.Quantity)));
