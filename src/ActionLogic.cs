@@ -122,8 +122,12 @@ public class ActionLogic : MonoBehaviour
             }
             else //if the monster dont have a skill choices and didnt meant to switch monster
             {
-                // Nothing queues CheckNextSkill on this path, so the queue stays paused until
-                // something else moves it on.
+                // A Team 1 monster waits here for the player's input, which moves the queue on;
+                // any other monster has nothing to do, so the next check is queued.
+                if (currentMonster.team != "Team 1")
+                {
+                    StartCoroutine(CheckNextSkill(0.5f));
+                }
                 return;
             }
 

@@ -423,5 +423,15 @@ namespace Tests
             Battle().Run("seconds 4", "call Battle Manager BattleManager.CheatEnd", "seconds 4.5");
             Assert.Equal("Victory!", Play.Find("Canvas/BattleEnd/Title").GetComponent<TMPro.TextMeshProUGUI>().text);
         }
+
+        [Fact]
+        public void WithoutTheAiTheEnemysMonstersPassTheirTurn()
+        {
+            var play = Input(Battle(x => { BattleManager.instances.battleAI = false; Mon(x, "Rocky").maxHp = Mon(x, "Rocky").hp = 80; }));
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            Input(play);
+            Assert.True(BattleCanvasManager.instances.BattleMenuObject.activeInHierarchy);
+            Assert.Equal(new[] { "Fern", "Wavy" }, BattleManager.instances.allMonsterOrder.Select(x => x.name));
+        }
     }
 }
