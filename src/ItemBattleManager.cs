@@ -49,8 +49,8 @@ public class ItemBattleManager : MonoBehaviour
     public void InitializeItem()
     {
         // Index of the last page. 7 slots gives ceil(7/3 - 1) = ceil(1.33) = 2, so pages run 0..2.
-        // 6 slots gives ceil(1.0) = 1. 0 slots gives ceil(-1) = -1.
-        LastItemPage = Mathf.CeilToInt(PlayerItemInventory.GetComponent<PlayerInventoryData>().ItemSlots.Count / 3f - 1f);
+        // 6 slots gives ceil(1.0) = 1. 0 slots gives ceil(-1) = -1, kept at page 0.
+        LastItemPage = Mathf.Max(0, Mathf.CeilToInt(PlayerItemInventory.GetComponent<PlayerInventoryData>().ItemSlots.Count / 3f - 1f));
         Debug.Log("The last page for this player's inventory is: " + LastItemPage.ToString());
     }
 

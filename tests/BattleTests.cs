@@ -433,5 +433,14 @@ namespace Tests
             Assert.True(BattleCanvasManager.instances.BattleMenuObject.activeInHierarchy);
             Assert.Equal(new[] { "Fern", "Wavy" }, BattleManager.instances.allMonsterOrder.Select(x => x.name));
         }
+
+        [Fact]
+        public void AnEmptyBagPagesLeftWithNoCards()
+        {
+            // The cloud bag's refresh works out the last page.
+            Battle(x => x.thisPlayer.playerInventoryData.GetComponent<PlayerInventoryData>().ItemSlots.Clear()).Run("seconds 4",
+                "call Canvas ItemBattleManager.InitializeItem", "click Canvas/BattleMenu/Inventory", "frames 1", "click Canvas/Items/Left");
+            Assert.False(Play.Find("Canvas/Items/Item0").activeSelf);
+        }
     }
 }
