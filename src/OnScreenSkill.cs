@@ -171,8 +171,7 @@ public class OnScreenSkill : MonoBehaviour, IPointerEnterHandler
     }
 
     /// <summary>
-    /// Reads colours from the argument but the name and energy text from the skillInfo field, so
-    /// the two only match when they are the same skill.
+    /// Reads colours, name and energy text from the argument, not from the skillInfo field.
     /// </summary>
     public void UpdateUIInformationOnly(SkillsDataBase.SkillInfo useSkillInfo)
     {
@@ -181,8 +180,8 @@ public class OnScreenSkill : MonoBehaviour, IPointerEnterHandler
         bgColorImage.color = eProperties.color;
         if (eProperties.fontColorDark)
             skillNameLabel.color = Color.black;
-        skillNameLabel.text = skillInfo.skillName;
-        skillEnergyLabel.text = skillInfo.energyRequired.ToString();
+        skillNameLabel.text = useSkillInfo.skillName;
+        skillEnergyLabel.text = useSkillInfo.energyRequired.ToString();
     }
 
     #region OnHover Code
