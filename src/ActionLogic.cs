@@ -303,8 +303,7 @@ public class ActionLogic : MonoBehaviour
             GeneratePlayStreamEvent = false,
         };
 
-        // On failure only a log line is written; the queue stays paused because nothing calls
-        // CheckNextSkill.
+        // On failure the attack is dropped and the next check is queued, so the battle goes on.
         PlayFabCloudScriptAPI.ExecuteFunction(request, result => {
             Debug.Log(string.Format("Result: {0}, Time Taken: {1} ms", result.FunctionResult, result.ExecutionTimeMilliseconds));
             
@@ -319,6 +318,7 @@ public class ActionLogic : MonoBehaviour
         }, error =>
         {
             Debug.Log("Opps Something went wrong: " + error.GenerateErrorReport());
+            StartCoroutine(CheckNextSkill(0.5f));
         });
     }
 
@@ -370,7 +370,12 @@ public class ActionLogic : MonoBehaviour
                     StartCoroutine(DoSpecialAttackCastingAnimation(currentMonster, move, DataFromAzure));
                 }
             }, 
-            error => Debug.LogError(error.GenerateErrorReport())
+            error =>
+            {
+                // Without the teams the attack does not play; the next check is queued instead.
+                Debug.LogError(error.GenerateErrorReport());
+                StartCoroutine(CheckNextSkill(0.5f));
+            }
         );
     }
 

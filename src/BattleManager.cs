@@ -451,6 +451,8 @@ public class BattleManager : MonoBehaviour
         (error) =>
         {
             Debug.Log("Opps Something went wrong: " + error.GenerateErrorReport());
+            // As for a reply with no result: the battle ends without rewards.
+            StartCoroutine(ContinueWithClientLogic(0));
         });
     }
 
@@ -835,11 +837,13 @@ public class BattleManager : MonoBehaviour
                     
 
                 },
-                (error) => { Debug.LogError(error.GenerateErrorReport()); });
+                (error) => { Debug.LogError(error.GenerateErrorReport()); StartCoroutine(ActionLogic.instances.CheckNextSkill(2f, false)); });
             },
             (error) => {
 
                 Debug.Log("Opps Something went wrong: " + error.GenerateErrorReport());
+                // The wait is lost, but the turn goes on with the next monster.
+                StartCoroutine(ActionLogic.instances.CheckNextSkill(2f, false));
             }
         );
     }

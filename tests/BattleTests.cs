@@ -442,5 +442,49 @@ namespace Tests
                 "call Canvas ItemBattleManager.InitializeItem", "click Canvas/BattleMenu/Inventory", "frames 1", "click Canvas/Items/Left");
             Assert.False(Play.Find("Canvas/Items/Item0").activeSelf);
         }
+
+        // B9 offline: the debug battle signed in to the demo account (its bag from the cloud) and
+        // played online.
+        static Play SignIn(Play play)
+        {
+            PlayFabClientAPI.LoginWithCustomID(new PlayFab.ClientModels.LoginWithCustomIDRequest { CustomId = Example.Accounts.UserHash },
+                _ => BattleManager.instances.PlayFabAccountManager.GetPlayerItemFromPlayFab(false), null);
+            ActionLogic.instances.IsOnlineMode = true;
+            return play.Run("frames 3");
+        }
+
+        // The session is lost once the named cloud call has gone out: every later call fails.
+        static Play LoseSession(Play play, string after = "")
+        {
+            for (int i = 0; i < 1000 && !play.Log.Contains(after); i++) play.Run("frames 1");
+            typeof(PlayFabAuthenticationContext).GetField("ClientSessionTicket", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(PlayFabSettings.staticPlayer, null);
+            return play;
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void FailedCloudCallsForAWaitAnAttackOrTheEndLetTheBattleGoOn(bool afterWait)
+        {
+            // Blaze's wait (or the teams' fetch after it) and Rocky's attack fail; Fern still gets
+            // the command menu.
+            var play = SignIn(Battle().Run("seconds 4"));
+            if (!afterWait) LoseSession(play);
+            Input(LoseSession(play.Run("click Canvas/BattleMenu/Wait")));
+            Assert.True(BattleCanvasManager.instances.BattleMenuObject.activeInHierarchy);
+            // A failed BattleFinished ends the battle without rewards.
+            play.Run("call Battle Manager BattleManager.CheatEnd", "seconds 7");
+            Assert.Equal("MiniIsland", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void AnAttackWhoseTeamsCannotBeFetchedPassesTheTurnOn()
+        {
+            var play = SignIn(Battle().Run("seconds 4"));
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            Input(LoseSession(play, "ExecuteFunction AttackLogic"));
+            Assert.True(BattleCanvasManager.instances.BattleMenuObject.activeInHierarchy);
+        }
     }
 }
