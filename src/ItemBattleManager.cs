@@ -315,9 +315,9 @@ public class ItemBattleManager : MonoBehaviour
             }, 
              error => 
              {
-                 // On a request failure only the error is logged. UseItemDescriptionText never
-                 // runs, so the turn does not advance.
+                 // On a request failure the team is not reloaded, but the turn still advances.
                  Debug.LogError(error.GenerateErrorReport());
+                 StartCoroutine(UseItemDescriptionText(0.8f, descriptionText));
              });
         }
     }

@@ -51,8 +51,8 @@ public class OnScreenSkill : MonoBehaviour, IPointerEnterHandler
 
     /// <summary>
     /// When signed in, one item is consumed online and the backend function is called only after
-    /// that succeeds. Offline, the item is applied locally straight away. Either way, a failure is
-    /// only logged.
+    /// that succeeds. Offline, the item is applied locally straight away. A failed consume is only
+    /// logged; a failed backend function gives the command menu back.
     /// </summary>
     public void UseItem()
     {
@@ -129,6 +129,9 @@ public class OnScreenSkill : MonoBehaviour, IPointerEnterHandler
         {
             //Error Code Goes Here.
             Debug.LogError(AzureError.GenerateErrorReport());
+            // The item is already consumed: the bag is reloaded and the command menu comes back.
+            BattleManager.instances.PlayFabAccountManager.GetPlayerItemFromPlayFab(false);
+            BattleCanvasManager.instances.PrepareBattleMenu();
         });
     }
     #endregion

@@ -486,5 +486,17 @@ namespace Tests
             Input(LoseSession(play, "ExecuteFunction AttackLogic"));
             Assert.True(BattleCanvasManager.instances.BattleMenuObject.activeInHierarchy);
         }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AnItemWhoseCloudCallFailsGivesTheMenuBackOrStillEndsTheTurn(bool used)
+        {
+            var play = SignIn(Battle().Run("seconds 4")).Run("click Canvas/BattleMenu/Inventory", "frames 1", "click Canvas/Items/Item1");
+            // Lost before the UseItem function, the menu comes back; lost after it, the turn goes on.
+            LoseSession(play, used ? "ExecuteFunction UseItem" : "").Run("seconds 1");
+            Assert.Equal(!used, BattleCanvasManager.instances.BattleMenuObject.activeInHierarchy);
+            if (used) Assert.Equal("Blaze used Potion. Blaze's HP recovered by 30.", Message);
+        }
     }
 }
