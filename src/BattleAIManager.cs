@@ -257,12 +257,13 @@ public class BattleAIManager : MonoBehaviour
 
             }, result =>
             {
-                // The replacement waits for the cloud function; on error it is only logged and the
-                // fainted monster stays in place.
+                // The replacement waits for the cloud function; on error it goes ahead as offline,
+                // so the fainted monster does not stay in place with its switch queued.
                 StartCoroutine(ReplaceFaintedNBMon(1f, MonsterToBeChanged, NewMonsterToSwitch));
             }, error =>
             {
                 Debug.Log("Opps Something went wrong: " + error.GenerateErrorReport());
+                StartCoroutine(ReplaceFaintedNBMon(1f, MonsterToBeChanged, NewMonsterToSwitch));
             });
         }
         else

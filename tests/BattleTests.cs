@@ -251,8 +251,10 @@ namespace Tests
             Assert.Contains(BattleManager.instances.allMonsterTeam1, x => x.name == "Shelly");
         }
 
-        [Fact]
-        public void TheAiSwitchesInItsNextMonsterForTheOneThatFainted()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheAiSwitchesInItsNextMonsterForTheOneThatFainted(bool cloudFails)
         {
             var play = Input(Battle(x =>
             {
@@ -262,6 +264,8 @@ namespace Tests
                     skillList = new() { "Tackle" }, statusEffectList = new(), passiveList = new(), temporaryPassives = new(), setSkillByHPBoundaries = new(), uniqueSkillList = new() });
                 foreach (var e in x.enemyPlayerTeam.teamList) e.owner = "Tom";
             }));
+            // Signed in with no session, the NBMonSwitching call fails; the switch still goes ahead.
+            if (cloudFails) PlayFabSettings.staticPlayer.EntityId = "dev";
             UseSkill(play, 0, "SpawnLocation2/Slot1/Highlight");
             for (int i = 0; i < 1000 && !Message.Contains("summoned"); i++) play.Run("frames 1");
             Assert.Equal("Tom's Pebble has been summoned!", Message);
