@@ -65,6 +65,7 @@ public class ItemBattleManager : MonoBehaviour
         else
         {
             ItemBattleInventoryCanvas.gameObject.SetActive(true);
+            InitializeItem();
             RefreshUI();
         }
     }
@@ -78,8 +79,8 @@ public class ItemBattleManager : MonoBehaviour
     //This is for the right and left buttons within the Item Battle Canvas
     public void RightButton()
     {
-        // Paging wraps from the last page back to 0. It must be called after InitializeItem,
-        // otherwise LastItemPage is 0.
+        // Paging wraps from the last page back to 0. LastItemPage is worked out by InitializeItem
+        // when the menu opens.
         if(ItemPage < LastItemPage)
         {
             ItemPage += 1;

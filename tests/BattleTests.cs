@@ -439,11 +439,14 @@ namespace Tests
         }
 
         [Fact]
-        public void AnEmptyBagPagesLeftWithNoCards()
+        public void TheItemMenuPagesThroughTheBagAndAnEmptyOnePagesLeftWithNoCards()
         {
-            // The cloud bag's refresh works out the last page.
-            Battle(x => x.thisPlayer.playerInventoryData.GetComponent<PlayerInventoryData>().ItemSlots.Clear()).Run("seconds 4",
-                "call Canvas ItemBattleManager.InitializeItem", "click Canvas/BattleMenu/Inventory", "frames 1", "click Canvas/Items/Left");
+            PlayerInventoryData bag = null;
+            var play = Battle(x => (bag = x.thisPlayer.playerInventoryData.GetComponent<PlayerInventoryData>()).ItemSlots.Add(new PlayerItemSlotsData { ItemName = "Elixir", Quantity = 1 }))
+                .Run("seconds 4", "click Canvas/BattleMenu/Inventory", "frames 1", "click Canvas/Items/Right");
+            Assert.Equal("Elixir", Play.Find("Canvas/Items/Item0").GetComponent<OnScreenSkill>().skillNameLabel.text);
+            bag.ItemSlots.Clear();
+            play.Run("click Canvas/Items/Close", "click Canvas/BattleMenu/Inventory", "frames 1", "click Canvas/Items/Left", "click Canvas/Items/Left");
             Assert.False(Play.Find("Canvas/Items/Item0").activeSelf);
         }
 
