@@ -49,8 +49,8 @@ public class ItemBattleManager : MonoBehaviour
     public void InitializeItem()
     {
         // Index of the last page. 7 slots gives ceil(7/3 - 1) = ceil(1.33) = 2, so pages run 0..2.
-        // 6 slots gives ceil(1.0) = 1. 0 slots gives ceil(-1) = -1.
-        LastItemPage = Mathf.CeilToInt(PlayerItemInventory.GetComponent<PlayerInventoryData>().ItemSlots.Count / 3f - 1f);
+        // 6 slots gives ceil(1.0) = 1. 0 slots gives ceil(-1) = -1, kept at page 0.
+        LastItemPage = Mathf.Max(0, Mathf.CeilToInt(PlayerItemInventory.GetComponent<PlayerInventoryData>().ItemSlots.Count / 3f - 1f));
         Debug.Log("The last page for this player's inventory is: " + LastItemPage.ToString());
     }
 
@@ -65,6 +65,7 @@ public class ItemBattleManager : MonoBehaviour
         else
         {
             ItemBattleInventoryCanvas.gameObject.SetActive(true);
+            InitializeItem();
             RefreshUI();
         }
     }
@@ -78,8 +79,8 @@ public class ItemBattleManager : MonoBehaviour
     //This is for the right and left buttons within the Item Battle Canvas
     public void RightButton()
     {
-        // Paging wraps from the last page back to 0. It must be called after InitializeItem,
-        // otherwise LastItemPage is 0.
+        // Paging wraps from the last page back to 0. LastItemPage is worked out by InitializeItem
+        // when the menu opens.
         if(ItemPage < LastItemPage)
         {
             ItemPage += 1;
@@ -315,9 +316,9 @@ public class ItemBattleManager : MonoBehaviour
             }, 
              error => 
              {
-                 // On a request failure only the error is logged. UseItemDescriptionText never
-                 // runs, so the turn does not advance.
+                 // On a request failure the team is not reloaded, but the turn still advances.
                  Debug.LogError(error.GenerateErrorReport());
+                 StartCoroutine(UseItemDescriptionText(0.8f, descriptionText));
              });
         }
     }

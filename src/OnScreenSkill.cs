@@ -51,8 +51,8 @@ public class OnScreenSkill : MonoBehaviour, IPointerEnterHandler
 
     /// <summary>
     /// When signed in, one item is consumed online and the backend function is called only after
-    /// that succeeds. Offline, the item is applied locally straight away. Either way, a failure is
-    /// only logged.
+    /// that succeeds. Offline, the item is applied locally straight away. A failed consume is only
+    /// logged; a failed backend function gives the command menu back.
     /// </summary>
     public void UseItem()
     {
@@ -129,6 +129,9 @@ public class OnScreenSkill : MonoBehaviour, IPointerEnterHandler
         {
             //Error Code Goes Here.
             Debug.LogError(AzureError.GenerateErrorReport());
+            // The item is already consumed: the bag is reloaded and the command menu comes back.
+            BattleManager.instances.PlayFabAccountManager.GetPlayerItemFromPlayFab(false);
+            BattleCanvasManager.instances.PrepareBattleMenu();
         });
     }
     #endregion
@@ -171,8 +174,7 @@ public class OnScreenSkill : MonoBehaviour, IPointerEnterHandler
     }
 
     /// <summary>
-    /// Reads colours from the argument but the name and energy text from the skillInfo field, so
-    /// the two only match when they are the same skill.
+    /// Reads colours, name and energy text from the argument, not from the skillInfo field.
     /// </summary>
     public void UpdateUIInformationOnly(SkillsDataBase.SkillInfo useSkillInfo)
     {
@@ -181,8 +183,8 @@ public class OnScreenSkill : MonoBehaviour, IPointerEnterHandler
         bgColorImage.color = eProperties.color;
         if (eProperties.fontColorDark)
             skillNameLabel.color = Color.black;
-        skillNameLabel.text = skillInfo.skillName;
-        skillEnergyLabel.text = skillInfo.energyRequired.ToString();
+        skillNameLabel.text = useSkillInfo.skillName;
+        skillEnergyLabel.text = useSkillInfo.energyRequired.ToString();
     }
 
     #region OnHover Code

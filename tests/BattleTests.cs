@@ -256,8 +256,10 @@ namespace Tests
             Assert.Contains(BattleManager.instances.allMonsterTeam1, x => x.name == "Shelly");
         }
 
-        [Fact]
-        public void TheAiSwitchesInItsNextMonsterForTheOneThatFainted()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheAiSwitchesInItsNextMonsterForTheOneThatFainted(bool cloudFails)
         {
             var play = Input(Battle(x =>
             {
@@ -267,6 +269,8 @@ namespace Tests
                     skillList = new() { "Tackle" }, statusEffectList = new(), passiveList = new(), temporaryPassives = new(), setSkillByHPBoundaries = new(), uniqueSkillList = new() });
                 foreach (var e in x.enemyPlayerTeam.teamList) e.owner = "Tom";
             }));
+            // Signed in with no session, the NBMonSwitching call fails; the switch still goes ahead.
+            if (cloudFails) PlayFabSettings.staticPlayer.EntityId = "dev";
             UseSkill(play, 0, "SpawnLocation2/Slot1/Highlight");
             for (int i = 0; i < 1000 && !Message.Contains("summoned"); i++) play.Run("frames 1");
             Assert.Equal("Tom's Pebble has been summoned!", Message);
@@ -503,6 +507,84 @@ namespace Tests
         {
             Battle().Run("seconds 4", "call Battle Manager BattleManager.CheatEnd", "seconds 4.5");
             Assert.Equal("Victory!", Play.Find("Canvas/BattleEnd/Title").GetComponent<TMPro.TextMeshProUGUI>().text);
+        }
+
+        [Fact]
+        public void WithoutTheAiTheEnemysMonstersPassTheirTurn()
+        {
+            var play = Input(Battle(x => { BattleManager.instances.battleAI = false; Mon(x, "Rocky").maxHp = Mon(x, "Rocky").hp = 80; }));
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            Input(play);
+            Assert.True(BattleCanvasManager.instances.BattleMenuObject.activeInHierarchy);
+            Assert.Equal(new[] { "Fern", "Wavy" }, BattleManager.instances.allMonsterOrder.Select(x => x.name));
+        }
+
+        [Fact]
+        public void TheItemMenuPagesThroughTheBagAndAnEmptyOnePagesLeftWithNoCards()
+        {
+            PlayerInventoryData bag = null;
+            var play = Battle(x => (bag = x.thisPlayer.playerInventoryData.GetComponent<PlayerInventoryData>()).ItemSlots.Add(new PlayerItemSlotsData { ItemName = "Elixir", Quantity = 1 }))
+                .Run("seconds 4", "click Canvas/BattleMenu/Inventory", "frames 1", "click Canvas/Items/Right");
+            Assert.Equal("Elixir", Play.Find("Canvas/Items/Item0").GetComponent<OnScreenSkill>().skillNameLabel.text);
+            bag.ItemSlots.Clear();
+            play.Run("click Canvas/Items/Close", "click Canvas/BattleMenu/Inventory", "frames 1", "click Canvas/Items/Left", "click Canvas/Items/Left");
+            Assert.False(Play.Find("Canvas/Items/Item0").activeSelf);
+        }
+
+        // B9 offline: the debug battle signed in to the demo account (its bag from the cloud) and
+        // played online.
+        static Play SignIn(Play play)
+        {
+            PlayFabClientAPI.LoginWithCustomID(new PlayFab.ClientModels.LoginWithCustomIDRequest { CustomId = Example.Accounts.UserHash },
+                _ => BattleManager.instances.PlayFabAccountManager.GetPlayerItemFromPlayFab(false), null);
+            ActionLogic.instances.IsOnlineMode = true;
+            return play.Run("frames 3");
+        }
+
+        // The session is lost once the named cloud call has gone out: every later call fails.
+        static Play LoseSession(Play play, string after = "")
+        {
+            for (int i = 0; i < 1000 && !play.Log.Contains(after); i++) play.Run("frames 1");
+            typeof(PlayFabAuthenticationContext).GetField("ClientSessionTicket", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(PlayFabSettings.staticPlayer, null);
+            return play;
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void FailedCloudCallsForAWaitAnAttackOrTheEndLetTheBattleGoOn(bool afterWait)
+        {
+            // Blaze's wait (or the teams' fetch after it) and Rocky's attack fail; Fern still gets
+            // the command menu.
+            var play = SignIn(Battle().Run("seconds 4"));
+            if (!afterWait) LoseSession(play);
+            Input(LoseSession(play.Run("click Canvas/BattleMenu/Wait")));
+            Assert.True(BattleCanvasManager.instances.BattleMenuObject.activeInHierarchy);
+            // A failed BattleFinished ends the battle without rewards.
+            play.Run("call Battle Manager BattleManager.CheatEnd", "seconds 7");
+            Assert.Equal("MiniIsland", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void AnAttackWhoseTeamsCannotBeFetchedPassesTheTurnOn()
+        {
+            var play = SignIn(Battle().Run("seconds 4"));
+            UseSkill(play, 0, "SpawnLocation2/Slot0/Highlight");
+            Input(LoseSession(play, "ExecuteFunction AttackLogic"));
+            Assert.True(BattleCanvasManager.instances.BattleMenuObject.activeInHierarchy);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AnItemWhoseCloudCallFailsGivesTheMenuBackOrStillEndsTheTurn(bool used)
+        {
+            var play = SignIn(Battle().Run("seconds 4")).Run("click Canvas/BattleMenu/Inventory", "frames 1", "click Canvas/Items/Item1");
+            // Lost before the UseItem function, the menu comes back; lost after it, the turn goes on.
+            LoseSession(play, used ? "ExecuteFunction UseItem" : "").Run("seconds 1");
+            Assert.Equal(!used, BattleCanvasManager.instances.BattleMenuObject.activeInHierarchy);
+            if (used) Assert.Equal("Blaze used Potion. Blaze's HP recovered by 30.", Message);
         }
     }
 }
