@@ -44,9 +44,9 @@ public class BattleTrigger : MonoBehaviour
     {
         if (onHitArea == true && Time.time > nextActionTime && CheckInputPressed() == true)
         {
-            // nextActionTime goes up by period from its old value, not from Time.time, so after a
-            // long pause several steps can be counted on consecutive frames until it catches up.
-            nextActionTime += period;
+            // The next step counts one period after this one, however long the player was outside
+            // the grass.
+            nextActionTime = Time.time + period;
             //Here to add steps
             AddSteps();
         }

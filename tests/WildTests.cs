@@ -139,7 +139,7 @@ namespace Tests
             Assert.True(Mock.NoOneHasAdvantage && Mock.enemyPlayerTeam.isBoss);
             Assert.Contains("Triggers Battle Scene Script! (Normal Battle)", play.Log);
 
-            play = Start(6).Run("hold A 238", "hold S 75", "enter Tall Grass " + Capsule, "hold S 25");
+            play = Start(6).Run("hold A 238", "hold S 75", "enter Tall Grass " + Capsule, "hold S 120");
             Assert.True(Get<BattleTrigger>("BattleTrigger").gameStarted);
             Assert.Contains(Mock.enemyPlayerTeam.teamList, m => m.monsterId == "Rockbat" || m.monsterId == "Leafox");
             play.Run("seconds 13");
@@ -156,7 +156,10 @@ namespace Tests
         {
             foreach (var key in new[] { "W", "A" })
             {
+                // Long outside the grass, 25 frames of walking in it still count about five steps.
                 var play = Start(8).Run("hold A 238", "hold S 75", "enter Tall Grass " + Capsule, "hold " + key + " 25");
+                Assert.False(Get<BattleTrigger>("BattleTrigger").gameStarted);
+                play.Run("hold " + key + " 95");
                 Assert.True(Get<BattleTrigger>("BattleTrigger").gameStarted);
                 play.Run("seconds 2");
                 Assert.True(Get<BattleTrigger>("BattleTrigger").gameStarted);
@@ -194,7 +197,7 @@ namespace Tests
             var team = Team("PlayerTeam").teamList;
             var stats = team.Select(m => (m.monsterId, m.level, m.maxHp, m.attack, m.defense)).ToList();
             Assert.Equal(new[] { "Leafox", "Leafox" }, stats.Select(m => m.monsterId));
-            play.Run("hold A 75", "enter Tall Grass " + Capsule, "hold W 25");
+            play.Run("hold A 72", "enter Tall Grass " + Capsule, "hold W 120");
             Assert.True(Until(play, () => BattleCanvasManager.instances != null && BattleCanvasManager.instances.BattleMenuObject.activeInHierarchy, 3000));
             Assert.All(Mock.enemyPlayerTeam.teamList, m => Assert.True(m.hp == m.maxHp && m.maxHp > 10));
             play.Run("click Canvas/BattleMenu/Abilities", "seconds 0.3");
