@@ -33,6 +33,9 @@ public class GrassInteractorFind : MonoBehaviour
                     if (interactors[i] == null)
                     {
                         assignInteractors();
+                        // The rescanned array is shorter, so the loop starts again on it.
+                        i = -1;
+                        continue;
                     }
                 positions[i] = interactors[i].transform.position;
                 }

@@ -175,6 +175,13 @@ namespace Tests
             Assert.Equal(player.position + new Vector3(0, 1.6f, 0), Play.Find("Player Character/Elder Look Target").transform.position);
             Assert.Equal(1f, Shader.GetGlobalFloat("_InteractorsLength"));
             Assert.Equal((Vector4)player.position, Shader.GetGlobalVectorArray("_PositionMoving2")[0]);
+            // A second interactor, last in the array, is destroyed: the rescan leaves the player's.
+            var second = new GameObject("Second Interactor").AddComponent<GrassShaderInteractor>().gameObject;
+            play.Run("frames 1");
+            Assert.Equal(2f, Shader.GetGlobalFloat("_InteractorsLength"));
+            Object.Destroy(second);
+            play.Run("frames 2");
+            Assert.Equal(1f, Shader.GetGlobalFloat("_InteractorsLength"));
 
             play.Run("lua PlayAnimationInDialogue(\"Wave\")", "hold W 60");
             Assert.True(Play.Find("NPCs/Elder").GetComponent<Animator>().IsTriggerSet("Wave"));
