@@ -40,6 +40,8 @@ public class NBMonSpawnerManager : MonoBehaviour
             }
         }
 
+        // Entries for creatures already destroyed are pruned first; their layer cannot be read.
+        CheckNullNBMon();
         for (int i = ExistingWildNBMon.Count - 1; i >= 0; i--)
         {
             if (ExistingWildNBMon[i].layer == 26)

@@ -95,6 +95,10 @@ namespace Tests
             play.Run("seconds 255");
             Assert.False(first[2]);
             Assert.All(Play.Find("Wild NBMons").transform.Cast<Transform>(), c => Assert.Equal("Leafox", c.name));
+
+            // Entering the village again with gone creatures still listed clears and refills every spawn point.
+            play.Run("leave Wild NBMons/Leafox/Despawn Range " + Capsule, "frames 1", "call NBMon Spawner Manager NBMonSpawnerManager.TriggerNBMonSpawnAfterEnteringVillage", "frames 1");
+            Assert.Equal(3, Play.Find("Wild NBMons").transform.childCount);
         }
 
         // N3

@@ -103,7 +103,9 @@ namespace UnityEngine
         public Transform transform => transformRef;
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
+        int layerValue;
+        // As in Unity, a destroyed object's layer cannot be read.
+        public int layer { get => destroyed ? throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.") : layerValue; set => layerValue = value; }
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => inScene && !destroyed && ActiveUpwards();
         public Scene scene => new Scene(transform.root.gameObject.dontDestroyOnLoad ? "DontDestroyOnLoad" : transform.root.gameObject.sceneName);
@@ -307,5 +309,11 @@ namespace UnityEngine
             EngineHost.CallMessage(so, "OnEnable");
             return so;
         }
+    }
+
+    /// <summary>Unity's error for a destroyed object that is still used.</summary>
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 }
