@@ -60,9 +60,12 @@ public class SoundOption : MonoBehaviour
     {
         if (MMSoundManagerObject == null)
         {
-            // Throws if no object named MMSoundManager exists in the scene.
+            // Finds nothing while no object named MMSoundManager exists in the scene.
             MMSoundManagerObject = GameObject.Find("MMSoundManager");
-            ThisSoundManager = MMSoundManagerObject.GetComponent<MMSoundManager>();
+            if (MMSoundManagerObject != null)
+            {
+                ThisSoundManager = MMSoundManagerObject.GetComponent<MMSoundManager>();
+            }
         }
     }
 

@@ -104,6 +104,11 @@ namespace Tests
             Assert.Equal("1280 False", Screen.width + " " + Screen.fullScreen);
             play.Run("call " + Option + "Resolution Dropdown.set_value 2", "click " + Option + "Fullscreen", "key Escape", "frames 1");
             Assert.Equal(1f, Time.timeScale);
+
+            // With no object named MMSoundManager the options still show the volumes and close by key.
+            new Play("MiniIsland", () => Play.Find("GameManager/MMSoundManager").name = "Sound").Run("frames 2", "key O", "frames 1", "key Escape", "frames 1");
+            Assert.Equal("80% 70%", Text(Option + "BGM/Value") + " " + Text(Option + "SFX/Value"));
+            Assert.Equal(1f, Time.timeScale);
         }
 
         [Fact]
