@@ -20,12 +20,14 @@ public class DebugChangeScene : MonoBehaviour
         yield return new WaitForSeconds(waitTime);
 
         SceneManager.LoadScene("TurnBased");
-        // Subscribed after the load call and never removed, so each call adds another handler.
+        // Subscribed after the load call, which completes on a later frame; the handler removes
+        // itself, so the fade runs once for this load only.
         SceneManager.sceneLoaded += OnSceneLoaded;
     }
 
     public void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
         Debug.Log("OnSceneLoaded: " + scene.name);
         Debug.Log("On Scene Loaded");
 

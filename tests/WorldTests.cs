@@ -27,6 +27,8 @@ namespace Tests
             play.Run("call DevTools DebugChangeScene.LoadBattle", "seconds 0.2");
             Assert.Equal("TurnBased", SceneManager.GetActiveScene().name);
             Assert.Contains("OnSceneLoaded: TurnBased", play.Log);
+            play.Run("scene MiniIsland", "frames 1");
+            Assert.DoesNotContain("OnSceneLoaded: MiniIsland", play.Log);
         }
 
         // N7's FollowPlayer walks the companion to its player's follow point; B8's
