@@ -54,8 +54,10 @@ namespace BehaviorDesigner.Runtime.Tasks
             SetDestination(Target());
             // This is path length, not straight-line distance, so a nearby player behind a long
             // detour can still trigger despawn. With a threshold of 50, a remaining 52 despawns.
+            // While a path is still being computed the distance is unknown or stale, so nothing is
+            // decided on it.
             PlayerCurrentDistance = navMeshAgent.remainingDistance;
-            if (navMeshAgent.remainingDistance >= PlayerDistanceToMakeThisNBMonDespawn)
+            if (!navMeshAgent.pathPending && navMeshAgent.remainingDistance >= PlayerDistanceToMakeThisNBMonDespawn)
             {
                 // Requires a WildNBMonScript on the same object.
                 DestroyThisObject();
