@@ -56,11 +56,15 @@ public class LoadScene : MonoBehaviour
     {
         initialScene = SceneManager.GetActiveScene().ToString();
         initialSceneBuildIndex = SceneManager.GetActiveScene().buildIndex;
-        SceneManager.LoadScene("MiniIsland");
+        // The loading screen comes in beside this scene; once it is loaded, TriggerLoadingScreen
+        // unloads this scene and has the loading screen load sceneName.
+        SceneManager.sceneLoaded += TriggerLoadingScreen;
+        SceneManager.LoadScene(loadingScreenName, LoadSceneMode.Additive);
     }
 
     void TriggerLoadingScreen(Scene scene, LoadSceneMode mode)
     {
+        SceneManager.sceneLoaded -= TriggerLoadingScreen;
         Debug.Log(scene);
         SceneManager.SetActiveScene(SceneManager.GetSceneByName(loadingScreenName));
         SceneManager.UnloadSceneAsync(initialSceneBuildIndex);
