@@ -54,9 +54,9 @@ public class EightDirectionMovement : MonoBehaviour {
 			transform.rotation = Quaternion.Euler(0, input.x*1.5f, 0) * transform.rotation;
 		}else{
 			targetRotation = Quaternion.Euler (0, angle, 0);
-		}
 			// With turnSpeed 10 at 60 fps, each frame covers about 0.17 of the remaining turn.
 			transform.rotation = Quaternion.Slerp (transform.rotation, targetRotation, turnSpeed * Time.deltaTime);
+		}
 	}
 
 	void Move()

@@ -43,6 +43,21 @@ namespace Tests
             Assert.False(Play.Find("Kept World/HUD").activeSelf);
         }
 
+        // EightDirectionMovement under a rotating camera: D turns the body 1.5 degrees a frame.
+        [Fact]
+        public void EightDirectionMovementTurnsByInputUnderARotatingCamera()
+        {
+            Transform body = null;
+            new Play("WorldTest", () =>
+            {
+                var cam = new GameObject("Follow Camera");
+                cam.AddComponent<FollowTarget>().camRotation = true;
+                body = new GameObject("Body").transform;
+                body.gameObject.AddComponent<EightDirectionMovement>().cam = cam.transform;
+            }).Run("hold D 10");
+            Assert.Equal(15f, body.eulerAngles.y, 2);
+        }
+
         [Fact]
         public void PlayerSpawnsHookedAndIsBackWhereTheBattleStarted()
         {
