@@ -27,6 +27,8 @@ namespace Tests
             play.Run("call DevTools DebugChangeScene.LoadBattle", "seconds 0.2");
             Assert.Equal("TurnBased", SceneManager.GetActiveScene().name);
             Assert.Contains("OnSceneLoaded: TurnBased", play.Log);
+            play.Run("scene MiniIsland", "frames 1");
+            Assert.DoesNotContain("OnSceneLoaded: MiniIsland", play.Log);
         }
 
         // N7's FollowPlayer walks the companion to its player's follow point; B8's
@@ -39,6 +41,21 @@ namespace Tests
             Assert.True(Play.Find("Kept World/HUD").activeSelf);
             play.Run("scene TurnBased - Copy", "frames 1");
             Assert.False(Play.Find("Kept World/HUD").activeSelf);
+        }
+
+        // EightDirectionMovement under a rotating camera: D turns the body 1.5 degrees a frame.
+        [Fact]
+        public void EightDirectionMovementTurnsByInputUnderARotatingCamera()
+        {
+            Transform body = null;
+            new Play("WorldTest", () =>
+            {
+                var cam = new GameObject("Follow Camera");
+                cam.AddComponent<FollowTarget>().camRotation = true;
+                body = new GameObject("Body").transform;
+                body.gameObject.AddComponent<EightDirectionMovement>().cam = cam.transform;
+            }).Run("hold D 10");
+            Assert.Equal(15f, body.eulerAngles.y, 2);
         }
 
         [Fact]
@@ -115,6 +132,11 @@ namespace Tests
             play.Run("call " + Option + "Resolution Dropdown.set_value 0", "click " + Option + "Fullscreen");
             Assert.Equal("1280 False", Screen.width + " " + Screen.fullScreen);
             play.Run("call " + Option + "Resolution Dropdown.set_value 2", "click " + Option + "Fullscreen", "key Escape", "frames 1");
+            Assert.Equal(1f, Time.timeScale);
+
+            // With no object named MMSoundManager the options still show the volumes and close by key.
+            new Play("MiniIsland", () => Play.Find("GameManager/MMSoundManager").name = "Sound").Run("frames 2", "key O", "frames 1", "key Escape", "frames 1");
+            Assert.Equal("80% 70%", Text(Option + "BGM/Value") + " " + Text(Option + "SFX/Value"));
             Assert.Equal(1f, Time.timeScale);
         }
 
