@@ -84,16 +84,10 @@ public class ItemPickupCollider : MonoBehaviour
                 {
                     Destroy(quests);
                 }
-                // As below, OnDestroy grants the reward and the items once, with the quantity the
-                // objects count. For example, 3 objects give one "_3" reward.
-                Destroy(gameObject, 0f);
             }
-            else
-            {
-                // Destroying this object triggers OnDestroy, which grants the reward and the
-                // items.
-                Destroy(gameObject, 0f);
-            }
+            // Destroying this object triggers OnDestroy, which grants the reward and the items
+            // once, with the quantity the objects count (3 objects give one "_3" reward).
+            Destroy(gameObject, 0f);
         }
     }
 
