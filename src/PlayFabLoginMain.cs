@@ -135,7 +135,7 @@ public class PlayFabLoginMain : MonoBehaviour
             GeneratePlayStreamEvent = false, // Optional - Shows this event in PlayStream
         };
         // On error the form comes back, so the player can log in again.
-        PlayFabCloudScriptAPI.ExecuteFunction(request, OnCloudHelloWorld, error =>
+        PlayFabCloudScriptAPI.ExecuteFunction(request, OnSessionTokenSet, error =>
         {
             Debug.Log("Opps Something went wrong: " + error.GenerateErrorReport());
             LogMessage.text = "Set Session Token failed, redo the process...";
@@ -368,16 +368,16 @@ public class PlayFabLoginMain : MonoBehaviour
     /// Static so it can be passed as a callback, so it works through instance. A too-large result
     /// returns early, and the chain stops there.
     /// </summary>
-    private static void OnCloudHelloWorld(ExecuteFunctionResult NBMON)
+    private static void OnSessionTokenSet(ExecuteFunctionResult result)
     {
-        if (NBMON.FunctionResultTooLarge ?? false)
+        if (result.FunctionResultTooLarge ?? false)
         {
             Debug.Log("This can happen if you exceed the limit that can be returned from an Azure Function, See PlayFab Limits Page for details.");
             return;
         }
-        Debug.Log(string.Format("The {0} function took {1} to complete", NBMON.FunctionName, NBMON.ExecutionTimeMilliseconds));
-        PlayFabLoginMain.instance.LogMessage.text = NBMON.FunctionName + " function done";
-        Debug.Log("Result: " + NBMON.FunctionResult.ToString());
+        Debug.Log(string.Format("The {0} function took {1} to complete", result.FunctionName, result.ExecutionTimeMilliseconds));
+        PlayFabLoginMain.instance.LogMessage.text = result.FunctionName + " function done";
+        Debug.Log("Result: " + result.FunctionResult.ToString());
         PlayFabLoginMain.instance.HerokuAddGenesisNBMons();
     }
 
