@@ -252,7 +252,7 @@ public class PlayFabLoginMain : MonoBehaviour
             FunctionName = "ConvertNBMonFromMoralis",
             GeneratePlayStreamEvent = false, // Optional - Shows this event in PlayStream
         };
-        PlayFabCloudScriptAPI.ExecuteFunction(request, OnCloudHelloWorldAfterLogin, OnErrorShared);
+        PlayFabCloudScriptAPI.ExecuteFunction(request, OnNBMonConvertedFromMoralis, OnErrorShared);
     }
     public void CheckPlayerAccount()
     {
@@ -397,7 +397,7 @@ public class PlayFabLoginMain : MonoBehaviour
     /// <summary>
     /// Runs on any successful call, and the result itself is not read.
     /// </summary>
-    private static void OnCloudHelloWorldAfterLogin(ExecuteFunctionResult result)
+    private static void OnNBMonConvertedFromMoralis(ExecuteFunctionResult result)
     {
         PlayFabLoginMain.instance.LogMessage.text = "Convertion Data From Moralis Success!";
         PlayFabLoginMain.instance.CheckPlayerAccount();
