@@ -83,17 +83,17 @@ public class PlayFabLoginMain : MonoBehaviour
 
     public void LoginAfterHeroku(string response)
     {
-        HerokuResponse loadedCallback = new HerokuResponse();
+        HerokuResponse herokuResponse = new HerokuResponse();
         // No body (no connection) or one that is not JSON (an error page) leaves the empty answer.
         try
         {
-            loadedCallback = JsonUtility.FromJson<HerokuResponse>(response) ?? loadedCallback;
+            herokuResponse = JsonUtility.FromJson<HerokuResponse>(response) ?? herokuResponse;
         }
         catch (Exception) { }
         
         // A status of exactly "error" is a refused login. Any other answer goes on to the PlayFab
         // login only with the account's hash; without one the form comes back, the status code shown.
-        if (loadedCallback.status == "error")
+        if (herokuResponse.status == "error")
         {
             LogMessage.text = "Invalid Email or Password!";
             FadeOutLoginUI();
@@ -101,7 +101,7 @@ public class PlayFabLoginMain : MonoBehaviour
             StartCoroutine(HideAfterTime(2f));
             return;
         }
-        if (string.IsNullOrEmpty(loadedCallback.userUniqueHash))
+        if (string.IsNullOrEmpty(herokuResponse.userUniqueHash))
         {
             FadeOutLoginUI();
             return;
@@ -113,11 +113,11 @@ public class PlayFabLoginMain : MonoBehaviour
         }
 
         // sessionToken is kept here and sent to the cloud from OnLoginSuccess.
-        sessionToken = loadedCallback.sessionToken;
-        userUniqueHash = loadedCallback.userUniqueHash;
+        sessionToken = herokuResponse.sessionToken;
+        userUniqueHash = herokuResponse.userUniqueHash;
         // The web login's hash is the PlayFab custom ID, so one web account always maps to one
         // PlayFab player. CreateAccount creates that player on first login.
-        var PlayFabLoginRequest = new LoginWithCustomIDRequest { CustomId = loadedCallback.userUniqueHash, CreateAccount = true };
+        var PlayFabLoginRequest = new LoginWithCustomIDRequest { CustomId = herokuResponse.userUniqueHash, CreateAccount = true };
         PlayFabClientAPI.LoginWithCustomID(PlayFabLoginRequest, OnLoginSuccess, OnLoginFailure);
     }
 
