@@ -70,8 +70,8 @@ public class PlayFabLoginMain : MonoBehaviour
     {
         var login = loginInput.text;
         var password = passwordInput.text;
-        var json = new LoginForm { login = login, password = password };
-        var jsonString = JsonUtility.ToJson(json);
+        var form = new LoginForm { login = login, password = password };
+        var jsonString = JsonUtility.ToJson(form);
 
         var url = LoginServerURL;
         Debug.Log(url);
