@@ -11,7 +11,7 @@ using PlayFab.ClientModels;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
-using Text = System.Text.Encoding;
+using System.Text;
 
 /// <summary>
 /// Login flow: web login first, then a PlayFab custom-ID login with the returned hash. After that,
@@ -178,7 +178,7 @@ public class PlayFabLoginMain : MonoBehaviour
     IEnumerator LoginPOST(string url, string bodyJsonString)
     {
         var request = new UnityWebRequest(url, "POST");
-        byte[] bodyRaw = Text.UTF8.GetBytes(bodyJsonString);
+        byte[] bodyRaw = Encoding.UTF8.GetBytes(bodyJsonString);
         request.uploadHandler = new UploadHandlerRaw(bodyRaw);
         request.downloadHandler = new DownloadHandlerBuffer();
         request.SetRequestHeader("Content-Type", "application/json");
