@@ -43,7 +43,7 @@ public class PlayerInsertTargetToAzure : MonoBehaviour
             FunctionParameter = new Dictionary<string, object> { { "selectionData", toBeSentData } }, // The parameter provided to your function
             GeneratePlayStreamEvent = false, // Optional - Shows this event in PlayStream
         };
-        PlayFabCloudScriptAPI.ExecuteFunction(request, OnCloudHelloWorld, OnErrorShared);
+        PlayFabCloudScriptAPI.ExecuteFunction(request, OnInsertPlayerDataResult, OnErrorShared);
     }
 
     void OnErrorShared(PlayFabError error)
@@ -120,7 +120,7 @@ public class PlayerInsertTargetToAzure : MonoBehaviour
         ThisButton.interactable = true;
     }
 
-    private void OnCloudHelloWorld(ExecuteFunctionResult result)
+    private void OnInsertPlayerDataResult(ExecuteFunctionResult result)
     {
         if (result.FunctionResultTooLarge ?? false)
         {
