@@ -11,7 +11,7 @@ using System.Collections.Generic;
 public class PFLoginTest : MonoBehaviour
 {
     public NBMons myNBMons = new NBMons();
-    private MoralisLogin success = new MoralisLogin();
+    private MoralisLogin loginReply = new MoralisLogin();
 
     public string username;
     public string password;
@@ -94,19 +94,19 @@ public class PFLoginTest : MonoBehaviour
 
         Debug.Log(ResultSuccessOrNot);
         // No answer (the server cannot be reached) is no login.
-        success = JsonUtility.FromJson<MoralisLogin>(ResultSuccessOrNot) ?? new MoralisLogin();
+        loginReply = JsonUtility.FromJson<MoralisLogin>(ResultSuccessOrNot) ?? new MoralisLogin();
         //Convert Back to PlayFab
-        Debug.Log(success.result);
+        Debug.Log(loginReply.result);
 
         // Check that the title has been given a valid PlayFab Title Id
         if (string.IsNullOrEmpty(PlayFabSettings.staticSettings.TitleId))
         {
             PlayFabSettings.staticSettings.TitleId = "42";
         }
-        if (success.result == "true")
+        if (loginReply.result == "true")
         {
             // The account the server's hash names: it comes only with the right password.
-            var request_login = new LoginWithCustomIDRequest { CustomId = success.userUniqueHash, CreateAccount = true };
+            var request_login = new LoginWithCustomIDRequest { CustomId = loginReply.userUniqueHash, CreateAccount = true };
             PlayFabClientAPI.LoginWithCustomID(request_login, OnLoginSuccess, OnLoginFailure);
         }
         else

@@ -40,7 +40,7 @@ public class PlayFabLogin : MonoBehaviour
 
     #endregion
 
-    private MoralisLogin success = new MoralisLogin();
+    private MoralisLogin loginReply = new MoralisLogin();
     [System.Serializable]
     public class MoralisLogin
     {
@@ -210,19 +210,19 @@ public class PlayFabLogin : MonoBehaviour
             Debug.Log(result);
 
             // No answer (the server cannot be reached) is no login.
-            success = JsonUtility.FromJson<MoralisLogin>(result) ?? new MoralisLogin();
-            Debug.Log(success.result);
+            loginReply = JsonUtility.FromJson<MoralisLogin>(result) ?? new MoralisLogin();
+            Debug.Log(loginReply.result);
 
             if (string.IsNullOrEmpty(PlayFabSettings.staticSettings.TitleId))
             {
                 PlayFabSettings.staticSettings.TitleId = "42";
             }
 
-            if (success.result == "true")
+            if (loginReply.result == "true")
             {
                 // The PlayFab account is the one the server's hash names, which comes only with the
                 // right password; the username alone would open anyone's account.
-                var request = new LoginWithCustomIDRequest { CustomId = success.userUniqueHash, CreateAccount = true };
+                var request = new LoginWithCustomIDRequest { CustomId = loginReply.userUniqueHash, CreateAccount = true };
                 PlayFabClientAPI.LoginWithCustomID(request, OnLoginSuccess, OnLoginFailure);
             }
             else
