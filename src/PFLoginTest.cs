@@ -85,12 +85,12 @@ public class PFLoginTest : MonoBehaviour
         string url = MoralisServerURI + "/functions/moralisUserLogin";
         string body = JsonUtility.ToJson(new PlayFabLogin.MoralisLoginForm { _ApplicationId = this.MoralisApplicationId, username = username, password = password });
         Debug.Log(MoralisServerURI + "/functions/moralisUserLogin?username=" + username);
-        var httpRequestForAllPath = new UnityWebRequest(url, "POST");
-        httpRequestForAllPath.uploadHandler = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(body));
-        httpRequestForAllPath.downloadHandler = new DownloadHandlerBuffer();
-        httpRequestForAllPath.SetRequestHeader("Content-Type", "application/json");
-        yield return httpRequestForAllPath.SendWebRequest();
-        string ResultSuccessOrNot = httpRequestForAllPath.downloadHandler.text;
+        var httpWebRequest = new UnityWebRequest(url, "POST");
+        httpWebRequest.uploadHandler = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(body));
+        httpWebRequest.downloadHandler = new DownloadHandlerBuffer();
+        httpWebRequest.SetRequestHeader("Content-Type", "application/json");
+        yield return httpWebRequest.SendWebRequest();
+        string ResultSuccessOrNot = httpWebRequest.downloadHandler.text;
 
         Debug.Log(ResultSuccessOrNot);
         // No answer (the server cannot be reached) is no login.
