@@ -11,7 +11,7 @@ using PlayFab.ClientModels;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
-using Text = System.Text.Encoding;
+using System.Text;
 
 /// <summary>
 /// Login flow: web login first, then a PlayFab custom-ID login with the returned hash. After that,
@@ -70,8 +70,8 @@ public class PlayFabLoginMain : MonoBehaviour
     {
         var login = loginInput.text;
         var password = passwordInput.text;
-        var json = new LoginForm { login = login, password = password };
-        var jsonString = JsonUtility.ToJson(json);
+        var form = new LoginForm { login = login, password = password };
+        var jsonString = JsonUtility.ToJson(form);
 
         var url = LoginServerURL;
         Debug.Log(url);
@@ -83,17 +83,17 @@ public class PlayFabLoginMain : MonoBehaviour
 
     public void LoginAfterHeroku(string response)
     {
-        HerokuResponse loadedCallback = new HerokuResponse();
+        HerokuResponse herokuResponse = new HerokuResponse();
         // No body (no connection) or one that is not JSON (an error page) leaves the empty answer.
         try
         {
-            loadedCallback = JsonUtility.FromJson<HerokuResponse>(response) ?? loadedCallback;
+            herokuResponse = JsonUtility.FromJson<HerokuResponse>(response) ?? herokuResponse;
         }
         catch (Exception) { }
         
         // A status of exactly "error" is a refused login. Any other answer goes on to the PlayFab
         // login only with the account's hash; without one the form comes back, the status code shown.
-        if (loadedCallback.status == "error")
+        if (herokuResponse.status == "error")
         {
             LogMessage.text = "Invalid Email or Password!";
             FadeOutLoginUI();
@@ -101,7 +101,7 @@ public class PlayFabLoginMain : MonoBehaviour
             StartCoroutine(HideAfterTime(2f));
             return;
         }
-        if (string.IsNullOrEmpty(loadedCallback.userUniqueHash))
+        if (string.IsNullOrEmpty(herokuResponse.userUniqueHash))
         {
             FadeOutLoginUI();
             return;
@@ -113,11 +113,11 @@ public class PlayFabLoginMain : MonoBehaviour
         }
 
         // sessionToken is kept here and sent to the cloud from OnLoginSuccess.
-        sessionToken = loadedCallback.sessionToken;
-        userUniqueHash = loadedCallback.userUniqueHash;
+        sessionToken = herokuResponse.sessionToken;
+        userUniqueHash = herokuResponse.userUniqueHash;
         // The web login's hash is the PlayFab custom ID, so one web account always maps to one
         // PlayFab player. CreateAccount creates that player on first login.
-        var PlayFabLoginRequest = new LoginWithCustomIDRequest { CustomId = loadedCallback.userUniqueHash, CreateAccount = true };
+        var PlayFabLoginRequest = new LoginWithCustomIDRequest { CustomId = herokuResponse.userUniqueHash, CreateAccount = true };
         PlayFabClientAPI.LoginWithCustomID(PlayFabLoginRequest, OnLoginSuccess, OnLoginFailure);
     }
 
@@ -135,7 +135,7 @@ public class PlayFabLoginMain : MonoBehaviour
             GeneratePlayStreamEvent = false, // Optional - Shows this event in PlayStream
         };
         // On error the form comes back, so the player can log in again.
-        PlayFabCloudScriptAPI.ExecuteFunction(request, OnCloudHelloWorld, error =>
+        PlayFabCloudScriptAPI.ExecuteFunction(request, OnSessionTokenSet, error =>
         {
             Debug.Log("Opps Something went wrong: " + error.GenerateErrorReport());
             LogMessage.text = "Set Session Token failed, redo the process...";
@@ -178,7 +178,7 @@ public class PlayFabLoginMain : MonoBehaviour
     IEnumerator LoginPOST(string url, string bodyJsonString)
     {
         var request = new UnityWebRequest(url, "POST");
-        byte[] bodyRaw = Text.UTF8.GetBytes(bodyJsonString);
+        byte[] bodyRaw = Encoding.UTF8.GetBytes(bodyJsonString);
         request.uploadHandler = new UploadHandlerRaw(bodyRaw);
         request.downloadHandler = new DownloadHandlerBuffer();
         request.SetRequestHeader("Content-Type", "application/json");
@@ -252,7 +252,7 @@ public class PlayFabLoginMain : MonoBehaviour
             FunctionName = "ConvertNBMonFromMoralis",
             GeneratePlayStreamEvent = false, // Optional - Shows this event in PlayStream
         };
-        PlayFabCloudScriptAPI.ExecuteFunction(request, OnCloudHelloWorldAfterLogin, OnErrorShared);
+        PlayFabCloudScriptAPI.ExecuteFunction(request, OnNBMonConvertedFromMoralis, OnErrorShared);
     }
     public void CheckPlayerAccount()
     {
@@ -368,16 +368,16 @@ public class PlayFabLoginMain : MonoBehaviour
     /// Static so it can be passed as a callback, so it works through instance. A too-large result
     /// returns early, and the chain stops there.
     /// </summary>
-    private static void OnCloudHelloWorld(ExecuteFunctionResult NBMON)
+    private static void OnSessionTokenSet(ExecuteFunctionResult result)
     {
-        if (NBMON.FunctionResultTooLarge ?? false)
+        if (result.FunctionResultTooLarge ?? false)
         {
             Debug.Log("This can happen if you exceed the limit that can be returned from an Azure Function, See PlayFab Limits Page for details.");
             return;
         }
-        Debug.Log(string.Format("The {0} function took {1} to complete", NBMON.FunctionName, NBMON.ExecutionTimeMilliseconds));
-        PlayFabLoginMain.instance.LogMessage.text = NBMON.FunctionName + " function done";
-        Debug.Log("Result: " + NBMON.FunctionResult.ToString());
+        Debug.Log(string.Format("The {0} function took {1} to complete", result.FunctionName, result.ExecutionTimeMilliseconds));
+        PlayFabLoginMain.instance.LogMessage.text = result.FunctionName + " function done";
+        Debug.Log("Result: " + result.FunctionResult.ToString());
         PlayFabLoginMain.instance.HerokuAddGenesisNBMons();
     }
 
@@ -397,7 +397,7 @@ public class PlayFabLoginMain : MonoBehaviour
     /// <summary>
     /// Runs on any successful call, and the result itself is not read.
     /// </summary>
-    private static void OnCloudHelloWorldAfterLogin(ExecuteFunctionResult result)
+    private static void OnNBMonConvertedFromMoralis(ExecuteFunctionResult result)
     {
         PlayFabLoginMain.instance.LogMessage.text = "Convertion Data From Moralis Success!";
         PlayFabLoginMain.instance.CheckPlayerAccount();
