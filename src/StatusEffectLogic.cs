@@ -27,7 +27,7 @@ public class StatusEffectLogic : MonoBehaviour
 
         for (int i = 0; i < originMonsterMemory.monsterBridge.ThisMonsterData().statusEffectList.Count; i++)
         {
-            string stateusEffectName = originMonsterMemory.monsterBridge.ThisMonsterData().statusEffectList[i].statusEffect.ToString();
+            string statusEffectName = originMonsterMemory.monsterBridge.ThisMonsterData().statusEffectList[i].statusEffect.ToString();
             StatusEffectIconDatabase.StatusConditionData Data = StatusEffectDatabase.FindStatusEffectIcon(originMonsterMemory.monsterBridge.ThisMonsterData().statusEffectList[i].statusEffect);
             int Stacks = originMonsterMemory.monsterBridge.ThisMonsterData().statusEffectList[i].stacks;
             string Name = originMonsterMemory.monsterBridge.ThisMonsterData().nickName;
@@ -56,7 +56,7 @@ public class StatusEffectLogic : MonoBehaviour
                 originMonsterMemory.monsterBridge.ThisMonsterData().battleSpeed += Mathf.FloorToInt(originMonsterMemory.monsterBridge.ThisMonsterData().speed * SpeedChange);
             }
 
-            if(stateusEffectName == "Paralyzed")
+            if(statusEffectName == "Paralyzed")
             {
                 // Paralyzed removes half of base speed, rounded down, on top of any other speed
                 // change.
@@ -96,7 +96,7 @@ public class StatusEffectLogic : MonoBehaviour
 
         for (int i = 0; i < originMonsterMemory.monsterBridge.ThisMonsterData().statusEffectList.Count; i++)
         {
-            string stateusEffectName = originMonsterMemory.monsterBridge.ThisMonsterData().statusEffectList[i].statusEffect.ToString();
+            string statusEffectName = originMonsterMemory.monsterBridge.ThisMonsterData().statusEffectList[i].statusEffect.ToString();
             StatusEffectIconDatabase.StatusConditionData Data = StatusEffectDatabase.FindStatusEffectIcon(originMonsterMemory.monsterBridge.ThisMonsterData().statusEffectList[i].statusEffect);
             string Name = originMonsterMemory.monsterBridge.ThisMonsterData().nickName;
 
@@ -187,7 +187,7 @@ public class StatusEffectLogic : MonoBehaviour
         float newDefense = 1;
         for (int i = 0; i < thisNBMon.ThisMonsterData().statusEffectList.Count; i++)
         {
-            string stateusEffectName = thisNBMon.ThisMonsterData().statusEffectList[i].statusEffect.ToString();
+            string statusEffectName = thisNBMon.ThisMonsterData().statusEffectList[i].statusEffect.ToString();
             StatusEffectIconDatabase.StatusConditionData Data = StatusEffectDatabase.FindStatusEffectIcon(thisNBMon.ThisMonsterData().statusEffectList[i].statusEffect);
             int Stacks = thisNBMon.ThisMonsterData().statusEffectList[i].stacks;
 
@@ -197,7 +197,7 @@ public class StatusEffectLogic : MonoBehaviour
                 newDefense *= 1 + changedValue;
             }
 
-            if (stateusEffectName == "Frozen")
+            if (statusEffectName == "Frozen")
             {
                 newDefense *= 1.5f;
             }
@@ -212,7 +212,7 @@ public class StatusEffectLogic : MonoBehaviour
         float newSPDefense = 1;
         for (int i = 0; i < thisNBMon.ThisMonsterData().statusEffectList.Count; i++)
         {
-            string stateusEffectName = thisNBMon.ThisMonsterData().statusEffectList[i].statusEffect.ToString();
+            string statusEffectName = thisNBMon.ThisMonsterData().statusEffectList[i].statusEffect.ToString();
             StatusEffectIconDatabase.StatusConditionData Data = StatusEffectDatabase.FindStatusEffectIcon(thisNBMon.ThisMonsterData().statusEffectList[i].statusEffect);
             int Stacks = thisNBMon.ThisMonsterData().statusEffectList[i].stacks;
 
@@ -222,7 +222,7 @@ public class StatusEffectLogic : MonoBehaviour
                 newSPDefense *= 1 + changedValue;
             }
 
-            if (stateusEffectName == "Frozen")
+            if (statusEffectName == "Frozen")
             {
                 newSPDefense *= 1.5f;
             }
