@@ -626,7 +626,7 @@ public class BattleManager : MonoBehaviour
                 item.counter--;
             }
 
-            StatusEffectLogic.instances.DestroyWereOffStatusEffect(monster);
+            StatusEffectLogic.instances.DestroyWornOffStatusEffect(monster);
         }
     }
     private void CheckNextMonsterMove()

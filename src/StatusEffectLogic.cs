@@ -121,7 +121,7 @@ public class StatusEffectLogic : MonoBehaviour
     /// <summary>
     /// Goes backwards so that RemoveAt does not skip the entry after a removed one.
     /// </summary>
-    public void DestroyWereOffStatusEffect(NBMonOnScreen originNBMon)
+    public void DestroyWornOffStatusEffect(NBMonOnScreen originNBMon)
     {
         originMonsterMemory = originNBMon;
         for (int i = originMonsterMemory.monsterBridge.ThisMonsterData().statusEffectList.Count - 1; i >= 0; i--)
