@@ -21,7 +21,7 @@ public class SpawnEnvironment : MonoBehaviour
     public void SpawnTerrain(string Name)
     {
         // When no entry matches the name, nothing changes and the debug floor stays active.
-        GameObject SpawnedEnvironment = FindEnvinronment(Name);
+        GameObject SpawnedEnvironment = FindEnvironment(Name);
 
         if (SpawnedEnvironment != null)
         {
@@ -33,7 +33,7 @@ public class SpawnEnvironment : MonoBehaviour
     /// <summary>
     /// Exact, case-sensitive match. The first matching entry wins.
     /// </summary>
-    public GameObject FindEnvinronment(string Name)
+    public GameObject FindEnvironment(string Name)
     {
         foreach(EnvironmentDatabase data in EnvironmentDatabases)
         {
