@@ -279,7 +279,7 @@ public class BattleTeamManager : MonoBehaviour
                     Debug.Log("This Code is working!");
                     // The AI is handed the monster in slot 1 of the team 2 field list, so the list
                     // needs at least two entries at that point.
-                    StartCoroutine(AINBMonSwitchingLogicCourotine(0.5f));
+                    StartCoroutine(AINBMonSwitchingLogicCoroutine(0.5f));
                 }
                 else
                 {
@@ -296,7 +296,7 @@ public class BattleTeamManager : MonoBehaviour
         }
     }
 
-    IEnumerator AINBMonSwitchingLogicCourotine(float time)
+    IEnumerator AINBMonSwitchingLogicCoroutine(float time)
     {
         yield return new WaitForSeconds(time);
         BattleAIManager.instances.AINBMonSwitchingLogic(BattleManager.instances.allMonsterTeam2[1]);
