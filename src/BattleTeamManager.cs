@@ -323,8 +323,8 @@ public class BattleTeamManager : MonoBehaviour
         nBMonBridge.teamManager = teamManager;
 
         //Linking Spawn Point
-        nBMonBridge.SpawnePoint = spawnerLocation.SpawnLocation[indexLocation];
-        nBMonBridge.SpawnePoint.SetActive(true);
+        nBMonBridge.SpawnPoint = spawnerLocation.SpawnLocation[indexLocation];
+        nBMonBridge.SpawnPoint.SetActive(true);
         nBMonBridge.SpawnMesh();
 
         // Clears any offset inherited from the prefab so the model sits exactly on its spawn

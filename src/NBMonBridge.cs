@@ -15,7 +15,7 @@ public class NBMonBridge : MonoBehaviour
 {
     public GameObject monsterMesh;
     public GameObject spawnMonsterTransform;
-    public GameObject SpawnePoint;
+    public GameObject SpawnPoint;
 
     [SerializeField]
     private NBMonDatabase monsterDatabase;

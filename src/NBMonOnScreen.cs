@@ -286,7 +286,7 @@ public class NBMonOnScreen : MonoBehaviour
         NBMonOnScreen thisMonOnScreen = this.gameObject.GetComponent<NBMonOnScreen>();
         monsterLabel.onScreenMonsterLabel.LabelParent.SetActive(false);
         monsterLabel.onScreenMonsterLabel.FaintedText.SetActive(true);
-        monsterBridge.SpawnePoint.SetActive(false);
+        monsterBridge.SpawnPoint.SetActive(false);
         BattleManager.instances.allMonsterOrder.Remove(thisMonOnScreen);
         BattleManager.instances.allMonsterOnScreens.Remove(thisMonOnScreen);
         if (team == "Team 1")
