@@ -383,7 +383,7 @@ public class BattleTeamManager : MonoBehaviour
         newSpawnedComponent.monsterBridge = monsterObject.GetComponent<NBMonBridge>();
 
         //Incriment On Destroy
-        newSpawnedComponent.monsterBridge.ThisMOnsterIncrementOnDestroy.variable =
+        newSpawnedComponent.monsterBridge.ThisMonsterIncrementOnDestroy.variable =
             newSpawnedComponent.monsterBridge.ThisMonsterData().monsterId + "_Defeated";
 
         // player owner;

@@ -28,7 +28,8 @@ public class NBMonBridge : MonoBehaviour
     public Animator monsterAnimator;
 
     //Pixelcrushers
-    public PixelCrushers.DialogueSystem.IncrementOnDestroy ThisMOnsterIncrementOnDestroy;
+    [UnityEngine.Serialization.FormerlySerializedAs("ThisMOnsterIncrementOnDestroy")]
+    public PixelCrushers.DialogueSystem.IncrementOnDestroy ThisMonsterIncrementOnDestroy;
 
 
     //other reference

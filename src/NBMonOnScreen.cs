@@ -81,7 +81,7 @@ public class NBMonOnScreen : MonoBehaviour
             }
             
             // The increment is attempted for every Team 2 faint, whether or not loot was added.
-            monsterBridge.ThisMOnsterIncrementOnDestroy.TryIncrement();
+            monsterBridge.ThisMonsterIncrementOnDestroy.TryIncrement();
         }
 
         DeathTeamLogic();

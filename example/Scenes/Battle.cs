@@ -228,10 +228,10 @@ namespace Example
             bridge.spawnMonsterTransform = new GameObject("Model");
             bridge.spawnMonsterTransform.transform.SetParent(template.transform, false);
             EngineHost.Prefab(bridge.spawnMonsterTransform);
-            bridge.ThisMOnsterIncrementOnDestroy = template.AddComponent<PixelCrushers.DialogueSystem.IncrementOnDestroy>();
-            bridge.ThisMOnsterIncrementOnDestroy.incrementOn = PixelCrushers.DialogueSystem.IncrementOnDestroy.IncrementOn.Disable;
+            bridge.ThisMonsterIncrementOnDestroy = template.AddComponent<PixelCrushers.DialogueSystem.IncrementOnDestroy>();
+            bridge.ThisMonsterIncrementOnDestroy.incrementOn = PixelCrushers.DialogueSystem.IncrementOnDestroy.IncrementOn.Disable;
             // Off: the faint counts itself (NBMonOnScreen.OnDeath), so removing the monster adds no second count.
-            bridge.ThisMOnsterIncrementOnDestroy.enabled = false;
+            bridge.ThisMonsterIncrementOnDestroy.enabled = false;
             return template;
         }
 
