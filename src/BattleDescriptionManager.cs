@@ -203,25 +203,25 @@ public class BattleDescriptionManager : MonoBehaviour
     /// </summary>
     public string UseSkillDescription(NBMonOnScreen monster, NBMonOnScreen.SkillThisTurn move)
     {
-        var orignalSlot1 = move.targetMonster[0].monsterBridge.ThisMonsterData().nickName;
-        var orignalSlot2 = string.Empty;
-        var orignalSlot3 = string.Empty;
+        var targetNickname1 = move.targetMonster[0].monsterBridge.ThisMonsterData().nickName;
+        var targetNickname2 = string.Empty;
+        var targetNickname3 = string.Empty;
 
         // A null in slot 1 or slot 2 drops the text to the single-target line, which names only
         // target 0.
         if (move.targetMonster.Count == 2 && move.targetMonster[1] != null)
         {
-            orignalSlot2 = move.targetMonster[1].monsterBridge.ThisMonsterData().nickName;
+            targetNickname2 = move.targetMonster[1].monsterBridge.ThisMonsterData().nickName;
 
-            return string.Format(UseSkillWholeTeam, monster.monsterBridge.ThisMonsterData().nickName, move.skillData.skillName, orignalSlot1, orignalSlot2);
+            return string.Format(UseSkillWholeTeam, monster.monsterBridge.ThisMonsterData().nickName, move.skillData.skillName, targetNickname1, targetNickname2);
         }
 
         else if (move.targetMonster.Count == 3 && move.targetMonster[1] != null && move.targetMonster[2] != null)
         {
-            orignalSlot2 = move.targetMonster[1].monsterBridge.ThisMonsterData().nickName;
-            orignalSlot3 = move.targetMonster[2].monsterBridge.ThisMonsterData().nickName;
+            targetNickname2 = move.targetMonster[1].monsterBridge.ThisMonsterData().nickName;
+            targetNickname3 = move.targetMonster[2].monsterBridge.ThisMonsterData().nickName;
 
-            return string.Format(UseSkill3Targets, monster.monsterBridge.ThisMonsterData().nickName, move.skillData.skillName, orignalSlot1, orignalSlot2, orignalSlot3);
+            return string.Format(UseSkill3Targets, monster.monsterBridge.ThisMonsterData().nickName, move.skillData.skillName, targetNickname1, targetNickname2, targetNickname3);
         }
 
         else if (move.targetMonster.Count == 4)
@@ -232,7 +232,7 @@ public class BattleDescriptionManager : MonoBehaviour
 
         else
         {
-            return string.Format(UseSkill, monster.monsterBridge.ThisMonsterData().nickName, move.skillData.skillName, orignalSlot1);
+            return string.Format(UseSkill, monster.monsterBridge.ThisMonsterData().nickName, move.skillData.skillName, targetNickname1);
         }
     }
 
@@ -358,28 +358,28 @@ public class BattleDescriptionManager : MonoBehaviour
     /// Positive values describe drains. A negative HPDrained is narrated as recoil and shows the
     /// negative number as written, for example -12.
     /// </summary>
-    public void HP_EN_DrainFunctionDescription(string OrignalMonsterNickname, int HPDrained, int ENDrained)
+    public void HP_EN_DrainFunctionDescription(string OriginalMonsterNickname, int HPDrained, int ENDrained)
     {
         if (HPDrained > 0 && ENDrained == 0)
         {
-            CanvasManager.movementDescription.text += " " + string.Format(HPDrainDescription, OrignalMonsterNickname, HPDrained);
+            CanvasManager.movementDescription.text += " " + string.Format(HPDrainDescription, OriginalMonsterNickname, HPDrained);
         }
 
         if (HPDrained == 0 && ENDrained > 0)
         {
-            CanvasManager.movementDescription.text += " " + string.Format(ENDrainDescription, OrignalMonsterNickname, ENDrained);
+            CanvasManager.movementDescription.text += " " + string.Format(ENDrainDescription, OriginalMonsterNickname, ENDrained);
         }
 
         if (HPDrained > 0 && ENDrained > 0)
         {
-            CanvasManager.movementDescription.text += " " + string.Format(HP_EN_DrainDescription, OrignalMonsterNickname, HPDrained, ENDrained);
+            CanvasManager.movementDescription.text += " " + string.Format(HP_EN_DrainDescription, OriginalMonsterNickname, HPDrained, ENDrained);
         }
 
         // Checked on its own, so a negative HPDrained with a positive ENDrained still runs the
         // EN-drain branch above before this recoil text.
         if (HPDrained < 0)
         {
-            CanvasManager.movementDescription.text += " " + string.Format(RecoilDamageDescription, OrignalMonsterNickname, HPDrained);
+            CanvasManager.movementDescription.text += " " + string.Format(RecoilDamageDescription, OriginalMonsterNickname, HPDrained);
         }
     }
 
