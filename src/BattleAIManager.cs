@@ -163,7 +163,7 @@ public class BattleAIManager : MonoBehaviour
         {
                 if (thisFaintedNBMon.monsterBridge.ThisMonsterData().uniqueId != switchingTarget[i].uniqueId && switchingTarget[i].fainted == false) //If this Uniq ID is not the same as on AI Switching
                 {
-                    bool wallcheck = false;
+                    bool alreadyOnField = false;
 
                     foreach (NBMonOnScreen BaseMonsterScreen in BattleManager.instances.allMonsterTeam2)
                     {
@@ -173,11 +173,11 @@ public class BattleAIManager : MonoBehaviour
                         // counts as present only if its data is the same object as the team entry.
                         if (BaseMonsterScreen.monsterBridge.ThisMonsterData() == switchingTarget[i])
                         {
-                            wallcheck = true;
+                            alreadyOnField = true;
                         }
                     }
 
-                    if (wallcheck == false)
+                    if (alreadyOnField == false)
                     {
                         Debug.Log("Test Debug! Iteration no: " + i);
                         newMonsterToSwitchIn = switchingTarget[i];
