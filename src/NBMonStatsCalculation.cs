@@ -162,15 +162,15 @@ public class NBMonStatsCalculation : MonoBehaviour
     }
 
     ///The formula to calculate player's stats
-    public void StatsCalculation(NBMonDataSave ThisMonsterInfo, int MDB)
+    public void StatsCalculation(NBMonDataSave ThisMonsterInfo, int monsterIndex)
     {
-        ThisMonsterInfo.maxHp = EachStatsCalculationMethod(MonsterDataBase.monsters[MDB].monsterBaseStat.maxHpBase, MonsterDataBase.MaxHP, MonsterDataBase.Norm_MaxHP, ThisMonsterInfo.level, ThisMonsterInfo.maxHpPotential, ThisMonsterInfo.maxHpEffort);
-        ThisMonsterInfo.maxEnergy = EachStatsCalculationMethod(MonsterDataBase.monsters[MDB].monsterBaseStat.maxEnergyBase, MonsterDataBase.MaxEnergy, MonsterDataBase.Norm_MaxEnergy, ThisMonsterInfo.level, ThisMonsterInfo.maxEnergyPotential, ThisMonsterInfo.maxEnergyEffort);
-        ThisMonsterInfo.speed = EachStatsCalculationMethod(MonsterDataBase.monsters[MDB].monsterBaseStat.speedBase, MonsterDataBase.Speed, MonsterDataBase.Norm_Speed, ThisMonsterInfo.level, ThisMonsterInfo.speedPotential, ThisMonsterInfo.speedEffort);
-        ThisMonsterInfo.attack = EachStatsCalculationMethod(MonsterDataBase.monsters[MDB].monsterBaseStat.attackBase, MonsterDataBase.Attack, MonsterDataBase.Norm_Attack, ThisMonsterInfo.level, ThisMonsterInfo.attackPotential, ThisMonsterInfo.attackEffort);
-        ThisMonsterInfo.specialAttack = EachStatsCalculationMethod(MonsterDataBase.monsters[MDB].monsterBaseStat.specialAttackBase, MonsterDataBase.SPAttack, MonsterDataBase.Norm_SPAttack, ThisMonsterInfo.level, ThisMonsterInfo.specialAttackPotential, ThisMonsterInfo.specialAttackEffort);
-        ThisMonsterInfo.defense = EachStatsCalculationMethod(MonsterDataBase.monsters[MDB].monsterBaseStat.defenseBase, MonsterDataBase.Defense, MonsterDataBase.Norm_Defense, ThisMonsterInfo.level, ThisMonsterInfo.defensePotential, ThisMonsterInfo.defenseEffort);
-        ThisMonsterInfo.specialDefense = EachStatsCalculationMethod(MonsterDataBase.monsters[MDB].monsterBaseStat.specialDefenseBase, MonsterDataBase.SPDefense, MonsterDataBase.Norm_SPDefense, ThisMonsterInfo.level, ThisMonsterInfo.specialDefensePotential, ThisMonsterInfo.specialDefenseEffort);
+        ThisMonsterInfo.maxHp = EachStatsCalculationMethod(MonsterDataBase.monsters[monsterIndex].monsterBaseStat.maxHpBase, MonsterDataBase.MaxHP, MonsterDataBase.Norm_MaxHP, ThisMonsterInfo.level, ThisMonsterInfo.maxHpPotential, ThisMonsterInfo.maxHpEffort);
+        ThisMonsterInfo.maxEnergy = EachStatsCalculationMethod(MonsterDataBase.monsters[monsterIndex].monsterBaseStat.maxEnergyBase, MonsterDataBase.MaxEnergy, MonsterDataBase.Norm_MaxEnergy, ThisMonsterInfo.level, ThisMonsterInfo.maxEnergyPotential, ThisMonsterInfo.maxEnergyEffort);
+        ThisMonsterInfo.speed = EachStatsCalculationMethod(MonsterDataBase.monsters[monsterIndex].monsterBaseStat.speedBase, MonsterDataBase.Speed, MonsterDataBase.Norm_Speed, ThisMonsterInfo.level, ThisMonsterInfo.speedPotential, ThisMonsterInfo.speedEffort);
+        ThisMonsterInfo.attack = EachStatsCalculationMethod(MonsterDataBase.monsters[monsterIndex].monsterBaseStat.attackBase, MonsterDataBase.Attack, MonsterDataBase.Norm_Attack, ThisMonsterInfo.level, ThisMonsterInfo.attackPotential, ThisMonsterInfo.attackEffort);
+        ThisMonsterInfo.specialAttack = EachStatsCalculationMethod(MonsterDataBase.monsters[monsterIndex].monsterBaseStat.specialAttackBase, MonsterDataBase.SPAttack, MonsterDataBase.Norm_SPAttack, ThisMonsterInfo.level, ThisMonsterInfo.specialAttackPotential, ThisMonsterInfo.specialAttackEffort);
+        ThisMonsterInfo.defense = EachStatsCalculationMethod(MonsterDataBase.monsters[monsterIndex].monsterBaseStat.defenseBase, MonsterDataBase.Defense, MonsterDataBase.Norm_Defense, ThisMonsterInfo.level, ThisMonsterInfo.defensePotential, ThisMonsterInfo.defenseEffort);
+        ThisMonsterInfo.specialDefense = EachStatsCalculationMethod(MonsterDataBase.monsters[monsterIndex].monsterBaseStat.specialDefenseBase, MonsterDataBase.SPDefense, MonsterDataBase.Norm_SPDefense, ThisMonsterInfo.level, ThisMonsterInfo.specialDefensePotential, ThisMonsterInfo.specialDefenseEffort);
 
         ThisMonsterInfo.nextLevelExpRequired = IncreaseExpRequirementFormula(ThisMonsterInfo.level);
     }
