@@ -186,11 +186,10 @@ public class NBMonStatsCalculation : MonoBehaviour
     }
     public int IncreaseExpRequirementFormula(int level)
     {
-        int _level = level;
         float mBaseConstant = EXPTableGeneratorPrefab.BaseConstant;
         float mConstantDivider = EXPTableGeneratorPrefab.ConstantDivider;
 
-        return Mathf.CeilToInt(mBaseConstant * Mathf.Pow(_level, 3.0f) / mConstantDivider);
+        return Mathf.CeilToInt(mBaseConstant * Mathf.Pow(level, 3.0f) / mConstantDivider);
     }
     #endregion
 }
