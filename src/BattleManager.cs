@@ -437,9 +437,9 @@ public class BattleManager : MonoBehaviour
 
             if(result.FunctionResult != null)
             {
-                var Sucess = JsonConvert.DeserializeObject<EXPDataAndItemDropData>((result.FunctionResult).ToString());
-                OnlineItemDrop(Sucess);
-                StartCoroutine(ContinueWithClientLogic(CloudScriptTimeTaken, Sucess));
+                var rewardData = JsonConvert.DeserializeObject<EXPDataAndItemDropData>((result.FunctionResult).ToString());
+                OnlineItemDrop(rewardData);
+                StartCoroutine(ContinueWithClientLogic(CloudScriptTimeTaken, rewardData));
             }
             else
             {
