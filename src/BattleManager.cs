@@ -389,12 +389,12 @@ public class BattleManager : MonoBehaviour
             yield return new WaitForSeconds(time);
             //Get PLayer Current Team Data then plug it into Team Manager and Canvas See the EXP Bar Change
             PlayFabClientAPI.GetUserData(new GetUserDataRequest(),
-            (A) =>{
+            (userData) =>{
                 
-                if (A.Data.ContainsKey("CurrentPlayerTeam"))
+                if (userData.Data.ContainsKey("CurrentPlayerTeam"))
                 {
                     PlayerTeam.GetComponent<TeamManager>().teamList
-                    = JsonConvert.DeserializeObject<List<NBMonDataSave>>(A.Data["CurrentPlayerTeam"].Value);
+                    = JsonConvert.DeserializeObject<List<NBMonDataSave>>(userData.Data["CurrentPlayerTeam"].Value);
 
                     
                 }
@@ -797,19 +797,19 @@ public class BattleManager : MonoBehaviour
                 Debug.Log(string.Format("Result: {0}, Time Taken: {1} ms", result.FunctionResult, result.ExecutionTimeMilliseconds));
 
                 PlayFabClientAPI.GetUserData(new GetUserDataRequest(),
-                (A) =>
+                (userData) =>
                 {
-                    if (A.Data.ContainsKey("CurrentPlayerTeam"))
+                    if (userData.Data.ContainsKey("CurrentPlayerTeam"))
                     {
                         PlayerTeam.GetComponent<TeamManager>().teamList
-                        = JsonConvert.DeserializeObject<List<NBMonDataSave>>(A.Data["CurrentPlayerTeam"].Value);
+                        = JsonConvert.DeserializeObject<List<NBMonDataSave>>(userData.Data["CurrentPlayerTeam"].Value);
 
                     }
 
-                    if (A.Data.ContainsKey("EnemyTeam"))
+                    if (userData.Data.ContainsKey("EnemyTeam"))
                     {
                         EnemyTeam.GetComponent<TeamManager>().teamList
-                        = JsonConvert.DeserializeObject<List<NBMonDataSave>>(A.Data["EnemyTeam"].Value);
+                        = JsonConvert.DeserializeObject<List<NBMonDataSave>>(userData.Data["EnemyTeam"].Value);
                     }
 
                     allMonsterOrder[0].ENDrainOrRecoveryFloatingText.PlayFeedbacks(allMonsterOrder[0].HPDrainOrRecoveryFloatingText.transform.position, EnergyRecoveryFromWait, false);
