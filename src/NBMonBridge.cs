@@ -169,7 +169,7 @@ public class NBMonBridge : MonoBehaviour
         {
             // Roll is 0 to 99 and passes when it is at or below triggerChance, so a chance of 0
             // still passes about 1 time in 100, and 99 or more always passes.
-            int randomNumb1 = Random.Range(0, 100);
+            int triggerRoll = Random.Range(0, 100);
 
             bool checkStatusCountStorageIfExist = ThisMonsterData().returnStatusCountGroup(statusEffectInfo.statusEffect) != null;
 
@@ -182,7 +182,7 @@ public class NBMonBridge : MonoBehaviour
             {
 
 
-                if (randomNumb1 <= statusEffectInfo.triggerChance)
+                if (triggerRoll <= statusEffectInfo.triggerChance)
                 {
                     // A count of 0 or less skips adding or changing the effect, but passives and
                     // label refresh still run once the roll passes.
