@@ -449,7 +449,7 @@ public class NBMonBridge : MonoBehaviour
 
         // Total crit chance is the monster's crit, status crit, skill crit rate and floored crit
         // buff added together, compared against a 1 to 99 roll.
-        int criticalRoll = CriticalHitStatsCalculation(originalMonster, skill);
+        int criticalChance = CriticalHitStatsCalculation(originalMonster, skill);
 
         int randomNumbCritical = Random.Range(1, 100);
         float criticalDamageMultiplier = 1f;
@@ -459,7 +459,7 @@ public class NBMonBridge : MonoBehaviour
 
         // A forced critical (mustCritical >= 1) wins over immuneCritical; immuneCritical stops a
         // rolled one. Roll range is 1 to 99, so a total critical of 99 or more always crits.
-        if ((randomNumbCritical <= criticalRoll && receivedCrit < 1) || givenCrit >= 1)
+        if ((randomNumbCritical <= criticalChance && receivedCrit < 1) || givenCrit >= 1)
         {
 
             // Critical multiplier is a random float from 1.5 to 3, rolled per hit; online play
