@@ -279,7 +279,7 @@ public class BattleTeamManager : MonoBehaviour
                     Debug.Log("This Code is working!");
                     // The AI is handed the monster in slot 1 of the team 2 field list, so the list
                     // needs at least two entries at that point.
-                    StartCoroutine(AINBMonSwitchingLogicCourotine(0.5f));
+                    StartCoroutine(AINBMonSwitchingLogicCoroutine(0.5f));
                 }
                 else
                 {
@@ -296,7 +296,7 @@ public class BattleTeamManager : MonoBehaviour
         }
     }
 
-    IEnumerator AINBMonSwitchingLogicCourotine(float time)
+    IEnumerator AINBMonSwitchingLogicCoroutine(float time)
     {
         yield return new WaitForSeconds(time);
         BattleAIManager.instances.AINBMonSwitchingLogic(BattleManager.instances.allMonsterTeam2[1]);
@@ -323,8 +323,8 @@ public class BattleTeamManager : MonoBehaviour
         nBMonBridge.teamManager = teamManager;
 
         //Linking Spawn Point
-        nBMonBridge.SpawnePoint = spawnerLocation.SpawnLocation[indexLocation];
-        nBMonBridge.SpawnePoint.SetActive(true);
+        nBMonBridge.SpawnPoint = spawnerLocation.SpawnLocation[indexLocation];
+        nBMonBridge.SpawnPoint.SetActive(true);
         nBMonBridge.SpawnMesh();
 
         // Clears any offset inherited from the prefab so the model sits exactly on its spawn
@@ -383,7 +383,7 @@ public class BattleTeamManager : MonoBehaviour
         newSpawnedComponent.monsterBridge = monsterObject.GetComponent<NBMonBridge>();
 
         //Incriment On Destroy
-        newSpawnedComponent.monsterBridge.ThisMOnsterIncrementOnDestroy.variable =
+        newSpawnedComponent.monsterBridge.ThisMonsterIncrementOnDestroy.variable =
             newSpawnedComponent.monsterBridge.ThisMonsterData().monsterId + "_Defeated";
 
         // player owner;

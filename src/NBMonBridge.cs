@@ -15,7 +15,7 @@ public class NBMonBridge : MonoBehaviour
 {
     public GameObject monsterMesh;
     public GameObject spawnMonsterTransform;
-    public GameObject SpawnePoint;
+    public GameObject SpawnPoint;
 
     [SerializeField]
     private NBMonDatabase monsterDatabase;
@@ -28,7 +28,8 @@ public class NBMonBridge : MonoBehaviour
     public Animator monsterAnimator;
 
     //Pixelcrushers
-    public PixelCrushers.DialogueSystem.IncrementOnDestroy ThisMOnsterIncrementOnDestroy;
+    [UnityEngine.Serialization.FormerlySerializedAs("ThisMOnsterIncrementOnDestroy")]
+    public PixelCrushers.DialogueSystem.IncrementOnDestroy ThisMonsterIncrementOnDestroy;
 
 
     //other reference
@@ -168,7 +169,7 @@ public class NBMonBridge : MonoBehaviour
         {
             // Roll is 0 to 99 and passes when it is at or below triggerChance, so a chance of 0
             // still passes about 1 time in 100, and 99 or more always passes.
-            int randomNumb1 = Random.Range(0, 100);
+            int triggerRoll = Random.Range(0, 100);
 
             bool checkStatusCountStorageIfExist = ThisMonsterData().returnStatusCountGroup(statusEffectInfo.statusEffect) != null;
 
@@ -181,7 +182,7 @@ public class NBMonBridge : MonoBehaviour
             {
 
 
-                if (randomNumb1 <= statusEffectInfo.triggerChance)
+                if (triggerRoll <= statusEffectInfo.triggerChance)
                 {
                     // A count of 0 or less skips adding or changing the effect, but passives and
                     // label refresh still run once the roll passes.
@@ -448,7 +449,7 @@ public class NBMonBridge : MonoBehaviour
 
         // Total crit chance is the monster's crit, status crit, skill crit rate and floored crit
         // buff added together, compared against a 1 to 99 roll.
-        int criticalRoll = CriticalHitStatsCalculation(originalMonster, skill);
+        int criticalChance = CriticalHitStatsCalculation(originalMonster, skill);
 
         int randomNumbCritical = Random.Range(1, 100);
         float criticalDamageMultiplier = 1f;
@@ -458,7 +459,7 @@ public class NBMonBridge : MonoBehaviour
 
         // A forced critical (mustCritical >= 1) wins over immuneCritical; immuneCritical stops a
         // rolled one. Roll range is 1 to 99, so a total critical of 99 or more always crits.
-        if ((randomNumbCritical <= criticalRoll && receivedCrit < 1) || givenCrit >= 1)
+        if ((randomNumbCritical <= criticalChance && receivedCrit < 1) || givenCrit >= 1)
         {
 
             // Critical multiplier is a random float from 1.5 to 3, rolled per hit; online play
