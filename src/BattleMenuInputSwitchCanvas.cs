@@ -90,9 +90,9 @@ public class BattleMenuInputSwitchCanvas : MonoBehaviour
     }
 
     /// <summary>
-    /// The parameter named monsterToSwitchIn is the monster leaving the field.
+    /// monsterToSwitchOut is the monster leaving the field.
     /// </summary>
-    public void SecondPartOfOnClickSwitch(BattleTurnPlayer turnPlayerOne, NBMonOnScreen monsterToSwitchIn, NBMonDataSave monsterDataToEnter, int monsterIndexLocationToEnter)
+    public void SecondPartOfOnClickSwitch(BattleTurnPlayer turnPlayerOne, NBMonOnScreen monsterToSwitchOut, NBMonDataSave monsterDataToEnter, int monsterIndexLocationToEnter)
     {
         BattleCutsceneManager.instances.StopCutscene();
 
@@ -119,7 +119,7 @@ public class BattleMenuInputSwitchCanvas : MonoBehaviour
             //ini kalo monster belum fainted, tapi mau ganti monster
             turnPlayerOne.selectedMonsterToSwitch = new BattleTurnPlayer.SwitchMonster()
             {
-                removeMonster = monsterToSwitchIn,
+                removeMonster = monsterToSwitchOut,
                 switchMonsterTeamLocation = monsterIndexLocationToEnter,
                 team = BattleManager.instances.currentSelectingTeam,
                 loopIndex = BattleTurnManager.instances.TurnPlayer1.currentLoop,
@@ -138,7 +138,7 @@ public class BattleMenuInputSwitchCanvas : MonoBehaviour
 
             turnPlayerOne.selectedMonsterToSwitch = new BattleTurnPlayer.SwitchMonster()
             {
-                removeMonster = monsterToSwitchIn,
+                removeMonster = monsterToSwitchOut,
                 switchMonsterTeamLocation = monsterIndexLocationToEnter,
                 team = BattleManager.instances.currentSelectingTeam,
                 loopIndex = MonsterDiedIndex,
@@ -146,19 +146,19 @@ public class BattleMenuInputSwitchCanvas : MonoBehaviour
                 enterMonsterData = monsterDataToEnter
             };
 
-            monsterToSwitchIn.AddSwitchMonsterInput(turnPlayerOne.selectedMonsterToSwitch);
-            Debug.Log($"Monster want to Switch because Fainted: {monsterToSwitchIn.monsterBridge.ThisMonsterData().nickName}");
-            StartCoroutine(ReplaceFaintedNBMon(0.5f, monsterToSwitchIn));
+            monsterToSwitchOut.AddSwitchMonsterInput(turnPlayerOne.selectedMonsterToSwitch);
+            Debug.Log($"Monster want to Switch because Fainted: {monsterToSwitchOut.monsterBridge.ThisMonsterData().nickName}");
+            StartCoroutine(ReplaceFaintedNBMon(0.5f, monsterToSwitchOut));
         }
 
         // Marks the entered team slot so it is left out of later switch choices this turn.
         turnPlayerOne.disableSwitchIndexList.Add(monsterIndexLocationToEnter); //for disabling this monster to appear on switch canvas
     }
 
-    IEnumerator ReplaceFaintedNBMon(float time, NBMonOnScreen monsterToSwitchIn)
+    IEnumerator ReplaceFaintedNBMon(float time, NBMonOnScreen monsterToSwitchOut)
     {
         yield return new WaitForSeconds(time);
-        BattleTeamManager.instances.ReplaceNBMon(monsterToSwitchIn.switchMonstersThisTurn.removeMonster, monsterToSwitchIn.switchMonstersThisTurn.enterMonsterData);
+        BattleTeamManager.instances.ReplaceNBMon(monsterToSwitchOut.switchMonstersThisTurn.removeMonster, monsterToSwitchOut.switchMonstersThisTurn.enterMonsterData);
     }
 
     public void CancelInput()
@@ -170,7 +170,7 @@ public class BattleMenuInputSwitchCanvas : MonoBehaviour
     /// On error only a log is written. The swap is not applied and the disabled swap-in buttons are
     /// not turned back on here.
     /// </summary>
-    public void PlayerSwitchingInput(string InputJsonString, BattleTurnPlayer turnPlayerOne, NBMonOnScreen monsterToSwitchIn, NBMonDataSave monsterDataToEnter, int monsterIndexLocationToEnter)
+    public void PlayerSwitchingInput(string InputJsonString, BattleTurnPlayer turnPlayerOne, NBMonOnScreen monsterToSwitchOut, NBMonDataSave monsterDataToEnter, int monsterIndexLocationToEnter)
     {
         PlayFabCloudScriptAPI.ExecuteFunction(new ExecuteFunctionRequest
         {
@@ -188,7 +188,7 @@ public class BattleMenuInputSwitchCanvas : MonoBehaviour
 
         }, (result) =>
         {
-            SecondPartOfOnClickSwitch(turnPlayerOne, monsterToSwitchIn, monsterDataToEnter, monsterIndexLocationToEnter);
+            SecondPartOfOnClickSwitch(turnPlayerOne, monsterToSwitchOut, monsterDataToEnter, monsterIndexLocationToEnter);
         }, (error) =>
         {
             Debug.Log($"Opps Something went wrong: {error.GenerateErrorReport()}");
