@@ -14,7 +14,7 @@ public class BattleTurnPlayer : MonoBehaviour
     public List<bool> monsterOrderHaveInput;
     public int currentLoop = 0;
     public NBMonOnScreen currentMonsterTurn;
-    private bool shoudlShowSkillCanvas = false;
+    private bool shouldShowSkillCanvas = false;
     public List<NBMonOnScreen> monsterTeam;
     public SkillsDataBase.SkillInfo selectedSkill;
     public SwitchMonster selectedMonsterToSwitch;
@@ -64,7 +64,7 @@ public class BattleTurnPlayer : MonoBehaviour
     {
         teamId = useTeamId;
         RefreshMenuInput();
-        RefreshMosnterTeamReference();
+        RefreshMonsterTeamReference();
 
         //For Both Team
 
@@ -87,7 +87,7 @@ public class BattleTurnPlayer : MonoBehaviour
         }
 
         //For Player
-        shoudlShowSkillCanvas = true;
+        shouldShowSkillCanvas = true;
         ManualNextInput();
     }
 
@@ -125,7 +125,7 @@ public class BattleTurnPlayer : MonoBehaviour
     /// Assumes a team of at least two. It returns null when the given monster is neither of the
     /// first two entries.
     /// </summary>
-    public NBMonOnScreen FindTheOtherNBMOnOnScreen(NBMonOnScreen NBMonOnScreenToFind)
+    public NBMonOnScreen FindTheOtherNBMonOnScreen(NBMonOnScreen NBMonOnScreenToFind)
     {
         NBMonOnScreen NBmonToReturn = null;
 
@@ -279,17 +279,17 @@ public class BattleTurnPlayer : MonoBehaviour
             if (teamId == "Team 1")
             {
                 BattleTurnManager.instances.Team1TurnComplete = true;
-                shoudlShowSkillCanvas = true;
+                shouldShowSkillCanvas = true;
 
-                return shoudlShowSkillCanvas;
+                return shouldShowSkillCanvas;
             }
 
             if (teamId == "Team 2")
             {
                 BattleTurnManager.instances.Team2TurnComplete = true;
-                shoudlShowSkillCanvas = true;
+                shouldShowSkillCanvas = true;
 
-                return shoudlShowSkillCanvas;
+                return shouldShowSkillCanvas;
             }
         }
 
@@ -310,14 +310,14 @@ public class BattleTurnPlayer : MonoBehaviour
             selectedSkill = null;
         }
 
-        shoudlShowSkillCanvas = false;
+        shouldShowSkillCanvas = false;
     }
 
     /// <summary>
     /// Takes the BattleManager list by reference, so the Update repacking and the sorting also
     /// change the manager's team until the list is reassigned.
     /// </summary>
-    public void RefreshMosnterTeamReference()
+    public void RefreshMonsterTeamReference()
     {
         if (teamId == "Team 1")
         {
