@@ -109,7 +109,7 @@ public class TeamCanvasManager : MonoBehaviour
             targetBridge.ThisMonsterData = item;
             startNo++;
         }
-        RefereshCanvasGroup();
+        RefreshCanvasGroup();
     }
     public void SelectNBMonButton(int SelectedNBMon)
     {
@@ -184,72 +184,72 @@ public class TeamCanvasManager : MonoBehaviour
         }
  
     }
-    private Sprite GetElementalImage(NBMonDatabase.MonsterInfo MonsterDataBase, int SelectedElement)
+    private Sprite GetElementalImage(NBMonDatabase.MonsterInfo monsterInfo, int SelectedElement)
     {
         #region Elemental  Check And Image Switching 
 
-        if (MonsterDataBase.elements[SelectedElement] == ElementDatabase.Elements.Normal)
+        if (monsterInfo.elements[SelectedElement] == ElementDatabase.Elements.Normal)
         {
             return SkillToolTip.Normal;
         }
 
-        else if (MonsterDataBase.elements[SelectedElement] == ElementDatabase.Elements.Water)
+        else if (monsterInfo.elements[SelectedElement] == ElementDatabase.Elements.Water)
         {
             return SkillToolTip.Water;
         }
 
-        else if (MonsterDataBase.elements[SelectedElement] == ElementDatabase.Elements.Fire)
+        else if (monsterInfo.elements[SelectedElement] == ElementDatabase.Elements.Fire)
         {
             return SkillToolTip.Fire;
         }
 
-        else if (MonsterDataBase.elements[SelectedElement] == ElementDatabase.Elements.Nature)
+        else if (monsterInfo.elements[SelectedElement] == ElementDatabase.Elements.Nature)
         {
             return SkillToolTip.Nature;
         }
 
-        else if (MonsterDataBase.elements[SelectedElement] == ElementDatabase.Elements.Brawler)
+        else if (monsterInfo.elements[SelectedElement] == ElementDatabase.Elements.Brawler)
         {
             return SkillToolTip.Brawler;
         }
-        else if (MonsterDataBase.elements[SelectedElement] == ElementDatabase.Elements.Wind)
+        else if (monsterInfo.elements[SelectedElement] == ElementDatabase.Elements.Wind)
         {
             return SkillToolTip.Wind;
         }
-        else if (MonsterDataBase.elements[SelectedElement] == ElementDatabase.Elements.Electric)
+        else if (monsterInfo.elements[SelectedElement] == ElementDatabase.Elements.Electric)
         {
             return SkillToolTip.Electric;
         }
-        else if (MonsterDataBase.elements[SelectedElement] == ElementDatabase.Elements.Toxic)
+        else if (monsterInfo.elements[SelectedElement] == ElementDatabase.Elements.Toxic)
         {
             return SkillToolTip.Toxic;
         }
-        else if (MonsterDataBase.elements[SelectedElement] == ElementDatabase.Elements.Psychic)
+        else if (monsterInfo.elements[SelectedElement] == ElementDatabase.Elements.Psychic)
         {
             return SkillToolTip.Psychic;
         }
-        else if (MonsterDataBase.elements[SelectedElement] == ElementDatabase.Elements.Reptile)
+        else if (monsterInfo.elements[SelectedElement] == ElementDatabase.Elements.Reptile)
         {
             return SkillToolTip.Reptile;
         }
-        else if (MonsterDataBase.elements[SelectedElement] == ElementDatabase.Elements.Magic)
+        else if (monsterInfo.elements[SelectedElement] == ElementDatabase.Elements.Magic)
         {
             return SkillToolTip.Magic;
         }
-        else if (MonsterDataBase.elements[SelectedElement] == ElementDatabase.Elements.Earth)
+        else if (monsterInfo.elements[SelectedElement] == ElementDatabase.Elements.Earth)
         {
             return SkillToolTip.Earth;
         }
-        else if (MonsterDataBase.elements[SelectedElement] == ElementDatabase.Elements.Crystal)
+        else if (monsterInfo.elements[SelectedElement] == ElementDatabase.Elements.Crystal)
         {
             return SkillToolTip.Crystal;
         }
-        else if (MonsterDataBase.elements[SelectedElement] == ElementDatabase.Elements.Null)
+        else if (monsterInfo.elements[SelectedElement] == ElementDatabase.Elements.Null)
         {
             return SkillToolTip.Null;
         }
 
-        else if (MonsterDataBase.elements[SelectedElement] == ElementDatabase.Elements.Spirit)
+        else if (monsterInfo.elements[SelectedElement] == ElementDatabase.Elements.Spirit)
         {
             return SkillToolTip.Spirit;
         }
@@ -334,7 +334,7 @@ public class TeamCanvasManager : MonoBehaviour
             }
         }
     }
-    private void RefereshCanvasGroup()
+    private void RefreshCanvasGroup()
     {
         foreach (CPMonsterTeamBridge item in allMonsterTeamBridge)
         {
