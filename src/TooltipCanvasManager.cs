@@ -60,22 +60,22 @@ public class TooltipCanvasManager : MonoBehaviour
         if (currentCanvasType == CanvasType.Skillcard)
         {
             TooltipSkill tooltipSkill = useGameObject.GetComponent<TooltipSkill>();
-            OnScreenSkill OSS = referenceData.GetComponent<OnScreenSkill>();
-            tooltipSkill.SetValue(OSS.skillInfo);
+            OnScreenSkill onScreenSkill = referenceData.GetComponent<OnScreenSkill>();
+            tooltipSkill.SetValue(onScreenSkill.skillInfo);
         }
 
         // The passive branch fetches its components but never sets any tooltip value.
         if (currentCanvasType == CanvasType.Passive)
         {
-            TooltipStatusEffect tpO = useGameObject.GetComponent<TooltipStatusEffect>();
-            CCBoxStatusEffect pCC = referenceData.GetComponent<CCBoxStatusEffect>();
+            TooltipStatusEffect tooltipStatusEffect = useGameObject.GetComponent<TooltipStatusEffect>();
+            CCBoxStatusEffect statusEffectBox = referenceData.GetComponent<CCBoxStatusEffect>();
         }
 
         if (currentCanvasType == CanvasType.StatusEffect)
         {
-            TooltipStatusEffect tpO = useGameObject.GetComponent<TooltipStatusEffect>();
-            CCBoxStatusEffect pCC = referenceData.GetComponent<CCBoxStatusEffect>();
-            tpO.SetValue(pCC.statusEffectCountGroup);
+            TooltipStatusEffect tooltipStatusEffect = useGameObject.GetComponent<TooltipStatusEffect>();
+            CCBoxStatusEffect statusEffectBox = referenceData.GetComponent<CCBoxStatusEffect>();
+            tooltipStatusEffect.SetValue(statusEffectBox.statusEffectCountGroup);
         }
     }
 
@@ -150,7 +150,7 @@ public class TooltipCanvasManager : MonoBehaviour
     /// <summary>
     /// Only the Y offset and the margin are stored. The X offset and initialObject are not used.
     /// </summary>
-    public void RepositionCanvasBasedOnLocal(GameObject initialObject, bool spawnOnTop, float inputAdjustY, float inputAdjusX, float newBorderMargin = 100f)
+    public void RepositionCanvasBasedOnLocal(GameObject initialObject, bool spawnOnTop, float inputAdjustY, float inputAdjustX, float newBorderMargin = 100f)
     {
         adjustY = inputAdjustY;
         //Instead of spawn above the object, spawn below
