@@ -115,56 +115,56 @@ public class ItemBattleManager : MonoBehaviour
     {
         Debug.Log("Current Page: " + ItemPage.ToString());
         int IndexPosition = 3 * ItemPage;
-        foreach(GameObject ThisSkillButton in ItemCards)
+        foreach(GameObject ThisItemCard in ItemCards)
         {
             // Every card is re-enabled first, so cards hidden on an earlier page can be shown
             // again.
-            ThisSkillButton.gameObject.SetActive(true);
-            ThisSkillButton.GetComponent<Button>().onClick.RemoveAllListeners();
+            ThisItemCard.gameObject.SetActive(true);
+            ThisItemCard.GetComponent<Button>().onClick.RemoveAllListeners();
         }
-        foreach(GameObject ThisSkillButton in ItemCards)
+        foreach(GameObject ThisItemCard in ItemCards)
         {
             // Count - 1 < IndexPosition means the slot is beyond the end of the inventory.
             if(PlayerItemInventory.GetComponent<PlayerInventoryData>().ItemSlots.Count - 1 < IndexPosition)
             {
-                ThisSkillButton.gameObject.SetActive(false);
+                ThisItemCard.gameObject.SetActive(false);
                 Debug.Log("Item number " + IndexPosition.ToString() + " does not exist int he player inventory slot!");
                 continue;
             }
             
-            ThisSkillButton.GetComponent<OnScreenSkill>().skillNameLabel.text = PlayerItemInventory.GetComponent<PlayerInventoryData>().ItemSlots[IndexPosition].ItemName;
-            ThisSkillButton.GetComponent<OnScreenSkill>().skillEnergyLabel.text = PlayerItemInventory.GetComponent<PlayerInventoryData>().ItemSlots[IndexPosition].Quantity.ToString();
+            ThisItemCard.GetComponent<OnScreenSkill>().skillNameLabel.text = PlayerItemInventory.GetComponent<PlayerInventoryData>().ItemSlots[IndexPosition].ItemName;
+            ThisItemCard.GetComponent<OnScreenSkill>().skillEnergyLabel.text = PlayerItemInventory.GetComponent<PlayerInventoryData>().ItemSlots[IndexPosition].Quantity.ToString();
 
             PlayerItemSlotsData thatPlayerItem = PlayerItemInventory.GetComponent<PlayerInventoryData>().ItemSlots[IndexPosition];
             
-            foreach(var ThisMove in ItemDataBase.ItemDataBase)
+            foreach(var ThisItem in ItemDataBase.ItemDataBase)
             {
-                if(PlayerItemInventory.GetComponent<PlayerInventoryData>().ItemSlots[IndexPosition].ItemName == ThisMove.Name)
+                if(PlayerItemInventory.GetComponent<PlayerInventoryData>().ItemSlots[IndexPosition].ItemName == ThisItem.Name)
                 {
-                    ThisSkillButton.GetComponent<OnScreenSkill>().skillImageLabel.sprite = ThisMove.Icon;
-                    ThisSkillButton.GetComponent<OnScreenSkill>().ThisItemData = ThisMove;
-                    ThisSkillButton.GetComponent<OnScreenSkill>().ThisPlayerItemSlot = thatPlayerItem;
-                    ThisSkillButton.GetComponent<OnScreenSkill>().skillInfo.skillDescription = ThisMove.Information;
+                    ThisItemCard.GetComponent<OnScreenSkill>().skillImageLabel.sprite = ThisItem.Icon;
+                    ThisItemCard.GetComponent<OnScreenSkill>().ThisItemData = ThisItem;
+                    ThisItemCard.GetComponent<OnScreenSkill>().ThisPlayerItemSlot = thatPlayerItem;
+                    ThisItemCard.GetComponent<OnScreenSkill>().skillInfo.skillDescription = ThisItem.Information;
 
                     // Greys out the card when quantity is 0, or when each stat the item restores
                     // is already full. A pure HP item is blocked at full HP, a pure energy item at
                     // full energy, and a dual item only when both are full. Items that restore
                     // neither are never blocked here.
-                    if(PlayerItemInventory.GetComponent<PlayerInventoryData>().ItemSlots[IndexPosition].Quantity == 0 || (ThisMove.HPRecovery + ThisMove.HPRecovery_Percentage != 0 && ThisMove.EnergyRecover + ThisMove.EnergyRecover_Percentage == 0 && CurrentNBMonTurn.monsterBridge.ThisMonsterData().hp == CurrentNBMonTurn.monsterBridge.ThisMonsterData().maxHp) ||
-                     (ThisMove.EnergyRecover + ThisMove.EnergyRecover_Percentage != 0 && ThisMove.HPRecovery + ThisMove.HPRecovery_Percentage == 0 && CurrentNBMonTurn.monsterBridge.ThisMonsterData().energy == CurrentNBMonTurn.monsterBridge.ThisMonsterData().maxEnergy) ||
-                     (ThisMove.HPRecovery + ThisMove.HPRecovery_Percentage != 0 && ThisMove.EnergyRecover + ThisMove.EnergyRecover_Percentage != 0 && CurrentNBMonTurn.monsterBridge.ThisMonsterData().hp == CurrentNBMonTurn.monsterBridge.ThisMonsterData().maxHp && CurrentNBMonTurn.monsterBridge.ThisMonsterData().energy == CurrentNBMonTurn.monsterBridge.ThisMonsterData().maxEnergy))
+                    if(PlayerItemInventory.GetComponent<PlayerInventoryData>().ItemSlots[IndexPosition].Quantity == 0 || (ThisItem.HPRecovery + ThisItem.HPRecovery_Percentage != 0 && ThisItem.EnergyRecover + ThisItem.EnergyRecover_Percentage == 0 && CurrentNBMonTurn.monsterBridge.ThisMonsterData().hp == CurrentNBMonTurn.monsterBridge.ThisMonsterData().maxHp) ||
+                     (ThisItem.EnergyRecover + ThisItem.EnergyRecover_Percentage != 0 && ThisItem.HPRecovery + ThisItem.HPRecovery_Percentage == 0 && CurrentNBMonTurn.monsterBridge.ThisMonsterData().energy == CurrentNBMonTurn.monsterBridge.ThisMonsterData().maxEnergy) ||
+                     (ThisItem.HPRecovery + ThisItem.HPRecovery_Percentage != 0 && ThisItem.EnergyRecover + ThisItem.EnergyRecover_Percentage != 0 && CurrentNBMonTurn.monsterBridge.ThisMonsterData().hp == CurrentNBMonTurn.monsterBridge.ThisMonsterData().maxHp && CurrentNBMonTurn.monsterBridge.ThisMonsterData().energy == CurrentNBMonTurn.monsterBridge.ThisMonsterData().maxEnergy))
                     {
                         
-                        ThisSkillButton.GetComponent<OnScreenSkill>().pressButton.interactable = false;
+                        ThisItemCard.GetComponent<OnScreenSkill>().pressButton.interactable = false;
 
-                        ThisSkillButton.GetComponent<OnScreenSkill>().skillImageLabel.color = Color.gray;
+                        ThisItemCard.GetComponent<OnScreenSkill>().skillImageLabel.color = Color.gray;
 
                     }
                     else
                     {
-                        ThisSkillButton.GetComponent<OnScreenSkill>().pressButton.interactable = true;
+                        ThisItemCard.GetComponent<OnScreenSkill>().pressButton.interactable = true;
 
-                        ThisSkillButton.GetComponent<OnScreenSkill>().skillImageLabel.color = Color.white;
+                        ThisItemCard.GetComponent<OnScreenSkill>().skillImageLabel.color = Color.white;
                     }
                     
                     
@@ -258,9 +258,9 @@ public class ItemBattleManager : MonoBehaviour
 
         if(items.GFXComponent != null)
         {
-            GameObject g = GameObject.Instantiate(items.GFXComponent, CurrentNBMonTurn.monsterBridge.transform);
-            g.transform.localScale = new Vector3(0.25f, 0.25f, 0.25f);
-            Destroy(g, 2.0f);
+            GameObject gfxObject = GameObject.Instantiate(items.GFXComponent, CurrentNBMonTurn.monsterBridge.transform);
+            gfxObject.transform.localScale = new Vector3(0.25f, 0.25f, 0.25f);
+            Destroy(gfxObject, 2.0f);
         }
         #endregion
 
