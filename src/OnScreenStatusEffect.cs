@@ -67,12 +67,12 @@ public class OnScreenStatusEffect : MonoBehaviour
         }
 
 
-        StatusEffectIconDatabase.StatusConditionData iconList = statusEffectIconDatabase.FindStatusEffectIcon(statusEffectGroup.statusEffect);
+        StatusEffectIconDatabase.StatusConditionData iconData = statusEffectIconDatabase.FindStatusEffectIcon(statusEffectGroup.statusEffect);
 
         // Effects with no database entry get the standard icon.
         if (statusEffectIconDatabase.FindStatusEffectIcon(statusEffectGroup.statusEffect) != null)
         {
-            OnScreenSpawnedStatusEffectIcon.icon.sprite = iconList.icon;
+            OnScreenSpawnedStatusEffectIcon.icon.sprite = iconData.icon;
         }
         else
         {
@@ -80,7 +80,7 @@ public class OnScreenStatusEffect : MonoBehaviour
         }
 
         // The cancel overlay needs a found entry, so unknown effects never show it.
-        OnScreenSpawnedStatusEffectIcon.cancelLayer.SetActive(iconList != null && iconList.spawnCancelIcon);
+        OnScreenSpawnedStatusEffectIcon.cancelLayer.SetActive(iconData != null && iconData.spawnCancelIcon);
     }
 
     public void EmptyCanvas()
