@@ -47,9 +47,9 @@ public class CPMonsterTeamBridge : MonoBehaviour
     {
         if(switchInButton.activeInHierarchy)
         {
-            foreach(NBMonOnScreen monsterList in BattleManager.instances.allMonsterTeam1)
+            foreach(NBMonOnScreen monsterOnScreen in BattleManager.instances.allMonsterTeam1)
             {
-                if(uniqueId == monsterList.gameObject.GetComponent<NBMonOnScreen>().monsterBridge.ThisMonsterData().uniqueId)
+                if(uniqueId == monsterOnScreen.gameObject.GetComponent<NBMonOnScreen>().monsterBridge.ThisMonsterData().uniqueId)
                 {
                     switchInButton.SetActive(false);
                 }
