@@ -28,13 +28,13 @@ public class NBMonSpawnLocation : MonoBehaviour
     /// </summary>
     public List<NBMonOnScreen> returnAllTarget()
     {
-        var temp = new List<NBMonOnScreen>();
-        foreach (var targetType in SelectHighlight)
+        var targets = new List<NBMonOnScreen>();
+        foreach (var highlight in SelectHighlight)
         {
-            temp.Add(targetType.GetComponent<HighlightDetect>().baseMonster);
+            targets.Add(highlight.GetComponent<HighlightDetect>().baseMonster);
         }
 
-        return temp;
+        return targets;
     }
     
     public List<NBMonOnScreen> returnOneTarget(int index)
@@ -59,9 +59,9 @@ public class NBMonSpawnLocation : MonoBehaviour
     
     public void AllHighlight(bool show)
     {
-        foreach (var targetType in SelectHighlight)
+        foreach (var highlight in SelectHighlight)
         {
-            targetType.GetComponent<HighlightDetect>().graphic.SetActive(show);
+            highlight.GetComponent<HighlightDetect>().graphic.SetActive(show);
         }
     }
 
