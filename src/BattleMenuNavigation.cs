@@ -486,11 +486,10 @@ public class BattleMenuNavigation : MonoBehaviour
 
     private void NavigateBaseMenu(int currentIndex)
     {
-        int playIndex = currentIndex;
         // Skips index 0, which is None, so that value is never selected.
-        if(playIndex != 0)
+        if(currentIndex != 0)
         {
-            BattleCanvasManager.instances.currentSelectedMenu = (BattleCanvasManager.SelectorInputType)playIndex;
+            BattleCanvasManager.instances.currentSelectedMenu = (BattleCanvasManager.SelectorInputType)currentIndex;
             BattleCanvasManager.instances.ReturnCurrentMenuButton().GetComponent<BattleMenuSelectorData>().PlaySelectedFeedback();
         }
     }
