@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
+using UnityEngine.Serialization;
 
 /// <summary>
 /// Builds and shows the current monster's skill cards and switches the screen between skill choice
@@ -16,7 +17,7 @@ public class BattleMenuInputSkillCanvas : MonoBehaviour
     public GameObject skillCardPrefab;
 
     public GameObject returnToBattleMenuContainer;
-    public GameObject rechooseSckillContainer;
+    [FormerlySerializedAs("rechooseSckillContainer")] public GameObject rechooseSkillContainer;
     public List<GameObject> screenSkillList;
 
     public bool highlightMonster;

@@ -77,7 +77,7 @@ namespace Example
             skills.skillContainer = Obj("Canvas/SkillMenu/Skills");
             skills.skillCardPrefab = SkillCardPrefab();
             skills.returnToBattleMenuContainer = Obj("Canvas/SkillMenu/Return");
-            skills.rechooseSckillContainer = Obj("Canvas/SkillMenu/Rechoose");
+            skills.rechooseSkillContainer = Obj("Canvas/SkillMenu/Rechoose");
             skills.askChooseNBmon = Inactive(Label("Canvas/SkillMenu/AskTarget", "Choose the target").gameObject);
             skills.askGoBackPrevMonster = Inactive(Label("Canvas/SkillMenu/AskBack", "Press Escape to go back").gameObject);
             skills.monsterName = Add<Text>("Canvas/SkillMenu/Prompt");
