@@ -435,7 +435,7 @@ public class BattleTeamManager : MonoBehaviour
         // is added to the field list only.
         if (team == "Team 1")
         {
-            newSpawnedComponent.currentTurnHighlightObject = spawner.CurrentTurnHighlighObject[indexLocation];
+            newSpawnedComponent.currentTurnHighlightObject = spawner.CurrentTurnHighlightObject[indexLocation];
             BattleManager.instances.allMonsterTeam1.Add(newSpawnedComponent);
         }
         else if (team == "Team 2")

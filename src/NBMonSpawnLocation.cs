@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using MoreMountains.Feedbacks;
 using UnityEngine;
+using UnityEngine.Serialization;
 
 /// <summary>
 /// Per-team slot lists; a given index in each list is expected to refer to the same battlefield
@@ -10,7 +11,7 @@ public class NBMonSpawnLocation : MonoBehaviour
 {
     public List<GameObject> SpawnLocation;
     public List<GameObject> CanvasLabelLocation;
-    public List<GameObject> CurrentTurnHighlighObject;
+    [FormerlySerializedAs("CurrentTurnHighlighObject")] public List<GameObject> CurrentTurnHighlightObject;
 
     public List<GameObject> SelectHighlight;
     public List<GameObject> AttackPosition;

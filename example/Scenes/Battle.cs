@@ -261,7 +261,7 @@ namespace Example
                 string slot = name + "/Slot" + i;
                 Obj(slot).transform.localPosition = new Vector3(i == 0 ? -2 : 2, 0, 0);
                 side.SpawnLocation.Add(Inactive(Obj(slot + "/Spawn")));
-                side.CurrentTurnHighlighObject.Add(Inactive(Obj(slot + "/CurrentTurn")));
+                side.CurrentTurnHighlightObject.Add(Inactive(Obj(slot + "/CurrentTurn")));
                 var highlight = Add<HighlightDetect>(slot + "/Highlight");
                 highlight.gameObject.AddComponent<BoxCollider>();
                 highlight.graphic = Obj(slot + "/Highlight/Graphic");
