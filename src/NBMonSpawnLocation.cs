@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using MoreMountains.Feedbacks;
 using UnityEngine;
+using UnityEngine.Serialization;
 
 /// <summary>
 /// Per-team slot lists; a given index in each list is expected to refer to the same battlefield
@@ -10,7 +11,7 @@ public class NBMonSpawnLocation : MonoBehaviour
 {
     public List<GameObject> SpawnLocation;
     public List<GameObject> CanvasLabelLocation;
-    public List<GameObject> CurrentTurnHighlighObject;
+    [FormerlySerializedAs("CurrentTurnHighlighObject")] public List<GameObject> CurrentTurnHighlightObject;
 
     public List<GameObject> SelectHighlight;
     public List<GameObject> AttackPosition;
@@ -28,13 +29,13 @@ public class NBMonSpawnLocation : MonoBehaviour
     /// </summary>
     public List<NBMonOnScreen> returnAllTarget()
     {
-        var temp = new List<NBMonOnScreen>();
-        foreach (var targetType in SelectHighlight)
+        var targets = new List<NBMonOnScreen>();
+        foreach (var highlight in SelectHighlight)
         {
-            temp.Add(targetType.GetComponent<HighlightDetect>().baseMonster);
+            targets.Add(highlight.GetComponent<HighlightDetect>().baseMonster);
         }
 
-        return temp;
+        return targets;
     }
     
     public List<NBMonOnScreen> returnOneTarget(int index)
@@ -59,9 +60,9 @@ public class NBMonSpawnLocation : MonoBehaviour
     
     public void AllHighlight(bool show)
     {
-        foreach (var targetType in SelectHighlight)
+        foreach (var highlight in SelectHighlight)
         {
-            targetType.GetComponent<HighlightDetect>().graphic.SetActive(show);
+            highlight.GetComponent<HighlightDetect>().graphic.SetActive(show);
         }
     }
 
