@@ -1,118 +1,39 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using UnityEngine.SceneManagement;
 
-[System.Serializable]
-public class Recipes
-{
-    [Header("Parents")]
-    public string NBMon_Male;
-    public string NBMon_Female;
-    [Header("Off Spring")]
-    public string NBMon_Offspring;
-}
 
-/// <summary>
-/// Holds the recipe table; Breed scans it in order and uses the first entry whose male and female
-/// ids both match exactly.
-/// </summary>
-public class BreedingRecipe : MonoBehaviour
+public class BreedingFunction : MonoBehaviour
 {
-    public Recipes[] recipes;
+    [Header("Player's NBMon Slot")]
+    public int Male;
+    public int Female;
+
+    public TextMeshProUGUI DebugText;
+
+    public GameObject PlayerSlot;
+
+    [Header("Breed Button")]
+    public Button breedButton;
+    public Button checkButton;
+
+    public GameObject MaleObject;
+    public GameObject FemaleObject;
+
+    private bool MaleEligible;
+    private bool FemaleEligible;
+
+    private string NBMon_Offspring;
+
+    private string MoveSet1;
+    private string MoveSet2;
+    private string MoveSet3;
+    private string MoveSet4;
 
     //Singleton
-    public static BreedingRecipe instance;
-
-    private void Awake()
-    {
-        // Whichever instance wakes last becomes the shared instance, so only one should exist in
-        // the scene.
-        instance = this;
-    }
-}
-
-/// <summary>
-/// Slot button for choosing a parent; Pressed stays true once clicked and is read each frame to
-/// unlock the check button.
-/// </summary>
-public class Male_NBMonSlot : MonoBehaviour
-{
-    public GameObject Model;
-
-    public UIComponent uIComponent;
-
-    [HideInInspector] public bool Pressed;
-
-    //Singleton
-    public static Male_NBMonSlot instance;
-
-    /// <summary>
-    /// Shows the model and points the stats panel at the chosen player slot index; the index is not
-    /// range-checked here.
-    /// </summary>
-    public void OnSelectMaleNBMonButton(int NBMonSlot)
-    {
-        Model.SetActive(true);
-        Pressed = true;
-        uIComponent.NBMon_Int = NBMonSlot;
-
-    }
-}
-
-[System.Serializable]
-public class NBMonBaseStats
-{
-    [Header("NBMon's Name")]
-    public string monsterId;
-
-    [Header("Base Stats")]
-    public int MaxHP;
-    public int MaxEnergy;
-    public int Speed;
-    public int Attack;
-    public int Defense;
-    public int SpecialAttack;
-    public int SpecialDefense;
-
-    [Header("Base Skills")]
-    public string[] BaseSkills;
-    public string BasePassive;
-
-
-}
-
-/// <summary>
-/// Base stats and skills per monsterId; lookups elsewhere match on monsterId, not on array
-/// position.
-/// </summary>
-public class NBMonStatsDataBase : MonoBehaviour
-{
-    public NBMonBaseStats[] NBMonBaseStatsDataBase;
-
-    //Remember to use the string variable monsterId instead to call the NBMonBaseStatsDataBase directly.
-
-    //Singleton
-    public static NBMonStatsDataBase instance;
-
-    private void Awake()
-    {
-        instance = this;
-    }
-}
-
-public class OffSpringNBMonSlot : MonoBehaviour
-{
-    public GameObject OffSpringNBMon_Model;
-
-    public int NBMonSlot;
-
-    public UIComponent uIComponent;
-
-    [HideInInspector] public bool Pressed;
-
-    //Singleton
-    public static OffSpringNBMonSlot instance;
+    public static BreedingFunction instance;
 
     private void Awake()
     {
@@ -121,318 +42,362 @@ public class OffSpringNBMonSlot : MonoBehaviour
 
     private void Start()
     {
-        OffSpringNBMon_Model.SetActive(false);
+        Debug.Log("Press E to Close or Open the Player's NBMon Slot.");
 
-        uIComponent.gameObject.SetActive(false);
+        checkButton.interactable = false;
+
     }
 
-    public void SetNBMonSlotNumber()
+    private void Update()
     {
-        // Goes through the instance field of the assigned component, which its own Awake sets to
-        // itself.
-        uIComponent.instance.NBMon_Int = NBMonSlot;
-        uIComponent.instance.UpdateTexts();
-    }
-
-    /// <summary>
-    /// Slot index 3 is the last of the player's slots, so the model shows only when that slot holds
-    /// a monster.
-    /// </summary>
-    public void CheckModelForThe4thSlot()
-    {
-        // An empty monsterId marks a free slot throughout the breeding code.
-        if (PlayerData.instance.PlayerNBMonData[3].monsterId == string.Empty)
+        // The flags are always set together, so the button is enabled only after a successful
+        // parent check.
+        if (MaleEligible == false && FemaleEligible == false)
         {
-            OffSpringNBMon_Model.SetActive(false);
+            breedButton.interactable = false;
+        }
+
+        else breedButton.interactable = true;
+
+        // Both slot objects are read through the Male_NBMonSlot component, so the female object
+        // must carry that component too. Once enabled, the check button is never disabled again
+        // here.
+        if (MaleObject.GetComponent<Male_NBMonSlot>().Pressed == true && FemaleObject.GetComponent<Male_NBMonSlot>().Pressed == true)
+            checkButton.interactable = true;
+
+        if(Input.GetKeyDown(KeyCode.E))
+        {
+            PlayerSlot.SetActive(!PlayerSlot.activeInHierarchy);
+        }
+    }
+
+    public void CheckNBMonParents()
+    {
+        // The Male and Female indices must refer to a male and a female monster respectively;
+        // swapping them fails the check.
+        if(PlayerData.instance.PlayerNBMonData[Male].gender == NBMonProperties.Gender.Male && PlayerData.instance.PlayerNBMonData[Female].gender == NBMonProperties.Gender.Female)
+        {
+            Debug.Log("Both NBMons are eligible to Breed, " 
+                + PlayerData.instance.PlayerNBMonData[Male].monsterId + "(Male)'s" + " Fertility Point = " + PlayerData.instance.PlayerNBMonData[Male].fertility + ", "
+                + PlayerData.instance.PlayerNBMonData[Female].monsterId + "(Female)'s" + " Fertility Point = " + PlayerData.instance.PlayerNBMonData[Female].fertility + ".");
+
+        }
+        else
+        {
+            Debug.Log("Both your NBMons are not eligible to Breed!");
+            MaleEligible = false;
+            FemaleEligible = false;
+            return;
+        }
+
+
+        // Each successful breed costs both parents one fertility point, so a parent at 0 can no
+        // longer breed.
+        if (PlayerData.instance.PlayerNBMonData[Male].fertility == 0 || PlayerData.instance.PlayerNBMonData[Female].fertility == 0)
+        {
+            Debug.Log("One of your NBMons fertility level is 0!");
+
+            MaleEligible = false;
+            FemaleEligible = false;
+            return;
+        }
+
+        MaleEligible = true;
+        FemaleEligible = true;
+
+    }
+
+    public void Breed()
+    {
+        // Refuses when all four first slots are taken, because the offspring needs an empty slot
+        // to go into.
+        if (PlayerData.instance.PlayerNBMonData[0].monsterId != string.Empty && PlayerData.instance.PlayerNBMonData[1].monsterId != string.Empty && 
+            PlayerData.instance.PlayerNBMonData[2].monsterId != string.Empty && PlayerData.instance.PlayerNBMonData[3].monsterId != string.Empty)
+        {
+            Debug.LogWarning("Your NBMonSlot is FULL! Unable to breed, please remove your NBMonSlot by restarting your game");
 
             return;
         }
 
-        OffSpringNBMon_Model.SetActive(true);
-    }
-}
+        //Create NBMonData Name and equip NBMonDataSave with male/female NBMon
+        NBMonDataSave NBMonMaleData = PlayerData.instance.PlayerNBMonData[Male];
+        NBMonDataSave NBMonFemaleData = PlayerData.instance.PlayerNBMonData[Female];
 
-public class PlayerData : MonoBehaviour
-{
-    [Header("NBMon's Slot for Player")]
-    public NBMonDataSave[] PlayerNBMonData;
-
-
-    [Header("Singleton")]
-    public static PlayerData instance;
-
-    private void Awake()
-    {
-        instance = this;
-    }
-}
-
-/// <summary>
-/// Stat panel for one player slot, selected by NBMon_Int, with four pages numbered 1 to 4.
-/// </summary>
-public class UIComponent : MonoBehaviour
-{
-
-    [Header("Buttons")]
-    public Button Right;
-    public Button Left;
-
-    [Header("NBMon's Name")]
-    public TextMeshProUGUI NBMon_Name;
-
-    [Header("Page Number")]
-    public int PageNumber;
-
-    [Header("Monster's Int")]
-    public int NBMon_Int;
-
-    public GameObject Statistic;
-
-    public GameObject Potential;
-
-    public GameObject Skills;
-
-    public GameObject Unique;
-
-    [Header("TMPro Assets")]
-    public TextMeshProUGUI StatisticText;
-    public TextMeshProUGUI PotentialText;
-    public TextMeshProUGUI BaseSkillText;
-    public TextMeshProUGUI UniqueSkillText;
-    public TextMeshProUGUI PassiveSkillText;
-
-    //Singleton
-    [HideInInspector] public UIComponent instance;
-
-    private void Awake()
-    {
-        instance = this;
-    }
-
-    public void Start()
-    {
-        // Every panel starts on the statistics page.
-        PageNumber = 1;
-
-        // Reads the slot before any button press, so NBMon_Int must already be a valid index when
-        // the scene starts.
-        NBMon_Name.text = PlayerData.instance.PlayerNBMonData[NBMon_Int].monsterId + " (" + PlayerData.instance.PlayerNBMonData[NBMon_Int].gender.ToString() + ")";
-
-        StatisticAssign();
-
-        PotentialAssign();
-
-        BaseSkillAssign();
-
-        UniqueSkillAssign();
-
-        PassiveSkillAssign();
-
-    }
-
-    public void Update()
-    {
-
-        // Pages outside 1 to 4 match no branch and leave the panels and buttons as they were.
-        if (PageNumber == 1)
+        for (int i = 0; i < BreedingRecipe.instance.recipes.Length; i++)
         {
-            Statistic.SetActive(true);
+            string NBMonMaleID = BreedingRecipe.instance.recipes[i].NBMon_Male;
 
-            Potential.SetActive(false);
+            string NBMonFemaleID = BreedingRecipe.instance.recipes[i].NBMon_Female;
 
-            Skills.SetActive(false);
+            string NBMonDataOffSpring = BreedingRecipe.instance.recipes[i].NBMon_Offspring;
 
-            Unique.SetActive(false);
+            if (NBMonMaleData.monsterId == NBMonMaleID && NBMonFemaleData.monsterId == NBMonFemaleID)
+            {
+                //Deduct Fertility Points
+                NBMonMaleData.fertility--;
+                NBMonFemaleData.fertility--;
 
-            // The Right button is off only on page 4 and Left only on page 1, which keeps the page
-            // number inside 1 to 4.
-            Right.interactable = true;
+                NBMon_Offspring = NBMonDataOffSpring;
 
-            Left.interactable = false;
+                GenerateOffSpringNBMonIntoPlayerSlot();
+
+                //Check the parents again, so a parent with no fertility left can't breed
+                CheckNBMonParents();
+
+                return;
+            }
         }
 
-        if (PageNumber == 2)
+    }
+
+    private void GenerateOffSpringNBMonIntoPlayerSlot()
+    {
+        for (int i = 0; i < PlayerData.instance.PlayerNBMonData.Length; i++)
         {
-            Statistic.SetActive(false);
+            NBMonDataSave NBMonOffSpringData = PlayerData.instance.PlayerNBMonData[i];
 
-            Potential.SetActive(true);
+            //Get parents' stats for comparison
+            NBMonDataSave NBMonMaleData = PlayerData.instance.PlayerNBMonData[Male];
+            NBMonDataSave NBMonFemaleData = PlayerData.instance.PlayerNBMonData[Female];
 
-            Skills.SetActive(false);
+            // The offspring goes into the first slot with an empty monsterId; later free slots
+            // stay untouched.
+            if (NBMonOffSpringData.monsterId == string.Empty)
+            {
+                //Replace owner
+                NBMonOffSpringData.owner = NBMonMaleData.owner;
 
-            Unique.SetActive(false);
+                //Replace nickName with the owner
+                NBMonOffSpringData.nickName = NBMonMaleData.owner;
 
-            Right.interactable = true;
+                //Replace monsterId with Offspring
+                NBMonOffSpringData.monsterId = NBMon_Offspring;
 
-            Left.interactable = true;
-        }
+                //Reset fertility point to 5
+                NBMonOffSpringData.fertility = 5;
 
-        if (PageNumber == 3)
-        {
-            Statistic.SetActive(false);
+                //Replace new unique id for offspring
+                NBMonOffSpringData.uniqueId = Random.Range(0, 10000000).ToString();
 
-            Potential.SetActive(false);
+                //Default exp required to next level is 1000
+                NBMonOffSpringData.nextLevelExpRequired = 1000;
 
-            Skills.SetActive(true);
+                //Generate gender for offspring
+                if (Random.Range(0, 100) > 50)
+                {
+                    NBMonOffSpringData.gender = NBMonProperties.Gender.Male;
+                }
 
-            Unique.SetActive(false);
+                else NBMonOffSpringData.gender = NBMonProperties.Gender.Female;
 
-            Right.interactable = true;
+                //Set level to 1
+                NBMonOffSpringData.level = 1;
 
-            Left.interactable = true;
-        }
+                //Generate potential for offspring based on parents
+                NBMonOffSpringData.maxHpPotential = (NBMonMaleData.maxHpPotential + NBMonFemaleData.maxHpPotential) / 2 + UnityEngine.Random.Range(-10, 10); ;
+                NBMonOffSpringData.maxEnergyPotential = (NBMonMaleData.maxEnergyPotential + NBMonFemaleData.maxEnergyPotential) / 2 + UnityEngine.Random.Range(-10, 10); ;
+                NBMonOffSpringData.speedPotential = (NBMonMaleData.speedPotential + NBMonFemaleData.speedPotential) / 2 + UnityEngine.Random.Range(-10, 10); ;
+                NBMonOffSpringData.attackPotential = (NBMonMaleData.attackPotential + NBMonFemaleData.attackPotential) / 2 + UnityEngine.Random.Range(-10, 10); ;
+                NBMonOffSpringData.defensePotential = (NBMonMaleData.defensePotential + NBMonFemaleData.defensePotential) / 2 + UnityEngine.Random.Range(-10, 10); ;
+                NBMonOffSpringData.specialAttackPotential = (NBMonMaleData.specialAttackPotential + NBMonFemaleData.specialAttackPotential) / 2 + UnityEngine.Random.Range(-10, 10); ;
+                NBMonOffSpringData.specialDefensePotential = (NBMonMaleData.specialDefensePotential + NBMonFemaleData.specialDefensePotential) / 2 + UnityEngine.Random.Range(-10, 10); ;
 
-        if (PageNumber == 4)
-        {
-            Statistic.SetActive(false);
+                //Update MaxHP, MaxEnergy, Speed, Attack, Defense, SpecialAttack, SpecialDefense
+                UpdateMonsterStat(i);
 
-            Potential.SetActive(false);
+                //After calculating Stats, make HP and Energy = MaxHP and MaxEnergy
+                NBMonOffSpringData.hp = NBMonOffSpringData.maxHp;
+                NBMonOffSpringData.energy = NBMonOffSpringData.maxEnergy;
 
-            Skills.SetActive(false);
+                //Replace Skill List for NBMon
+                GenerateOffSpringSkills(i);
 
-            Unique.SetActive(true);
+                //Replace Unique Skill List for NBMon
+                GenerateOffSpringUniqueSkills();
 
-            Right.interactable = false;
+                // The four unique skills come two from the male and two from the female, each from
+                // a randomly chosen skill list.
+                NBMonOffSpringData.uniqueSkillList[0] = MoveSet1;
+                NBMonOffSpringData.uniqueSkillList[1] = MoveSet2;
+                NBMonOffSpringData.uniqueSkillList[2] = MoveSet3;
+                NBMonOffSpringData.uniqueSkillList[3] = MoveSet4;
 
-            Left.interactable = true;
+                //Replace passiveList for NBMon
+                GenerateOffSpringPassive(i);
+
+                //Update Player's NBMonSlot UI
+                YourNBMonSlotUI.instance.CheckPlayerNBMonList();
+
+                //Set active NBMon for OffSpring
+                OffSpringNBMonSlot.instance.NBMonSlot = i;
+                OffSpringNBMonSlot.instance.SetNBMonSlotNumber();
+
+                OffSpringNBMonSlot.instance.OffSpringNBMon_Model.SetActive(true);
+
+                Debug.Log(NBMonOffSpringData.monsterId + "'s was born!");
+
+                return;
+            }
+
         }
     }
 
-    public void UpdateTexts()
-    {
-        NBMon_Name.text = PlayerData.instance.PlayerNBMonData[NBMon_Int].monsterId + " (" + PlayerData.instance.PlayerNBMonData[NBMon_Int].gender.ToString() + ")";
-
-        StatisticAssign();
-
-        PotentialAssign();
-
-        BaseSkillAssign();
-
-        UniqueSkillAssign();
-
-        PassiveSkillAssign();
-    }
-
-
-    public void SlotButton(int x)
-    {
-        NBMon_Int = x;
-
-        UpdateTexts();
-    }
-
-    public void LeftButton()
-    {
-        // No bounds check here; the button interactability set in Update is what stops the page
-        // leaving 1 to 4.
-        PageNumber--;
-    }
-
-    public void RightButton()
-    {
-        PageNumber++;
-    }
-
-    private void StatisticAssign()
-    {
-        NBMonDataSave NBMonParent = PlayerData.instance.PlayerNBMonData[NBMon_Int];
-
-
-        StatisticText.text = "Level = " + NBMonParent.level.ToString() + 
-            "\nMax HP = " + NBMonParent.maxHp.ToString() + 
-            "\nMax Energy = " + NBMonParent.maxEnergy.ToString() +
-            "\nSpeed = " + NBMonParent.speed.ToString() +
-            "\nAttack = " + NBMonParent.attack.ToString() + 
-            "\nDefense = " + NBMonParent.defense.ToString() + 
-            "\nSpecial Attack = " + NBMonParent.specialAttack.ToString() +
-            "\nSpecial Defense = " + NBMonParent.specialDefense.ToString();
-    }
     
-
-        
-    private void PotentialAssign()
+    //To generate offSpring Skills
+    private void GenerateOffSpringSkills(int x)
     {
-        NBMonDataSave NBMonParent = PlayerData.instance.PlayerNBMonData[NBMon_Int];
+        NBMonDataSave NBMonOffSpringData = PlayerData.instance.PlayerNBMonData[x];
 
-        PotentialText.text = "HP Potential = " + NBMonParent.maxHpPotential.ToString() +
-            "\nEnergy Potential = " + NBMonParent.maxEnergyPotential.ToString() +
-            "\nSpeed Potential = " + NBMonParent.speedPotential.ToString() +
-            "\nAttack Potential = " + NBMonParent.attackPotential.ToString() +
-            "\nDefense Potential = " + NBMonParent.defensePotential.ToString() +
-            "\nSpecial Attack Potential = " + NBMonParent.specialAttackPotential.ToString() +
-            "\nSpecial Defense Potential = " + NBMonParent.specialDefensePotential.ToString();
+        for (int i = 0; i < NBMonStatsDataBase.instance.NBMonBaseStatsDataBase.Length; i++)
+        {
+            if (NBMonOffSpringData.monsterId != NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].monsterId)
+                continue;
+
+            // Needs at least 8 base skills on the matching database entry; a monsterId with no
+            // entry keeps the slot's old skills.
+            NBMonOffSpringData.skillList[0] = NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].BaseSkills[0];
+            NBMonOffSpringData.skillList[1] = NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].BaseSkills[1];
+            NBMonOffSpringData.skillList[2] = NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].BaseSkills[2];
+            NBMonOffSpringData.skillList[3] = NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].BaseSkills[3];
+            NBMonOffSpringData.skillList[4] = NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].BaseSkills[4];
+            NBMonOffSpringData.skillList[5] = NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].BaseSkills[5];
+            NBMonOffSpringData.skillList[6] = NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].BaseSkills[6];
+            NBMonOffSpringData.skillList[7] = NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].BaseSkills[7];
+
+
+
+        }
     }
 
-    private void BaseSkillAssign()
+    private void GenerateOffSpringUniqueSkills()
     {
-        NBMonDataSave NBMonParent = PlayerData.instance.PlayerNBMonData[NBMon_Int];
 
-        // Assumes skillList holds at least 8 entries; fewer throws when the text is built.
-        BaseSkillText.text = NBMonParent.skillList[0] + "\n" +
-            NBMonParent.skillList[1] + "\n" +
-            NBMonParent.skillList[2] + "\n" +
-            NBMonParent.skillList[3] + "\n" +
-            NBMonParent.skillList[4] + "\n" +
-            NBMonParent.skillList[5] + "\n" +
-            NBMonParent.skillList[6] + "\n" +
-            NBMonParent.skillList[7];
+        NBMonDataSave NBMonMaleData = PlayerData.instance.PlayerNBMonData[Male];
+        NBMonDataSave NBMonFemaleData = PlayerData.instance.PlayerNBMonData[Female];
 
-        BaseSkillText.color = Color.gray;
+        //First slot
+        if (Random.Range(0, 100) > 50)
+        {
+            // Int Random.Range excludes Count, so any list index can come out; an empty list
+            // throws.
+            MoveSet1 = NBMonMaleData.skillList[(Random.Range(0, NBMonMaleData.skillList.Count))];
+
+        }
+
+        else MoveSet1 = NBMonMaleData.uniqueSkillList[(Random.Range(0, NBMonMaleData.uniqueSkillList.Count))];
+
+        //Second slot
+        if (Random.Range(0, 100) > 50)
+        {
+            MoveSet2 = NBMonMaleData.skillList[(Random.Range(0, NBMonMaleData.skillList.Count))];
+
+        }
+
+        else MoveSet2 = NBMonMaleData.uniqueSkillList[(Random.Range(0, NBMonMaleData.uniqueSkillList.Count))];
+
+        //Third slot
+        if (Random.Range(0, 100) > 50)
+        {
+            MoveSet3 = NBMonFemaleData.skillList[(Random.Range(0, NBMonFemaleData.skillList.Count))];
+
+        }
+
+        else MoveSet3 = NBMonFemaleData.uniqueSkillList[(Random.Range(0, NBMonFemaleData.uniqueSkillList.Count))];
+
+        //Fourth slot
+        if (Random.Range(0, 100) > 50)
+        {
+            MoveSet4 = NBMonFemaleData.skillList[(Random.Range(0, NBMonFemaleData.skillList.Count))];
+
+        }
+
+        else MoveSet4 = NBMonFemaleData.uniqueSkillList[(Random.Range(0, NBMonFemaleData.uniqueSkillList.Count))];
     }
 
-    private void UniqueSkillAssign()
+    
+    private void GenerateOffSpringPassive(int x)
     {
-        NBMonDataSave NBMonParent = PlayerData.instance.PlayerNBMonData[NBMon_Int];
+        NBMonDataSave NBMonOffSpringData = PlayerData.instance.PlayerNBMonData[x];
+        NBMonDataSave NBMonMaleData = PlayerData.instance.PlayerNBMonData[Male];
+        NBMonDataSave NBMonFemaleData = PlayerData.instance.PlayerNBMonData[Female];
 
-        // Assumes at least 4 unique skills and, below, at least 2 passives.
-        UniqueSkillText.text = NBMonParent.uniqueSkillList[0] + "\n" +
-            NBMonParent.uniqueSkillList[1] + "\n" +
-            NBMonParent.uniqueSkillList[2] + "\n" +
-            NBMonParent.uniqueSkillList[3];
+        for (int i = 0; i < NBMonStatsDataBase.instance.NBMonBaseStatsDataBase.Length; i++)
+        {
+            if (NBMonOffSpringData.monsterId != NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].monsterId)
+                continue;
 
-        UniqueSkillText.color = Color.green;
-    }
+            // The first passive is the species' base passive; the second is inherited from either
+            // parent's second passive.
+            NBMonOffSpringData.passiveList[0] = NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].BasePassive;
 
-    private void PassiveSkillAssign()
-    {
-        NBMonDataSave NBMonParent = PlayerData.instance.PlayerNBMonData[NBMon_Int];
+        }
 
-        PassiveSkillText.text = NBMonParent.passiveList[0] + "\n" +
-            NBMonParent.passiveList[1];
+        //Second slot
+        if (Random.Range(0, 100) > 50)
+        {
+            NBMonOffSpringData.passiveList[1] = NBMonMaleData.passiveList[1];
 
-        PassiveSkillText.color = Color.blue;
+        }
 
-    }
-}
+        else NBMonOffSpringData.passiveList[1] = NBMonFemaleData.passiveList[1];
 
-public class YourNBMonSlotUI : MonoBehaviour
-{
-    public GameObject PlayerSlotPanel;
-
-    public TextMeshProUGUI SlotText;
-
-    //Singleton
-    public static YourNBMonSlotUI instance;
-
-    private void Awake()
-    {
-        instance = this;
-    }
-
-    private void Start()
-    {
-        CheckPlayerNBMonList();
     }
 
 
-    public void CheckPlayerNBMonList()
+    public void UpdateMonsterStat(int x)
     {
-        PlayerData playerData = PlayerData.instance;
+        NBMonDataSave NBMonOffSpringData = PlayerData.instance.PlayerNBMonData[x];
 
-        // Lists exactly the first four slots, so the player data must hold at least four entries.
-        SlotText.text = playerData.PlayerNBMonData[0].monsterId + " (" + playerData.PlayerNBMonData[0].gender.ToString() + ")"
-            + "\n" + playerData.PlayerNBMonData[1].monsterId + " (" + playerData.PlayerNBMonData[1].gender.ToString() + ")"
-            + "\n" + playerData.PlayerNBMonData[2].monsterId + " (" + playerData.PlayerNBMonData[2].gender.ToString() + ")"
-            + "\n" + playerData.PlayerNBMonData[3].monsterId + " (" + playerData.PlayerNBMonData[3].gender.ToString() + ")";
+        for (int i = 0; i < NBMonStatsDataBase.instance.NBMonBaseStatsDataBase.Length; i++)
+        {
+            if (NBMonOffSpringData.monsterId != NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].monsterId)
+                continue;
 
+            NBMonOffSpringData.maxHp = CalculateStats(NBMonOffSpringData.maxHp, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].MaxHP, NBMonOffSpringData.maxHpPotential, x);
+
+            NBMonOffSpringData.maxEnergy = CalculateStats(NBMonOffSpringData.maxEnergy, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].MaxEnergy, NBMonOffSpringData.maxEnergyPotential, x);
+
+            NBMonOffSpringData.speed = CalculateStats(NBMonOffSpringData.speed, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].Speed, NBMonOffSpringData.speedPotential, x);
+
+            NBMonOffSpringData.attack = CalculateStats(NBMonOffSpringData.attack, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].Attack, NBMonOffSpringData.attackPotential, x);
+
+            NBMonOffSpringData.defense = CalculateStats(NBMonOffSpringData.defense, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].Defense, NBMonOffSpringData.defensePotential, x);
+
+            NBMonOffSpringData.specialAttack = CalculateStats(NBMonOffSpringData.specialAttack, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].SpecialAttack, NBMonOffSpringData.specialAttackPotential, x);
+
+            NBMonOffSpringData.specialDefense = CalculateStats(NBMonOffSpringData.specialDefense, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].SpecialDefense, NBMonOffSpringData.specialDefensePotential, x);
+            
+        }
+    }
+
+    
+    /// <summary>
+    /// Adds baseValue plus floor(potential / 50) once per level on top of baseValue. Example: base
+    /// 10, potential 120, level 1 gives 10 + (10 + 2) = 22. The useValue argument is not used.
+    /// </summary>
+    private int CalculateStats(int useValue, int baseValue, int potential, int x)
+    {
+        int currentValue = baseValue;
+
+        //Add the growth once per level
+        for (int i = 0; i < PlayerData.instance.PlayerNBMonData[x].level; i++)
+        {
+            int newValue = baseValue + (int)System.Math.Floor(potential / 50f);
+
+            currentValue += newValue;
+        }
+
+        return currentValue;
+    }
+
+    public void OnApplicationQuit()
+    {
+        Application.Quit();
+    }
+
+    public void OnResetButton()
+    {
+        // Reloading the scene resets every object in it back to its scene state.
+        SceneManager.LoadScene("NBMonBreedingScene");
     }
 }
