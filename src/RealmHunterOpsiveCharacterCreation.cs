@@ -196,9 +196,9 @@ public class RealmHunterOpsiveCharacterCreation : MonoBehaviour
     {
         // The component on the converted root is pointed at its own locomotion and at the freshly
         // spawned BattleColliders child, not at the reference's.
-        var convertedItemSetManager = ConvertedCharacter.GetComponent<BattleColliderLogic>();
-        convertedItemSetManager.ThisPlayerCharacterLocomotion = convertedItemSetManager.GetComponent<UltimateCharacterLocomotion>();
-        convertedItemSetManager.BattleColliders = BattleCollidersObject;
+        var convertedBattleColliderLogic = ConvertedCharacter.GetComponent<BattleColliderLogic>();
+        convertedBattleColliderLogic.ThisPlayerCharacterLocomotion = convertedBattleColliderLogic.GetComponent<UltimateCharacterLocomotion>();
+        convertedBattleColliderLogic.BattleColliders = BattleCollidersObject;
     }
 
     private void SettingLeaningAnimator()
