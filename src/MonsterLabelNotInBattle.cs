@@ -33,13 +33,13 @@ public class MonsterLabelNotInBattle : MonoBehaviour
     /// </summary>
     public void RefreshButton()
     {
-        int a = 0;
+        int buttonIndex = 0;
 
-        foreach (NBMonDataSave citizen in ThisPlayerInformation.GetComponent<TeamManager>().teamList)
+        foreach (NBMonDataSave teamMember in ThisPlayerInformation.GetComponent<TeamManager>().teamList)
         {
 
-            NBMonTeamButtons[a].interactable = true;
-            a++;
+            NBMonTeamButtons[buttonIndex].interactable = true;
+            buttonIndex++;
         }
     }
 
