@@ -157,23 +157,23 @@ public class NBMonDataSave
         else if (statsType == NBMonProperties.StatsType.Attack)
         {
             // Repeated calls compound: attack 100 with +10 twice gives 110, then 121.
-            attack = attack + ((int) Math.Floor((double) (attack * percentageChange / 100f)));
+            attack = attack + ((int) Math.Floor(attack * percentageChange / 100f));
         }
         else if (statsType == NBMonProperties.StatsType.Defense)
         {
-            defense = defense + ((int) Math.Floor((double) (defense * percentageChange / 100f)));
+            defense = defense + ((int) Math.Floor(defense * percentageChange / 100f));
         }
         else if (statsType == NBMonProperties.StatsType.SpecialAttack)
         {
-            specialAttack = specialAttack + ((int) Math.Floor((double) (specialAttack * percentageChange / 100f)));
+            specialAttack = specialAttack + ((int) Math.Floor(specialAttack * percentageChange / 100f));
         }
         else if (statsType == NBMonProperties.StatsType.SpecialDefense)
         {
-            specialDefense = specialDefense + ((int) Math.Floor((double) (specialDefense * percentageChange / 100f)));
+            specialDefense = specialDefense + ((int) Math.Floor(specialDefense * percentageChange / 100f));
         }
         else if (statsType == NBMonProperties.StatsType.Speed)
         {
-            speed = speed + ((int) Math.Floor((double) (speed * percentageChange / 100f)));
+            speed = speed + ((int) Math.Floor(speed * percentageChange / 100f));
         }
     }
     
