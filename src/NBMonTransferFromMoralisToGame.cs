@@ -14,18 +14,18 @@ public class NBMonTransferFromMoralisToGame : MonoBehaviour
     {
         TeamManager Team = ThisPlayerInformation.GetComponent<TeamManager>();
         int index = 0;
-        foreach (PlayFabLogin.NBMon file in PlayFabLogin.myNBMons.result)
+        foreach (PlayFabLogin.NBMon ownedNBMon in PlayFabLogin.myNBMons.result)
         {
             if (index > Team.teamList.Count - 1) // Fix Player NBMon Syncing Error
             {
                 break;
             }
 
-            if (file.isEgg == false)
+            if (ownedNBMon.isEgg == false)
             {
                 for (int j = 0; j < MonsterDataBase.monsters.Count; j++)
                 {
-                    if (int.Parse(file.nbmonStats[4]) == j + 1)
+                    if (int.Parse(ownedNBMon.nbmonStats[4]) == j + 1)
                     {
                         //Sync Player's NBMon Nick Name
                         if (Team.teamList[index].nickName == string.Empty)
@@ -34,13 +34,13 @@ public class NBMonTransferFromMoralisToGame : MonoBehaviour
                         }
 
                         //Sync Player's NBMon Ownership
-                        Team.teamList[index].owner = file.owner;
+                        Team.teamList[index].owner = ownedNBMon.owner;
 
                         //Sync Player's NBMon Monster ID
                         Team.teamList[index].monsterId = MonsterDataBase.monsters[j].monsterName;
 
                         //Sync Player's NBMon Gender
-                        if (file.nbmonStats[0] == 1.ToString())
+                        if (ownedNBMon.nbmonStats[0] == 1.ToString())
                         {
                             Team.teamList[index].gender = NBMonProperties.Gender.Male;
                         }
@@ -50,16 +50,16 @@ public class NBMonTransferFromMoralisToGame : MonoBehaviour
                         }
 
                         //Sync Player's NBMon Fertility
-                        Team.teamList[index].fertility = int.Parse(file.nbmonStats[5]);
+                        Team.teamList[index].fertility = int.Parse(ownedNBMon.nbmonStats[5]);
 
                         //Sync Player's NBMon Potential Values
-                        Team.teamList[index].maxHpPotential = int.Parse(file.potential[0]);
-                        Team.teamList[index].maxEnergyPotential = int.Parse(file.potential[1]);
-                        Team.teamList[index].speedPotential = int.Parse(file.potential[2]);
-                        Team.teamList[index].attackPotential = int.Parse(file.potential[3]);
-                        Team.teamList[index].specialAttackPotential = int.Parse(file.potential[4]);
-                        Team.teamList[index].defensePotential = int.Parse(file.potential[5]);
-                        Team.teamList[index].specialDefensePotential = int.Parse(file.potential[6]);
+                        Team.teamList[index].maxHpPotential = int.Parse(ownedNBMon.potential[0]);
+                        Team.teamList[index].maxEnergyPotential = int.Parse(ownedNBMon.potential[1]);
+                        Team.teamList[index].speedPotential = int.Parse(ownedNBMon.potential[2]);
+                        Team.teamList[index].attackPotential = int.Parse(ownedNBMon.potential[3]);
+                        Team.teamList[index].specialAttackPotential = int.Parse(ownedNBMon.potential[4]);
+                        Team.teamList[index].defensePotential = int.Parse(ownedNBMon.potential[5]);
+                        Team.teamList[index].specialDefensePotential = int.Parse(ownedNBMon.potential[6]);
                     }
                 }
                 index += 1;
