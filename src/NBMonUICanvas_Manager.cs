@@ -240,7 +240,7 @@ public class NBMonUICanvas_Manager : MonoBehaviour
 
     private void ResetNBMonTransferToStellaTeamManager()
     {
-        if (CurrentMenu == Page5CurrentMenu.TeamManage && Pages[4].activeInHierarchy)
+        if (CurrentMenu == Page5CurrentMenu.TeamManage && Pages[(int)page.ProtablePC].activeInHierarchy)
         {
             // The team remove buttons are shown only on the team management view of page 5 and
             // only while the team has more than one monster, so the last monster can never be
