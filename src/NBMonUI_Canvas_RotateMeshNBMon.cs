@@ -11,22 +11,22 @@ public class NBMonUI_Canvas_RotateMeshNBMon : MonoBehaviour, IPointerDownHandler
     public Transform MeshToBeRotated;
     public float RotationSpeed = 5f;
 
-    public bool Check;
+    [UnityEngine.Serialization.FormerlySerializedAs("Check")] public bool IsDragging;
 
 
-    public Quaternion StartingPosition;
+    public Quaternion StartingRotation;
 
     
     void Start()
     {
-        StartingPosition = MeshToBeRotated.transform.rotation;
+        StartingRotation = MeshToBeRotated.transform.rotation;
     }
 
     public void OnPointerDown(PointerEventData eventData)
     {
         if (eventData.button == PointerEventData.InputButton.Left)
         {
-            Check = true;
+            IsDragging = true;
         }
     }
 
@@ -34,12 +34,12 @@ public class NBMonUI_Canvas_RotateMeshNBMon : MonoBehaviour, IPointerDownHandler
     {
         if (eventData.button == PointerEventData.InputButton.Left)
         {
-            Check = false;
+            IsDragging = false;
         }
     }
     void Update()
     {
-        if (Check == true)
+        if (IsDragging == true)
         {
             float RotationMouseX = Input.GetAxis("Mouse X") * RotationSpeed;
             // Negated so dragging right turns the model the opposite way on screen.
