@@ -23,7 +23,7 @@ public class SaveManager : MonoBehaviour
         ES3Settings.defaultSettings.path = fileName;
     }
 
-    public bool CheckSafeFileExists()
+    public bool CheckSaveFileExists()
     {
         return ES3.FileExists(fileName);
     }

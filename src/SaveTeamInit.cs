@@ -17,7 +17,7 @@ public class SaveTeamInit : MonoBehaviour
     void Start()
     {
         //if safefile not exist
-        if (!SaveManager.instances.CheckSafeFileExists() || reRunEvenWithSafeFile == true)
+        if (!SaveManager.instances.CheckSaveFileExists() || reRunEvenWithSafeFile == true)
         {
             foreach (NBMonDataSave monDataSave in initialTeam)
             {
