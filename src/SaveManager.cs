@@ -42,8 +42,8 @@ public class SaveManager : MonoBehaviour
     public List<NBMonDataSave> TriggerLoadTeam()
     {
         // A missing key returns the empty default team.
-        var TestDebug = ES3.Load("teamList", fileName, teamDefaultValue);
-        Debug.Log(TestDebug.Count);
-        return TestDebug;
+        var loadedTeam = ES3.Load("teamList", fileName, teamDefaultValue);
+        Debug.Log(loadedTeam.Count);
+        return loadedTeam;
     }
 }
