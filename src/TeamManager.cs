@@ -27,11 +27,11 @@ public class TeamManager : MonoBehaviour
     /// <summary>
     /// Battle objects refer to a team member by its uniqueId; an unknown id gives null.
     /// </summary>
-    public NBMonDataSave FindNBMon(string monsterId)
+    public NBMonDataSave FindNBMon(string uniqueId)
     {
         foreach (var monster in teamList)
         {
-            if (monster != null && monster.uniqueId == monsterId)
+            if (monster != null && monster.uniqueId == uniqueId)
             {
                 return monster;
             }
