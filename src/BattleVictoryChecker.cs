@@ -48,7 +48,7 @@ public class BattleVictoryChecker : MonoBehaviour
             return true;
         }
 
-        if (team1.CheckIfAllFained() && team2.CheckIfFirstTwoFainted())
+        if (team1.CheckIfAllFainted() && team2.CheckIfFirstTwoFainted())
         {
             victoryType = VictoryType.Draw;
             return true;

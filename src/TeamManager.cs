@@ -71,7 +71,7 @@ public class TeamManager : MonoBehaviour
         return true;
     }
 
-    public bool CheckIfAllFained()
+    public bool CheckIfAllFainted()
     {
         foreach (var monster in teamList)
         {

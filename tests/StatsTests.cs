@@ -114,14 +114,14 @@ namespace Tests
 
             var benchLeft = Team(Fainted(), Fainted(), Standing());
             Assert.True(benchLeft.CheckIfFirstTwoFainted());
-            Assert.False(benchLeft.CheckIfAllFained());
+            Assert.False(benchLeft.CheckIfAllFainted());
 
             var oneStanding = Team(Fainted(), Standing(), Fainted());
             Assert.False(oneStanding.CheckIfFirstTwoFainted());
 
             var alone = Team(Fainted());
             Assert.True(alone.CheckIfFirstTwoFainted());
-            Assert.True(alone.CheckIfAllFained());
+            Assert.True(alone.CheckIfAllFainted());
         }
 
         [Fact]
