@@ -244,9 +244,9 @@ public class BreedingFunction : MonoBehaviour
 
     
     //To generate offSpring Skills
-    private void GenerateOffSpringSkills(int x)
+    private void GenerateOffSpringSkills(int slotIndex)
     {
-        NBMonDataSave NBMonOffSpringData = PlayerData.instance.PlayerNBMonData[x];
+        NBMonDataSave NBMonOffSpringData = PlayerData.instance.PlayerNBMonData[slotIndex];
 
         for (int i = 0; i < NBMonStatsDataBase.instance.NBMonBaseStatsDataBase.Length; i++)
         {
@@ -315,9 +315,9 @@ public class BreedingFunction : MonoBehaviour
     }
 
     
-    private void GenerateOffSpringPassive(int x)
+    private void GenerateOffSpringPassive(int slotIndex)
     {
-        NBMonDataSave NBMonOffSpringData = PlayerData.instance.PlayerNBMonData[x];
+        NBMonDataSave NBMonOffSpringData = PlayerData.instance.PlayerNBMonData[slotIndex];
         NBMonDataSave NBMonMaleData = PlayerData.instance.PlayerNBMonData[Male];
         NBMonDataSave NBMonFemaleData = PlayerData.instance.PlayerNBMonData[Female];
 
@@ -344,28 +344,28 @@ public class BreedingFunction : MonoBehaviour
     }
 
 
-    public void UpdateMonsterStat(int x)
+    public void UpdateMonsterStat(int slotIndex)
     {
-        NBMonDataSave NBMonOffSpringData = PlayerData.instance.PlayerNBMonData[x];
+        NBMonDataSave NBMonOffSpringData = PlayerData.instance.PlayerNBMonData[slotIndex];
 
         for (int i = 0; i < NBMonStatsDataBase.instance.NBMonBaseStatsDataBase.Length; i++)
         {
             if (NBMonOffSpringData.monsterId != NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].monsterId)
                 continue;
 
-            NBMonOffSpringData.maxHp = CalculateStats(NBMonOffSpringData.maxHp, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].MaxHP, NBMonOffSpringData.maxHpPotential, x);
+            NBMonOffSpringData.maxHp = CalculateStats(NBMonOffSpringData.maxHp, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].MaxHP, NBMonOffSpringData.maxHpPotential, slotIndex);
 
-            NBMonOffSpringData.maxEnergy = CalculateStats(NBMonOffSpringData.maxEnergy, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].MaxEnergy, NBMonOffSpringData.maxEnergyPotential, x);
+            NBMonOffSpringData.maxEnergy = CalculateStats(NBMonOffSpringData.maxEnergy, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].MaxEnergy, NBMonOffSpringData.maxEnergyPotential, slotIndex);
 
-            NBMonOffSpringData.speed = CalculateStats(NBMonOffSpringData.speed, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].Speed, NBMonOffSpringData.speedPotential, x);
+            NBMonOffSpringData.speed = CalculateStats(NBMonOffSpringData.speed, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].Speed, NBMonOffSpringData.speedPotential, slotIndex);
 
-            NBMonOffSpringData.attack = CalculateStats(NBMonOffSpringData.attack, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].Attack, NBMonOffSpringData.attackPotential, x);
+            NBMonOffSpringData.attack = CalculateStats(NBMonOffSpringData.attack, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].Attack, NBMonOffSpringData.attackPotential, slotIndex);
 
-            NBMonOffSpringData.defense = CalculateStats(NBMonOffSpringData.defense, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].Defense, NBMonOffSpringData.defensePotential, x);
+            NBMonOffSpringData.defense = CalculateStats(NBMonOffSpringData.defense, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].Defense, NBMonOffSpringData.defensePotential, slotIndex);
 
-            NBMonOffSpringData.specialAttack = CalculateStats(NBMonOffSpringData.specialAttack, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].SpecialAttack, NBMonOffSpringData.specialAttackPotential, x);
+            NBMonOffSpringData.specialAttack = CalculateStats(NBMonOffSpringData.specialAttack, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].SpecialAttack, NBMonOffSpringData.specialAttackPotential, slotIndex);
 
-            NBMonOffSpringData.specialDefense = CalculateStats(NBMonOffSpringData.specialDefense, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].SpecialDefense, NBMonOffSpringData.specialDefensePotential, x);
+            NBMonOffSpringData.specialDefense = CalculateStats(NBMonOffSpringData.specialDefense, NBMonStatsDataBase.instance.NBMonBaseStatsDataBase[i].SpecialDefense, NBMonOffSpringData.specialDefensePotential, slotIndex);
             
         }
     }
@@ -375,12 +375,12 @@ public class BreedingFunction : MonoBehaviour
     /// Adds baseValue plus floor(potential / 50) once per level on top of baseValue. Example: base
     /// 10, potential 120, level 1 gives 10 + (10 + 2) = 22. The useValue argument is not used.
     /// </summary>
-    private int CalculateStats(int useValue, int baseValue, int potential, int x)
+    private int CalculateStats(int useValue, int baseValue, int potential, int slotIndex)
     {
         int currentValue = baseValue;
 
         //Add the growth once per level
-        for (int i = 0; i < PlayerData.instance.PlayerNBMonData[x].level; i++)
+        for (int i = 0; i < PlayerData.instance.PlayerNBMonData[slotIndex].level; i++)
         {
             int newValue = baseValue + (int)System.Math.Floor(potential / 50f);
 

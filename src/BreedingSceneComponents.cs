@@ -313,9 +313,9 @@ public class UIComponent : MonoBehaviour
     }
 
 
-    public void SlotButton(int x)
+    public void SlotButton(int slotIndex)
     {
-        NBMon_Int = x;
+        NBMon_Int = slotIndex;
 
         UpdateTexts();
     }
