@@ -172,11 +172,11 @@ public class NBMonUI_Canvas_StellaNBMonSlot : MonoBehaviour, IPointerEnterHandle
         // special defence; the stats panel labels must follow this order.
         CanvasManager.Stella_NBMonBaseStats.text = HpBase.ToString() + "\n" + EnergyBase.ToString() + "\n" + SpeedBase.ToString() + "\n" + AttackBase.ToString() + "\n" + SpecialAttackBase.ToString() + "\n" + DefenceBase.ToString() + "\n" + SpecialDefenceBase.ToString();
         
-        var GetMonsterInfo = CanvasManager.NBMonDatabase.FindMonster(ThisMonsterInformation.monsterId);
+        var monsterInfo = CanvasManager.NBMonDatabase.FindMonster(ThisMonsterInformation.monsterId);
         CanvasManager.Stella_NBMon_Icon.sprite = NBMonImage.sprite;
         // Indices 0 and 1 pick the first and second element.
-        CanvasManager.Stella_NBMon_Element_1.sprite = CanvasManager.GetElementalImage(GetMonsterInfo, 0);
-        CanvasManager.Stella_NBMon_Element_2.sprite = CanvasManager.GetElementalImage(GetMonsterInfo, 1);
+        CanvasManager.Stella_NBMon_Element_1.sprite = CanvasManager.GetElementalImage(monsterInfo, 0);
+        CanvasManager.Stella_NBMon_Element_2.sprite = CanvasManager.GetElementalImage(monsterInfo, 1);
         if (ThisMonsterInformation.MutationAcquired == true)
         {
             CanvasManager.Stella_NBMon_Mutation.sprite = CanvasManager.TransparentSprite;
