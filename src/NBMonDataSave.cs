@@ -364,27 +364,26 @@ public class NBMonDataSave
 
     private float AccelerationTypeBCalculation()
     {
-        float k = 0;
         var lvl = level;
         // Each range condition can never be true, so this always returns 0.5.
         if (lvl > 20 && lvl <= 10)
         {
-            return k = .4f;
+            return .4f;
         }
         if (lvl > 30 && lvl <= 20)
         {
-            return k = .35f;
+            return .35f;
         }
         if (lvl > 40 && lvl <= 30)
         {
-            return k = .28f;
+            return .28f;
         }
         if (lvl > 50 && lvl <= 40)
         {
-            return k = .23f;
+            return .23f;
         }
 
-        return k = .5f;
+        return .5f;
     }
 
     /// <summary>
