@@ -157,23 +157,23 @@ public class NBMonDataSave
         else if (statsType == NBMonProperties.StatsType.Attack)
         {
             // Repeated calls compound: attack 100 with +10 twice gives 110, then 121.
-            attack = attack + ((int) Math.Floor((double) (attack * percentageChange / 100f)));
+            attack = attack + ((int) Math.Floor(attack * percentageChange / 100f));
         }
         else if (statsType == NBMonProperties.StatsType.Defense)
         {
-            defense = defense + ((int) Math.Floor((double) (defense * percentageChange / 100f)));
+            defense = defense + ((int) Math.Floor(defense * percentageChange / 100f));
         }
         else if (statsType == NBMonProperties.StatsType.SpecialAttack)
         {
-            specialAttack = specialAttack + ((int) Math.Floor((double) (specialAttack * percentageChange / 100f)));
+            specialAttack = specialAttack + ((int) Math.Floor(specialAttack * percentageChange / 100f));
         }
         else if (statsType == NBMonProperties.StatsType.SpecialDefense)
         {
-            specialDefense = specialDefense + ((int) Math.Floor((double) (specialDefense * percentageChange / 100f)));
+            specialDefense = specialDefense + ((int) Math.Floor(specialDefense * percentageChange / 100f));
         }
         else if (statsType == NBMonProperties.StatsType.Speed)
         {
-            speed = speed + ((int) Math.Floor((double) (speed * percentageChange / 100f)));
+            speed = speed + ((int) Math.Floor(speed * percentageChange / 100f));
         }
     }
     
@@ -364,27 +364,26 @@ public class NBMonDataSave
 
     private float AccelerationTypeBCalculation()
     {
-        float k = 0;
         var lvl = level;
         // Each range condition can never be true, so this always returns 0.5.
         if (lvl > 20 && lvl <= 10)
         {
-            return k = .4f;
+            return .4f;
         }
         if (lvl > 30 && lvl <= 20)
         {
-            return k = .35f;
+            return .35f;
         }
         if (lvl > 40 && lvl <= 30)
         {
-            return k = .28f;
+            return .28f;
         }
         if (lvl > 50 && lvl <= 40)
         {
-            return k = .23f;
+            return .23f;
         }
 
-        return k = .5f;
+        return .5f;
     }
 
     /// <summary>
