@@ -20,7 +20,7 @@ public class ItemPickupCanvas : MonoBehaviour
 
 	[Header("Press F to Pickup/Open Chest")]
     [SerializeField] int Count;
-    public CanvasGroup PressFInteractCavnvas;
+    [UnityEngine.Serialization.FormerlySerializedAs("PressFInteractCavnvas")] public CanvasGroup PressFInteractCanvas;
     public string PickupItem = "Press F to Pickup";
 	public string OpenChest = "Press F to Open Chest";
     public float Timer = 0.5f;
@@ -35,7 +35,7 @@ public class ItemPickupCanvas : MonoBehaviour
 		if (instance != this)
 			instance = this;
 
-		PressFInteractCavnvas.alpha = 0.0f;
+		PressFInteractCanvas.alpha = 0.0f;
     }
 
     public void SpawnItemPickupUI(string ItemName, int Quantity)
@@ -69,16 +69,16 @@ public class ItemPickupCanvas : MonoBehaviour
     /// </summary>
     public void OpenInteractCanvas(ObjectType ObjectType)
     {
-        PressFInteractCavnvas.DOFade(1.0f, Timer);
+        PressFInteractCanvas.DOFade(1.0f, Timer);
         if (ObjectType == ObjectType.PickupItem)
         {
 			// This expects a legacy UI Text on the same object as the CanvasGroup.
-			PressFInteractCavnvas.GetComponent<UnityEngine.UI.Text>().text = PickupItem;
+			PressFInteractCanvas.GetComponent<UnityEngine.UI.Text>().text = PickupItem;
 		}
 
 		if(ObjectType == ObjectType.Chest)
 		{
-			PressFInteractCavnvas.GetComponent<UnityEngine.UI.Text>().text = OpenChest;
+			PressFInteractCanvas.GetComponent<UnityEngine.UI.Text>().text = OpenChest;
 		}
 		Count++;
 	}
@@ -100,7 +100,7 @@ public class ItemPickupCanvas : MonoBehaviour
         // Close canvas when Count is 0
         if(Count == 0)
         {
-			PressFInteractCavnvas.DOFade(0.0f, Timer);
+			PressFInteractCanvas.DOFade(0.0f, Timer);
 		}
     }
 }

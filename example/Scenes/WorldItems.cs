@@ -75,7 +75,7 @@ namespace Example
                 c.PickedItemCanvasInformation = popup;
                 c.ThisObject = Obj("Canvas/Item Pickup/Picked Items");
                 c.ItemDatabase = items;
-                c.PressFInteractCavnvas = Add<CanvasGroup>("Canvas/Item Pickup/Press F");
+                c.PressFInteractCanvas = Add<CanvasGroup>("Canvas/Item Pickup/Press F");
                 Add<Text>("Canvas/Item Pickup/Press F");
             });
         }
