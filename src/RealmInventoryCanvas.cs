@@ -21,7 +21,7 @@ public class RealmInventoryCanvas : MonoBehaviour
     [SerializeField]
     private float LerpTimeDuration;
     [SerializeField]
-    private float AplhaValueUnFade;
+    [UnityEngine.Serialization.FormerlySerializedAs("AplhaValueUnFade")] private float AlphaValueUnFade;
     [SerializeField]
     private float AlphaValueFade;
 
@@ -221,7 +221,7 @@ public class RealmInventoryCanvas : MonoBehaviour
     }
     private void ShowCanvas()
     {
-        RealmInventoryCanvasObject.DOFade(AplhaValueUnFade, LerpTimeDuration);
+        RealmInventoryCanvasObject.DOFade(AlphaValueUnFade, LerpTimeDuration);
     }
 
     private void HideCanvas()

@@ -290,7 +290,7 @@ namespace Example
             selector.currentItemImage = Child(ui, "Current").AddComponent<Image>();
             selector.nextItemImage = Child(ui, "Next").AddComponent<Image>();
             Set(selector, "LerpTimeDuration", 0.25f);
-            Set(selector, "AplhaValueUnFade", 1f);
+            Set(selector, "AlphaValueUnFade", 1f);
             Set(selector, "AlphaValueFade", 0f);
         }
     }

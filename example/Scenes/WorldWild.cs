@@ -220,7 +220,7 @@ namespace Example
             inventory.currentItemImage = Child(inventory.gameObject, "Current").AddComponent<Image>();
             inventory.nextItemImage = Child(inventory.gameObject, "Next").AddComponent<Image>();
             SceneKit.Set(inventory, "LerpTimeDuration", 0.3f);
-            SceneKit.Set(inventory, "AplhaValueUnFade", 1f);
+            SceneKit.Set(inventory, "AlphaValueUnFade", 1f);
             SceneKit.Set(inventory, "AlphaValueFade", 0.3f);
             player.AddComponent<PlayerCapturePickup>();
             player.AddComponent<CallPlayerNBMon>().PlayerNBMonPrefab = WildCompanion();
