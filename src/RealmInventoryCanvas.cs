@@ -96,12 +96,12 @@ public class RealmInventoryCanvas : MonoBehaviour
     public void AddItem(string ItemNameAndQuantity)
     {
         // parse the string returning an Item name and quantity.
-        string[] s = ItemNameAndQuantity.Split('_');
+        string[] parts = ItemNameAndQuantity.Split('_');
         // create an instance of a new Item.
         PlayerItemSlotsData current = new PlayerItemSlotsData();
-        current.ItemName = s[0];
+        current.ItemName = parts[0];
 
-        current.Quantity = int.Parse(s[1]);
+        current.Quantity = int.Parse(parts[1]);
 
         playerInventory.CaptureItemSlots.Add(current);
 
