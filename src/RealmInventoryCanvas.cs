@@ -159,7 +159,6 @@ public class RealmInventoryCanvas : MonoBehaviour
 
         // With no slot left there is nothing to count or throw.
         if (inventorySize == 0) return;
-        int QuantityRealTime = playerInventory.CaptureItemSlots[rollID(currentIndex)].Quantity;
         selectedItemQuantity.text = playerInventory.CaptureItemSlots[rollID(currentIndex)].Quantity.ToString();
 
         // A throw reported by throwDummy consumes one of the selected item, and the counter is
