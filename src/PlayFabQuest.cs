@@ -200,14 +200,12 @@ public class PlayFabQuest : MonoBehaviour
     //this is for matching current quest data with playfab variable, so it will get updated first
     public PlayFabQuestData FindPlayFabQuestData(Item Quest, List<PlayFabQuestData> DataFromPlayFab)
     {
-        PlayFabQuestData RequiredData = null;
         // Linear search returning the first match; with duplicate IDs later entries are ignored.
         foreach (var PlayFabData in DataFromPlayFab)
         {
             if (PlayFabData.QuestID == Quest.id)
             {
-                RequiredData = PlayFabData;
-                return RequiredData;
+                return PlayFabData;
             }
         }
         return null;
@@ -215,13 +213,11 @@ public class PlayFabQuest : MonoBehaviour
 
     public PlayFabVariableData FindPlayFabVariableData(int VariableID, List<PlayFabVariableData> DataFromPlayFab)
     {
-        PlayFabVariableData RequiredData = null;
         foreach (var PlayFabData in DataFromPlayFab)
         {
             if (PlayFabData.VariableID == VariableID)
             {
-                RequiredData = PlayFabData;
-                return RequiredData;
+                return PlayFabData;
             }
         }
         return null;
