@@ -139,7 +139,7 @@ public class CraftingManager : MonoBehaviour
             }
 
             // Instantiate List of items needed
-            bool IneedThisEnough = true;
+            bool haveAllMaterials = true;
             for (int i = 0; i < listOfMaterials.Count; i++)
             {
                 GameObject newItem = Instantiate(RequiredItemPrefab);
@@ -156,13 +156,13 @@ public class CraftingManager : MonoBehaviour
                 Image ItemImage = newItem.transform.Find("Required Item Image").GetComponent<Image>();
                 ItemImage.sprite = ItemDatabase.FindItemFromDataBase(listOfMaterials[i].ItemNeededToCraft).Icon;
 
-                bool youCraft = false;
+                bool haveThisMaterial = false;
 
                 foreach (var item in PlayerInventoryData.ItemSlots)
                 {
                     if (item.ItemName == listOfMaterials[i].ItemNeededToCraft && item.Quantity >= listOfMaterials[i].TheQuantityOfItemNeededToCraft)
                     {
-                        youCraft = true;
+                        haveThisMaterial = true;
                     }
                 }
 
@@ -170,24 +170,24 @@ public class CraftingManager : MonoBehaviour
                 {
                     if (item.ItemName == listOfMaterials[i].ItemNeededToCraft && item.Quantity >= listOfMaterials[i].TheQuantityOfItemNeededToCraft)
                     {
-                        youCraft = true;
+                        haveThisMaterial = true;
                     }
                 }
 
-                if (youCraft == false)
+                if (haveThisMaterial == false)
                 {
-                    IneedThisEnough = false;
+                    haveAllMaterials = false;
                     newItem.GetComponent<Image>().color = Color.red; 
                 }           
 
             }
 
 
-            if (IneedThisEnough == false)
+            if (haveAllMaterials == false)
             {
                 CraftButton.interactable = false;
             }
-            else if(IneedThisEnough == true)
+            else if(haveAllMaterials == true)
             {
                 CraftButton.interactable = true;
                 CraftButton.onClick.RemoveAllListeners();
