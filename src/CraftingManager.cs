@@ -124,14 +124,14 @@ public class CraftingManager : MonoBehaviour
 
         public void ChangeCurrentRecipe(string MainText, string SubText, Sprite CurrentItemSprite, List<ListOfMaterials> listOfMaterials)
         {
-            Image CurrentItemImageTransform = CurrentItemPanel.transform.Find("Current Item Image").GetComponent<Image>();
-            CurrentItemImageTransform.sprite = CurrentItemSprite;
+            Image CurrentItemImage = CurrentItemPanel.transform.Find("Current Item Image").GetComponent<Image>();
+            CurrentItemImage.sprite = CurrentItemSprite;
 
-            TMP_Text CurrentItemMainTransform = CurrentItemPanel.transform.Find("Current Item Main Text").GetComponent<TMP_Text>();
-            CurrentItemMainTransform.text = MainText;
+            TMP_Text CurrentItemMainText = CurrentItemPanel.transform.Find("Current Item Main Text").GetComponent<TMP_Text>();
+            CurrentItemMainText.text = MainText;
 
-            TMP_Text CurrentItemSubTransform = CurrentItemPanel.transform.Find("Current Item Sub Text").GetComponent<TMP_Text>();
-            CurrentItemSubTransform.text = SubText;
+            TMP_Text CurrentItemSubText = CurrentItemPanel.transform.Find("Current Item Sub Text").GetComponent<TMP_Text>();
+            CurrentItemSubText.text = SubText;
 
             foreach (Transform child in ListOfRequiredItems.transform)
             {
