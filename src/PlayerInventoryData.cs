@@ -17,13 +17,13 @@ public class PlayerInventoryData : MonoBehaviour
     public int energy = 100;
     public int maxEnergy = 100;
     /// <summary>
-    /// Picks the slot list from the catalogue category of the item. ItemType is dereferenced, so a
+    /// Picks the slot list from the catalogue category of the item. CatalogueItem is dereferenced, so a
     /// name missing from ItemDataBase throws rather than returning null.
     /// </summary>
     public PlayerItemSlotsData FindThisItemSlotForBattle(string ItemName, InventoryItems ItemDatabase)
     {
-        Items ItemType = ItemDatabase.FindItemFromDataBase(ItemName);
-        var ItemCategory = ItemType.Type;
+        Items CatalogueItem = ItemDatabase.FindItemFromDataBase(ItemName);
+        var ItemCategory = CatalogueItem.Type;
 
         if (ItemCategory == ItemCategory.Usable)
         {
@@ -183,8 +183,8 @@ public class PlayerInventoryData : MonoBehaviour
     /// </summary>
     public void AddItemIntoInventorySlot(PlayerItemSlotsData ItemData, InventoryItems ItemDatabase)
     {
-        Items ItemType = ItemDatabase.FindItemFromDataBase(ItemData.ItemName);
-        var ItemCategory = ItemType.Type;
+        Items CatalogueItem = ItemDatabase.FindItemFromDataBase(ItemData.ItemName);
+        var ItemCategory = CatalogueItem.Type;
         var ItemSlot = FindThisItemSlotForBattle(ItemData.ItemName, ItemDatabase);
         if (ItemSlot != null)
         {
@@ -226,8 +226,8 @@ public class PlayerInventoryData : MonoBehaviour
     /// </summary>
     public bool IsItemNullOrZero(PlayerItemSlotsData ItemData, InventoryItems ItemDatabase)
     {
-        Items ItemType = ItemDatabase.FindItemFromDataBase(ItemData.ItemName);
-        var ItemCategory = ItemType.Type;
+        Items CatalogueItem = ItemDatabase.FindItemFromDataBase(ItemData.ItemName);
+        var ItemCategory = CatalogueItem.Type;
         var ItemSlot = FindThisItemSlotForBattle(ItemData.ItemName, ItemDatabase);
         if (ItemSlot != null)
         {
@@ -248,8 +248,8 @@ public class PlayerInventoryData : MonoBehaviour
     /// </summary>
     public void RemoveItemFromInventorySlot(PlayerItemSlotsData ItemData, InventoryItems ItemDatabase)
     {
-        Items ItemType = ItemDatabase.FindItemFromDataBase(ItemData.ItemName);
-        var ItemCategory = ItemType.Type;
+        Items CatalogueItem = ItemDatabase.FindItemFromDataBase(ItemData.ItemName);
+        var ItemCategory = CatalogueItem.Type;
         var ItemSlot = FindThisItemSlotForBattle(ItemData.ItemName, ItemDatabase);
         if(ItemSlot != null)
         {
