@@ -80,9 +80,9 @@ public class ItemPickupCollider : MonoBehaviour
             pickedUp = true;
             if (MultiObject == true)
             {
-                foreach (GameObject quests in ObjectsToDestroy)
+                foreach (GameObject objectToDestroy in ObjectsToDestroy)
                 {
-                    Destroy(quests);
+                    Destroy(objectToDestroy);
                 }
             }
             // Destroying this object triggers OnDestroy, which grants the reward and the items
