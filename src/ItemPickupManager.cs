@@ -81,12 +81,12 @@ public class ItemPickupManager : MonoBehaviour
 		var PickupObjects = GameObject.FindGameObjectsWithTag("PickupItem");
 		foreach (GameObject pickupObject in PickupObjects)
 		{
-			var ThisObject = pickupObject.GetComponent<ItemPickupData>();
-			if (ThisObject.IsFixed)
+			var PickupData = pickupObject.GetComponent<ItemPickupData>();
+			if (PickupData.IsFixed)
 			{
-				if (ThisRealmItemPickupDatabase.PickedItemObjectIDs.Contains(ThisObject.ItemPickupID))
+				if (ThisRealmItemPickupDatabase.PickedItemObjectIDs.Contains(PickupData.ItemPickupID))
 				{
-					ThisObject.AlreadyPickedUp = true;
+					PickupData.AlreadyPickedUp = true;
 					pickupObject.SetActive(false);
 				}
 			}
