@@ -43,12 +43,12 @@ public class QuestReward : MonoBehaviour
 
     public void AddReward(string Parameter)
     {
-        string[] array = Parameter.Split('_');
+        string[] parts = Parameter.Split('_');
         QueueReward queue = new QueueReward()
         {
-            Type = array[0],
-            Name = array[1],
-            Quantity = array[2],
+            Type = parts[0],
+            Name = parts[1],
+            Quantity = parts[2],
         };
         QueueRewards.Add(queue);
 
@@ -101,12 +101,12 @@ public class QuestReward : MonoBehaviour
 
     public void AddRewardToGrid(string Parameter)
     {
-        string[] array = Parameter.Split('_');
+        string[] parts = Parameter.Split('_');
         QueueReward queue = new QueueReward()
         {
-            Type = array[0],
-            Name = array[1],
-            Quantity = array[2],
+            Type = parts[0],
+            Name = parts[1],
+            Quantity = parts[2],
         };
 
         IconPlaceholder.sprite = queue.Type == "Item" ? ItemImage : MoneyImage;
