@@ -28,11 +28,11 @@ public class TutorialManager : MonoBehaviour
     {
         // Name matching is exact. If names repeat, the last match wins, and an unknown name leaves
         // the current selection unchanged.
-        foreach (DisplayTutorial el in tutorialObject)
+        foreach (DisplayTutorial tutorial in tutorialObject)
         {
-            if(tutorialName == el.name)
+            if(tutorialName == tutorial.name)
             {
-                currentTutorialObject = el;
+                currentTutorialObject = tutorial;
                 // The tutorial's prefab is shown under spawnLocation.
                 Instantiate(currentTutorialObject.prefab, spawnLocation.transform);
             }
