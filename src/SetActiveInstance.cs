@@ -12,19 +12,19 @@ public class SetActiveInstance : MonoBehaviour
     /// </summary>
     public void SetActiveObject()
     {
-        foreach (GameObject obj in SetActiveTrueObjects)
+        foreach (GameObject objectToActivate in SetActiveTrueObjects)
         {
-            if (obj != null)
+            if (objectToActivate != null)
             {
-                obj.SetActive(true);
+                objectToActivate.SetActive(true);
             }
         }
 
-        foreach (GameObject obj in SetActiveFalseObjects)
+        foreach (GameObject objectToDeactivate in SetActiveFalseObjects)
         {
-            if (obj != null)
+            if (objectToDeactivate != null)
             {
-                obj.SetActive(false);
+                objectToDeactivate.SetActive(false);
             }
         }
     }
