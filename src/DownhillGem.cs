@@ -11,7 +11,7 @@ public class DownhillGem : MonoBehaviour {
 	void OnTriggerEnter(Collider other)
 	{	
 		if(effPrefab){
-			GameObject go = Instantiate(effPrefab,transform.position,Quaternion.identity) as GameObject;
+			GameObject go = Instantiate(effPrefab,transform.position,Quaternion.identity);
 			go.GetComponent<ParticleSystem>().Play();
 			Destroy(gameObject);
 			}
