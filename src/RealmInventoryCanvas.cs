@@ -210,7 +210,7 @@ public class RealmInventoryCanvas : MonoBehaviour
             {
                 // The thrown slot is kept from the throw, so a Q or E press before the reply does
                 // not change which slot is updated.
-                ThrownSlot.Quantity = (int)result.RemainingUses;
+                ThrownSlot.Quantity = result.RemainingUses;
                 if (result.RemainingUses == 0) RemoveItemAt(playerInventory.CaptureItemSlots.IndexOf(ThrownSlot));
             }, (error) =>
             {
