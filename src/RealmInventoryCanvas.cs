@@ -21,7 +21,7 @@ public class RealmInventoryCanvas : MonoBehaviour
     [SerializeField]
     private float LerpTimeDuration;
     [SerializeField]
-    private float AplhaValueUnFade;
+    [UnityEngine.Serialization.FormerlySerializedAs("AplhaValueUnFade")] private float AlphaValueUnFade;
     [SerializeField]
     private float AlphaValueFade;
 
@@ -96,12 +96,12 @@ public class RealmInventoryCanvas : MonoBehaviour
     public void AddItem(string ItemNameAndQuantity)
     {
         // parse the string returning an Item name and quantity.
-        string[] s = ItemNameAndQuantity.Split('_');
+        string[] parts = ItemNameAndQuantity.Split('_');
         // create an instance of a new Item.
         PlayerItemSlotsData current = new PlayerItemSlotsData();
-        current.ItemName = s[0];
+        current.ItemName = parts[0];
 
-        current.Quantity = int.Parse(s[1]);
+        current.Quantity = int.Parse(parts[1]);
 
         playerInventory.CaptureItemSlots.Add(current);
 
@@ -159,7 +159,6 @@ public class RealmInventoryCanvas : MonoBehaviour
 
         // With no slot left there is nothing to count or throw.
         if (inventorySize == 0) return;
-        int QuantityRealTime = playerInventory.CaptureItemSlots[rollID(currentIndex)].Quantity;
         selectedItemQuantity.text = playerInventory.CaptureItemSlots[rollID(currentIndex)].Quantity.ToString();
 
         // A throw reported by throwDummy consumes one of the selected item, and the counter is
@@ -211,7 +210,7 @@ public class RealmInventoryCanvas : MonoBehaviour
             {
                 // The thrown slot is kept from the throw, so a Q or E press before the reply does
                 // not change which slot is updated.
-                ThrownSlot.Quantity = (int)result.RemainingUses;
+                ThrownSlot.Quantity = result.RemainingUses;
                 if (result.RemainingUses == 0) RemoveItemAt(playerInventory.CaptureItemSlots.IndexOf(ThrownSlot));
             }, (error) =>
             {
@@ -221,7 +220,7 @@ public class RealmInventoryCanvas : MonoBehaviour
     }
     private void ShowCanvas()
     {
-        RealmInventoryCanvasObject.DOFade(AplhaValueUnFade, LerpTimeDuration);
+        RealmInventoryCanvasObject.DOFade(AlphaValueUnFade, LerpTimeDuration);
     }
 
     private void HideCanvas()

@@ -75,7 +75,7 @@ namespace Example
                 c.PickedItemCanvasInformation = popup;
                 c.ThisObject = Obj("Canvas/Item Pickup/Picked Items");
                 c.ItemDatabase = items;
-                c.PressFInteractCavnvas = Add<CanvasGroup>("Canvas/Item Pickup/Press F");
+                c.PressFInteractCanvas = Add<CanvasGroup>("Canvas/Item Pickup/Press F");
                 Add<Text>("Canvas/Item Pickup/Press F");
             });
         }
@@ -290,7 +290,7 @@ namespace Example
             selector.currentItemImage = Child(ui, "Current").AddComponent<Image>();
             selector.nextItemImage = Child(ui, "Next").AddComponent<Image>();
             Set(selector, "LerpTimeDuration", 0.25f);
-            Set(selector, "AplhaValueUnFade", 1f);
+            Set(selector, "AlphaValueUnFade", 1f);
             Set(selector, "AlphaValueFade", 0f);
         }
     }
