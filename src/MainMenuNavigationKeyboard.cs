@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Serialization;
 
 /// <summary>
 /// Drives the pause menu from the keyboard while PlayerMainMenuButton reports the menu as open;
@@ -7,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class MainMenuNavigationKeyboard : MonoBehaviour
 {
-    public PlayerMainMenuButton pmmb;
+    public PlayerMainMenuButton playerMainMenuButton;
     [SerializeField]
     private GameObject InventoryHighLight;
     [SerializeField]
@@ -17,11 +18,12 @@ public class MainMenuNavigationKeyboard : MonoBehaviour
     [SerializeField]
     private GameObject QuitHighLight;
     [SerializeField]
-    private LoadNewScene_NBMonUICanvas lns;
+    private LoadNewScene_NBMonUICanvas nbmonUICanvas;
     [SerializeField]
-    private QuestManager qm;
+    private QuestManager questManager;
     [SerializeField]
-    private OptionSettingIcon osi;
+    [FormerlySerializedAs("osi")]
+    private OptionSettingIcon optionSettingIcon;
     [SerializeField]
     private Button quitGameButton;
     private MainMenuButton currentButton;
@@ -29,18 +31,18 @@ public class MainMenuNavigationKeyboard : MonoBehaviour
 
     private void Start()
     {
-        pmmb = PlayerMainMenuButton.instance;
+        playerMainMenuButton = PlayerMainMenuButton.instance;
         // Fields filled in the inspector are overwritten here by scene lookups, so these objects
         // must exist under these exact names when Start runs.
-        lns = GameObject.Find("NBMonInventory").GetComponent<LoadNewScene_NBMonUICanvas>();
-        qm = GameObject.Find("QuestManager").GetComponent<QuestManager>();
+        nbmonUICanvas = GameObject.Find("NBMonInventory").GetComponent<LoadNewScene_NBMonUICanvas>();
+        questManager = GameObject.Find("QuestManager").GetComponent<QuestManager>();
         quitGameButton = GameObject.Find("Quit Button").GetComponent<Button>();
         QuitHighLight = quitGameButton.transform.Find("Inline").gameObject;
     }
 
     private void Update()
     {
-        if (pmmb.IsPlayerOpeningMainMenu == true)
+        if (playerMainMenuButton.IsPlayerOpeningMainMenu == true)
         {
             KeyboardNavigation();
         }
@@ -69,17 +71,17 @@ public class MainMenuNavigationKeyboard : MonoBehaviour
                         // target screen, so returning to the menu starts with nothing highlighted.
                         TurnHightsOff();
                         hasButtonSelected = false;
-                        lns.OpenNBMonUICanvasInOtherScene();
+                        nbmonUICanvas.OpenNBMonUICanvasInOtherScene();
                         break;
                     case MainMenuButton.Quest:
                         TurnHightsOff();
                         hasButtonSelected = false;
-                        qm.OpenQuestUICanvas();
+                        questManager.OpenQuestUICanvas();
                         break;
                     case MainMenuButton.Option:
                         TurnHightsOff();
                         hasButtonSelected = false;
-                        osi.ButtonEvent();
+                        optionSettingIcon.ButtonEvent();
                         break;
                     case MainMenuButton.Quit:
                         TurnHightsOff();

@@ -39,7 +39,7 @@ namespace Example
             Set(navigation, "InventoryHighLight", Obj(menu + "/Inventory Button/Inline"));
             Set(navigation, "QuestHighLight", Obj(menu + "/Quest Button/Inline"));
             Set(navigation, "OptionHighLight", Obj(menu + "/Option Button/Inline"));
-            Set(navigation, "osi", option);
+            Set(navigation, "optionSettingIcon", option);
             Set(inventory, "mainMenuNavigationKeyboard", navigation);
             Set(quests, "mainMenuNavigationKeyboard", navigation);
             inventory.LocationTextGroup = location.gameObject;
