@@ -1,6 +1,7 @@
 using Opsive.UltimateCharacterController.Character;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Serialization;
 
 public class OptionSettingIcon : MonoBehaviour
 {
@@ -8,7 +9,8 @@ public class OptionSettingIcon : MonoBehaviour
     //UI
     public GameObject OptionPanel;
     [SerializeField] private MainMenuNavigationKeyboard mainMenuNavigationKeyboard;
-    public SoundOption so;
+    [FormerlySerializedAs("so")]
+    public SoundOption soundOption;
 
     public static OptionSettingIcon instance;
     private void Awake(){ instance = this; }
@@ -92,14 +94,14 @@ public class OptionSettingIcon : MonoBehaviour
     public void CloseCanvas()
     {
 
-        if (so == null)
+        if (soundOption == null)
         {
-           so = GameObject.Find("Option Panel").GetComponent<SoundOption>();               
+           soundOption = GameObject.Find("Option Panel").GetComponent<SoundOption>();               
         }
 
-        if (so != null)
+        if (soundOption != null)
         {
-            so.CloseOptionReset();
+            soundOption.CloseOptionReset();
         }
         Cursor.visible = false;
         Cursor.lockState = CursorLockMode.Locked;

@@ -69,7 +69,7 @@ namespace Example
             var sound = Add<SoundOption>(panel);
             option.PublicKeyboardBinding = keys;
             option.OptionPanel = Inactive(sound.gameObject);
-            option.so = sound;
+            option.soundOption = sound;
             Set(option, "mainMenuNavigationKeyboard", navigation);
             Button("Canvas/Option Icon", option.ButtonEvent);
 
