@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using PixelCrushers.DialogueSystem;
 using MoreMountains.Tools;
+using UnityEngine.Serialization;
 
 /// <summary>
 /// Plays background music, sound effects and voice lines through MMSoundManager events, and lowers
@@ -52,7 +53,8 @@ public class MusicManager : MonoBehaviour
     [SerializeField]
     private MMSoundManagerPlayOptions defaultMusicOption ;
     [SerializeField]
-    private MMSoundManagerPlayOptions defaulSFXOption;
+    [FormerlySerializedAs("defaulSFXOption")]
+    private MMSoundManagerPlayOptions defaultSFXOption;
     [SerializeField]
     private MMSoundManagerPlayOptions defaultNBMonVoiceOption;
     [SerializeField]
@@ -201,7 +203,7 @@ public class MusicManager : MonoBehaviour
             {
                 // The play options are copied before Location is set, so the default options are
                 // never changed.
-                MMSoundManagerPlayOptions tempOption = defaulSFXOption;
+                MMSoundManagerPlayOptions tempOption = defaultSFXOption;
                 tempOption.Location = location;
                 currentSFX = SFX;
                 MMSoundManagerSoundPlayEvent.Trigger(SFX.MusicClip, tempOption);

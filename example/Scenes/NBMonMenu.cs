@@ -339,7 +339,7 @@ namespace Example
                 foreach (var name in new[] { "UIOpen", "UIClose", "Button 1", "Button 2", "Button 3", "Button 4", "CancelButton", "Hover", "Equip", "Release" })
                     mm.sfxDatas.Add(new MusicManager.MusicData { audioName = name, MusicClip = AudioClip.Create(name, 0.5f) });
                 Serialized(mm, "defaultMusicOption", new MMSoundManagerPlayOptions { MmSoundManagerTrack = MMSoundManager.MMSoundManagerTracks.Music, Loop = true, Volume = 1f, ID = 1 });
-                Serialized(mm, "defaulSFXOption", new MMSoundManagerPlayOptions { MmSoundManagerTrack = MMSoundManager.MMSoundManagerTracks.Sfx, Volume = 1f });
+                Serialized(mm, "defaultSFXOption", new MMSoundManagerPlayOptions { MmSoundManagerTrack = MMSoundManager.MMSoundManagerTracks.Sfx, Volume = 1f });
             });
         }
 

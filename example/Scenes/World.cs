@@ -131,7 +131,7 @@ namespace Example
                 m.musicDatas = Sounds(("Pondry Hills", 60f), ("Tidal Shore", 60f));
                 m.sfxDatas = Sounds(("UIOpen", 0.5f), ("UIClose", 0.5f), ("BattleTransitionSFX", 2f), ("Quest Start", 1f), ("Quest End", 1f));
                 Set(m, "defaultMusicOption", new MMSoundManagerPlayOptions { MmSoundManagerTrack = MMSoundManager.MMSoundManagerTracks.Music, Loop = true, Volume = 1, ID = 1 });
-                Set(m, "defaulSFXOption", new MMSoundManagerPlayOptions { MmSoundManagerTrack = MMSoundManager.MMSoundManagerTracks.Sfx, Volume = 1 });
+                Set(m, "defaultSFXOption", new MMSoundManagerPlayOptions { MmSoundManagerTrack = MMSoundManager.MMSoundManagerTracks.Sfx, Volume = 1 });
                 Set(m, "defaultNBMonVoiceOption", new MMSoundManagerPlayOptions { MmSoundManagerTrack = MMSoundManager.MMSoundManagerTracks.Sfx, Volume = 1 });
                 Set(m, "defaultNPCVoiceOption", new MMSoundManagerPlayOptions { MmSoundManagerTrack = MMSoundManager.MMSoundManagerTracks.Sfx, Volume = 1 });
             });
