@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Serialization;
 using PixelCrushers;
 using PixelCrushers.DialogueSystem;
 
@@ -8,7 +9,8 @@ using PixelCrushers.DialogueSystem;
 public class PlayAnimation : MonoBehaviour
 {
     [SerializeField]
-    private Animator animatior;
+    [FormerlySerializedAs("animatior")]
+    private Animator animator;
     
     private void OnEnable()
     {
@@ -24,6 +26,6 @@ public class PlayAnimation : MonoBehaviour
     
     public void PlayAnimationInDialogue(string condition)
     {
-        animatior.SetTrigger(condition);
+        animator.SetTrigger(condition);
     }
 }

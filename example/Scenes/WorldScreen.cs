@@ -46,7 +46,7 @@ namespace Example
             });
             Obj("NPCs/Elder/Name 3D").transform.localPosition = new Vector3(0, 2.2f, 0);
             Add<Animator>("NPCs/Elder");
-            Set(Add<PlayAnimation>("NPCs/Elder"), "animatior", elder.GetComponent<Animator>());
+            Set(Add<PlayAnimation>("NPCs/Elder"), "animator", elder.GetComponent<Animator>());
             Obj("NPCs/Elder/QuestWaypointPosition").transform.localPosition = new Vector3(0, 2.5f, 0);
             Add<NPCFindPlayerLookTarget>("Elder Look Target");
 
