@@ -127,8 +127,8 @@ public class HealthBridge : MonoBehaviour
     {
         if (PlayerManagerPrefab != null)
         {
-            float currentHealth = (float)PlayerManagerPrefab.characterController.gameObject.GetComponent<Opsive.UltimateCharacterController.Traits.AttributeManager>().GetAttribute("Health").Value;
-            float maxHealth = (float)PlayerManagerPrefab.characterController.gameObject.GetComponent<Opsive.UltimateCharacterController.Traits.AttributeManager>().GetAttribute("Health").MaxValue;
+            float currentHealth = PlayerManagerPrefab.characterController.gameObject.GetComponent<Opsive.UltimateCharacterController.Traits.AttributeManager>().GetAttribute("Health").Value;
+            float maxHealth = PlayerManagerPrefab.characterController.gameObject.GetComponent<Opsive.UltimateCharacterController.Traits.AttributeManager>().GetAttribute("Health").MaxValue;
 
             // If maxHealth is 0 this returns NaN or infinity, and the bar counts as not full.
             return currentHealth / maxHealth;
