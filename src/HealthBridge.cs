@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using UnityEngine.Serialization;
 
 /// <summary>
 /// Fades the health bar in after damage and out again once health is back to full.
@@ -25,7 +26,8 @@ public class HealthBridge : MonoBehaviour
     private bool firstDelayShowDone;
 
     [SerializeField]
-    private bool memoryVariable;
+    [FormerlySerializedAs("memoryVariable")]
+    private bool unshowScheduled;
 
     public PlayerManagerPrefab PlayerManagerPrefab;
 
@@ -33,8 +35,8 @@ public class HealthBridge : MonoBehaviour
     private bool DebugMode;
 
     //Isntance for courotine.
-    IEnumerator ShowUICourotine;
-    IEnumerator UnshowUICourotine;
+    IEnumerator ShowUICoroutine;
+    IEnumerator UnshowUICoroutine;
 
     //Sub UI
     public GameObject subBar;
@@ -49,9 +51,9 @@ public class HealthBridge : MonoBehaviour
     {
         subCanvasGroup = subBar.GetComponent<CanvasGroup>();
 
-        // ShowUICourotine is never started; UnshowUICourotine is replaced by each hide that starts.
-        ShowUICourotine = ShowUI(firstTimeDelayTime);
-        UnshowUICourotine = UnshowUI(unshowDelayTime);
+        // ShowUICoroutine is never started; UnshowUICoroutine is replaced by each hide that starts.
+        ShowUICoroutine = ShowUI(firstTimeDelayTime);
+        UnshowUICoroutine = UnshowUI(unshowDelayTime);
     }
 
     public void LateUpdate()
@@ -108,18 +110,18 @@ public class HealthBridge : MonoBehaviour
 
         if (firstDelayShowDone && ReturnCurrentHeartPercentage() == 1)
         {
-            // memoryVariable makes sure the hide is scheduled only once for each return to full
+            // unshowScheduled makes sure the hide is scheduled only once for each return to full
             // health.
-            if (memoryVariable != true)
+            if (unshowScheduled != true)
             {
-                memoryVariable = true;
-                StartCoroutine(UnshowUICourotine = UnshowUI(unshowDelayTime));
+                unshowScheduled = true;
+                StartCoroutine(UnshowUICoroutine = UnshowUI(unshowDelayTime));
             }
         }
         else
         {
-            memoryVariable = false;
-            StopCoroutine(UnshowUICourotine);
+            unshowScheduled = false;
+            StopCoroutine(UnshowUICoroutine);
         }
     }
 
