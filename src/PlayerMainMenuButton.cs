@@ -82,9 +82,9 @@ public class PlayerMainMenuButton : MonoBehaviour
         {
             if (WorldmapManager.instance.WorldMapCanvas.activeInHierarchy) { return true; }
 
-            foreach (GameObject ItemBulb in WorldmapManager.instance.OpeningCutscenes)
+            foreach (GameObject OpeningCutscene in WorldmapManager.instance.OpeningCutscenes)
             {
-                if (ItemBulb.activeInHierarchy) { return true; }
+                if (OpeningCutscene.activeInHierarchy) { return true; }
             }
         }
 

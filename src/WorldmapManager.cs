@@ -88,9 +88,9 @@ public class WorldmapManager : MonoBehaviour
 
         if (instance != null)
         {
-            foreach (GameObject Object in instance.OpeningCutscenes)
+            foreach (GameObject OpeningCutscene in instance.OpeningCutscenes)
             {
-                if (Object.activeInHierarchy == true)
+                if (OpeningCutscene.activeInHierarchy == true)
                 {
                     return true;
                 }
@@ -112,9 +112,9 @@ public class WorldmapManager : MonoBehaviour
             return;
         }
 
-        foreach (GameObject Object in OpeningCutscenes)
+        foreach (GameObject OpeningCutscene in OpeningCutscenes)
         {
-            if (Object.activeInHierarchy == true)
+            if (OpeningCutscene.activeInHierarchy == true)
             {
                 return;
             }
