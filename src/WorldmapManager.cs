@@ -180,9 +180,9 @@ public class WorldmapManager : MonoBehaviour
 
     void PlayerMinimapCanvas()
     {
-        GameObject PlayerObject = GameObject.FindGameObjectWithTag("Player").transform.Find("Canvas & System").gameObject;
+        GameObject CanvasAndSystemObject = GameObject.FindGameObjectWithTag("Player").transform.Find("Canvas & System").gameObject;
 
-        MiniMapCanvas = PlayerObject.transform.Find("Minimap (HNS)").gameObject;
+        MiniMapCanvas = CanvasAndSystemObject.transform.Find("Minimap (HNS)").gameObject;
     }
 
 }
