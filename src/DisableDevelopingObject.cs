@@ -10,9 +10,9 @@ public class DisableDevelopingObject : MonoBehaviour
     public List<GameObject> DevObjectWantsToBeRemoved;
     void Start()
     {
-        foreach(GameObject objectsList in DevObjectWantsToBeRemoved)
+        foreach(GameObject devObject in DevObjectWantsToBeRemoved)
         {
-            objectsList.SetActive(false);
+            devObject.SetActive(false);
         }
     }
 
