@@ -6,7 +6,7 @@ public class MMSoundManagerChildHandler : MonoBehaviour
     
 
     public List<GameObject> MMSoundManagerChilds;
-    int CurrentChild;
+    int CurrentChildCount;
 
     // Start is called before the first frame update
     void Start()
@@ -22,13 +22,13 @@ public class MMSoundManagerChildHandler : MonoBehaviour
 
     public void FindChild()
     {
-        if (CurrentChild != transform.childCount)
+        if (CurrentChildCount != transform.childCount)
         {
             MMSoundManagerChilds.Clear();
             
-            CurrentChild = transform.childCount;
+            CurrentChildCount = transform.childCount;
 
-            for (int i = 0; i < CurrentChild; i++)
+            for (int i = 0; i < CurrentChildCount; i++)
             {
                 MMSoundManagerChilds.Add(transform.GetChild(i).gameObject);
             }
