@@ -11,11 +11,11 @@ public class EightDirectionMovement : MonoBehaviour {
 	
 	public Transform cam;
 
-	FollowTarget ft;
+	FollowTarget followTarget;
 
 	void Start(){			
 		if(cam.GetComponent<FollowTarget>()){
-			ft = cam.GetComponent<FollowTarget>();
+			followTarget = cam.GetComponent<FollowTarget>();
 		}
 	}
 
@@ -50,7 +50,7 @@ public class EightDirectionMovement : MonoBehaviour {
 	{
 		// In camRotation mode, horizontal input turns the body 1.5 degrees per frame instead of
 		// facing the input direction.
-		if(ft != null && ft.camRotation){
+		if(followTarget != null && followTarget.camRotation){
 			transform.rotation = Quaternion.Euler(0, input.x*1.5f, 0) * transform.rotation;
 		}else{
 			targetRotation = Quaternion.Euler (0, angle, 0);
