@@ -17,7 +17,7 @@ public class GrassRendererAccordingToLocalPlayerDistance : MonoBehaviour
 	/// <summary>
 	/// An empty list leaves everything untouched. A null entry would throw.
 	/// </summary>
-	private void EnableDisableMeshRenderes(bool state)
+	private void EnableDisableMeshRenderers(bool state)
 	{
 		if (ThisObjectMeshRenderer.Count > 0)
 		{
