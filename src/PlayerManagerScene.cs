@@ -116,8 +116,7 @@ public class PlayerManagerScene : MonoBehaviour
 
     public GameObject SpawnPlayer(GameObject spawnObject, Vector3 spawnPosition, Quaternion spawnRotation)
     {
-        GameObject player = Instantiate(spawnObject, spawnPosition, spawnRotation);
-        return player;
+        return Instantiate(spawnObject, spawnPosition, spawnRotation);
     }
 
     public void RecordSceneInformation(GameObject player)
