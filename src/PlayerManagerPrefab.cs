@@ -39,13 +39,13 @@ public class PlayerManagerPrefab : MonoBehaviour
             return;
         }
         Debug.Log("Code is working!");
-        foreach(var artifactList in playerInventoryData.GetComponent<PlayerInventoryData>().ArtifactSlots)
+        foreach(var artifactSlot in playerInventoryData.GetComponent<PlayerInventoryData>().ArtifactSlots)
         {
-            foreach(var artifactDatabase in ItemBattleManager.instance.ItemDataBase.ItemDataBase)
+            foreach(var databaseItem in ItemBattleManager.instance.ItemDataBase.ItemDataBase)
             {
-                if(artifactList.ItemName == artifactDatabase.Name && artifactDatabase.ArtifactType == ArtifactType.Shared_Item)
+                if(artifactSlot.ItemName == databaseItem.Name && databaseItem.ArtifactType == ArtifactType.Shared_Item)
                 {
-                    playerArtifacts.Add(artifactList.ItemName);
+                    playerArtifacts.Add(artifactSlot.ItemName);
                 }
             }
         }
