@@ -16,7 +16,7 @@ public class PlayerSpawnerLocations : MonoBehaviour
         UpdateSpawner(spawnData.SpawnerID);
     }
 
-    public void UpdateSpawner(int Number)
+    public void UpdateSpawner(int spawnerID)
     {
         foreach (GameObject child in OpsivePlayerSpawner)
         {
@@ -25,13 +25,13 @@ public class PlayerSpawnerLocations : MonoBehaviour
 
         // IDs above the last index clamp to it, e.g. 7 with 3 spawners gives 2; negative IDs are
         // not clamped.
-        if (Number > OpsivePlayerSpawner.Count - 1)
+        if (spawnerID > OpsivePlayerSpawner.Count - 1)
         {
-            Number = OpsivePlayerSpawner.Count - 1;
+            spawnerID = OpsivePlayerSpawner.Count - 1;
         }
 
         // The clamped value is written back into spawnData.
-        spawnData.SpawnerID = Number;
-        OpsivePlayerSpawner[Number].gameObject.SetActive(true);
+        spawnData.SpawnerID = spawnerID;
+        OpsivePlayerSpawner[spawnerID].gameObject.SetActive(true);
     }
 }
