@@ -25,14 +25,14 @@ public class NPCLabelSpawner : MonoBehaviour
     {
         foreach (NPC npc in NPCs)
         {
-            GameObject tempObject = Instantiate(spawnNamePrefab, this.transform.position, this.transform.rotation);
-            tempObject.GetComponent<TMP_Text>().text = npc.NPCName;
-            tempObject.GetComponent<PlayerDistanceDisabler>().target = npc.NPCGameObject;
-            tempObject.GetComponent<WorldSpaceUIElement>().worldSpaceTargetObject = tempObject.transform.Find("QuestWaypointPosition").transform;
+            GameObject labelObject = Instantiate(spawnNamePrefab, this.transform.position, this.transform.rotation);
+            labelObject.GetComponent<TMP_Text>().text = npc.NPCName;
+            labelObject.GetComponent<PlayerDistanceDisabler>().target = npc.NPCGameObject;
+            labelObject.GetComponent<WorldSpaceUIElement>().worldSpaceTargetObject = labelObject.transform.Find("QuestWaypointPosition").transform;
             // Labels are parented to this object's parent, so they do not depend on this spawner's
             // own transform.
-            tempObject.transform.parent = this.gameObject.transform.parent;
-            tempObject.GetComponent<PlayerDistanceDisabler>().player = GameObject.FindGameObjectWithTag("Player");
+            labelObject.transform.parent = this.gameObject.transform.parent;
+            labelObject.GetComponent<PlayerDistanceDisabler>().player = GameObject.FindGameObjectWithTag("Player");
         }
     }
 
