@@ -5,32 +5,32 @@ public class CFX_AutoStopLoopedEffect : MonoBehaviour
 {
 //Duration of the effect
 	public float effectDuration = 2.5f;
-	private float d;
+	private float remainingDuration;
 
     /// <summary>
     /// Re-enabling restarts the countdown, so a pooled effect stops again.
     /// </summary>
     void OnEnable() {
-        d = effectDuration;
+        remainingDuration = effectDuration;
     }
 	 
 //Check if the lifetime has reached its limit
 	void Update()
 	{
-        // Once d reaches zero it stays there, so the stop runs once per enable.
-        if (d > 0)
+        // Once remainingDuration reaches zero it stays there, so the stop runs once per enable.
+        if (remainingDuration > 0)
         {
-            d -= Time.deltaTime;
-            if (d <= 0)
+            remainingDuration -= Time.deltaTime;
+            if (remainingDuration <= 0)
             {
                 // Also stops child systems. Particles already emitted finish their lifetime.
                 GetComponent<ParticleSystem>().Stop(true);
                 
                 //For rotating/translating particls demo, stop those rotations
-                var o = gameObject.GetComponent<CFX_Demo_Translate>();
-                if(o != null)
+                var translation = gameObject.GetComponent<CFX_Demo_Translate>();
+                if(translation != null)
                 {
-                    o.enabled = false;
+                    translation.enabled = false;
                 }
             }
         }
