@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Serialization;
 
 /// <summary>
 /// Plays the throw sound after delayToThrow seconds, and the impact sound when sfxImpact is called.
@@ -13,7 +14,8 @@ public class ThrowableSFX : MonoBehaviour
 
     public float delayToThrow;
 
-    public string MusicName;
+    [FormerlySerializedAs("MusicName")]
+    public string SFXNameImpact;
     
     MusicManager musicManager;
     // Start is called before the first frame update
@@ -52,14 +54,14 @@ public class ThrowableSFX : MonoBehaviour
     }
 
     /// <summary>
-    /// MusicName is the impact sound.
+    /// SFXNameImpact is the impact sound.
     /// </summary>
     public void sfxImpact()
     {
         Debug.Log("Collision hit");
         if (musicManager != null)
         {
-            musicManager.PlaySFX(MusicName, new Vector3(transform.position.x, transform.position.y, transform.position.z));
+            musicManager.PlaySFX(SFXNameImpact, new Vector3(transform.position.x, transform.position.y, transform.position.z));
         }
         
     }

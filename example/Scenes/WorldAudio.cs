@@ -33,7 +33,7 @@ namespace Example
             var ball = Prefab("Thrown Ball");
             var sfx = ball.AddComponent<ThrowableSFX>();
             sfx.delayToThrow = 0.3f;
-            sfx.MusicName = "Ball Impact";
+            sfx.SFXNameImpact = "Ball Impact";
             Add<GrenadeItem>("Sound Test/Thrower", g => g.ThrownObject = ball);
 
             // A wild area where crouching makes the player sneak; like every wild area it carries the
