@@ -19,17 +19,3 @@ public class DashBack : MonoBehaviour
 
     }
 }
-
-//Display checking inventory item
-public class InventoryDisplay : MonoBehaviour
-{
-    void Start()
-    {
-        
-    }
-
-    void Update()
-    {
-
-    }
-}
