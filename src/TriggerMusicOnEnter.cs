@@ -1,5 +1,6 @@
 using UnityEngine;
 using PixelCrushers.DialogueSystem;
+using UnityEngine.Serialization;
 
 /// <summary>
 /// Area trigger that switches the music, stores the track name, updates the spawn point and saved
@@ -9,7 +10,8 @@ public class TriggerMusicOnEnter : MonoBehaviour
 {
     public string musicName;
     public string locationName;
-    public LastMusicNamePrefab MusicPrefabName;
+    [FormerlySerializedAs("MusicPrefabName")]
+    public LastMusicNamePrefab LastMusicNamePrefab;
     public int SpawnerID = 1;
     private void OnTriggerEnter(Collider collision)
     {
@@ -17,8 +19,8 @@ public class TriggerMusicOnEnter : MonoBehaviour
         {
             GameObject.FindGameObjectWithTag("MusicManager").GetComponent<MusicManager>().PlayMusic(musicName);
             // Both names are written even when the track is already playing.
-            MusicPrefabName.CurrentMusicName = musicName;
-            MusicPrefabName.LastMusicName = musicName;
+            LastMusicNamePrefab.CurrentMusicName = musicName;
+            LastMusicNamePrefab.LastMusicName = musicName;
             if (PlayerSpawnerLocations.instance != null)
             {
                 PlayerSpawnerLocations.instance.UpdateSpawner(SpawnerID);

@@ -71,7 +71,7 @@ namespace Example
             var zone = Add<TriggerMusicOnEnter>("Music Zones/" + name, t =>
             {
                 t.musicName = t.locationName = name;
-                t.MusicPrefabName = LastMusic();
+                t.LastMusicNamePrefab = LastMusic();
                 t.SpawnerID = spawner;
             });
             zone.gameObject.AddComponent<BoxCollider>().isTrigger = true;
