@@ -88,9 +88,9 @@ public class WorldmapManager : MonoBehaviour
 
         if (instance != null)
         {
-            foreach (GameObject Object in instance.OpeningCutscenes)
+            foreach (GameObject OpeningCutscene in instance.OpeningCutscenes)
             {
-                if (Object.activeInHierarchy == true)
+                if (OpeningCutscene.activeInHierarchy == true)
                 {
                     return true;
                 }
@@ -112,9 +112,9 @@ public class WorldmapManager : MonoBehaviour
             return;
         }
 
-        foreach (GameObject Object in OpeningCutscenes)
+        foreach (GameObject OpeningCutscene in OpeningCutscenes)
         {
-            if (Object.activeInHierarchy == true)
+            if (OpeningCutscene.activeInHierarchy == true)
             {
                 return;
             }
@@ -180,9 +180,9 @@ public class WorldmapManager : MonoBehaviour
 
     void PlayerMinimapCanvas()
     {
-        GameObject PlayerObject = GameObject.FindGameObjectWithTag("Player").transform.Find("Canvas & System").gameObject;
+        GameObject CanvasAndSystemObject = GameObject.FindGameObjectWithTag("Player").transform.Find("Canvas & System").gameObject;
 
-        MiniMapCanvas = PlayerObject.transform.Find("Minimap (HNS)").gameObject;
+        MiniMapCanvas = CanvasAndSystemObject.transform.Find("Minimap (HNS)").gameObject;
     }
 
 }

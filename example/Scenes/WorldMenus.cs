@@ -39,7 +39,7 @@ namespace Example
             Set(navigation, "InventoryHighLight", Obj(menu + "/Inventory Button/Inline"));
             Set(navigation, "QuestHighLight", Obj(menu + "/Quest Button/Inline"));
             Set(navigation, "OptionHighLight", Obj(menu + "/Option Button/Inline"));
-            Set(navigation, "osi", option);
+            Set(navigation, "optionSettingIcon", option);
             Set(inventory, "mainMenuNavigationKeyboard", navigation);
             Set(quests, "mainMenuNavigationKeyboard", navigation);
             inventory.LocationTextGroup = location.gameObject;
@@ -69,7 +69,7 @@ namespace Example
             var sound = Add<SoundOption>(panel);
             option.PublicKeyboardBinding = keys;
             option.OptionPanel = Inactive(sound.gameObject);
-            option.so = sound;
+            option.soundOption = sound;
             Set(option, "mainMenuNavigationKeyboard", navigation);
             Button("Canvas/Option Icon", option.ButtonEvent);
 
