@@ -19,3 +19,17 @@ public class DashBack : MonoBehaviour
 
     }
 }
+
+//Display checking inventory item
+public class InventoryDisplay : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+
+    }
+}
