@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Serialization;
 
 /// <summary>
 /// Tracks wild monsters inside this trigger, drives the warning animators and swaps to detection
@@ -28,7 +29,8 @@ public class PlayerDetectionManager : MonoBehaviour
 
     //Scriptable Object
     [Header("Option")]
-    public BGMSFXVolumeData BGMSFSXVolumeData;
+    [FormerlySerializedAs("BGMSFSXVolumeData")]
+    public BGMSFXVolumeData BGMSFXVolumeData;
 
     //Singleton
     [Header("Singleton")]
@@ -78,7 +80,7 @@ public class PlayerDetectionManager : MonoBehaviour
         if (DetectedMonster.Count > 0)
         {            
             // Detection music plays once per encounter and only when the option allows it.
-            if (NBMonDetected == false && BGMSFSXVolumeData.WildNBMonMusic == true)
+            if (NBMonDetected == false && BGMSFXVolumeData.WildNBMonMusic == true)
             {
                 PlayDetectedMusic();
                 NBMonDetected = true;
@@ -128,7 +130,7 @@ public class PlayerDetectionManager : MonoBehaviour
 
     private void PlayDetectedMusic()
     {
-        if (BGMSFSXVolumeData.WildNBMonMusic)
+        if (BGMSFXVolumeData.WildNBMonMusic)
         {
             musicManager.PlayMusic(DetectedNBMonMusic);
         }        

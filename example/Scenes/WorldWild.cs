@@ -179,7 +179,7 @@ namespace Example
             d.TextUI.AddComponent<TextMeshProUGUI>().text = "!";
             d.lastMusicNamePrefab = LastMusic();
             d.DetectedNBMonMusic = "Wild Encounter";
-            d.BGMSFSXVolumeData = VolumeData();
+            d.BGMSFXVolumeData = VolumeData();
 
             var bar = Child(hud, "Energy Bar");
             var energy = bar.AddComponent<AbilityEnergyBridge>();
