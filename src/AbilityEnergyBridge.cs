@@ -45,8 +45,8 @@ public class AbilityEnergyBridge : MonoBehaviour
     public Preset m_Preset;
     bool needsToFullyRecharge = false;
 
-    private IEnumerator ShowUICourotine;
-    private IEnumerator UnshowUICourotine;
+    private IEnumerator ShowUICoroutine;
+    private IEnumerator UnshowUICoroutine;
     private void OnEnable()
     {
         instances = this;
@@ -78,9 +78,9 @@ public class AbilityEnergyBridge : MonoBehaviour
                 energyConsumptionAbility = PlayerManagerPrefab.instances.characterController.GetComponent<UltimateCharacterLocomotion>().GetAbility<EnergyConsumption>();
             }
         }
-        // StopCoroutine works only on the started object, so each hide keeps its own in UnshowUICourotine.
-        ShowUICourotine = ShowUI(firstTimeDelayTime);
-        UnshowUICourotine = UnshowUI(unshowDelayTime);
+        // StopCoroutine works only on the started object, so each hide keeps its own in UnshowUICoroutine.
+        ShowUICoroutine = ShowUI(firstTimeDelayTime);
+        UnshowUICoroutine = UnshowUI(unshowDelayTime);
     }
 
     public void LateUpdate()
@@ -174,13 +174,13 @@ public class AbilityEnergyBridge : MonoBehaviour
             if (memoryVariable == false)
             {
                 memoryVariable = true;
-                StartCoroutine(UnshowUICourotine = UnshowUI(unshowDelayTime));
+                StartCoroutine(UnshowUICoroutine = UnshowUI(unshowDelayTime));
             }
         }
         else
         {
             memoryVariable = false;
-            StopCoroutine(UnshowUICourotine);
+            StopCoroutine(UnshowUICoroutine);
         }
     }
 
