@@ -32,7 +32,8 @@ public class AbilityEnergyBridge : MonoBehaviour
     [SerializeField]
     bool firstDelayShowDone = false;
     [SerializeField]
-    bool memoryVariable = false;
+    [FormerlySerializedAs("memoryVariable")]
+    bool unshowStarted = false;
 
     Attribute energyAttribute;
     EnergyConsumption energyConsumptionAbility;
@@ -167,19 +168,19 @@ public class AbilityEnergyBridge : MonoBehaviour
             StartCoroutine(ShowUI(firstTimeDelayTime));
         }
         displayUI.value = ReturnCurrentEnergyPercentage();
-        // At full energy the bar is hidden once, tracked by memoryVariable. Any drop below full
+        // At full energy the bar is hidden once, tracked by unshowStarted. Any drop below full
         // cancels a pending hide.
         if (firstDelayShowDone == true && ReturnCurrentEnergyPercentage() == 1)
         {
-            if (memoryVariable == false)
+            if (unshowStarted == false)
             {
-                memoryVariable = true;
+                unshowStarted = true;
                 StartCoroutine(UnshowUICoroutine = UnshowUI(unshowDelayTime));
             }
         }
         else
         {
-            memoryVariable = false;
+            unshowStarted = false;
             StopCoroutine(UnshowUICoroutine);
         }
     }
