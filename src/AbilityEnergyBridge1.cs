@@ -67,7 +67,7 @@ public class AbilityEnergyBridge1 : MonoBehaviour
 
     private Camera cameraController;
 
-    private float rotationAngleY;
+    private float cameraRotationY;
 
     private void OnEnable()
     {
@@ -91,10 +91,10 @@ public class AbilityEnergyBridge1 : MonoBehaviour
     public void LateUpdate()
     {
         //Change transform location.
-        ChangeConntainerTransform();
+        ChangeContainerTransform();
     }
 
-    private void ChangeConntainerTransform()
+    private void ChangeContainerTransform()
     {
         //Release itself from character.
         if (energyCanvasContainer.transform.parent != null)
@@ -131,7 +131,7 @@ public class AbilityEnergyBridge1 : MonoBehaviour
 
     private void ChangeTransformLocationNormalMode(Vector2 onThisRange, GameObject toNewLocation,string positiveType)
     {                
-        if (RangeChecker(rotationAngleY, onThisRange.x, onThisRange.y,positiveType))
+        if (RangeChecker(cameraRotationY, onThisRange.x, onThisRange.y,positiveType))
         {
             currentValue = toNewLocation.transform.gameObject.name;
             // Starts a new tween every frame while inside a range, so several tweens on
@@ -164,7 +164,7 @@ public class AbilityEnergyBridge1 : MonoBehaviour
             // component is enabled.
             cameraController = CameraUtility.FindCamera(null);
         }
-        rotationAngleY = cameraController.transform.rotation.y;
-        Debug.Log(rotationAngleY);
+        cameraRotationY = cameraController.transform.rotation.y;
+        Debug.Log(cameraRotationY);
     }
 }
