@@ -2,6 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 using System;
 using Opsive.Shared.Camera;
+using UnityEngine.Serialization;
 
 /// <summary>
 /// Moves a floating energy canvas beside the player and shifts its offset to one of six preset
@@ -16,7 +17,8 @@ public class AbilityEnergyBridge1 : MonoBehaviour
 
     [SerializeField]
     private GameObject energyCanvasContainer;
-    public string currentValue;
+    [FormerlySerializedAs("currentValue")]
+    public string currentLocationName;
 
     [SerializeField]
     private GameObject locationNormal1;
@@ -133,7 +135,7 @@ public class AbilityEnergyBridge1 : MonoBehaviour
     {                
         if (RangeChecker(cameraRotationY, onThisRange.x, onThisRange.y,positiveType))
         {
-            currentValue = toNewLocation.transform.gameObject.name;
+            currentLocationName = toNewLocation.transform.gameObject.name;
             // Starts a new tween every frame while inside a range, so several tweens on
             // followAdjusterValue can run at once.
             DOTween.To(() => followAdjusterValue, x => followAdjusterValue = x, toNewLocation.transform.localPosition, tweenSpeed);
