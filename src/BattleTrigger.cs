@@ -88,7 +88,7 @@ public class BattleTrigger : MonoBehaviour
             // The game is frozen here; the coroutine therefore waits in real time and restores the
             // time scale later.
             Time.timeScale = 0;
-            SentEnvironmentToPlayFab();
+            SendEnvironmentToPlayFab();
             gameStarted = true;
             RefreshRandomSteps();
             ResetSteps();
@@ -190,7 +190,7 @@ public class BattleTrigger : MonoBehaviour
     /// Stores the current environment in the PlayFab user data under BattleEnvironment; failures
     /// are only logged.
     /// </summary>
-    private void SentEnvironmentToPlayFab()
+    private void SendEnvironmentToPlayFab()
     {
         PlayFab.PlayFabClientAPI.UpdateUserData(new PlayFab.ClientModels.UpdateUserDataRequest()
         {
