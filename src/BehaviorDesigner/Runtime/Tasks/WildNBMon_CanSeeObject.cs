@@ -45,7 +45,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         private AIPath aIPath;
         private PlayerManagerPrefab playerManagerPrefab;
         private float TimeDuration = 5;
-        private float currentTIme;
+        private float currentTime;
 
         public void SetAnimationParam()
         {
@@ -67,7 +67,7 @@ namespace BehaviorDesigner.Runtime.Tasks
             }
 
             // The countdown restarts with each start, so the 5 seconds must add up within one run.
-            currentTIme = TimeDuration;
+            currentTime = TimeDuration;
         }
 
         public override TaskStatus OnUpdate()
@@ -107,9 +107,9 @@ namespace BehaviorDesigner.Runtime.Tasks
                             LookTarget();
 
                             // Counts down only on ticks where a crouching player is in sight.
-                            currentTIme -= Time.deltaTime;
+                            currentTime -= Time.deltaTime;
 
-                            if (currentTIme <= 0)
+                            if (currentTime <= 0)
                             {
 
                                 param.ignorePlayer = true;
@@ -196,10 +196,10 @@ namespace BehaviorDesigner.Runtime.Tasks
         private bool LineOfSight(GameObject Target)
         {
             var origin = transform.position;
-            var direction = Target.transform.position;
-            var dir = direction - origin;
+            var targetPosition = Target.transform.position;
+            var dir = targetPosition - origin;
             // Any collider on occlusionLayers between the two pivots blocks sight.
-            if (Physics.Linecast(origin, direction, occlusionLayers))
+            if (Physics.Linecast(origin, targetPosition, occlusionLayers))
             {
                 Debug.Log("Obstructed Layer");
                 return false;
