@@ -28,8 +28,8 @@ public class WildNBMon_BallMonster : MonoBehaviour
     public GameObject CapturedParticle, FailedParticle;
     private GameObject releaseMonster, referencedMonsterFromDataBase;
     public Items CapturedItemData;
-    private float hit;
-    private IEnumerator SFXBallCourotine;
+    private float captureRoll;
+    private IEnumerator SFXBallCoroutine;
 
     [Header("Captured NBMon Component")]
     public NBMonDataSave CapturedNBMon;
@@ -48,7 +48,7 @@ public class WildNBMon_BallMonster : MonoBehaviour
         GetCapturedMonsterData();
         // Rolled once per ball so the outcome is fixed from Start; OnDestroy compares against this
         // same value.
-        hit = Random.Range(0f, 1f);
+        captureRoll = Random.Range(0f, 1f);
         Debug.Log(releaseMonster);
         // Worked example: CaptureRate 0.8 minus Resistance 0.3 gives a chance of 0.5, so a roll of
         // 0.42 captures and 0.61 breaks free. A chance at or below 0 can never succeed.
@@ -73,7 +73,7 @@ public class WildNBMon_BallMonster : MonoBehaviour
     private void OnDestroy()
     {
         // Strict less-than: a roll exactly equal to chance counts as a failure.
-        if (hit < chance)
+        if (captureRoll < chance)
         {
             Debug.Log(CapturedNbMonName + " captured successfully");
             playSFX();
@@ -92,9 +92,9 @@ public class WildNBMon_BallMonster : MonoBehaviour
             }
             else
             {
-                NBMonCatchCanvas CapturedNBMonData = GameObject.Find("NBMonCatchedCanvas").GetComponent<NBMonCatchCanvas>();
-                CapturedNBMonData.CapturedNBMonData = CapturedNBMon;
-                CapturedNBMonData.InsertCapturedNBMonValue(CapturedNBMon);
+                NBMonCatchCanvas catchCanvas = GameObject.Find("NBMonCatchedCanvas").GetComponent<NBMonCatchCanvas>();
+                catchCanvas.CapturedNBMonData = CapturedNBMon;
+                catchCanvas.InsertCapturedNBMonValue(CapturedNBMon);
                 AddNBMonIntoPlayer(CapturedNBMon);
 
                 NBMon_Database = GameObject.Find("WildNBMon_Database").GetComponent<WildNBMon_Database>();
@@ -109,7 +109,7 @@ public class WildNBMon_BallMonster : MonoBehaviour
         else
         {
             Debug.Log(CapturedNbMonName + " break free");
-            GameObject particle1 = Instantiate(FailedParticle, this.transform.position, Quaternion.identity);
+            GameObject failedParticle = Instantiate(FailedParticle, this.transform.position, Quaternion.identity);
             // On a failed capture the prefab from the database is spawned again at the ball's
             // position, keeping the prefab's name so later name lookups still match it.
             GameObject monster = Instantiate(releaseMonster, this.transform.position, Quaternion.identity);
@@ -185,9 +185,9 @@ public class WildNBMon_BallMonster : MonoBehaviour
             // The function result is expected to be JSON that maps onto NBMonDataSave.
             string jsonResult = result.FunctionResult.ToString();
             CapturedNBMon = JsonConvert.DeserializeObject<NBMonDataSave>(jsonResult);
-            NBMonCatchCanvas CapturedNBMonData = GameObject.Find("NBMonCatchedCanvas").GetComponent<NBMonCatchCanvas>();
-            CapturedNBMonData.CapturedNBMonData = CapturedNBMon;
-            CapturedNBMonData.InsertCapturedNBMonValue(CapturedNBMon);
+            NBMonCatchCanvas catchCanvas = GameObject.Find("NBMonCatchedCanvas").GetComponent<NBMonCatchCanvas>();
+            catchCanvas.CapturedNBMonData = CapturedNBMon;
+            catchCanvas.InsertCapturedNBMonValue(CapturedNBMon);
 
             NBMon_Database = GameObject.Find("WildNBMon_Database").GetComponent<WildNBMon_Database>();
             if (releaseMonster.GetComponent<IncrementOnDestroy>() != null && releaseMonster.GetComponent<DialogueSystemTrigger>() != null)
