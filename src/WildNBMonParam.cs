@@ -177,9 +177,9 @@ public class WildNBMonParam : MonoBehaviour
             // Removes the charging effect made by WildNBMonChargingParticle, which names it
             // "Particle"; if that event did not fire first, Find returns null and this throws.
             Destroy(AttackPosition.transform.Find("Particle").gameObject);
-            GameObject particle = Instantiate(ProjectileAttack, AttackPosition.transform.position, this.transform.rotation);
-            particle.GetComponent<WildNBMonProjectileScript>().Target = this.ReturnedNBMonTarget;
-            particle.GetComponent<WildNBMonProjectileScript>().ProjectileDamage = this.MonsterDamage;
+            GameObject projectile = Instantiate(ProjectileAttack, AttackPosition.transform.position, this.transform.rotation);
+            projectile.GetComponent<WildNBMonProjectileScript>().Target = this.ReturnedNBMonTarget;
+            projectile.GetComponent<WildNBMonProjectileScript>().ProjectileDamage = this.MonsterDamage;
             if (musicManager != null)
             {
                 musicManager.PlaySFX(AttackSFX, AttackPosition.transform.position);
