@@ -18,9 +18,9 @@ public class NBMonSpawnerManager : MonoBehaviour
     void Start()
     {
         WildNBMonSpawners.Clear();
-        foreach (GameObject component in GameObject.FindGameObjectsWithTag("NBMonSpawners"))
+        foreach (GameObject spawnerObject in GameObject.FindGameObjectsWithTag("NBMonSpawners"))
         {
-            WildNBMonSpawners.Add(component.GetComponent<WildNBMonSpawner>());
+            WildNBMonSpawners.Add(spawnerObject.GetComponent<WildNBMonSpawner>());
         }
 
         TriggerNBMonSpawnAfterEnteringVillage();
@@ -28,15 +28,15 @@ public class NBMonSpawnerManager : MonoBehaviour
 
     public void TriggerNBMonSpawnAfterEnteringVillage()
     {
-        GameObject[] TotalNBMonSpawned = GameObject.FindGameObjectsWithTag("WildNBMon");
-        foreach (GameObject component in TotalNBMonSpawned)
+        GameObject[] spawnedWildNBMon = GameObject.FindGameObjectsWithTag("WildNBMon");
+        foreach (GameObject wildNBMon in spawnedWildNBMon)
         {
             // Only wild creatures on layer 26 are collected and then destroyed, and objects with
             // the same tag on other layers are kept. The list may already hold entries from
             // earlier calls, so it is walked backwards while items are removed.
-            if (component.layer == 26)
+            if (wildNBMon.layer == 26)
             {
-                ExistingWildNBMon.Add(component);
+                ExistingWildNBMon.Add(wildNBMon);
             }
         }
 
@@ -53,9 +53,9 @@ public class NBMonSpawnerManager : MonoBehaviour
 
         // Each spawner is refilled only after the old creatures are cleared. It receives this
         // manager so it can register the creatures it spawns.
-        foreach (WildNBMonSpawner component in WildNBMonSpawners)
+        foreach (WildNBMonSpawner spawner in WildNBMonSpawners)
         {
-            component.SpawnMK1_VillageTrigger(this);
+            spawner.SpawnMK1_VillageTrigger(this);
         }
     }
 
