@@ -179,10 +179,10 @@ public class PlayerDetectionManager : MonoBehaviour
 
     private void ContainAggressive()
     {
-        foreach(GameObject i in DetectedMonster)
+        foreach(GameObject monster in DetectedMonster)
         {
             // Requires every tracked object to carry WildNBMonParam.
-            if(i.GetComponent<WildNBMonParam>().Aggressive == true)
+            if(monster.GetComponent<WildNBMonParam>().Aggressive == true)
             {
                 this.Danger = true;
                 return;
