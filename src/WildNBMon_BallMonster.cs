@@ -100,7 +100,7 @@ public class WildNBMon_BallMonster : MonoBehaviour
                 NBMon_Database = GameObject.Find("WildNBMon_Database").GetComponent<WildNBMon_Database>();
                 if (releaseMonster.GetComponent<IncrementOnDestroy>() != null && releaseMonster.GetComponent<DialogueSystemTrigger>() != null)
                 {
-                    NBMon_Database.CatchedNBMonToDialogueSystemVairable(releaseMonster.name, releaseMonster.GetComponent<IncrementOnDestroy>(), releaseMonster.GetComponent<DialogueSystemTrigger>());
+                    NBMon_Database.CatchedNBMonToDialogueSystemVariable(releaseMonster.name, releaseMonster.GetComponent<IncrementOnDestroy>(), releaseMonster.GetComponent<DialogueSystemTrigger>());
                 }
 
             }
@@ -192,7 +192,7 @@ public class WildNBMon_BallMonster : MonoBehaviour
             NBMon_Database = GameObject.Find("WildNBMon_Database").GetComponent<WildNBMon_Database>();
             if (releaseMonster.GetComponent<IncrementOnDestroy>() != null && releaseMonster.GetComponent<DialogueSystemTrigger>() != null)
             {
-                NBMon_Database.CatchedNBMonToDialogueSystemVairable(releaseMonster.name, releaseMonster.GetComponent<IncrementOnDestroy>(), releaseMonster.GetComponent<DialogueSystemTrigger>());
+                NBMon_Database.CatchedNBMonToDialogueSystemVariable(releaseMonster.name, releaseMonster.GetComponent<IncrementOnDestroy>(), releaseMonster.GetComponent<DialogueSystemTrigger>());
             }
 
         }, (PlayFabError error) =>

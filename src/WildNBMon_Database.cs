@@ -17,7 +17,7 @@ public class WildNBMon_Database : MonoBehaviour
     /// The monster's own quest components are copied onto the database's shared ones, so the shared
     /// IncrementOnDestroy must be assigned in the scene or no progress is counted.
     /// </summary>
-    public void CatchedNBMonToDialogueSystemVairable(string WildNBMonName, IncrementOnDestroy QuestParam, DialogueSystemTrigger QuestSystem)
+    public void CatchedNBMonToDialogueSystemVariable(string WildNBMonName, IncrementOnDestroy QuestParam, DialogueSystemTrigger QuestSystem)
     {
         Debug.Log(WildNBMonName.Replace("_Behavior", ""));
         InsertIncrementOnDestroyParameters(QuestParam);

@@ -42,7 +42,7 @@ namespace Tests
             database.DialogueSystemTrigger = database.gameObject.AddComponent<DialogueSystemTrigger>();
             var leafox = new GameObject("Leafox_Behavior");
             leafox.AddComponent<IncrementOnDestroy>().variable = "Leafox_Captured";
-            database.CatchedNBMonToDialogueSystemVairable(leafox.name, leafox.GetComponent<IncrementOnDestroy>(), leafox.AddComponent<DialogueSystemTrigger>());
+            database.CatchedNBMonToDialogueSystemVariable(leafox.name, leafox.GetComponent<IncrementOnDestroy>(), leafox.AddComponent<DialogueSystemTrigger>());
             var battle = new GameObject("Battle Quests").AddComponent<BattleQuestManager>();
             var trigger = battle.gameObject.AddComponent<DialogueSystemTrigger>();
             trigger.condition.luaConditions = new[] { "Variable[\"Leafox_Defeated\"] >= 2" };
