@@ -1,9 +1,11 @@
 using UnityEngine;
+using UnityEngine.Serialization;
 
 /// <summary>
 /// Read elsewhere as the cap on monsters a spawner may hold.
 /// </summary>
 public class WildNBMon_MaximumSpawn : MonoBehaviour
 {
-    public int MaxmimumSpawn;
+    [FormerlySerializedAs("MaxmimumSpawn")]
+    public int MaximumSpawn;
 }
