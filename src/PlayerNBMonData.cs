@@ -17,11 +17,3 @@ public class PlayerNBMonData
         return NBMonInSafeHouse.Count;
     }
 }
-
-[System.Serializable]
-public class FeelThrowBallMeshRenderers
-{
-    public CaptureItemType ItemCaptureType;
-    public MeshFilter MesFilterObject;
-    public MeshRenderer MeshRendererObject;
-}
