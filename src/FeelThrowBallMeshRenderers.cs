@@ -1,9 +1,11 @@
 using UnityEngine;
+using UnityEngine.Serialization;
 
 [System.Serializable]
 public class FeelThrowBallMeshRenderers
 {
     public CaptureItemType ItemCaptureType;
-    public MeshFilter MesFilterObject;
+    [FormerlySerializedAs("MesFilterObject")]
+    public MeshFilter MeshFilterObject;
     public MeshRenderer MeshRendererObject;
 }

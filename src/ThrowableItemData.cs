@@ -58,9 +58,9 @@ public class ThrowableItemData : MonoBehaviour
                 ThisObjectMeshRenderer.allowOcclusionWhenDynamic = CategoryMatch.MeshRendererObject.allowOcclusionWhenDynamic;
             }
 
-            if (CategoryMatch.MesFilterObject != null)
+            if (CategoryMatch.MeshFilterObject != null)
             {
-                ThisObjectMeshFilter.mesh = CategoryMatch.MesFilterObject.sharedMesh;
+                ThisObjectMeshFilter.mesh = CategoryMatch.MeshFilterObject.sharedMesh;
             }
         }
     }
