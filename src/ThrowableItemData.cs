@@ -46,7 +46,7 @@ public class ThrowableItemData : MonoBehaviour
     {
         // With no matching category, the mesh and materials stay as they are.
         FeelThrowBallMeshRenderers CategoryMatch =
-            FeelThrowBallMeshRenderers(ThisThrowableObjectItem.CaptureItemType);
+            FindMeshRenderersForType(ThisThrowableObjectItem.CaptureItemType);
 
         if (CategoryMatch != null)
         {
@@ -69,13 +69,13 @@ public class ThrowableItemData : MonoBehaviour
     /// The first entry with this type wins and later duplicates are ignored. Returns null when
     /// nothing matches.
     /// </summary>
-    public FeelThrowBallMeshRenderers FeelThrowBallMeshRenderers(CaptureItemType CaptureItemType)
+    public FeelThrowBallMeshRenderers FindMeshRenderersForType(CaptureItemType CaptureItemType)
     {
-        foreach (FeelThrowBallMeshRenderers items in MeshRendererDataForEachCategory)
+        foreach (FeelThrowBallMeshRenderers entry in MeshRendererDataForEachCategory)
         {
-            if (items.ItemCaptureType == CaptureItemType)
+            if (entry.ItemCaptureType == CaptureItemType)
             {
-                return items;
+                return entry;
             }
         }
 
