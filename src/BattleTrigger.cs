@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System;
+using UnityEngine.Serialization;
 
 /// <summary>
 /// Counts steps while the player moves in a wild area and starts a battle once the count reaches a
@@ -18,7 +19,8 @@ public class BattleTrigger : MonoBehaviour
     private float nextActionTime = 0.0f;
     public bool gameStarted;
     public float period = 0.1f;
-    public float randomizer = 20;
+    [FormerlySerializedAs("randomizer")]
+    public float stepThreshold = 20;
 
     public Transform CameraPosition;
 
@@ -73,7 +75,7 @@ public class BattleTrigger : MonoBehaviour
             steps++;
             // With a threshold of 10 to 19 the battle starts on that step; StartGame picks a fresh
             // threshold.
-            if(randomizer <= steps)
+            if(stepThreshold <= steps)
             {
                 StartGame("Wild");
             }
@@ -158,7 +160,7 @@ public class BattleTrigger : MonoBehaviour
     public void RefreshRandomSteps()
     {
         // The int overload excludes the upper bound, so the threshold is 10 to 19.
-        randomizer = UnityEngine.Random.Range(10, 20);
+        stepThreshold = UnityEngine.Random.Range(10, 20);
     }
 
     public void InsideGrass(Collider collision)
