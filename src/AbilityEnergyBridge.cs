@@ -32,7 +32,8 @@ public class AbilityEnergyBridge : MonoBehaviour
     [SerializeField]
     bool firstDelayShowDone = false;
     [SerializeField]
-    bool memoryVariable = false;
+    [FormerlySerializedAs("memoryVariable")]
+    bool unshowStarted = false;
 
     Attribute energyAttribute;
     EnergyConsumption energyConsumptionAbility;
@@ -45,8 +46,8 @@ public class AbilityEnergyBridge : MonoBehaviour
     public Preset m_Preset;
     bool needsToFullyRecharge = false;
 
-    private IEnumerator ShowUICourotine;
-    private IEnumerator UnshowUICourotine;
+    private IEnumerator ShowUICoroutine;
+    private IEnumerator UnshowUICoroutine;
     private void OnEnable()
     {
         instances = this;
@@ -78,9 +79,9 @@ public class AbilityEnergyBridge : MonoBehaviour
                 energyConsumptionAbility = PlayerManagerPrefab.instances.characterController.GetComponent<UltimateCharacterLocomotion>().GetAbility<EnergyConsumption>();
             }
         }
-        // StopCoroutine works only on the started object, so each hide keeps its own in UnshowUICourotine.
-        ShowUICourotine = ShowUI(firstTimeDelayTime);
-        UnshowUICourotine = UnshowUI(unshowDelayTime);
+        // StopCoroutine works only on the started object, so each hide keeps its own in UnshowUICoroutine.
+        ShowUICoroutine = ShowUI(firstTimeDelayTime);
+        UnshowUICoroutine = UnshowUI(unshowDelayTime);
     }
 
     public void LateUpdate()
@@ -167,20 +168,20 @@ public class AbilityEnergyBridge : MonoBehaviour
             StartCoroutine(ShowUI(firstTimeDelayTime));
         }
         displayUI.value = ReturnCurrentEnergyPercentage();
-        // At full energy the bar is hidden once, tracked by memoryVariable. Any drop below full
+        // At full energy the bar is hidden once, tracked by unshowStarted. Any drop below full
         // cancels a pending hide.
         if (firstDelayShowDone == true && ReturnCurrentEnergyPercentage() == 1)
         {
-            if (memoryVariable == false)
+            if (unshowStarted == false)
             {
-                memoryVariable = true;
-                StartCoroutine(UnshowUICourotine = UnshowUI(unshowDelayTime));
+                unshowStarted = true;
+                StartCoroutine(UnshowUICoroutine = UnshowUI(unshowDelayTime));
             }
         }
         else
         {
-            memoryVariable = false;
-            StopCoroutine(UnshowUICourotine);
+            unshowStarted = false;
+            StopCoroutine(UnshowUICoroutine);
         }
     }
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 using System;
 using Opsive.Shared.Camera;
+using UnityEngine.Serialization;
 
 /// <summary>
 /// Moves a floating energy canvas beside the player and shifts its offset to one of six preset
@@ -16,7 +17,8 @@ public class AbilityEnergyBridge1 : MonoBehaviour
 
     [SerializeField]
     private GameObject energyCanvasContainer;
-    public string currentValue;
+    [FormerlySerializedAs("currentValue")]
+    public string currentLocationName;
 
     [SerializeField]
     private GameObject locationNormal1;
@@ -67,7 +69,7 @@ public class AbilityEnergyBridge1 : MonoBehaviour
 
     private Camera cameraController;
 
-    private float rotationAngleY;
+    private float cameraRotationY;
 
     private void OnEnable()
     {
@@ -91,10 +93,10 @@ public class AbilityEnergyBridge1 : MonoBehaviour
     public void LateUpdate()
     {
         //Change transform location.
-        ChangeConntainerTransform();
+        ChangeContainerTransform();
     }
 
-    private void ChangeConntainerTransform()
+    private void ChangeContainerTransform()
     {
         //Release itself from character.
         if (energyCanvasContainer.transform.parent != null)
@@ -131,9 +133,9 @@ public class AbilityEnergyBridge1 : MonoBehaviour
 
     private void ChangeTransformLocationNormalMode(Vector2 onThisRange, GameObject toNewLocation,string positiveType)
     {                
-        if (RangeChecker(rotationAngleY, onThisRange.x, onThisRange.y,positiveType))
+        if (RangeChecker(cameraRotationY, onThisRange.x, onThisRange.y,positiveType))
         {
-            currentValue = toNewLocation.transform.gameObject.name;
+            currentLocationName = toNewLocation.transform.gameObject.name;
             // Starts a new tween every frame while inside a range, so several tweens on
             // followAdjusterValue can run at once.
             DOTween.To(() => followAdjusterValue, x => followAdjusterValue = x, toNewLocation.transform.localPosition, tweenSpeed);
@@ -164,7 +166,7 @@ public class AbilityEnergyBridge1 : MonoBehaviour
             // component is enabled.
             cameraController = CameraUtility.FindCamera(null);
         }
-        rotationAngleY = cameraController.transform.rotation.y;
-        Debug.Log(rotationAngleY);
+        cameraRotationY = cameraController.transform.rotation.y;
+        Debug.Log(cameraRotationY);
     }
 }
