@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Serialization;
 
 [System.Serializable]
 public class PlayerNBMonData
@@ -16,4 +17,13 @@ public class PlayerNBMonData
     {
         return NBMonInSafeHouse.Count;
     }
+}
+
+[System.Serializable]
+public class FeelThrowBallMeshRenderers
+{
+    public CaptureItemType ItemCaptureType;
+    [FormerlySerializedAs("MesFilterObject")]
+    public MeshFilter MeshFilterObject;
+    public MeshRenderer MeshRendererObject;
 }
