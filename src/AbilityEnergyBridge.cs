@@ -33,7 +33,7 @@ public class AbilityEnergyBridge : MonoBehaviour
     bool firstDelayShowDone = false;
     [SerializeField]
     [FormerlySerializedAs("memoryVariable")]
-    bool unshowStarted = false;
+    bool unshowScheduled = false;
 
     Attribute energyAttribute;
     EnergyConsumption energyConsumptionAbility;
@@ -168,19 +168,19 @@ public class AbilityEnergyBridge : MonoBehaviour
             StartCoroutine(ShowUI(firstTimeDelayTime));
         }
         displayUI.value = ReturnCurrentEnergyPercentage();
-        // At full energy the bar is hidden once, tracked by unshowStarted. Any drop below full
+        // At full energy the bar is hidden once, tracked by unshowScheduled. Any drop below full
         // cancels a pending hide.
         if (firstDelayShowDone == true && ReturnCurrentEnergyPercentage() == 1)
         {
-            if (unshowStarted == false)
+            if (unshowScheduled == false)
             {
-                unshowStarted = true;
+                unshowScheduled = true;
                 StartCoroutine(UnshowUICoroutine = UnshowUI(unshowDelayTime));
             }
         }
         else
         {
-            unshowStarted = false;
+            unshowScheduled = false;
             StopCoroutine(UnshowUICoroutine);
         }
     }
