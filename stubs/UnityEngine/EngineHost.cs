@@ -32,6 +32,7 @@ namespace UnityEngine
         static readonly List<(Collider a, Collider b)> contacts = new List<(Collider, Collider)>();
         static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
         static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> pendingLoads = new List<(string, LoadSceneMode, AsyncOperation)>();
+        static readonly List<string> loadedScenes = new List<string>();
         static int building;
         static string buildingScene;
 
@@ -58,6 +59,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             contacts.Clear();
             pendingLoads.Clear();
+            loadedScenes.Clear();
             Ticked = null;
             SceneManager.ClearHandlers();
             Time.ResetClock();
@@ -398,20 +400,28 @@ namespace UnityEngine
         static void DoLoad(string name, LoadSceneMode mode)
         {
             var entry = scenes.FirstOrDefault(s => s.name == name);
+            // As in Unity, a scene that isn't in the list is not loaded: the loaded scenes stay as
+            // they are and no sceneLoaded is raised.
+            if (entry == null)
+            {
+                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+                return;
+            }
             if (mode == LoadSceneMode.Single)
             {
                 foreach (var go in objects.Where(o => o.transform.parentRef == null && !o.dontDestroyOnLoad).ToArray())
                     DestroyNow(go);
                 contacts.Clear();
+                loadedScenes.Clear();
                 ActiveScene = name;
             }
+            loadedScenes.Add(name);
             int before = objects.Count;
             building++;
             buildingScene = name;
             try
             {
-                if (entry == null) Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
-                else entry.build();
+                entry.build();
             }
             catch (Exception e)
             {
@@ -428,9 +438,17 @@ namespace UnityEngine
             SceneManager.RaiseLoaded(new Scene(name), mode);
         }
 
+        /// <summary>Unloads a loaded scene's objects; those kept by DontDestroyOnLoad stay, and, as in
+        /// Unity, the last loaded scene is not unloaded.</summary>
         internal static void Unload(string name)
         {
-            foreach (var go in objects.Where(o => o.transform.parentRef == null && o.sceneName == name).ToArray())
+            if (loadedScenes.Count == 1 && loadedScenes[0] == name)
+            {
+                Debug.LogError("Unloading the last loaded scene " + name + "(build index: " + SceneIndex(name) + "), is not supported. Please use SceneManager.LoadScene() to switch to another scene.");
+                return;
+            }
+            if (!loadedScenes.Remove(name)) return;
+            foreach (var go in objects.Where(o => o.transform.parentRef == null && o.sceneName == name && !o.dontDestroyOnLoad).ToArray())
                 DestroyNow(go);
         }
 
