@@ -29,6 +29,15 @@ namespace Tests
             Assert.Contains("OnSceneLoaded: TurnBased", play.Log);
             play.Run("scene MiniIsland", "frames 1");
             Assert.DoesNotContain("OnSceneLoaded: MiniIsland", play.Log);
+
+            // The Portal's route through the loading screen: the world goes, the kept manager
+            // stays, and a second later the loading screen's manager opens the battle beside it.
+            int logged = play.Log.Length;
+            play.Run("frames 1", "lua AddNBMon()", "call Portal LoadScene.LoadWithLoadingScreen", "seconds 1.5");
+            Assert.Null(Play.Find("Portal"));
+            Assert.Single(GameObject.FindGameObjectsWithTag("GameManager"));
+            Assert.Equal("Sprout 135/135", Text("Canvas/Labels/Player0/Label/Name") + " " + Text("Canvas/Labels/Player0/Label/HP"));
+            Assert.DoesNotContain("Exception", play.Log.Substring(logged));
         }
 
         // N7's FollowPlayer walks the companion to its player's follow point; B8's

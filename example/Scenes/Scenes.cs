@@ -25,6 +25,7 @@ namespace Example
             EngineHost.RegisterScene("WorldTest", WorldTest);
             EngineHost.RegisterScene("TurnBasedOnline", TurnBasedOnline);
             EngineHost.RegisterScene("TurnBased - Copy", TurnBased);
+            EngineHost.RegisterScene("LoadingScreen", LoadingScreen);
         }
     }
 }
